@@ -1,0 +1,10 @@
+namespace CYDAVIK.Analytics.V1
+{
+	public class AnalyticsActivitiesPayload :AnalyticsPayload
+	{
+		public AnalyticsActivitiesPayload ()
+		{
+		
+		}
+	}
+}

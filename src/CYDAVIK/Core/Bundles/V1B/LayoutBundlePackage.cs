@@ -1,0 +1,6 @@
+namespace CYDAVIK.Core.Bundles.V1B
+{
+    public class LayoutBundlePackage : BundlePackage
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CYDAVIK.Core.Synapse.V1
+{
+    public class PopupsDestroyedSC : SynapseCommand
+    {
+    }
+}

@@ -1,0 +1,16 @@
+namespace CYDAVIK.Core.Synapse.V1
+{
+	public class ReleaseMemorySC : SynapseCommand
+	{
+		public bool m_immediate;
+		public bool m_garbageCollect;
+		public bool m_resourceUnload;
+
+		public ReleaseMemorySC(bool resourceUnload, bool garbageCollect = false, bool immediate = false)
+		{
+			m_resourceUnload = resourceUnload;
+			m_garbageCollect = garbageCollect;
+			m_immediate = immediate;
+		}
+	}
+}

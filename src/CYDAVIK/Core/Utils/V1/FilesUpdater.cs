@@ -1,0 +1,29 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using BestHTTP;
+
+namespace CYDAVIK.Core.Utils.V1
+{
+	public class FilesUpdater : BaseUpdater<FilesUpdater>
+	{
+		public override IEnumerator Download(string url, string pathToSave)
+		{
+
+			yield return null;
+
+			var response = UrlExtensions.DownloadContent(new Uri(url));
+			m_downloadedFiles++;
+			CheckProgress();
+
+			SaveFile(response.GetFilename(), pathToSave, response.Data);
+
+			CheckQueue((s) =>
+			{
+				Download(s, pathToSave);
+			});
+
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+using BestHTTP;
+
+namespace CYDAVIK.Core.Utils.V2
+{
+    public class FilesUpdater : BaseUpdater<FilesUpdater>
+    {
+        protected override void Download(string url, string pathToSave)
+        {
+            var response = UrlExtensions.DownloadContent(new Uri(url));
+            m_downloadedFiles++;
+            CheckProgress();
+
+            SaveFile(response.GetFilename(), pathToSave, response.Data);
+
+            CheckQueue((s) =>
+            {
+                Download(s, pathToSave);
+            });
+
+        }
+    }
+}

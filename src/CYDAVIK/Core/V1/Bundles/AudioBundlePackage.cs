@@ -1,0 +1,9 @@
+using CYDAVIK.Core.V1.Bundles.DataTree;
+
+namespace CYDAVIK.Core.V1.Bundles
+{
+    public class AudioBundlePackage : BundlePackage
+    {
+
+    }
+}

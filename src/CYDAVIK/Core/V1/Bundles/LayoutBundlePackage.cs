@@ -1,0 +1,9 @@
+using CYDAVIK.Core.V1.Placeholders;
+using UnityEngine;
+
+namespace CYDAVIK.Core.V1.Bundles
+{
+    public class LayoutBundlePackage : BundlePackage
+    {
+    }
+}

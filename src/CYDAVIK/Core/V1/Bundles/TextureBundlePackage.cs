@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CYDAVIK.Core.V1.Bundles
+{
+    public class TextureBundlePackage : BundlePackage
+    {
+    }
+}

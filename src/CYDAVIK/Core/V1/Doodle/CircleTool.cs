@@ -1,0 +1,30 @@
+using UnityEngine;
+using System.Collections.Generic;
+using DG.Tweening;
+using CYDAVIK.Core.Shared;
+using CYDAVIK.Core.V1.Runtimes;
+namespace CYDAVIK.Core.V1.Doodle
+{
+    public class CircleTool : FreePoligoneShapeTool
+    {
+
+        public CircleTool() { }
+        public CircleTool(int id, int size, bool keepAspectRatio, bool fromCenter, int iteration, float hardness = 1)
+            : base(id, size, 0, keepAspectRatio, fromCenter, hardness)
+        {
+            this.iteration = iteration;
+        }
+        public int iteration { get; set; }
+
+        public override bool DoesNeedActiveLayerForDraw()
+        {
+            return false;
+        }
+
+        public override List<Vector2> CreateRelativePoint()
+        {
+            int rangeIteration = iteration;
+            return GetPointForRegularPolygoneR1In00(rangeIteration, 0f);
+        }
+    }
+}

@@ -1,0 +1,214 @@
+using CYDAVIK.Core.Shared;
+using CYDAVIK.Core.V1.Log;
+using UnityEngine;
+using CYDAVIK.Core.V1.Maskings;
+namespace CYDAVIK.Core.V1.Doodle
+{
+    public class CrayonWithMasking : CircleBrushTool
+    {
+        #region constructors
+        public CrayonWithMasking() { }
+        public CrayonWithMasking(int id, int size, float hardness, bool forceWhite) : base(id, size, hardness, forceWhite)
+        {
+
+        }
+        #endregion
+
+        #region Methods
+        public override void OnDraw(Vector2 pixel)
+        {
+            Drawing.NumSamples = AntiAlias;
+            if (forceWhite)
+                m_primaryColor = Color.white;
+            CrayonMaskedLine(pixel, m_lastPixel, size, m_primaryColor, hardness, m_drawingTexture);
+            m_lastPixel = pixel;
+            m_drawingTexture.Apply();
+        }
+        
+        public void DrawMaskedLineTo(Vector2 pixel, Texture2D texture)
+        {
+
+            if (m_line)
+            {
+                DrawMaskedLine((int)m_lastPixel.x, (int)m_lastPixel.y, (int)pixel.x, (int)pixel.y, texture);
+            }
+            else
+            {
+                texture.SetPixel((int)pixel.x, (int)pixel.y, m_primaryColor);
+            }
+            m_lastPixel = pixel;
+            texture.SetPixels32(texture.GetPixels32());
+            if (!m_line)
+            {
+                m_line = true;
+            }
+        }
+
+        public Texture2D CrayonMaskedLine(Vector2 from, Vector2 to, float rad, Color col, float hardness, Texture2D tex)
+        {
+
+            bool hasMask = false;
+            int maskOffsetX = 0;
+            int maskOffsetY = 0;
+            int maskWidth = 1;
+            int maskHeight = 1;
+
+            if (m_maskLayer != null)
+            {
+                hasMask = true;
+                maskOffsetX = (int)m_maskLayer.rect.x;
+                maskOffsetY = (int)m_maskLayer.rect.y;
+                maskHeight = m_maskLayer.texture.height;
+                maskWidth = m_maskLayer.texture.width;
+            }
+
+            Color col2 = col;
+            col2.a = 0f;
+
+            col.a = 1f;
+
+            float rad2 = rad;
+            float ymin = Mathf.Clamp(Mathf.Min(from.y, to.y) - rad2, 0f, tex.height);
+            float xmin = Mathf.Clamp(Mathf.Min(from.x, to.x) - rad2, 0f, tex.width);
+            float ymax = Mathf.Clamp(Mathf.Max(from.y, to.y) + rad2, 0f, tex.height);
+            float xmax = Mathf.Clamp(Mathf.Max(from.x, to.x) + rad2, 0f, tex.width);
+
+            float width = xmax - xmin;
+            float height = ymax - ymin;
+            float rad3 = (rad + 1f) * (rad + 1f);
+            Color[] array = tex.GetPixels((int)xmin, (int)ymin, (int)width, (int)height, 0);
+            Vector2 vector = new Vector2(xmin, ymin);
+            int x = (int)vector.x;
+            int y = (int)vector.y;
+            for (int i = 0; i < (int)height; i++)
+            {
+                for (int j = 0; j < (int)width; j++)
+                {
+                    bool drawPixel = true;
+                    int realX = j + x - maskOffsetX;
+                    int realY = i + y - maskOffsetY;
+                    bool withinBounds = realX >= 0 && realX < maskWidth && realY >= 0 && realY < maskHeight;
+                    if (hasMask)
+                    {
+                        if (withinBounds)
+                        {
+                            drawPixel = m_maskPixels[(i + y - maskOffsetY) * maskWidth + (j + x - maskOffsetX)].a > 3;
+                        }
+                        else
+                        {
+                            drawPixel = false;
+                        }
+                    }
+                    if (drawPixel)
+                    {
+                        Vector2 vector2 = new Vector2((float)j, (float)i) + vector;
+                        Vector2 vector3 = vector2 + new Vector2(0.5f, 0.5f);
+                        float num8 = (vector3 - Mathfx.NearestPointStrict(from, to, vector3)).sqrMagnitude;
+                        if (num8 <= rad3)
+                        {
+                            if (hardness < 0.99f)
+                            {
+                                num8 = Mathfx.GaussFalloff(Mathf.Sqrt(num8), rad) * hardness;
+                            }
+                            else
+                            {
+                                num8 = Mathfx.GaussFalloff(Mathf.Sqrt(num8 / 10f), rad) * hardness;
+                            }
+                            if (UnityEngine.Random.Range(0f, 10f) % 5f > 2.5f)
+                            {
+                                continue;
+                            }
+                            Color color;
+                            if (num8 > 0f)
+                            {
+                                Color result = array[i * (int)width + j];
+                                color = Color.Lerp(col2, col, num8);
+                                if (result.a > color.a)
+                                {
+                                    color = result;
+                                }
+                            }
+                            else
+                            {
+                                color = array[i * (int)width + j];
+                            }
+                            array[i * (int)width + j] = color;
+                        }
+                    }
+                }
+            }
+            tex.SetPixels((int)vector.x, (int)vector.y, (int)width, (int)height, array, 0);
+            return tex;
+        }
+        public void DrawMaskedLine(int x0, int y0, int x1, int y1, Texture2D texture)
+        {
+
+            bool hasMask = false;
+            int maskOffsetX = 0;
+            int maskOffsetY = 0;
+            int maskWidth = 1;
+
+
+            if (m_maskLayer != null)
+            {
+                hasMask = true;
+                maskOffsetX = (int)m_maskLayer.rect.x;
+                maskOffsetY = (int)m_maskLayer.rect.y;
+                maskWidth = m_maskLayer.texture.width;
+            }
+
+            bool steep = false;
+            if (Mathf.Abs(x0 - x1) < Mathf.Abs(y0 - y1))
+            {
+                SwapInt(ref x0, ref y0);
+                SwapInt(ref x1, ref y1);
+                steep = true;
+            }
+            if (x0 > x1)
+            {
+                SwapInt(ref x0, ref x1);
+                SwapInt(ref y0, ref y1);
+            }
+            int dX = (x1 - x0);
+            int dY = (y1 - y0);
+            float gradient = Mathf.Abs((float)dY / (float)dX);
+            float partial = 0;
+            int pY = y0;
+
+            for (int x = x0; x <= x1; x++)
+            {
+                bool drawPixel = true;
+                if (steep)
+                {
+                    if (hasMask)
+                    {
+                        drawPixel = m_maskPixels[(x - maskOffsetY) * maskWidth + (pY - maskOffsetX)].a > 3;
+                    }
+                    if (drawPixel)
+                    {
+                        texture.SetPixel(pY, x, m_primaryColor);
+                    }
+                }
+                else
+                {
+                    if (hasMask)
+                    {
+                        drawPixel = m_maskPixels[(pY - maskOffsetY) * maskWidth + (x - maskOffsetX)].a > 3;
+                    }
+                    if (drawPixel)
+                    {
+                        texture.SetPixel(x, pY, m_primaryColor);
+                    }
+                }
+                partial += gradient;
+                if (partial > .5f)
+                {
+                    pY += (y1 > y0 ? 1 : -1);
+                    partial--;
+                }
+            }
+        }
+        #endregion
+
+    }
+}

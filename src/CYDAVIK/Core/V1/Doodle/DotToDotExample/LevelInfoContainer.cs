@@ -1,0 +1,11 @@
+using CYDAVIK.Core.V1.Frameworks.MonoMVC;
+using UnityEngine;
+
+
+namespace CYDAVIK.Core.V1.Doodle.DotToDotExample
+{
+    public class LevelInfoContainer : SerializableContainer<LevelInfo>
+    {
+    }
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using CYDAVIK.Core.V1.Frameworks.MonoMVC;
+
+namespace CYDAVIK.Core.V1.Doodle
+{
+	public class TextureFillInfoContainer : SerializableContainer< TextureFillInfo >
+	{
+		public TextureFillInfoContainer()
+			: base()
+		{
+
+		}
+	}
+}

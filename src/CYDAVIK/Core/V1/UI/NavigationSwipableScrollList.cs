@@ -1,0 +1,506 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace CYDAVIK.Core.V1.UI
+{
+    /// <summary>
+    /// Layout class that contains, manage and arrange the itens with childControlSize and childForceExpand of the 
+    /// <see cref="UnityEngine.UI.HorizontalLayoutGroup"/> and <see cref="UnityEngine.UI.VerticalLayoutGroup"/> disabled.
+    /// </summary>
+    [RequireComponent(typeof(RectTransform)), SelectionBase]
+    public class NavigationSwipableScrollList : UIBehaviour, ICanvasElement, IPointerDownHandler, IPointerUpHandler, IScrollHandler, ILayoutGroup, ILayoutController
+    {
+        [Serializable]
+        /// <summary>
+        /// Event delegates triggered on scrolling list.
+        /// </summary>
+        public class ScrollListEvent : UnityEvent<int> { }
+
+        [Serializable]
+        /// <summary>
+        /// Event delegates triggered on select item.
+        /// </summary>
+        public class SelectItemEvent : UnityEvent { }
+
+        [Serializable]
+        /// <summary>
+        /// Event delegates triggered on select previous item.
+        /// </summary>
+        public class SelectPreviousItemEvent : UnityEvent { }
+
+        [Serializable]
+        /// <summary>
+        /// Event delegates triggered on select next item.
+        /// </summary>
+        public class SelectNextItemEvent : UnityEvent { }
+
+        public enum NavigationMode
+        {
+            CLAMPED,
+            INFINITE
+        }
+
+        public enum Orientation
+        {
+            VERTICAL,
+            HORIZONTAL
+        }
+
+        [SerializeField]
+        private RectTransform m_Content;							// RectTransform to be controlled
+        [SerializeField]
+        private Orientation m_Orientation;                          // Orientation of the list
+        [SerializeField]
+        private NavigationMode m_NavigationMode = NavigationMode.CLAMPED; // Navigation Mode of the list (INFINITE or CLAMPED)
+        [SerializeField]
+        private float m_swipeThreshold = 20f;                       // Threshold to define how much a swipe must go to be considered
+        [SerializeField]
+        private Button m_previousButton;                            // Button used to select the previous item
+        [SerializeField]
+        private Button m_nextButton;                                // Button used to select the next item
+        [SerializeField]
+        private RectTransform m_ItemSelected;                       // Actual item selected of the list
+        [SerializeField]
+        private int m_ItemSelectedIndex = 0;                        // Actual item selected index of the list
+
+        [NonSerialized]
+        private List<RectTransform> m_itensList = new List<RectTransform>(); // List of the itens contained in the list
+        private bool m_reorderedChildren = false;                   // Bool stating if the itens were reordered
+        private Vector2 m_ContentStartPosition = Vector2.zero;      // Initial position of the content
+        private RectTransform m_ViewRect;                           // View Rect of the Scroll List
+        protected DrivenRectTransformTracker m_Tracker;
+
+        private Vector2 m_pointerDownPosition;
+        private bool m_isPointerDown;
+        protected float m_switchCooldown = -1;                      // Cooldown represents how much time the buttons to switch should be non-interactable
+
+        private bool m_availableSwipe = true;
+
+        // Nav Mode Scroll Event
+        [SerializeField]
+        private SelectPreviousItemEvent m_OnPrevious = new SelectPreviousItemEvent();
+        [SerializeField]
+        private SelectNextItemEvent m_OnNext = new SelectNextItemEvent();
+        [SerializeField]
+        private SelectItemEvent m_OnSelect = new SelectItemEvent();
+        [SerializeField]
+        private ScrollListEvent m_OnChangeSelection = new ScrollListEvent();
+
+        protected NavigationSwipableScrollList()
+        { }
+
+        #region Properties
+
+        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+        public Orientation orientation { get { return m_Orientation; } set { m_Orientation = value; } }
+        public NavigationMode navigationMode { get { return m_NavigationMode; } set { m_NavigationMode = value; } }
+        public float switchCooldown { get { return m_switchCooldown; } set { m_switchCooldown = value; } }
+        public Button previousButton
+        {
+            get { return m_previousButton; }
+            set
+            {
+                if (m_previousButton)
+                    m_previousButton.onClick.RemoveListener(PreviousButtonClicked);
+
+                m_previousButton = value;
+
+                if (m_previousButton)
+                    m_previousButton.onClick.AddListener(PreviousButtonClicked);
+            }
+        }
+        public Button nextButton
+        {
+            get { return m_nextButton; }
+            set
+            {
+                if (m_nextButton)
+                    m_nextButton.onClick.RemoveListener(NextButtonClicked);
+
+                m_nextButton = value;
+
+                if (m_nextButton)
+                    m_nextButton.onClick.AddListener(NextButtonClicked);
+            }
+        }
+        protected List<RectTransform> itensList { get { return m_itensList; } }
+        public RectTransform itemSelected { get { return m_ItemSelected; } }
+        public int itemSelectedIndex { get { return m_ItemSelectedIndex; } set { m_ItemSelectedIndex = value; selectItem(m_ItemSelectedIndex); SetContentAnchoredPosition(); } }
+        public SelectPreviousItemEvent onPrevious { get { return m_OnPrevious; } set { m_OnPrevious = value; } }
+        public SelectNextItemEvent onNext { get { return m_OnNext; } set { m_OnNext = value; } }
+        public SelectItemEvent onSelect { get { return m_OnSelect; } set { m_OnSelect = value; } }
+        public ScrollListEvent onChangeSelection { get { return m_OnChangeSelection; } set { m_OnChangeSelection = value; } }
+
+        protected RectTransform viewRect
+        {
+            get
+            {
+                if (m_ViewRect == null)
+                    m_ViewRect = (RectTransform)transform;
+                return m_ViewRect;
+            }
+        }
+        public bool availableSwipe { get { return m_availableSwipe; } set { m_availableSwipe = value; } }
+
+        #endregion
+
+        // Calls the function that adds the children to the childrenList
+        protected override void Awake()
+        {
+            addChildItens();
+        }
+
+        // Called after the initial setup, select the desired item
+        protected override void Start()
+        {
+            selectItem(m_ItemSelectedIndex);
+            Invoke("SetContentAnchoredPosition", 0.01f);
+        }
+
+        #region Initialize
+
+        /// <summary>
+        /// Initialize the Scroll List component.
+        /// </summary>
+        /// <param name="navigation">Mode of navigation (INFINITE or CLAMPED)</param>
+        /// <param name="orientation">Orientation of the list (VERTICAL or HORIZONTAL)</param>
+        /// <param name="previousButton">Button to select the previous item</param>
+        /// <param name="nextButton">Button to select the next item</param>
+        /// <param name="itemSelected">Index of the item selected by default</param>
+        public void Initialize(NavigationMode navigation, Orientation orientation, Button previousButton,
+            Button nextButton, int itemSelected)
+        {
+            m_Orientation = orientation;
+            m_NavigationMode = navigation;
+            m_previousButton = previousButton;
+            m_nextButton = nextButton;
+            m_ItemSelectedIndex = itemSelected;
+
+            addChildItens();
+            selectItem(m_ItemSelectedIndex);
+            SetContentAnchoredPosition();
+        }
+
+        #endregion
+
+        #region Element Management
+
+        /// <summary>
+        /// Go through the content getting the childs and adding to the list if they are active and not set to ignore layout.
+        /// </summary>
+        protected void addChildItens()
+        {
+            // Clear the current children list
+            m_itensList.Clear();
+
+            // Go through all children with RectTransform components
+            for (int i = 0; i < m_Content.childCount; i++)
+            {
+                RectTransform child = m_Content.GetChild(i) as RectTransform;
+                if (child == null)
+                    continue;
+
+                ILayoutIgnorer ignore = child.GetComponent(typeof(ILayoutIgnorer)) as ILayoutIgnorer;
+                if (child.gameObject.activeInHierarchy)
+                {
+                    if (ignore == null || !ignore.ignoreLayout)
+                    {
+                        m_itensList.Add(child);
+                    }
+                }
+            }
+        }
+        #endregion
+
+        #region Event Management
+
+        #region UIBehaviour Events and Inherited Methods
+
+        // Called when the component is enabled.
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+
+            // Set the buttons up
+            if (m_previousButton)
+                m_previousButton.onClick.AddListener(PreviousButtonClicked);
+
+            if (m_nextButton)
+                m_nextButton.onClick.AddListener(NextButtonClicked);
+
+            CanvasUpdateRegistry.RegisterCanvasElementForLayoutRebuild(this);
+
+            m_Tracker.Clear();
+        }
+
+        // Called when the component is disabled.
+        protected override void OnDisable()
+        {
+            CanvasUpdateRegistry.UnRegisterCanvasElementForRebuild(this);
+
+            // Remove the button events incase they were changed
+            if (m_previousButton)
+                m_previousButton.onClick.RemoveListener(PreviousButtonClicked);
+
+            if (m_nextButton)
+                m_nextButton.onClick.RemoveListener(NextButtonClicked);
+
+            m_reorderedChildren = false;
+
+            base.OnDisable();
+        }
+
+        public override bool IsActive() { return base.IsActive() && m_Content != null; }
+
+        #endregion
+
+        private void EnsureChildrenReorder()
+        {
+            // Rebuild Canvas
+            if (!m_reorderedChildren && !CanvasUpdateRegistry.IsRebuildingLayout())
+                Canvas.ForceUpdateCanvases();
+        }
+
+        /// <summary>
+        /// Layout the Scroll List Horinzotally
+        /// </summary>
+        public virtual void SetLayoutHorizontal() { }
+
+        /// <summary>
+        /// Layout the Scroll List Vertically
+        /// </summary>
+        public virtual void SetLayoutVertical() { }
+
+        /// <summary>
+        /// Handles mouse scroll events.
+        /// </summary>
+        public virtual void OnScroll(PointerEventData data)
+        {
+            if (!IsActive())
+                return;
+        }
+
+        public virtual void Rebuild(CanvasUpdate executing)
+        {
+            if (executing == CanvasUpdate.PostLayout)
+                m_reorderedChildren = true;
+        }
+
+        public virtual void GraphicUpdateComplete() { }
+
+        public virtual void LayoutComplete() { }
+
+        /// <summary>
+        /// Set the anchored position to place the items in the scroll list
+        /// </summary>
+        protected virtual void SetContentAnchoredPosition()
+        {
+            if (m_Orientation == Orientation.HORIZONTAL)
+            {
+                float horizontalShift = -(m_ItemSelected.anchoredPosition.x + m_ContentStartPosition.x - m_ItemSelected.rect.width * m_ItemSelected.pivot.x);
+                Vector2 anchoredPos = new Vector2(m_ContentStartPosition.x + horizontalShift, m_Content.anchoredPosition.y);
+                m_Content.anchoredPosition = anchoredPos;
+            }
+            else
+            {
+                float verticalShift = -(m_ItemSelected.anchoredPosition.y + m_ContentStartPosition.y - m_ItemSelected.rect.height * m_ItemSelected.pivot.y);
+                Vector2 anchoredPos = new Vector2(m_Content.anchoredPosition.x, m_ContentStartPosition.y + verticalShift);
+                m_Content.anchoredPosition = anchoredPos;
+            }
+        }
+
+        /// <summary>
+        /// Runs the click on select item
+        /// </summary>
+        private void ProcessOnSelect()
+        {
+            if (indexOf(m_ItemSelected) >= 0)
+            {
+                selectItem(indexOf(m_ItemSelected));
+                onSelect.Invoke();
+            }
+        }
+
+        #region Button Functions
+
+        // Select the previous Item
+        public virtual void PreviousButtonClicked()
+        {
+            StartCoroutine(BlockSwitch());
+            m_ItemSelectedIndex--;
+            if (m_ItemSelectedIndex < 0)
+            {
+                if (m_NavigationMode == NavigationMode.INFINITE)
+                    m_ItemSelectedIndex = m_itensList.Count - 1;
+                else
+                    m_ItemSelectedIndex = 0;
+            }
+
+            selectItem(m_ItemSelectedIndex);
+
+            SetContentAnchoredPosition();
+            onPrevious.Invoke();
+        }
+
+        // Select the next Item
+        void NextButtonClicked()
+        {
+            StartCoroutine(BlockSwitch());
+            m_ItemSelectedIndex++;
+            if (m_ItemSelectedIndex >= m_itensList.Count)
+            {
+                if (m_NavigationMode == NavigationMode.INFINITE)
+                    m_ItemSelectedIndex = 0;
+                else
+                    m_ItemSelectedIndex = m_itensList.Count - 1;
+            }
+
+            selectItem(m_ItemSelectedIndex);
+
+            SetContentAnchoredPosition();
+            onNext.Invoke();
+        }
+
+        protected IEnumerator BlockSwitch()
+        {
+            previousButton.interactable = false;
+            nextButton.interactable = false;
+            yield return new WaitForSeconds(switchCooldown);
+            previousButton.interactable = true;
+            nextButton.interactable = true;
+        }
+
+        #endregion
+        #region Public External Functions
+
+        /// <summary>
+        /// Select a visible item of the scroll list
+        /// </summary>
+        /// <param name="itemObject">The item object to select</param>
+        public void selectItem(RectTransform itemObject)
+        {
+            if (indexOf(itemObject) < 0)
+            {
+                return;
+            }
+
+            selectItem(indexOf(itemObject));
+        }
+
+        /// <summary>
+        /// Select an item of the scroll list from its index
+        /// </summary>
+        /// <param name="itemNum">The Item position number. (First position is 0)</param>
+        public void selectItem(int itemNum)
+        {
+            RectTransform newObject = m_itensList.GetRange(itemNum, 1)[0];
+            m_ItemSelected = newObject;
+        }
+
+        /// <summary>
+        /// Checks for the position of a RectTransform on the list of itens
+        /// </summary>
+        /// <param name="itemObject"> Item object to find in the list </param>
+        /// <returns>The position number of the RectTransform on the item list</returns>
+        public int indexOf(RectTransform itemObject)
+        {
+            return m_itensList.IndexOf(itemObject);
+        }
+
+        public void AddItem(RectTransform newItem)
+        {
+            m_itensList.Add(newItem);
+            newItem.parent = m_Content;
+            SetContentAnchoredPosition();
+        }
+
+        public void AddItemAtPosition(RectTransform newItem, int pos)
+        {
+            m_itensList.Insert(pos, newItem);
+            newItem.parent = m_Content;
+            SetContentAnchoredPosition();
+        }
+
+        public void RemoveItem(RectTransform itemToRemove)
+        {
+            m_itensList.Remove(itemToRemove);
+            itemToRemove.parent = null;
+            SetContentAnchoredPosition();
+        }
+
+        public void RemoveItem(int indexToRemove)
+        {
+            m_itensList.RemoveAt(indexToRemove);
+        }
+
+        #endregion
+
+        #region Pointer Management
+
+        /// <summary>
+        /// Register that the pointer was pressed
+        /// </summary>
+        /// <param name="eventData">Data of the pointer event</param>
+        public void OnPointerDown(PointerEventData eventData)
+        {
+            m_isPointerDown = true;
+            m_pointerDownPosition = eventData.position;
+        }
+
+        /// <summary>
+        /// Register if the pointer was up and check if it was a swipe or a select event
+        /// </summary>
+        /// <param name="eventData">Data of the pointer event</param>
+        public void OnPointerUp(PointerEventData eventData)
+        {
+            if (m_isPointerDown)
+            {
+                m_isPointerDown = false;
+
+                Vector2 deltaPointer = eventData.position - m_pointerDownPosition;
+                if (deltaPointer.magnitude > m_swipeThreshold && availableSwipe)
+                {
+                    Vector2 swipeDir = orientation == Orientation.HORIZONTAL ? new Vector2(1, 0) : new Vector2(0, 1);
+                    Vector2 inverseSwipe = new Vector2(swipeDir.y, swipeDir.x);
+
+                    float swipeDot = Vector2.Dot(deltaPointer, swipeDir) / deltaPointer.magnitude;
+                    float inverseDot = Vector2.Dot(deltaPointer, inverseSwipe) / deltaPointer.magnitude;
+
+                    if (Mathf.Abs(swipeDot) > Mathf.Abs(inverseDot))
+                    {
+                        if (swipeDot > 0)
+                            NextButtonClicked();
+                        else
+                            PreviousButtonClicked();
+
+                        eventData.Use();
+                    }
+                }
+                else
+                {
+                    // Click is a press and release
+                    ProcessOnSelect();
+                }
+            }
+        }
+
+        #endregion
+
+        #region Interface Functions
+
+        // Call by the CanvasElementRebuildRegistry when a canvas element is going to be rendered
+        Transform ICanvasElement.transform { get { return transform; } }
+
+        // Determine if this element is not active and valid
+        bool ICanvasElement.IsDestroyed() { return IsDestroyed(); }
+
+        #endregion
+
+        #endregion
+    }
+}

@@ -1,0 +1,8 @@
+namespace CYDAVIK.DalneTia.Debugger.V1
+{
+    using UnityEngine;
+
+    public class OpenSRDebugOnShake : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,103 @@
+/*
+ * Gives Json.NET the shape of the server's startup response, mapping each JSON key named in
+ * JsonProperty onto a field, from session values and name-keyed endpoint, domain and store maps to
+ * a tracking cookie and kill-switch prompts. Nested objects and maps start as empty instances, so
+ * a section missing from the JSON leaves them empty rather than null.
+ */
+using System;
+using System.Collections.Generic;
+using CYDAVIK.WebServices.V1;
+using Newtonsoft.Json;
+
+namespace CYDAVIK.ResourceEnumerate {
+    [Serializable]
+    public class ResourceEnumerateDataPayload : Payload {
+        [JsonProperty("token")]
+        public string m_token;
+        [JsonProperty("content_hash")]
+        public string m_contentHash;
+        [JsonProperty("server_timestamp")]
+        public long m_serverTimeStamp;
+        [JsonProperty("api_endpoints")]
+        public Dictionary<string, string> m_apiEndpoints = new Dictionary<string, string>();
+        [JsonProperty("api_domains")]
+        public Dictionary<string, string> m_apiDomains = new Dictionary<string, string>();
+        [JsonProperty("action")]
+        public ResourceEnumerateActionData m_actionData = new ResourceEnumerateActionData();
+        [JsonProperty("store")]
+        public Dictionary<string, string> m_store = new Dictionary<string, string>();
+        [JsonProperty("tracker_cookie")]
+        public ResourceEnumerateTrackerCookie m_trackerCookie = new ResourceEnumerateTrackerCookie();
+    }
+
+    public class ResourceEnumerateActionData {
+        /// <summary>
+        /// The kill-switch lists arrive under the key message inside action.
+        /// </summary>
+        [JsonProperty("message")]
+        public KillSwitchData killSwitchData = new KillSwitchData();
+    }
+
+    public class ResourceEnumerateTrackerCookie {
+        [JsonProperty("name")]
+        public string m_name;
+        [JsonProperty("value")]
+        public string m_value;
+        [JsonProperty("expire")]
+        public int m_expire;
+        [JsonProperty("path")]
+        public string m_path;
+        [JsonProperty("domain")]
+        public string m_domain;
+        [JsonProperty("secure")]
+        public Boolean m_secure;
+    }
+
+    // Kill Switch
+    public class KillSwitchData {
+        /// <summary>
+        /// These arrays have no initializer, so a list absent from the JSON stays null and must be
+        /// checked before iterating.
+        /// </summary>
+        [JsonProperty("inform")]
+        public KillSwitchPromptData[] informative;
+        [JsonProperty("restrict")]
+        public KillSwitchPromptData[] restrictive;
+    }
+
+    public class KillSwitchPromptData{
+        [JsonProperty("identifier")]
+        public string m_identifier;
+        [JsonProperty("device")]
+        public string m_device;
+        /// <summary>
+        /// Nullable so a missing or null api_vers stays null instead of becoming 0.
+        /// </summary>
+        [JsonProperty("api_vers")]
+        public Nullable<float> m_apiVersion;
+        /// <summary>
+        /// Version bounds are kept as text, so multi-part versions such as 2.10.1 are stored
+        /// exactly as sent.
+        /// </summary>
+        [JsonProperty("app_vers_min")]
+        public string m_appVersionMin;
+        [JsonProperty("app_vers_max")]
+        public string m_appVersionMax;
+        [JsonProperty("repeat_freq")]
+        public double m_repeatFrequency;
+        [JsonProperty("display_max")]
+        public int m_displayMax;
+        [JsonProperty("os_min")]
+        public string m_osMin;
+        [JsonProperty("os_max")]
+        public string m_osMax;
+        [JsonProperty("image_bg")]
+        public string m_imageBG;
+        [JsonProperty("title")]
+        public string m_title;
+        [JsonProperty("message")]
+        public string m_message;
+        [JsonProperty("action")]
+        public string m_action;
+    }
+}

@@ -1,0 +1,10 @@
+using CYDAVIK.Utility.V1.Logging;
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace CYDAVIK.WebServices.V1
+{
+    public class BundlePathCYDAVIKWebServicesResponse<T> : CYDAVIKWebServicesResponse<T> where T:Payload
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DisableForRelease : MonoBehaviour
+{
+    void Awake ()
+    {
+    }
+}

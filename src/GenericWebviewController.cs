@@ -1,0 +1,34 @@
+using UnityEngine;
+using LitJson;
+using Ionic.Zip;
+using UnityEngine.SocialPlatforms;
+using GoogleMobileAds.Api;
+using GoogleMobileAds;
+using UnityEngine.UI;
+using Newtonsoft.Json;
+using CYDAVIK.Core.Synapse.V1;
+using CYDAVIK.Core.V1.Scenes;
+using CYDAVIK.DalneTia.VoiceRecognitionService;
+using CYDAVIK.WebServices.V1;
+using CYDAVIK.DalneTia.UserData;
+using UnityEngine.SceneManagement;
+using GameAPI;
+using CYDAVIK.Debugger.V1;
+using BribeRex.Scene.V1;
+using BribeRex.AgeGateSwipe.V1;
+using BribeRex;
+using CYDAVIK.PrintScreen.V1;
+using CYDAVIK.DalneTia;
+using CYDAVIK.Analytics.V1;
+using CYDAVIK.Channel.V1;
+using CYDAVIK.FileSaving.V1;
+using DG.Tweening;
+
+public class GenericWebviewController : MonoBehaviour, CYDAVIK.Core.Synapse.V1.ISynapseListener<CYDAVIK.AppSession.V1.LoginSuccessSC>
+{
+    public void HandleSC(CYDAVIK.AppSession.V1.LoginSuccessSC command)
+    {
+        Transmitter.instance.Send(new LoadBlankAndHideWebviewSC());
+        SceneMain.Show(false); // Bring back the game view back
+    }
+}

@@ -1,0 +1,5 @@
+using CYDAVIK.Core.Synapse.V1;
+
+public class HideOfflinePopupSC : SynapseCommand
+{
+}
