@@ -83,7 +83,11 @@ namespace UnityEngine
             GameObject go = original as GameObject;
             Component comp = original as Component;
             if (go == null && comp == null)
-                return original.InstantiateClone();
+            {
+                Object copy = original.InstantiateClone();
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
             GameObject source = go != null ? go : comp.gameObject;
             GameObject clone = Cloner.Clone(source, parent, worldPositionStays);
             if (go != null) return clone;
