@@ -109,30 +109,38 @@ namespace UnityStandIn
             UnityEngine.SceneManagement.SceneManager.ProcessPending();
         }
 
-        public static void RunFrames(int count) { for (int i = 0; i < count; i++) Frame(); }
+        /// <summary>Real milliseconds a frame may wait for background HTTP to finish, so that a local
+        /// request completes within one frame of game time.</summary>
+        public static int IoWaitMs = 5000;
+
+        static void WaitIo()
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (s_pendingIo > 0 && watch.ElapsedMilliseconds < IoWaitMs) System.Threading.Thread.Sleep(1);
+        }
+
+        public static void RunFrames(int count) { for (int i = 0; i < count; i++) { WaitIo(); Frame(); } }
 
         public static void RunSeconds(float seconds)
         {
             float end = Time.unscaledTime + seconds;
-            while (Time.unscaledTime < end - 1e-5f) Frame();
+            while (Time.unscaledTime < end - 1e-5f) { WaitIo(); Frame(); }
         }
 
         /// <summary>Runs frames until the condition holds; false when it still fails after the given game time.</summary>
-        public static bool RunUntil(Func<bool> condition, float maxSeconds = 30f, int realTimeoutMs = 60000)
+        public static bool RunUntil(Func<bool> condition, float maxSeconds = 30f)
         {
             float end = Time.unscaledTime + maxSeconds;
-            var watch = System.Diagnostics.Stopwatch.StartNew();
             while (!condition())
             {
-                if (Time.unscaledTime >= end && watch.ElapsedMilliseconds > 0) return false;
-                if (watch.ElapsedMilliseconds > realTimeoutMs) return false;
-                if (s_pendingIo > 0) System.Threading.Thread.Sleep(1);
+                if (Time.unscaledTime >= end) return false;
+                WaitIo();
                 Frame();
             }
             return true;
         }
 
-        /// <summary>Background work (HTTP) in flight; RunUntil waits for it in real time rather than game time.</summary>
+        /// <summary>Background work (HTTP) in flight; the Run* loops wait for it in real time rather than game time.</summary>
         static int s_pendingIo;
         public static void IoStarted() { System.Threading.Interlocked.Increment(ref s_pendingIo); }
         public static void IoEnded() { System.Threading.Interlocked.Decrement(ref s_pendingIo); }
