@@ -1,4 +1,3 @@
-using I2.Loc;
 using CYDAVIK.Core.V1.Forms;
 
 using UnityEngine;

@@ -1,9 +1,6 @@
 using UnityEngine;
 using LitJson;
 using Ionic.Zip;
-using UnityEngine.SocialPlatforms;
-using GoogleMobileAds.Api;
-using GoogleMobileAds;
 using UnityEngine.UI;
 using Newtonsoft.Json;
 using CYDAVIK.Core.Synapse.V1;
@@ -12,7 +9,6 @@ using CYDAVIK.DalneTia.VoiceRecognitionService;
 using CYDAVIK.WebServices.V1;
 using CYDAVIK.DalneTia.UserData;
 using UnityEngine.SceneManagement;
-using GameAPI;
 using CYDAVIK.Debugger.V1;
 using BribeRex.Scene.V1;
 using BribeRex.AgeGateSwipe.V1;
@@ -22,7 +18,6 @@ using CYDAVIK.DalneTia;
 using CYDAVIK.Analytics.V1;
 using CYDAVIK.Channel.V1;
 using CYDAVIK.FileSaving.V1;
-using DG.Tweening;
 
 public class GenericWebviewController : MonoBehaviour, CYDAVIK.Core.Synapse.V1.ISynapseListener<CYDAVIK.AppSession.V1.LoginSuccessSC>
 {

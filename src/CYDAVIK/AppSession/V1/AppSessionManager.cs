@@ -14,7 +14,6 @@ using CYDAVIK.ResourceEnumerate;
 using CYDAVIK.Core.Synapse.V1;
 using CYDAVIK.DalneTia.UserData;
 using CYDAVIK.UI.V1;
-using ModuleSignalR;
 using System;
 using System.Collections;
 using System.Collections.Generic;

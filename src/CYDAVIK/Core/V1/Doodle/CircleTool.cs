@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DG.Tweening;
 using CYDAVIK.Core.Shared;
 using CYDAVIK.Core.V1.Runtimes;
 namespace CYDAVIK.Core.V1.Doodle

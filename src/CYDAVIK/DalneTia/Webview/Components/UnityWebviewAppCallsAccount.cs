@@ -5,7 +5,6 @@ using CYDAVIK.DalneTia.VoiceRecognitionService;
 using CYDAVIK.WebServices.V1;
 using CYDAVIK.DalneTia.Models.UserDataPayload;
 using CYDAVIK.DalneTia.UserData;
-using GameAPI;
 using CYDAVIK.Core.Synapse.V1;
 using Newtonsoft.Json;
 using UnityEngine.UI;

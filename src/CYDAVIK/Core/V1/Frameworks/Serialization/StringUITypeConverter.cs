@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using Core.Localization.LinguaFranca.Runtime;
 using TMPro;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;

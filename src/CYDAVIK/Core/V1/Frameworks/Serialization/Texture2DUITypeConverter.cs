@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Reflection;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
-using UnityEngine.UI.Extensions;
 
 namespace CYDAVIK.Core.V1.Frameworks.Serialization{
 	public class Texture2DUITypeConverter : CustomUITypeConverter
