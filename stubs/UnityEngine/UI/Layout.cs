@@ -1,0 +1,247 @@
+// Stand-in for Unity's UI canvas update and layout types (not Unity's code): CanvasScaler, GraphicRaycaster,
+// CanvasUpdateRegistry with ICanvasElement, the layout interfaces and GridLayoutGroup (state only; no layout is computed).
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+using UnityStandIn;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(Canvas))]
+    public class CanvasScaler : UIBehaviour
+    {
+        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+        public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
+        public enum Unit { Centimeters, Millimeters, Inches, Points, Picas }
+
+        public ScaleMode uiScaleMode { get; set; } = ScaleMode.ConstantPixelSize;
+        public float scaleFactor { get; set; } = 1f;
+        public float referencePixelsPerUnit { get; set; } = 100f;
+        public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
+        public ScreenMatchMode screenMatchMode { get; set; }
+        public float matchWidthOrHeight { get; set; }
+        public Unit physicalUnit { get; set; } = Unit.Points;
+        public float fallbackScreenDPI { get; set; } = 96f;
+        public float defaultSpriteDPI { get; set; } = 96f;
+        public float dynamicPixelsPerUnit { get; set; } = 1f;
+
+        protected override void OnEnable() { base.OnEnable(); Apply(); }
+        protected override void OnDisable() { Canvas c = GetComponent<Canvas>(); if (c != null) c.scaleFactor = 1f; base.OnDisable(); }
+
+        /// <summary>Sets the canvas's scale factor as Unity's scaler does for a root canvas.</summary>
+        internal void Apply()
+        {
+            Canvas canvas = GetComponent<Canvas>();
+            if (canvas == null || !canvas.isRootCanvas || canvas.renderMode == RenderMode.WorldSpace) return;
+            float w = Screen.width, h = Screen.height, f = scaleFactor;
+            if (uiScaleMode == ScaleMode.ScaleWithScreenSize)
+            {
+                float sx = w / referenceResolution.x, sy = h / referenceResolution.y;
+                if (screenMatchMode == ScreenMatchMode.Expand) f = Mathf.Min(sx, sy);
+                else if (screenMatchMode == ScreenMatchMode.Shrink) f = Mathf.Max(sx, sy);
+                else f = Mathf.Pow(2f, Mathf.Lerp((float)System.Math.Log(sx, 2), (float)System.Math.Log(sy, 2), matchWidthOrHeight));
+            }
+            else if (uiScaleMode == ScaleMode.ConstantPhysicalSize)
+            {
+                float dpi = Screen.dpi > 0f ? Screen.dpi : fallbackScreenDPI;
+                float per = physicalUnit == Unit.Centimeters ? 2.54f : physicalUnit == Unit.Millimeters ? 25.4f : physicalUnit == Unit.Inches ? 1f : physicalUnit == Unit.Points ? 72f : 6f;
+                f = dpi / per;
+            }
+            canvas.scaleFactor = f;
+        }
+    }
+
+    [RequireComponent(typeof(Canvas))]
+    public class GraphicRaycaster : BaseRaycaster
+    {
+        public enum BlockingObjects { None = 0, TwoD = 1, ThreeD = 2, All = 3 }
+        public bool ignoreReversedGraphics { get; set; } = true;
+        public BlockingObjects blockingObjects { get; set; }
+
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        {
+            Canvas canvas = GetComponent<Canvas>();
+            foreach (RaycastResult r in HostInput.RaycastAt(eventData.position))
+                if (r.gameObject.GetComponentInParent<Canvas>() != null && r.gameObject.GetComponentInParent<Canvas>().rootCanvas == canvas) resultAppendList.Add(r);
+        }
+
+        public override Camera eventCamera
+        {
+            get { Canvas c = GetComponent<Canvas>(); return c == null || c.renderMode == RenderMode.ScreenSpaceOverlay ? null : c.worldCamera; }
+        }
+    }
+
+    public enum CanvasUpdate { Prelayout = 0, Layout = 1, PostLayout = 2, PreRender = 3, LatePreRender = 4, MaxUpdateValue = 5 }
+
+    public interface ICanvasElement
+    {
+        void Rebuild(CanvasUpdate executing);
+        Transform transform { get; }
+        void LayoutComplete();
+        void GraphicUpdateComplete();
+        bool IsDestroyed();
+    }
+
+    /// <summary>Elements queued for a rebuild are rebuilt by Canvas.ForceUpdateCanvases, which runs at every frame's end.</summary>
+    public class CanvasUpdateRegistry
+    {
+        static readonly CanvasUpdateRegistry s_instance = new CanvasUpdateRegistry();
+        static readonly List<ICanvasElement> s_layout = new List<ICanvasElement>();
+        static readonly List<ICanvasElement> s_graphic = new List<ICanvasElement>();
+        static bool s_layouting, s_graphicing;
+
+        static CanvasUpdateRegistry() { Host.OnReset(() => { s_layout.Clear(); s_graphic.Clear(); s_layouting = s_graphicing = false; }); }
+
+        public static CanvasUpdateRegistry instance { get { return s_instance; } }
+
+        public static void RegisterCanvasElementForLayoutRebuild(ICanvasElement element) { TryRegisterCanvasElementForLayoutRebuild(element); }
+        public static bool TryRegisterCanvasElementForLayoutRebuild(ICanvasElement element)
+        {
+            if (element == null || s_layouting || s_layout.Contains(element)) return false;
+            s_layout.Add(element);
+            return true;
+        }
+        public static void RegisterCanvasElementForGraphicRebuild(ICanvasElement element) { TryRegisterCanvasElementForGraphicRebuild(element); }
+        public static bool TryRegisterCanvasElementForGraphicRebuild(ICanvasElement element)
+        {
+            if (element == null || s_graphicing || s_graphic.Contains(element)) return false;
+            s_graphic.Add(element);
+            return true;
+        }
+        public static void UnRegisterCanvasElementForRebuild(ICanvasElement element)
+        {
+            if (s_layouting || s_graphicing) return;
+            s_layout.Remove(element); s_graphic.Remove(element);
+        }
+        public static bool IsRebuildingLayout() { return s_layouting; }
+        public static bool IsRebuildingGraphics() { return s_graphicing; }
+
+        static bool Valid(ICanvasElement e) { Object o = e as Object; return o != null ? (bool)o : !e.IsDestroyed(); }
+
+        internal static void PerformUpdate()
+        {
+            if (s_layouting || s_graphicing) return;
+            ICanvasElement[] layout = s_layout.ToArray();
+            s_layouting = true;
+            try
+            {
+                for (int u = (int)CanvasUpdate.Prelayout; u <= (int)CanvasUpdate.PostLayout; u++)
+                    foreach (ICanvasElement e in layout) if (Valid(e)) Guard(() => e.Rebuild((CanvasUpdate)u));
+                foreach (ICanvasElement e in layout) if (Valid(e)) Guard(e.LayoutComplete);
+            }
+            finally { s_layouting = false; s_layout.Clear(); }
+            ICanvasElement[] graphic = s_graphic.ToArray();
+            s_graphicing = true;
+            try
+            {
+                for (int u = (int)CanvasUpdate.PreRender; u <= (int)CanvasUpdate.LatePreRender; u++)
+                    foreach (ICanvasElement e in graphic) if (Valid(e)) Guard(() => e.Rebuild((CanvasUpdate)u));
+                foreach (ICanvasElement e in graphic) if (Valid(e)) Guard(e.GraphicUpdateComplete);
+            }
+            finally { s_graphicing = false; s_graphic.Clear(); }
+        }
+
+        static void Guard(System.Action a) { try { a(); } catch (System.Exception ex) { Debug.LogException(ex); } }
+    }
+
+    public interface ILayoutElement
+    {
+        void CalculateLayoutInputHorizontal();
+        void CalculateLayoutInputVertical();
+        float minWidth { get; }
+        float preferredWidth { get; }
+        float flexibleWidth { get; }
+        float minHeight { get; }
+        float preferredHeight { get; }
+        float flexibleHeight { get; }
+        int layoutPriority { get; }
+    }
+
+    public interface ILayoutController
+    {
+        void SetLayoutHorizontal();
+        void SetLayoutVertical();
+    }
+
+    public interface ILayoutGroup : ILayoutController { }
+    public interface ILayoutSelfController : ILayoutController { }
+    public interface ILayoutIgnorer { bool ignoreLayout { get; } }
+
+    public class LayoutElement : UIBehaviour, ILayoutElement, ILayoutIgnorer
+    {
+        public bool ignoreLayout { get; set; }
+        public float minWidth { get; set; } = -1f;
+        public float minHeight { get; set; } = -1f;
+        public float preferredWidth { get; set; } = -1f;
+        public float preferredHeight { get; set; } = -1f;
+        public float flexibleWidth { get; set; } = -1f;
+        public float flexibleHeight { get; set; } = -1f;
+        public int layoutPriority { get; set; } = 1;
+        public void CalculateLayoutInputHorizontal() { }
+        public void CalculateLayoutInputVertical() { }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class LayoutGroup : UIBehaviour, ILayoutElement, ILayoutGroup
+    {
+        public RectOffset padding { get; set; } = new RectOffset();
+        public TextAnchor childAlignment { get; set; }
+        public virtual void CalculateLayoutInputHorizontal() { }
+        public virtual void CalculateLayoutInputVertical() { }
+        public virtual float minWidth { get { return 0f; } }
+        public virtual float preferredWidth { get { return 0f; } }
+        public virtual float flexibleWidth { get { return 0f; } }
+        public virtual float minHeight { get { return 0f; } }
+        public virtual float preferredHeight { get { return 0f; } }
+        public virtual float flexibleHeight { get { return 0f; } }
+        public virtual int layoutPriority { get { return 0; } }
+        public virtual void SetLayoutHorizontal() { }
+        public virtual void SetLayoutVertical() { }
+    }
+
+    public class GridLayoutGroup : LayoutGroup
+    {
+        public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
+        public enum Axis { Horizontal, Vertical }
+        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+        public Corner startCorner { get; set; }
+        public Axis startAxis { get; set; }
+        public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
+        public Vector2 spacing { get; set; }
+        public Constraint constraint { get; set; }
+        public int constraintCount { get; set; } = 2;
+    }
+
+    public struct DrivenRectTransformTracker
+    {
+        public void Add(Object driver, RectTransform rectTransform, DrivenTransformProperties drivenProperties) { }
+        public void Clear() { }
+        public static void StartRecordingUndo() { }
+        public static void StopRecordingUndo() { }
+    }
+}
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    [System.Flags]
+    public enum DrivenTransformProperties
+    {
+        None = 0, All = -1, AnchoredPositionX = 2, AnchoredPositionY = 4, AnchoredPositionZ = 8, Rotation = 16, ScaleX = 32, ScaleY = 64,
+        ScaleZ = 128, AnchorMinX = 256, AnchorMinY = 512, AnchorMaxX = 1024, AnchorMaxY = 2048, SizeDeltaX = 4096, SizeDeltaY = 8192,
+        PivotX = 16384, PivotY = 32768
+    }
+
+    [System.Serializable]
+    public class RectOffset
+    {
+        public RectOffset() { }
+        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+        public int left { get; set; }
+        public int right { get; set; }
+        public int top { get; set; }
+        public int bottom { get; set; }
+        public int horizontal { get { return left + right; } }
+        public int vertical { get { return top + bottom; } }
+    }
+}
