@@ -8,7 +8,6 @@ using UnityStandIn;
 namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-    public enum AdditionalCanvasShaderChannels { None = 0, TexCoord1 = 1, TexCoord2 = 2, TexCoord3 = 4, Normal = 8, Tangent = 16 }
 
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
@@ -28,13 +27,9 @@ namespace UnityEngine
         public Camera worldCamera { get; set; }
         public float planeDistance { get; set; } = 100f;
         public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public bool overrideSorting { get; set; }
-        public bool pixelPerfect { get; set; }
-        public int targetDisplay { get; set; }
         public float referencePixelsPerUnit { get; set; } = 100f;
-        public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
         public float scaleFactor { get { return m_scaleFactor; } set { m_scaleFactor = value > 0f ? value : 1f; FitToScreen(); } }
         public bool isRootCanvas { get { Transform p = transform.parent; return p == null || p.GetComponentInParent<Canvas>() == null; } }
 
@@ -51,8 +46,6 @@ namespace UnityEngine
                 return root;
             }
         }
-
-        public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
 
         /// <summary>The order the canvas is drawn in (higher is drawn later, on top).</summary>
         internal int DrawOrder { get { Canvas r = overrideSorting || isRootCanvas ? this : rootCanvas; return r.m_renderMode == RenderMode.ScreenSpaceOverlay ? r.sortingOrder + 100000 : r.sortingOrder; } }
@@ -115,8 +108,6 @@ namespace UnityEngine
     {
         Color m_color = Color.white;
         float m_alpha = 1f;
-        public bool cull { get; set; }
-        public int absoluteDepth { get { return 0; } }
         public void SetColor(Color color) { m_color = color; }
         public Color GetColor() { return m_color; }
         public void SetAlpha(float alpha) { m_alpha = alpha; }
@@ -164,8 +155,6 @@ namespace UnityEngine
             return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
         }
 
-        public static Rect PixelAdjustRect(RectTransform rectTransform, Canvas canvas) { return rectTransform.rect; }
-        public static Vector2 PixelAdjustPoint(Vector2 point, Transform elementTransform, Canvas canvas) { return point; }
 
         /// <summary>The screen-space box around the rect's corners (host side: where a tap on it lands).</summary>
         internal static Rect ScreenRect(RectTransform rt)

@@ -140,8 +140,6 @@ namespace UnityEngine.UI
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
-        public enum InputType { Standard, AutoCorrect, Password }
-        public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
@@ -158,8 +156,6 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public ContentType contentType { get; set; }
         public LineType lineType { get; set; }
-        public InputType inputType { get; set; }
-        public CharacterValidation characterValidation { get; set; }
         public int characterLimit { get; set; }
         public bool readOnly { get; set; }
         public bool multiLine { get { return lineType != LineType.SingleLine; } }
@@ -184,7 +180,7 @@ namespace UnityEngine.UI
         {
             if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
             if (m_TextComponent != null)
-                m_TextComponent.text = contentType == ContentType.Password || inputType == InputType.Password ? new string(asteriskChar, m_Text.Length) : m_Text;
+                m_TextComponent.text = contentType == ContentType.Password ? new string(asteriskChar, m_Text.Length) : m_Text;
         }
 
         protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }

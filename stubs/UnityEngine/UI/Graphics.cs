@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI graphics (not Unity's code): Graphic, MaskableGraphic, Image, RawImage, Text,
-// Mask and RectMask2D. They keep their state (colour, sprite, texture, text...) and draw nothing.
+// Mask. They keep their state (colour, sprite, texture, text...) and draw nothing.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -24,22 +24,15 @@ namespace UnityEngine.UI
         public virtual Material material { get { return m_Material != null ? m_Material : defaultMaterial; } set { m_Material = value; } }
         public virtual Material materialForRendering { get { return material; } }
         public virtual Texture mainTexture { get { return null; } }
-        public int depth { get { return -1; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
         public CanvasRenderer canvasRenderer { get { CanvasRenderer r = GetComponent<CanvasRenderer>(); return r != null ? r : gameObject.AddComponent<CanvasRenderer>(); } }
 
         public virtual void SetNativeSize() { }
-        public virtual void SetAllDirty() { }
-        public virtual void SetLayoutDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
         public virtual void Rebuild(CanvasUpdate update) { }
         public virtual void LayoutComplete() { }
         public virtual void GraphicUpdateComplete() { }
         public virtual bool Raycast(Vector2 sp, Camera eventCamera) { return isActiveAndEnabled; }
-        public Vector2 PixelAdjustPoint(Vector2 point) { return point; }
-        public Rect GetPixelAdjustedRect() { return rectTransform.rect; }
 
         // No tween is drawn: the cross-fade reaches its end at once.
         public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
@@ -62,20 +55,12 @@ namespace UnityEngine.UI
     public abstract class MaskableGraphic : Graphic
     {
         public bool maskable { get; set; } = true;
-        public bool isMaskingGraphic { get; set; }
-        public virtual void RecalculateMasking() { }
-        public virtual void RecalculateClipping() { }
     }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-        public enum OriginHorizontal { Left, Right }
-        public enum OriginVertical { Bottom, Top }
-        public enum Origin90 { BottomLeft, TopLeft, TopRight, BottomRight }
-        public enum Origin180 { Bottom, Left, Top, Right }
-        public enum Origin360 { Bottom, Right, Top, Left }
 
         [SerializeField] Sprite m_Sprite;
         [System.NonSerialized] Sprite m_OverrideSprite;
@@ -100,7 +85,6 @@ namespace UnityEngine.UI
                 return sprPpu / (c != null ? c.referencePixelsPerUnit : 100f);
             }
         }
-        public bool hasBorder { get { return false; } }
         public override Texture mainTexture { get { return overrideSprite != null ? overrideSprite.texture : null; } }
 
         public override void SetNativeSize()
@@ -140,7 +124,6 @@ namespace UnityEngine.UI
         public int fontSize { get; set; } = 14;
         public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; }
-        public bool alignByGeometry { get; set; }
         public bool supportRichText { get; set; } = true;
         public bool resizeTextForBestFit { get; set; }
         public int resizeTextMinSize { get; set; } = 10;
@@ -160,16 +143,6 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public Graphic graphic { get { return GetComponent<Graphic>(); } }
         public virtual bool MaskEnabled() { return IsActive() && graphic != null; }
-        public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
-        {
-            return !isActiveAndEnabled || RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
-        }
-    }
-
-    public class RectMask2D : UIBehaviour
-    {
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Rect canvasRect { get { return rectTransform.rect; } }
         public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
         {
             return !isActiveAndEnabled || RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);

@@ -8,6 +8,8 @@
 // fields after the same text ("Load From SA:#2"), or else by its current text.
 //
 // Tap: pointer down on the object's screen-rect centre in the next frame, up (and click) in the one after.
+// The events go to the named object even where another covers it (the scene stand-ins have no layout); only a
+// disabled canvas or a CanvasGroup that does not block raycasts, on it or a parent, stops them (logged).
 // Type: a tap, then in the next frame the text replaces the field's text (onValueChanged) and the field
 // ends editing (onEndEdit); an IMGUI field returns the text from its call in that frame.
 // Drag: down at (x1, y1) on the object, five frames of moves to (x2, y2), up there; the drop goes to the
@@ -131,10 +133,31 @@ namespace UnityStandIn
 
         static bool Usable(GameObject go) { return go != null && go.activeInHierarchy; }
 
+        /// <summary>Why a pointer cannot reach the object (a disabled canvas, a CanvasGroup not blocking raycasts), or null.</summary>
+        static string Blocked(GameObject go)
+        {
+            bool groups = true;
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                Canvas c = t.GetComponent<Canvas>();
+                if (c != null && !c.enabled) return "its canvas " + t.name + " is disabled";
+                if (!groups) continue;
+                foreach (CanvasGroup cg in t.GetComponents<CanvasGroup>())
+                {
+                    if (!cg.enabled) continue;
+                    if (!cg.blocksRaycasts) return "CanvasGroup on " + t.name + " does not block raycasts";
+                    if (cg.ignoreParentGroups) groups = false;
+                }
+            }
+            return null;
+        }
+
         static void Down(GameObject target, Vector2 p)
         {
             Input.SetMouse(p, true);
             if (!Usable(target)) return;
+            string why = Blocked(target);
+            if (why != null) { Debug.LogWarning("pointer on " + target.name + " reaches nothing: " + why); return; }
             var ped = new PointerEventData(System) { pointerId = -1, button = PointerEventData.InputButton.Left, position = p, pressPosition = p };
             s_pointer = ped;
             var hit = new RaycastResult { gameObject = target, screenPosition = p };
@@ -268,8 +291,6 @@ namespace UnityStandIn
                 if (c != null && !c.enabled) return false;
                 Mask m = t.GetComponent<Mask>();
                 if (m != null && !m.IsRaycastLocationValid(p, cam)) return false;
-                RectMask2D m2 = t.GetComponent<RectMask2D>();
-                if (m2 != null && !m2.IsRaycastLocationValid(p, cam)) return false;
                 if (!groups) continue;
                 foreach (CanvasGroup cg in t.GetComponents<CanvasGroup>())
                 {

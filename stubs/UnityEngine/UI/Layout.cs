@@ -143,19 +143,6 @@ namespace UnityEngine.UI
         static void Guard(System.Action a) { try { a(); } catch (System.Exception ex) { Debug.LogException(ex); } }
     }
 
-    public interface ILayoutElement
-    {
-        void CalculateLayoutInputHorizontal();
-        void CalculateLayoutInputVertical();
-        float minWidth { get; }
-        float preferredWidth { get; }
-        float flexibleWidth { get; }
-        float minHeight { get; }
-        float preferredHeight { get; }
-        float flexibleHeight { get; }
-        int layoutPriority { get; }
-    }
-
     public interface ILayoutController
     {
         void SetLayoutHorizontal();
@@ -163,42 +150,10 @@ namespace UnityEngine.UI
     }
 
     public interface ILayoutGroup : ILayoutController { }
-    public interface ILayoutSelfController : ILayoutController { }
     public interface ILayoutIgnorer { bool ignoreLayout { get; } }
 
-    public class LayoutElement : UIBehaviour, ILayoutElement, ILayoutIgnorer
-    {
-        public bool ignoreLayout { get; set; }
-        public float minWidth { get; set; } = -1f;
-        public float minHeight { get; set; } = -1f;
-        public float preferredWidth { get; set; } = -1f;
-        public float preferredHeight { get; set; } = -1f;
-        public float flexibleWidth { get; set; } = -1f;
-        public float flexibleHeight { get; set; } = -1f;
-        public int layoutPriority { get; set; } = 1;
-        public void CalculateLayoutInputHorizontal() { }
-        public void CalculateLayoutInputVertical() { }
-    }
-
     [RequireComponent(typeof(RectTransform))]
-    public abstract class LayoutGroup : UIBehaviour, ILayoutElement, ILayoutGroup
-    {
-        public RectOffset padding { get; set; } = new RectOffset();
-        public TextAnchor childAlignment { get; set; }
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
-        public virtual float minWidth { get { return 0f; } }
-        public virtual float preferredWidth { get { return 0f; } }
-        public virtual float flexibleWidth { get { return 0f; } }
-        public virtual float minHeight { get { return 0f; } }
-        public virtual float preferredHeight { get { return 0f; } }
-        public virtual float flexibleHeight { get { return 0f; } }
-        public virtual int layoutPriority { get { return 0; } }
-        public virtual void SetLayoutHorizontal() { }
-        public virtual void SetLayoutVertical() { }
-    }
-
-    public class GridLayoutGroup : LayoutGroup
+    public class GridLayoutGroup : UIBehaviour, ILayoutGroup
     {
         public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
         public enum Axis { Horizontal, Vertical }
@@ -209,39 +164,18 @@ namespace UnityEngine.UI
         public Vector2 spacing { get; set; }
         public Constraint constraint { get; set; }
         public int constraintCount { get; set; } = 2;
+        public TextAnchor childAlignment { get; set; }
+        public virtual void SetLayoutHorizontal() { }
+        public virtual void SetLayoutVertical() { }
     }
 
     public struct DrivenRectTransformTracker
     {
-        public void Add(Object driver, RectTransform rectTransform, DrivenTransformProperties drivenProperties) { }
         public void Clear() { }
-        public static void StartRecordingUndo() { }
-        public static void StopRecordingUndo() { }
     }
 }
 
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-    [System.Flags]
-    public enum DrivenTransformProperties
-    {
-        None = 0, All = -1, AnchoredPositionX = 2, AnchoredPositionY = 4, AnchoredPositionZ = 8, Rotation = 16, ScaleX = 32, ScaleY = 64,
-        ScaleZ = 128, AnchorMinX = 256, AnchorMinY = 512, AnchorMaxX = 1024, AnchorMaxY = 2048, SizeDeltaX = 4096, SizeDeltaY = 8192,
-        PivotX = 16384, PivotY = 32768
-    }
-
-    [System.Serializable]
-    public class RectOffset
-    {
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-        public int left { get; set; }
-        public int right { get; set; }
-        public int top { get; set; }
-        public int bottom { get; set; }
-        public int horizontal { get { return left + right; } }
-        public int vertical { get { return top + bottom; } }
-    }
 }
