@@ -3,9 +3,10 @@
 //
 // PATH is a GameObject path or name as GameObject.Find takes it ("Canvas/Panel/OK"); when no active object
 // has it, it names an IMGUI control of the last OnGUI pass: a Button, Toggle, Label or Window by its text (an
-// image button by its texture's name), and a TextField/TextArea/PasswordField by the text of the nearest
-// Label, Button, Toggle or Window title drawn before it ("login"), with "#2", "#3"... for the second and later
-// fields after the same text ("Load From SA:#2"), or else by its current text.
+// image button by its texture's name; "X#2" is the second control with the text "X"), and a TextField,
+// TextArea or PasswordField by the text of the nearest Label, Button, Toggle or Window title drawn before it
+// ("login"), with "#2", "#3"... for the second and later fields after the same text ("Load From SA:#2"),
+// or else by its current text. The screen print shows each control under the name that finds it.
 //
 // Tap: pointer down on the object's screen-rect centre in the next frame, up (and click) in the one after.
 // The events go to the named object even where another covers it (the scene stand-ins have no layout); only a
@@ -378,6 +379,13 @@ namespace UnityStandIn
             int i = s_lastPass.FindIndex(c => IsField(c) == field && c.Label == name);
             if (i < 0 && field) i = s_lastPass.FindIndex(c => IsField(c) && c.Text == name);
             if (i < 0 && !field) i = s_lastPass.FindIndex(c => IsField(c) && (c.Label == name || c.Text == name));
+            int hash = name.LastIndexOf('#'), n;
+            if (i < 0 && !field && hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
+            {
+                string label = name.Substring(0, hash);
+                for (int k = 0; k < s_lastPass.Count && i < 0; k++)
+                    if (!IsField(s_lastPass[k]) && s_lastPass[k].Label == label && --n == 0) i = k;
+            }
             return i;
         }
 
@@ -434,9 +442,12 @@ namespace UnityStandIn
             if (s_lastPass.Count > 0)
             {
                 sb.Append("[OnGUI]\n");
+                var seen = new Dictionary<string, int>();
                 foreach (GuiControl c in s_lastPass)
                 {
-                    sb.Append("  ").Append(c.Kind).Append(' ').Append(Quote(c.Label));
+                    int n = 0;
+                    if (!IsField(c)) { seen.TryGetValue(c.Label, out n); seen[c.Label] = ++n; }
+                    sb.Append("  ").Append(c.Kind).Append(' ').Append(Quote(n > 1 ? c.Label + "#" + n : c.Label));
                     if (c.Text != null) sb.Append(IsField(c) ? " = " + Quote(c.Kind == "PasswordField" ? new string('*', c.Text.Length) : c.Text) : " " + c.Text);
                     sb.Append('\n');
                 }
