@@ -88,6 +88,7 @@ namespace UnityEngine
 
         internal static Object LoadFile(string file, Type type)
         {
+            if (type == typeof(Audio.AudioMixer)) return Audio.AudioMixer.FromText(Path.GetFileNameWithoutExtension(file), File.ReadAllText(file));
             if (IsAudio(file)) return type.IsAssignableFrom(typeof(AudioClip)) ? AudioClip.FromFile(file) : null;
             if (IsImage(file))
             {

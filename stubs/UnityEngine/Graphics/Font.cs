@@ -27,6 +27,7 @@ namespace UnityEngine
         public Font(string name) { this.name = name; }
 
         public int fontSize { get; internal set; } = 16;
+        public Material material { get; set; }
 
         int SizeOf(int size) { return size > 0 ? size : fontSize; }
 
