@@ -1,0 +1,46 @@
+// Stand-in for Unity's legacy Profiler, QualitySettings and the Android Java bridge (not Unity's code). This is a
+// desktop player: Java objects can be made and called, calls do nothing and typed calls return default(T).
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>The legacy UnityEngine.Profiler: the mono heap is the managed heap's size.</summary>
+    public static class Profiler
+    {
+        public static bool enabled { get; set; }
+        public static uint GetMonoHeapSize() { return (uint)Math.Min(uint.MaxValue, GC.GetTotalMemory(false)); }
+    }
+
+    public static class QualitySettings
+    {
+        public static int masterTextureLimit { get; set; }
+    }
+
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { }
+        public void Call(string methodName, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) { return default(T); }
+        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+        public T GetStatic<T>(string fieldName) { return default(T); }
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}
+
+namespace UnityEngine.Assertions
+{
+    public static class Assert
+    {
+        public static void IsTrue(bool condition, string message = null) { if (!condition) Debug.LogAssertion(message ?? "Assertion failure. Value was False"); }
+    }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    public enum TimeScope { Today, Week, AllTime }
+}

@@ -1,0 +1,214 @@
+// Stand-in for Unity's WWW and WWWForm (not Unity's code): real HTTP (HttpWebRequest) on a pool thread, finished on
+// the main thread at the next frame; a file:// url (or an absolute path) is read at once. HTTP statuses of 400 and
+// above give the error "404 Not Found" and the like; a failed connection gives Unity's error texts.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using UnityStandIn;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        readonly string m_url;
+        bool m_done;
+        byte[] m_bytes = new byte[0];
+        string m_error;
+        Dictionary<string, string> m_headers = new Dictionary<string, string>();
+        AssetBundle m_bundle;
+
+        public WWW(string url) : this(url, (byte[])null, null) { }
+        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+        public WWW(string url, byte[] postData) : this(url, postData, null) { }
+
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        {
+            m_url = url;
+            string path = LocalPath(url);
+            if (path != null) ReadFile(path);
+            else Send(postData, headers ?? new Dictionary<string, string>());
+        }
+
+        /// <summary>No cache here: always downloads.</summary>
+        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc = 0) { return new WWW(url); }
+
+        public string url { get { return m_url; } }
+        public bool isDone { get { return m_done; } }
+        public override bool keepWaiting { get { return !m_done; } }
+        public float progress { get { return m_done ? 1f : 0f; } }
+        public float uploadProgress { get { return m_done ? 1f : 0f; } }
+        public int bytesDownloaded { get { return m_bytes.Length; } }
+        public string error { get { return m_error; } }
+        public byte[] bytes { get { return m_bytes; } }
+        public Dictionary<string, string> responseHeaders { get { return m_headers; } }
+
+        public string text
+        {
+            get
+            {
+                int skip = m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
+            }
+        }
+
+        /// <summary>A new texture from the downloaded image each time, as in Unity.</summary>
+        public Texture2D texture
+        {
+            get
+            {
+                Texture2D tex = new Texture2D(2, 2);
+                LoadImageIntoTexture(tex);
+                return tex;
+            }
+        }
+
+        public void LoadImageIntoTexture(Texture2D texture) { texture.LoadImage(m_bytes); }
+
+        public AudioClip audioClip { get { return GetAudioClip(); } }
+        public AudioClip GetAudioClip(bool threeD = false) { return AudioClip.FromBytes(Path.GetFileNameWithoutExtension(m_url.Split('?')[0]), m_bytes); }
+
+        public AssetBundle assetBundle
+        {
+            get
+            {
+                if (m_bundle == null && m_done && m_error == null) m_bundle = AssetBundle.LoadFromMemory(m_bytes);
+                return m_bundle;
+            }
+        }
+
+        public void Dispose() { }
+
+        public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
+        public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
+
+        static string LocalPath(string url)
+        {
+            if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) return new Uri(url).LocalPath;
+            return url.StartsWith("/") ? url : null;
+        }
+
+        void ReadFile(string path)
+        {
+            if (File.Exists(path)) m_bytes = File.ReadAllBytes(path);
+            else m_error = "Cannot connect to destination host";
+            m_done = true;
+        }
+
+        void Send(byte[] postData, Dictionary<string, string> headers)
+        {
+            Host.IoStarted();
+            ThreadPool.QueueUserWorkItem(_ =>
+            {
+                byte[] body = new byte[0];
+                string error = null;
+                var received = new Dictionary<string, string>();
+                try
+                {
+                    HttpWebRequest req = (HttpWebRequest)WebRequest.Create(m_url);
+                    req.Method = postData != null ? "POST" : "GET";
+                    if (req.RequestUri.IsLoopback) req.Proxy = null;
+                    foreach (var h in headers) SetHeader(req, h.Key, h.Value);
+                    if (postData != null)
+                    {
+                        if (req.ContentType == null) req.ContentType = "application/x-www-form-urlencoded";
+                        using (Stream s = req.GetRequestStream()) s.Write(postData, 0, postData.Length);
+                    }
+                    HttpWebResponse resp;
+                    try { resp = (HttpWebResponse)req.GetResponse(); }
+                    catch (WebException e) when (e.Response is HttpWebResponse) { resp = (HttpWebResponse)e.Response; }
+                    using (resp)
+                    {
+                        using (var ms = new MemoryStream()) { resp.GetResponseStream().CopyTo(ms); body = ms.ToArray(); }
+                        received["STATUS"] = "HTTP/" + resp.ProtocolVersion + " " + (int)resp.StatusCode + " " + resp.StatusDescription;
+                        foreach (string k in resp.Headers.AllKeys) received[k.ToUpperInvariant()] = resp.Headers[k];
+                        if ((int)resp.StatusCode >= 400) error = (int)resp.StatusCode + " " + resp.StatusDescription;
+                    }
+                }
+                catch (WebException e)
+                {
+                    error = e.Status == WebExceptionStatus.NameResolutionFailure ? "Cannot resolve destination host"
+                        : e.Status == WebExceptionStatus.Timeout ? "Request timeout" : "Cannot connect to destination host";
+                }
+                catch (Exception) { error = "Cannot connect to destination host"; }
+                finally
+                {
+                    Host.RunOnMainThread(() => { m_bytes = body; m_error = error; m_headers = received; m_done = true; });
+                    Host.IoEnded();
+                }
+            });
+        }
+
+        static void SetHeader(HttpWebRequest req, string name, string value)
+        {
+            switch (name.ToLowerInvariant())
+            {
+                case "content-type": req.ContentType = value; break;
+                case "user-agent": req.UserAgent = value; break;
+                case "accept": req.Accept = value; break;
+                case "referer": req.Referer = value; break;
+                case "content-length": case "host": case "connection": break;
+                default: req.Headers[name] = value; break;
+            }
+        }
+    }
+
+    public class WWWForm
+    {
+        readonly List<KeyValuePair<string, byte[]>> m_fields = new List<KeyValuePair<string, byte[]>>();
+        readonly List<string> m_fileNames = new List<string>(), m_types = new List<string>();
+        readonly string m_boundary = "standin" + Guid.NewGuid().ToString("N");
+        bool m_files;
+
+        public void AddField(string fieldName, string value) { Add(fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, null); }
+        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
+        {
+            m_files = true;
+            Add(fieldName, contents, fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream");
+        }
+
+        void Add(string name, byte[] value, string file, string type)
+        {
+            m_fields.Add(new KeyValuePair<string, byte[]>(name, value));
+            m_fileNames.Add(file); m_types.Add(type);
+        }
+
+        /// <summary>A new dictionary each time, holding the Content-Type of the data.</summary>
+        public Dictionary<string, string> headers
+        {
+            get
+            {
+                string type = m_files ? "multipart/form-data; boundary=" + m_boundary : "application/x-www-form-urlencoded";
+                return new Dictionary<string, string> { { "Content-Type", type } };
+            }
+        }
+
+        /// <summary>Url-encoded fields, or multipart form data once binary data was added.</summary>
+        public byte[] data
+        {
+            get
+            {
+                if (!m_files)
+                    return Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(f.Value)))));
+                var ms = new MemoryStream();
+                for (int i = 0; i < m_fields.Count; i++)
+                {
+                    string head = "--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + m_fields[i].Key + "\""
+                        + (m_fileNames[i] != null ? "; filename=\"" + m_fileNames[i] + "\"\r\nContent-Type: " + m_types[i] : "") + "\r\n\r\n";
+                    byte[] h = Encoding.UTF8.GetBytes(head);
+                    ms.Write(h, 0, h.Length);
+                    ms.Write(m_fields[i].Value, 0, m_fields[i].Value.Length);
+                    ms.Write(new byte[] { 13, 10 }, 0, 2);
+                }
+                byte[] end = Encoding.UTF8.GetBytes("--" + m_boundary + "--\r\n");
+                ms.Write(end, 0, end.Length);
+                return ms.ToArray();
+            }
+        }
+    }
+}
