@@ -110,6 +110,7 @@ namespace UnityEngine
                 {
                     HttpWebRequest req = (HttpWebRequest)WebRequest.Create(m_url);
                     req.Method = postData != null ? "POST" : "GET";
+                    req.ServicePoint.Expect100Continue = false;
                     if (req.RequestUri.IsLoopback) req.Proxy = null;
                     foreach (var h in headers) SetHeader(req, h.Key, h.Value);
                     if (postData != null)
