@@ -84,6 +84,7 @@ namespace CYDAVIK.Core.Frameworks.V1
                     {
                         // The untyped wrapper records the exception and rethrows it, so the
                         // failure still propagates out of the Unity coroutine.
+                        isRunning = false;
                         throw m_exception;
                     }
                     break;
@@ -93,6 +94,7 @@ namespace CYDAVIK.Core.Frameworks.V1
                 // WaitForSeconds as if it ran the routine directly.
                 yield return coroutine.Current;
             }
+            isRunning = false;
         }
 
         /// <summary>
@@ -170,10 +172,11 @@ namespace CYDAVIK.Core.Frameworks.V1
                     m_ReturnVal = (T)yielded;
                     // The routine ends right after capturing, so the rest of the wrapped
                     // enumerator never runs.
-                    yield break;
+                    break;
                 }
                 yield return coroutine.Current;
             }
+            isRunning = false;
         }
     }
   

@@ -1,0 +1,100 @@
+// The engine rules the project's classes rely on: CYDAVIKBehaviour's OnAwake/OnStart hooks and its
+// coroutine wrappers, run by the Player's frame loop.
+using System;
+using System.Collections;
+using CYDAVIK.Core.Frameworks.V1;
+using UnityEngine;
+using UnityStandIn;
+using LogType = CYDAVIK.Core.Frameworks.V1.LogType;
+using Xunit;
+
+namespace Tests
+{
+    public class FoundationTests
+    {
+        class Probe : CYDAVIKBehaviour
+        {
+            public int awakes, starts;
+            public LogType levelAtAwake;
+            public bool throwOnStart;
+
+            protected override void OnAwake() { awakes++; levelAtAwake = logLevel; }
+
+            protected override void OnStart()
+            {
+                starts++;
+                if (throwOnStart) throw new InvalidOperationException("start failed");
+            }
+
+            public CYDAVIKCoroutine<int> Count() { return StartCYDAVIKCoroutine<int>(CountRoutine()); }
+            public CYDAVIKCoroutine Loop() { return StartCYDAVIKCoroutine(LoopRoutine()); }
+
+            IEnumerator CountRoutine()
+            {
+                yield return new WaitForSeconds(1f);
+                yield return 42;
+                throw new InvalidOperationException("never reached");
+            }
+
+            IEnumerator LoopRoutine()
+            {
+                while (true) yield return null;
+            }
+        }
+
+        [Fact]
+        public void HooksRunOnceInUnityOrderAndAStartFailureIsLoggedNotThrown()
+        {
+            Engine.Empty();
+            Probe probe = new GameObject("probe").AddComponent<Probe>();
+            probe.throwOnStart = true;
+            Assert.Equal((1, 0), (probe.awakes, probe.starts));
+            Assert.Equal(LogType.All, probe.levelAtAwake);
+            Host.RunFrames(3);
+            Assert.Equal((1, 1), (probe.awakes, probe.starts));
+            Assert.Equal(1, Host.ExceptionCount);
+
+            GameObject inactive = new GameObject("inactive");
+            inactive.SetActive(false);
+            Probe late = inactive.AddComponent<Probe>();
+            Host.RunFrames(2);
+            Assert.Equal((0, 0), (late.awakes, late.starts));
+            inactive.SetActive(true);
+            Assert.Equal(1, late.awakes);
+            Host.Frame();
+            Assert.Equal(1, late.starts);
+        }
+
+        [Fact]
+        public void TypedWrapperWaitsCapturesItsValueAndEnds()
+        {
+            Engine.Empty();
+            Probe probe = new GameObject("probe").AddComponent<Probe>();
+            CYDAVIKCoroutine<int> count = probe.Count();
+            Assert.True(count.isRunning);
+            Host.RunSeconds(0.5f);
+            Assert.True(count.isRunning);
+            Host.RunSeconds(1f);
+            Assert.False(count.isRunning);
+            Assert.Equal(42, count.Value);
+            Assert.Equal(0, Host.ExceptionCount);
+        }
+
+        [Fact]
+        public void UntypedWrapperStopsWhenAskedAndDiesWithItsObject()
+        {
+            Engine.Empty();
+            Probe probe = new GameObject("probe").AddComponent<Probe>();
+            CYDAVIKCoroutine stopped = probe.Loop();
+            CYDAVIKCoroutine orphan = probe.Loop();
+            Host.RunFrames(2);
+            stopped.Stop();
+            Host.RunFrames(2);
+            Assert.False(stopped.isRunning);
+            Assert.Equal(1, UnityStandIn.Coroutines.Count);
+            probe.gameObject.SetActive(false);
+            Assert.Equal(0, UnityStandIn.Coroutines.Count);
+            Assert.True(orphan.isRunning);
+        }
+    }
+}
