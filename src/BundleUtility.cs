@@ -4,7 +4,6 @@ using System;
 using UnityEngine.UI;
 using System.Collections;
 using Newtonsoft.Json;
-using CYDAVIK.Core.V1.Frameworks.Data;
 using CYDAVIK.Core.V1.Bundles;
 
 public class BundleUtility : MonoBehaviour

@@ -42,7 +42,7 @@ namespace CYDAVIK.Memory.V1
    
         }
 
-        protected void OnAssetsTextLoaded(bool isSuccess, TextAsset assetLoaded, AssetBundleRequest request)
+        protected void OnAssetsTextLoaded(bool isSuccess, TextAsset assetLoaded, CYDAVIK.Assets.V2.AssetBundleRequest request)
         {
             if (isSuccess)
             {

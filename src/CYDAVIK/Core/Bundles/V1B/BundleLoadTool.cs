@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CYDAVIK.Core.V1.Bundles;
-using CYDAVIK.Utility.V1.Logging;
 using UnityEngine;
 
 namespace CYDAVIK.Core.Bundles.V1B

@@ -1,4 +1,3 @@
-using CYDAVIK.Utility.V1.Logging;
 using System;
 using UnityEngine;
 

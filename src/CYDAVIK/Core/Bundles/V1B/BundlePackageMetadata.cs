@@ -1,4 +1,3 @@
-using CYDAVIK.Core.V1.Placeholders;
 using Newtonsoft.Json;
 using System;
 using UnityEngine;

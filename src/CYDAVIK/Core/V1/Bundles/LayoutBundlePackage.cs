@@ -1,4 +1,3 @@
-using CYDAVIK.Core.V1.Placeholders;
 using UnityEngine;
 
 namespace CYDAVIK.Core.V1.Bundles
