@@ -76,6 +76,7 @@ public class BatchDownloader<Key>
 
 		if (m_urls.Count == 0)
 		{
+			Finish();
 			OnComplete(this, true);
 		}
 		else
@@ -96,7 +97,7 @@ public class BatchDownloader<Key>
 		} else {
 			// Setup the file download.
 
-			var request = new HTTPRequest(new Uri(url), HTTPMethods.Post, DownloadCompleteInternal);
+			var request = new HTTPRequest(new Uri(url), HTTPMethods.Get, DownloadCompleteInternal);
 			request.Send();
 		}
 	}
@@ -148,7 +149,7 @@ public class BatchDownloader<Key>
 	{
 		try
 		{
-			if (!response.IsSuccess)
+			if (response == null || !response.IsSuccess)
 			{
 				Finish();
 

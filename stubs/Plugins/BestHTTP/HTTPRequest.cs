@@ -1,7 +1,7 @@
 // Stand-in for the BestHTTP plug-in (not its code): real HTTP through System.Net on a background thread.
 // Fields go as application/x-www-form-urlencoded, or multipart/form-data once binary data is added. The
-// response is set on the background thread (so code that waits on it works); State and the callback follow
-// on the main thread at the next frame. Any HTTP answer, 4xx/5xx included, finishes as Finished.
+// response and State are set on the background thread (so code that waits on them works); the callback
+// follows on the main thread at the next frame. Any HTTP answer, 4xx/5xx included, finishes as Finished.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -78,12 +78,9 @@ namespace BestHTTP
             }
             catch (WebException e) { state = e.Status == WebExceptionStatus.Timeout ? HTTPRequestStates.TimedOut : HTTPRequestStates.Error; }
             catch (Exception) { state = HTTPRequestStates.Error; }
-            Host.RunOnMainThread(() =>
-            {
-                Host.IoEnded();
-                State = state;
-                if (m_callback != null) m_callback(this, Response);
-            });
+            State = state;
+            Host.RunOnMainThread(() => { if (m_callback != null) m_callback(this, Response); });
+            Host.IoEnded();
         }
 
         byte[] Body(HttpWebRequest req)

@@ -22,9 +22,12 @@ namespace CYDAVIK.Bundles.V2
                     return m_instance;
                 }
 
-                if (FindObjectsOfType(typeof(BundleLoadTool)).Length > 1)
+                if (FindObjectsOfType(typeof(BundleLoadTool)).Length >= 1)
                 {
-                    Debug.LogError("In the scene more then one bundleLoadTool");
+                    if (FindObjectsOfType(typeof(BundleLoadTool)).Length > 1)
+                    {
+                        Debug.LogError("In the scene more then one bundleLoadTool");
+                    }
                     m_instance = (BundleLoadTool)FindObjectOfType(typeof(BundleLoadTool));
                     return m_instance;
                 }
@@ -132,7 +135,7 @@ namespace CYDAVIK.Bundles.V2
 
         private void DownloadFinished(AssetBundle assetBundle, BundleManifest bundleManifest)
         {
-            AssetBundleContainer.Add(assetBundle.name, assetBundle);
+            AssetBundleContainer[bundleManifest.Key] = assetBundle;
             if (m_OnSuccess.ContainsKey(bundleManifest))
             {
                 if (m_OnSuccess[bundleManifest] != null)

@@ -17,7 +17,10 @@ namespace CYDAVIK.Bundles.V2
                 {
                     if (FindObjectsOfType(typeof(BundleManager)).Length >= 1)
                     {
-                        Debug.LogError("In the scene more then one BundleManager");
+                        if (FindObjectsOfType(typeof(BundleManager)).Length > 1)
+                        {
+                            Debug.LogError("In the scene more then one BundleManager");
+                        }
                         m_instance = (BundleManager)FindObjectOfType(typeof(BundleManager));
                         return m_instance;
                     }
@@ -61,7 +64,7 @@ namespace CYDAVIK.Bundles.V2
             using (WWW www = wwwFunc.Invoke())
             {
                 yield return www;
-                if (!string.IsNullOrEmpty(www.error))
+                if (!string.IsNullOrEmpty(www.error) || www.assetBundle == null)
                 {
                     downloadFailed(bundleManifest);
                     yield break;

@@ -76,7 +76,7 @@ namespace CYDAVIK.Core.Bundles.V1B
 				if (string.IsNullOrEmpty(www.error))
 				{
 					bundle = www.assetBundle;
-					m_bundles.Add(www.url, bundle);
+					m_bundles.Add(data.m_url, bundle);
 				}
 				else
 				{
@@ -90,7 +90,7 @@ namespace CYDAVIK.Core.Bundles.V1B
 			BundlePackage bundledPackage = null;
 			Debug.Log("bundle url: " + data.m_url + " bundle type: " + data.m_bundleType);
 
-			if (m_pendingObjects.ContainsKey(data.m_url))
+			if (bundle != null)
 			{
 				switch (data.m_bundleType)
 				{
@@ -124,11 +124,19 @@ namespace CYDAVIK.Core.Bundles.V1B
 				}
 			}
 
-			success(bundledPackage);
+			if (bundledPackage != null)
+			{
+				success(bundledPackage);
+			}
+			else
+			{
+				fail(data);
+			}
 
 			if (bundle != null)
 			{
 				bundle.Unload(false);
+				m_bundles.Remove(data.m_url);
 			}
 		}
 

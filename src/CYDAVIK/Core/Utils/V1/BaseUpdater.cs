@@ -43,13 +43,13 @@ namespace CYDAVIK.Core.Utils.V1
 
             CreateQueue(urls.ToArray(), (url) =>
             {
-                Download(url, pathToSave);
+                StartCoroutine(Download(url, pathToSave));
             });
         }
 
         protected void CreateQueue(string[] urls, Action<string> download)
         {
-            if (urls.Length <= queueSize)
+            if (queueSize <= 0 || urls.Length <= queueSize)
             {
                 foreach (string old  in urls)
                 {

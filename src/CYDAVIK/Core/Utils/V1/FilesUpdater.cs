@@ -14,14 +14,14 @@ namespace CYDAVIK.Core.Utils.V1
 			yield return null;
 
 			var response = UrlExtensions.DownloadContent(new Uri(url));
+			SaveFile(response.GetFilename(), pathToSave, response.Data);
+
 			m_downloadedFiles++;
 			CheckProgress();
 
-			SaveFile(response.GetFilename(), pathToSave, response.Data);
-
 			CheckQueue((s) =>
 			{
-				Download(s, pathToSave);
+				StartCoroutine(Download(s, pathToSave));
 			});
 
 		}

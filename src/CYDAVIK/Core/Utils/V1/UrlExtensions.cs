@@ -13,7 +13,7 @@ namespace CYDAVIK.Core.Utils.V1
 			var request = new HTTPRequest(url);
 			request.Send();
 
-			while (request.Response == null || string.IsNullOrEmpty(request.Response.DataAsText))
+			while (request.State < HTTPRequestStates.Finished)
 			{
 				Thread.Sleep(100);
 			}

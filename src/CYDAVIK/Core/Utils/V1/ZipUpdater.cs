@@ -61,6 +61,12 @@ namespace CYDAVIK.Core.Utils.V1
                     }
                 }
             }
+
+            CheckProgress();
+            CheckQueue((s) =>
+            {
+                StartCoroutine(Download(s, pathToSave));
+            });
         }
 
         private void SaveArchieveEntries(ZipFile zipFile, string pathToSave)

@@ -48,7 +48,7 @@ namespace CYDAVIK.Core.Utils.V2
 
         protected void CreateQueue(string[] urls, Action<string> download)
         {
-            if (urls.Length <= queueSize)
+            if (queueSize <= 0 || urls.Length <= queueSize)
             {
                 foreach (string old  in urls)
                 {

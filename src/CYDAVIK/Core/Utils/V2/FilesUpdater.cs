@@ -9,10 +9,10 @@ namespace CYDAVIK.Core.Utils.V2
         protected override void Download(string url, string pathToSave)
         {
             var response = UrlExtensions.DownloadContent(new Uri(url));
+            SaveFile(response.GetFilename(), pathToSave, response.Data);
+
             m_downloadedFiles++;
             CheckProgress();
-
-            SaveFile(response.GetFilename(), pathToSave, response.Data);
 
             CheckQueue((s) =>
             {

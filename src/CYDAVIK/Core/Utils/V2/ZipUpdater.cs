@@ -13,9 +13,6 @@ namespace CYDAVIK.Core.Utils.V2
         protected override void Download(string url, string pathToSave)
         {
             var response = UrlExtensions.DownloadContent(new Uri(url));
-			m_downloadedFiles++;
-			CheckProgress ();
-
             using (var ms = new MemoryStream(response.Data))
             {
                 using (var zipFile = ZipFile.Read(ms))
@@ -23,6 +20,9 @@ namespace CYDAVIK.Core.Utils.V2
                     SaveArchieveEntries(zipFile, pathToSave);
                 }
             }
+
+			m_downloadedFiles++;
+			CheckProgress ();
 
             CheckQueue((s) => {
               Download(s, pathToSave);
