@@ -117,7 +117,7 @@ namespace CYDAVIK.Assets.V2 {
 			AssetBundle bundle =  BundleLoadTool.Instance.GetAssetBundle(manifest.Key);
 			UnityEngine.Object[] assets = bundle.LoadAllAssets();
 
-			var assetLoaded =  (T) assets.First(asset => asset.name == requestInfo.assetName);
+			var assetLoaded =  (T) assets.FirstOrDefault(asset => asset.name == requestInfo.assetName);
 
 			bool found = true;
 
@@ -350,7 +350,7 @@ namespace CYDAVIK.Assets.V2 {
 			}
 
 			try{
-				if(callback!=null) callback(true, creatingObject, requestInfo);
+				if(callback!=null) callback(creatingObject != null, creatingObject, requestInfo);
 			}catch( Exception e ){
 				//This code calls when user callback function handled  with errors
 				//We need catch errors for this cases because this errors under our responsibility 

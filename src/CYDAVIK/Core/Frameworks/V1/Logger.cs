@@ -173,7 +173,7 @@ namespace CYDAVIK.Core.Frameworks.V1
             logData.Append("[Message] " + message + "\r\n");
             if (args != null)
             {
-                logData.Append(string.Format("[Data] {0}", args));
+                logData.Append("[Data] " + string.Join(", ", args) + "\r\n");
             }
             logData.Append("[StackTrace] " + Environment.StackTrace + "\r\n");
             Logger.WriteLineToFile("------------------------------------------------------------------------------------");
