@@ -1,7 +1,8 @@
 // Stand-in for Unity's AssetBundle, AssetBundleRequest, AssetBundleCreateRequest and Caching (not Unity's code): a
 // bundle is a plain zip archive whose entries are its assets by name with their extension: text -> TextAsset,
 // png/jpg -> Texture2D or Sprite, wav/mp3 -> AudioClip, and "<name>.prefab" holding the name of a prefab the host
-// registered (Host.RegisterPrefab) -> that prefab. Loads finish at once.
+// registered (Host.RegisterPrefab) -> that prefab. Loads finish at once; a bundle WWW downloads is named after
+// its file, as a built bundle is.
 using System;
 using System.Collections.Generic;
 using System.IO;

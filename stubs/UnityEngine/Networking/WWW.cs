@@ -75,7 +75,8 @@ namespace UnityEngine
         {
             get
             {
-                if (m_bundle == null && m_done && m_error == null) m_bundle = AssetBundle.LoadFromMemory(m_bytes);
+                if (m_bundle == null && m_done && m_error == null && (m_bundle = AssetBundle.LoadFromMemory(m_bytes)) != null)
+                    m_bundle.name = Path.GetFileName(m_url.Split('?')[0]);
                 return m_bundle;
             }
         }

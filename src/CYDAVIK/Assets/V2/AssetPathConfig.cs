@@ -17,6 +17,13 @@ namespace CYDAVIK.Assets.V2 {
 
         AssetPathConfig ()
         {
+            // The build's setting (Resources/AssetPathConfig) overrides the defaults above.
+            TextAsset setting = Resources.Load<TextAsset>("AssetPathConfig");
+            if ( setting != null )
+            {
+                Newtonsoft.Json.JsonConvert.PopulateObject(setting.text, this);
+            }
+
             if ( !Application.isEditor && defaultAssetBundleSource == AssetSourceType.BUNDLE_FROM_LOCAL_REPOSITORY )
             {
                 Error.V1.ErrorHandler.TrackError(

@@ -1,0 +1,76 @@
+// The asset side: bundle loaders (V2, V1B, the V1 bundled system), asset storage by key and variant,
+// fonts restored from a font bundle, memory release, error reports, downloads and the updaters run by
+// the app's start.
+using System;
+using System.IO;
+using System.Text;
+using CYDAVIK;
+using CYDAVIK.Core;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+using V2 = CYDAVIK.Bundles.V2;
+using V1B = CYDAVIK.Core.Bundles.V1B;
+
+namespace Tests
+{
+    public class AssetTests
+    {
+        /// <summary>A zip (the stand-in's bundle) with the named text entries, in a fresh temp folder; its file
+        /// url. With one argument, a plain text file instead.</summary>
+        static string Zip(params string[] nameThenText)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"), "bundle.unity3d");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            if (nameThenText.Length == 1) File.WriteAllText(path, nameThenText[0]);
+            else
+                using (var zip = new Ionic.Zip.ZipFile())
+                {
+                    for (int i = 0; i < nameThenText.Length; i += 2) zip.AddEntry(nameThenText[i], Encoding.UTF8.GetBytes(nameThenText[i + 1]));
+                    zip.Save(path);
+                }
+            return "file://" + path;
+        }
+
+        [Fact]
+        public void V2LoaderKeepsABundleUnderItsManifestKeyUsesTheToolInTheSceneAndFailsWithoutABundle()
+        {
+            Engine.Empty();
+            V2.BundleLoadTool placed = new GameObject("tool").AddComponent<V2.BundleLoadTool>();
+            Assert.Same(placed, V2.BundleLoadTool.Instance);
+            Assert.Empty(Host.Lines.FindAll(l => l.Contains("more then one")));
+
+            int ok = 0, failed = 0;
+            var manifest = new V2.BundleManifest { Key = "songs", Url = Zip("lyrics.json", "{}"), PackageType = PackageType.TEMPORARY };
+            placed.LoadAllBundles(manifest, () => ok++, () => failed++);
+            Assert.True(Host.RunUntil(() => ok + failed > 0, 2f));
+            Assert.Equal((1, 0), (ok, failed));
+            Assert.Equal("{}", ((TextAsset)placed.GetAssetFromBundle("songs", "lyrics")).text);
+
+            var broken = new V2.BundleManifest { Key = "broken", Url = Zip("not a bundle"), PackageType = PackageType.PERMANENT };
+            placed.LoadAllBundles(broken, () => ok++, () => failed++);
+            Assert.True(Host.RunUntil(() => failed > 0, 2f));
+            Assert.Null(placed.GetAssetBundle("broken"));
+        }
+
+        [Fact]
+        public void V1BManagerExtractsThePackageOfADownloadedBundleAndReportsAFailedOne()
+        {
+            Engine.Empty();
+            Host.RegisterPrefab("VoicePack", () => new GameObject("VoicePack", typeof(V1B.AudioBundlePackage)));
+            V1B.BundleManager manager = V1B.BundleManager.Create();
+            V1B.BundlePackage got = null;
+            V1B.BundlePackageMetadata failed = null;
+            var meta = new V1B.BundlePackageMetadata { m_packageName = "VoicePack", m_url = Zip("VoicePack.prefab", "VoicePack"), m_bundleType = BundledContentType.AUDIO };
+            manager.StartCoroutine(manager.DownloadBundle(meta, p => got = p, m => failed = m));
+            Assert.True(Host.RunUntil(() => got != null || failed != null, 2f));
+            Assert.IsType<V1B.AudioBundlePackage>(got);
+
+            var missing = new V1B.BundlePackageMetadata { m_packageName = "Gone", m_url = "file:///nonexistent/gone.zip", m_packageType = PackageType.TEMPORARY };
+            manager.StartCoroutine(manager.DownloadBundle(missing, p => got = null, m => failed = m));
+            Assert.True(Host.RunUntil(() => failed != null, 2f));
+            Assert.Same(missing, failed);
+            Assert.NotNull(got);
+        }
+    }
+}
