@@ -78,6 +78,6 @@ public class BundleUtility : MonoBehaviour
 
         m_bundledSystem.Initialize(bsContainer.m_manifest, bsContainer.m_metadata);
 
-        Debug.LogError("Requirements needed");
+        success();
     }
 }

@@ -72,5 +72,21 @@ namespace Tests
             Assert.Same(missing, failed);
             Assert.NotNull(got);
         }
+
+        [Fact]
+        public void BundleUtilityLoadsABundledSystemManifestAndPointsItsPackagesAtTheBundle()
+        {
+            Engine.Empty();
+            string json = Zip("{\"manifest\":{\"packages\":[{\"m_packageName\":\"songs\",\"m_bundleType\":\"AUDIO\"},{\"m_packageName\":\"art\"}]},"
+                + "\"metadata\":{\"platform\":\"ANDROID\",\"site_area\":7,\"is_required\":true}}");
+            int done = 0;
+            BundleUtility.instance.BundleLoader(json, "http://127.0.0.1/songs.unity3d", () => done++, null, () => done += 10);
+            Assert.True(Host.RunUntil(() => done > 0, 2f));
+            Assert.Equal(1, done);
+            var system = BundleUtility.instance.bundledSystem;
+            Assert.Equal(7u, system.metadata.m_siteArea);
+            Assert.All(system.manifest.m_packages, p => Assert.Equal("http://127.0.0.1/songs.unity3d", p.m_url));
+            Assert.Equal(BundledContentType.AUDIO, system.manifest.m_packages[0].m_bundleType);
+        }
     }
 }
