@@ -155,7 +155,7 @@ namespace CYDAVIK.Fonts.V1
 
 		private void RestoreAllFonts()
 		{
-			if (m_selectedLanguageName != ENG_LANG_CODE)
+			if (m_selectedLanguageName != ENG_LANG_CODE && m_fontHolders.ContainsKey(FOREIGN_FONT_KEY))
 			{
 				RestoreForeignFonts();
 			}
@@ -198,7 +198,7 @@ namespace CYDAVIK.Fonts.V1
 					}
 				}
 
-				bool useEnglishFonts = (m_isFontAbsentInAllDictionaries == false) || tempFontInfo.m_fontName == ARIAL_FONT;
+				bool useEnglishFonts = m_isNotFoundInNonEnglishDIctionary || tempFontInfo.m_fontName == ARIAL_FONT;
 
 				if (useEnglishFonts == true)
 				{
@@ -206,7 +206,7 @@ namespace CYDAVIK.Fonts.V1
 				}
 				else if (m_isNotFoundInNonEnglishDIctionary == false)
 				{
-					RestoreFontOnObject(tempFontInfo, m_foreignFonts, m_foreignFontAssets);
+					RestoreFontOnObject(tempFontInfo, fonsDict, textMeshPropFonts);
 				}
 			}
 		}
