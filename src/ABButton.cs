@@ -2,7 +2,6 @@ using CYDAVIK.Core.V1.Forms;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using CYDAVIK.Core.V1.Frameworks.Faceted;
 
 public class ABButton : MonoBehaviour
 {

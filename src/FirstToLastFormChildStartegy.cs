@@ -59,7 +59,7 @@ public class FirstToLastFormChildStartegy : FormChildBuildStartegy
         if (answerCount <= 1)
         {
             Debug.LogError("Only One Answer in question card");
-            return Vector3.zero + (lastAnswer.localPosition - firstAnswer.localPosition) / 2;
+            return firstAnswer.localPosition + (lastAnswer.localPosition - firstAnswer.localPosition) / 2;
         }
 
         return firstAnswer.localPosition + (float)answerIndex * (lastAnswer.localPosition - firstAnswer.localPosition) / (float)(answerCount - 1);

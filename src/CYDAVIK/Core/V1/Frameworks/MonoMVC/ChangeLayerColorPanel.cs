@@ -1,7 +1,6 @@
 using CYDAVIK.Core.V1.Doodle;
 
 using UnityEngine;
-using CYDAVIK.Core.V1.Networking;
 using CYDAVIK.Core.V1.Utils;
 
 namespace CYDAVIK.Core.V1.Frameworks.MonoMVC

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CYDAVIK.Core.V1.Networking;
 using CYDAVIK.Core.V1.Utils;
 
 namespace CYDAVIK.Core.V1.Frameworks.MonoMVC

@@ -70,6 +70,11 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
             }
         }
 
+        public void Run<T>(T inputCommand) where T : InputCommand
+        {
+            this.Run((InputCommand)inputCommand);
+        }
+
         [Obsolete("EvaluateInputCommand is deprecated, please use Run instead.")]
         public void EvaluateInputCommand(InputCommand inputCommand)
         {

@@ -1,10 +1,8 @@
 using UnityEngine;
 
-using CYDAVIK.Core.V1.Frameworks.Faceted;
 using CYDAVIK.Core.V1.Forms;
 using CYDAVIK.Core.V1.Frameworks.Serialization;
 
-using CYDAVIK.WebServices.V1.Network;
 
 namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
 {

@@ -4,6 +4,7 @@ using UnityEngine;
 using System.IO;
 using System;
 using System.Security.Cryptography;
+using CYDAVIK.Core.V1.Frameworks.Serialization;
 
 namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
 {

@@ -5,7 +5,6 @@
  * OnLastVisualEffectPlayed reports to the facade that the last command pack has been shown.
  */
 using UnityEngine;
-using CYDAVIK.Core.V1.Frameworks.ParallelTasks;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
 
 namespace CYDAVIK.Core.V1.Frameworks.MonoMVC

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC; 
 using CYDAVIK.Core.V1.Frameworks.Serialization;
-using CYDAVIK.Core.V1.Frameworks.MonoMVC.Services;
 using CYDAVIK.Core.V1.Navigation; 
 using UnityEngine;
 using UnityEngine.UI; 

@@ -101,7 +101,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization{
             return ++lastInstanceId;
         }
 
-		public MonoMVC.SerializableObject LoadObjectInFolder(DocumentFolderType documentFolderType,string modelName,string subFolderName,string documentName,ref string errorMessage, Type recomendedType)
+		public MonoMVC.SerializableObject LoadObjectInFolder(MonoMVC.DocumentFolderType documentFolderType,string modelName,string subFolderName,string documentName,ref string errorMessage, Type recomendedType = null)
 		{
 
             

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 using CYDAVIK.Core.V1.Forms;
-using CYDAVIK.Core.V1.Frameworks.Faceted;
 using CYDAVIK.Core.V1.Frameworks.Serialization;
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using CYDAVIK.Core.V1.Frameworks.Serialization;
 
-using CYDAVIK.Core.V1.Frameworks.Assets;
 
 namespace CYDAVIK.Core.V1.Frameworks.MonoMVC.ConfigExamples
 {

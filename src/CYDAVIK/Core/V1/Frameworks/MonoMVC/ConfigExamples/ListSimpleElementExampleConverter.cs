@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using CYDAVIK.Core.V1.Frameworks.Serialization;
+using CustomTypeDescriptor = CYDAVIK.Core.V1.Frameworks.Serialization.CustomTypeDescriptor;
 using UnityEngine;
 
 namespace CYDAVIK.Core.V1.Frameworks.MonoMVC.ConfigExamples

@@ -8,6 +8,7 @@
 using System;
 using System.ComponentModel;
 using CYDAVIK.Core.V1.Frameworks.Serialization;
+using CustomTypeDescriptor = CYDAVIK.Core.V1.Frameworks.Serialization.CustomTypeDescriptor;
 using UnityEngine;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC.ConfigExamples;
 
