@@ -44,7 +44,7 @@ public class AlphaAnimate : MarkerFormPSD
 			animateStarted = false;
 		}
 
-		float alpha = (endAlpha - startAlpha) / animateTime * (currentTime-startTime);
+		float alpha = startAlpha + (endAlpha - startAlpha) / animateTime * (currentTime-startTime);
 		var process = new Color(1, 1, 1, alpha);
 		GetComponent<Renderer>().material.color = process;
 	}

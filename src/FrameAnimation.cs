@@ -25,7 +25,7 @@ public class FrameAnimation : MarkerFormPSD
 
 	void OnEnable()
 	{
-		enableTime = Time.deltaTime;
+		enableTime = Time.time;
 		rend = GetComponent<UnityEngine.Renderer> ();
 
 		if (maxFrame < -1)
@@ -43,7 +43,7 @@ public class FrameAnimation : MarkerFormPSD
 		{
 			int frameM = frameDest % N;
 			int frameN = frameDest / N;
-			rend.material.mainTextureOffset = new Vector2((float)(frameM) / (float)N, (1f - (float)(frameN) / (float)M));
+			rend.material.mainTextureOffset = new Vector2((float)(frameM) / (float)N, (1f - (float)(frameN + 1) / (float)M));
 			rend.material.mainTextureScale = new Vector2(1f/N, 1f/M);
 		}
 	}

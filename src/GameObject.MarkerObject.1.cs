@@ -56,15 +56,15 @@ public class MarkerFormPSD : MonoBehaviour
 		PSD_PARAM_COUNT_MAX = max;
 		bool res = true;
 		
-		if(paramsListFloat.Count < PSD_PARAM_COUNT_MIN)
+		if(param.Count < PSD_PARAM_COUNT_MIN)
 		{
-			Debug.LogError(GetType().Name+": Can not set up parameter from PSD paramsListFloat.Count = "+ paramsListFloat.Count+" in obj = "+gameObject.name+" Count must be min =  "+PSD_PARAM_COUNT_MIN+" so value became default");
+			Debug.LogError(GetType().Name+": Can not set up parameter from PSD paramsListFloat.Count = "+ param.Count+" in obj = "+gameObject.name+" Count must be min =  "+PSD_PARAM_COUNT_MIN+" so value became default");
 			res = false;
 		}
 		
-		if(paramsListFloat.Count > PSD_PARAM_COUNT_MAX && PSD_PARAM_COUNT_MIN>=0)
+		if(param.Count > PSD_PARAM_COUNT_MAX && PSD_PARAM_COUNT_MAX>=0)
 		{
-			Debug.LogError(GetType().Name+": Can not set up parameter from PSD paramsListFloat.Count = "+ paramsListFloat.Count+" in obj = "+gameObject.name+" Count must be max =  "+PSD_PARAM_COUNT_MAX+" so value became default");
+			Debug.LogError(GetType().Name+": Can not set up parameter from PSD paramsListFloat.Count = "+ param.Count+" in obj = "+gameObject.name+" Count must be max =  "+PSD_PARAM_COUNT_MAX+" so value became default");
 			res = false;
 		}
 		return res;

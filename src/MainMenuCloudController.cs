@@ -11,7 +11,7 @@ public class MainMenuCloudController : MonoBehaviour
 
     void Start()
     {
-        m_basePosition = transform.localPosition;
+        m_basePosition = transform.position;
 
         m_camera = FindObjectOfType<Camera>();
     }
@@ -33,6 +33,6 @@ public class MainMenuCloudController : MonoBehaviour
             viewport.x += Mathf.Lerp(1.0f, 0.0f, (m_interpolation - 0.50f) / 0.50f);
         }
 
-        transform.localPosition = m_camera.ViewportToWorldPoint(viewport);
+        transform.position = m_camera.ViewportToWorldPoint(viewport);
     }
 }

@@ -8,7 +8,6 @@ using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using CYDAVIK.Core.V1.Frameworks.ParallelTasks;
-using CYDAVIK.Core.V1.Frameworks.Promises;
 
 public class Door : MonoBehaviour {
 	[Signal]

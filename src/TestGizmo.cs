@@ -41,7 +41,7 @@ public class TestGizmo : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.IBe
         UnityEngine.Vector2 cur = ped.position - pos;
         angle = (UnityEngine.Mathf.Atan2(cur.y, cur.x) - startAngle) * UnityEngine.Mathf.Rad2Deg;
 
-        UnityEngine.Quaternion qua = UnityEngine.Quaternion.AngleAxis(angle - startAngle, transform.forward);
+        UnityEngine.Quaternion qua = UnityEngine.Quaternion.AngleAxis(angle, transform.forward);
         qua.y = 0;
         qua.eulerAngles = new UnityEngine.Vector3(0, 0, qua.eulerAngles.z);
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's legacy Animation and AnimationState (not Unity's code): playing a clip runs it for its
-// length in game time and sends its events as messages at their times (and the scene stand-in's events for the
-// clip, see UnityStandIn.AnimationEvents); properties are not animated.
+// length in game time, samples its curves onto the bound properties each frame (and at its end), and sends its
+// events as messages at their times (and the scene stand-in's events for the clip, see UnityStandIn.AnimationEvents).
 using System.Collections;
 using System.Collections.Generic;
 using UnityStandIn;
@@ -108,6 +108,7 @@ namespace UnityEngine
             {
                 if (!Current(gen)) return;
                 WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : s.clip.wrapMode != WrapMode.Default ? s.clip.wrapMode : wrapMode;
+                s.clip.Sample(gameObject, len);
                 if (mode == WrapMode.Loop && len > 0f) { s.m_time = 0f; Run(s); }
                 else if (mode != WrapMode.ClampForever) { s.m_playing = false; s.m_time = 0f; }
             });
@@ -119,5 +120,6 @@ namespace UnityEngine
         void Awake() { foreach (AnimationState s in m_states) { s.m_playing = false; s.m_time = 0f; } }
         void OnEnable() { if (playAutomatically && clip != null) Play(); }
         void OnDisable() { Stop(); m_generation++; }
+        void LateUpdate() { foreach (AnimationState s in m_states) if (s.m_playing) s.clip.Sample(gameObject, s.time); }
     }
 }

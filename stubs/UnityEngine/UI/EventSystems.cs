@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.EventSystems (not Unity's code): event data, handler interfaces,
-// ExecuteEvents, EventTrigger, UIBehaviour and the EventSystem with a raycast over the UI graphics.
+// ExecuteEvents, EventTrigger, UIBehaviour, PhysicsRaycaster and the EventSystem with a raycast over the UI graphics.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -230,6 +230,36 @@ namespace UnityEngine.EventSystems
         public virtual Camera eventCamera { get { return null; } }
     }
 
+    /// <summary>Hits, nearest first, the enabled mesh colliders in front of its camera whose mesh bounds, seen from the
+    /// camera, hold the screen point (there is no physics: the bounds stand for the shape).</summary>
+    [RequireComponent(typeof(Camera))]
+    public class PhysicsRaycaster : BaseRaycaster
+    {
+        public override Camera eventCamera { get { return GetComponent<Camera>(); } }
+
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        {
+            Camera cam = eventCamera;
+            var hits = new List<RaycastResult>();
+            foreach (MeshCollider c in FindObjectsOfType<MeshCollider>())
+            {
+                if (!c.enabled || c.sharedMesh == null || !c.gameObject.activeInHierarchy) continue;
+                Bounds b = c.sharedMesh.bounds;
+                Vector3 lo = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), hi = -lo;
+                for (int k = 0; k < 8; k++)
+                {
+                    Vector3 corner = b.center + Vector3.Scale(b.extents, new Vector3((k & 1) == 0 ? -1 : 1, (k & 2) == 0 ? -1 : 1, (k & 4) == 0 ? -1 : 1));
+                    Vector3 sp = cam.WorldToScreenPoint(c.transform.TransformPoint(corner));
+                    lo = Vector3.Min(lo, sp); hi = Vector3.Max(hi, sp);
+                }
+                Vector2 p = eventData.position;
+                if (hi.z > 0f && p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y)
+                    hits.Add(new RaycastResult { gameObject = c.gameObject, module = this, distance = Mathf.Max(lo.z, 0f), screenPosition = p, worldPosition = c.transform.position });
+            }
+            resultAppendList.AddRange(hits.OrderBy(h => h.distance));
+        }
+    }
+
     /// <summary>The scene's EventSystem: the current selection and the raycast. Pointer input itself comes from
     /// UnityStandIn.HostInput, which plays the input module's part.</summary>
     public class EventSystem : UIBehaviour
@@ -277,11 +307,14 @@ namespace UnityEngine.EventSystems
             m_selecting = false;
         }
 
-        /// <summary>Every active raycast-target graphic under the pointer, topmost (last drawn) first.</summary>
+        /// <summary>Every active raycast-target graphic under the pointer, topmost (last drawn) first, then the hits of
+        /// the scene's physics raycasters.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
             raycastResults.AddRange(UnityStandIn.HostInput.RaycastAt(eventData.position));
+            foreach (PhysicsRaycaster r in FindObjectsOfType<PhysicsRaycaster>())
+                if (r.isActiveAndEnabled) r.Raycast(eventData, raycastResults);
         }
     }
 }

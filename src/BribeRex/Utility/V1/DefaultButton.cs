@@ -257,7 +257,7 @@ namespace BribeRex.Utility.V1
                     if ( m_popUp ) {
                         AnimationCurve touchupRotationCurve = AnimationCurve.EaseInOut(0f, 0f, 0.15f, rot);
                         touchupRotationCurve.AddKey(new Keyframe( animTime, 0f ) );
-                        touchupAnim.SetCurve("", typeof(RectTransform), "m_localRotation.z", touchupRotationCurve);
+                        touchupAnim.SetCurve("", typeof(RectTransform), "m_LocalRotation.z", touchupRotationCurve);
                     }
                     AnimationEvent animationEvent = new AnimationEvent();
                     animationEvent.time = animTime;

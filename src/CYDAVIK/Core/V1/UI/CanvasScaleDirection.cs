@@ -1,5 +1,4 @@
 using CYDAVIK.Core.Synapse.V1;
-using CYDAVIK.Net.V1;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;

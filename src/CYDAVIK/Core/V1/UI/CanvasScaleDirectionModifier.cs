@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CYDAVIK.Core.V1.Core;
 
 namespace CYDAVIK.Core.V1.UI {
 	public class CanvasScaleDirectionModifier : MonoBehaviour {

@@ -182,9 +182,9 @@ namespace CYDAVIK.Core.V1.UI
         {
             m_Orientation = orientation;
             m_NavigationMode = navigation;
-            m_previousButton = previousButton;
-            m_nextButton = nextButton;
-            m_selectButton = selectButton;
+            this.previousButton = previousButton;
+            this.nextButton = nextButton;
+            this.selectButton = selectButton;
             m_ItemSelectedIndex = itemSelected;
 
             addChildItens();
@@ -347,6 +347,7 @@ namespace CYDAVIK.Core.V1.UI
             selectItem(m_ItemSelectedIndex);
 
             SetContentAnchoredPosition();
+            onPrevious.Invoke();
         }
 
         // Select the next Item
@@ -364,6 +365,7 @@ namespace CYDAVIK.Core.V1.UI
             selectItem(m_ItemSelectedIndex);
 
             SetContentAnchoredPosition();
+            onNext.Invoke();
         }
 
         // Click on currently selected item
@@ -375,6 +377,7 @@ namespace CYDAVIK.Core.V1.UI
             }
 
             selectItem(indexOf(m_ItemSelected));
+            onSelect.Invoke();
         }
 
         #endregion

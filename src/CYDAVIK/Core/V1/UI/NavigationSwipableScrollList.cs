@@ -177,8 +177,8 @@ namespace CYDAVIK.Core.V1.UI
         {
             m_Orientation = orientation;
             m_NavigationMode = navigation;
-            m_previousButton = previousButton;
-            m_nextButton = nextButton;
+            this.previousButton = previousButton;
+            this.nextButton = nextButton;
             m_ItemSelectedIndex = itemSelected;
 
             addChildItens();

@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-using CYDAVIK.Core.V1.Util;
-
 namespace CYDAVIK.Core.V1.UI
 {
     public class RotationGizmo : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
@@ -147,7 +145,7 @@ namespace CYDAVIK.Core.V1.UI
 
         private void Start()
         {
-            Input.multiTouchEnabled = false;
+            UnityEngine.Input.multiTouchEnabled = false;
         }
 
         public static RotationGizmo Create()
@@ -188,11 +186,7 @@ namespace CYDAVIK.Core.V1.UI
             AddEventTrigger(trigger, OnRelease, EventTriggerType.PointerUp);
             AddEventTrigger(trigger, OnSelect, EventTriggerType.PointerClick);
             AddEventTrigger(trigger, OnDeselect, EventTriggerType.Deselect);
-            
-            if (Drag != null)
-            {
-                AddEventTrigger(trigger, RaiseEvent_Drag, EventTriggerType.Drag);
-            }
+            AddEventTrigger(trigger, RaiseEvent_Drag, EventTriggerType.Drag);
         }
 
         public void AddEventTrigger(EventTrigger eventTrigger, UnityEngine.Events.UnityAction<BaseEventData> action, EventTriggerType triggerType)
@@ -229,7 +223,7 @@ namespace CYDAVIK.Core.V1.UI
         public void OnBeginDrag(PointerEventData ped)
         {
             // Is the pressed down position within the inner circle?
-            float innerCircleArea = Mathf.Sqrt(Mathf.Pow(ped.pressPosition.x - m_center.x, 2) + Mathf.Pow(ped.pressPosition.y - m_center.y, 2));
+            float innerCircleArea = Mathf.Pow(ped.pressPosition.x - m_center.x, 2) + Mathf.Pow(ped.pressPosition.y - m_center.y, 2);
 
             float openRadiusSquared = Mathf.Pow(m_openRadius, 2);
 

@@ -40,7 +40,8 @@ namespace CYDAVIK.Core.V1.Utils
 			float m_return = aValueDefault;
 			try
 			{
-				m_return = (long)aJsonData[aKey];
+				JsonData value = aJsonData[aKey];
+				m_return = value.IsDouble ? (float)(double)value : value.IsInt ? (int)value : (long)value;
 			}
 			catch (Exception )
 			{
