@@ -13,8 +13,9 @@
 // disabled canvas or a CanvasGroup that does not block raycasts, on it or a parent, stops them (logged).
 // Type: a tap, then in the next frame the text replaces the field's text (onValueChanged) and the field
 // ends editing (onEndEdit); an IMGUI field returns the text from its call in that frame.
-// Drag: down at (x1, y1) on the object, five frames of moves to (x2, y2), up there; the drop goes to the
-// topmost raycast-target graphic under the end point. Coordinates are screen pixels, origin bottom-left.
+// Drag: down at (x1, y1) on the object, a move just past the drag threshold (where a finger's drag begins), five
+// frames of moves to (x2, y2), up there; the drop goes to the topmost raycast-target graphic under the end point.
+// Coordinates are screen pixels, origin bottom-left.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -103,6 +104,8 @@ namespace UnityStandIn
             if (go == null) return false;
             Vector2 a = new Vector2(x1, y1), b = new Vector2(x2, y2);
             Input.Queue(() => Down(go, a));
+            float start = (System != null ? System.pixelDragThreshold : 10) + 1f, length = (b - a).magnitude;
+            if (length > start) Input.Queue(() => Move(a + (b - a) * (start / length)));
             for (int i = 1; i <= DragSteps; i++)
             {
                 Vector2 p = Vector2.Lerp(a, b, (float)i / DragSteps);

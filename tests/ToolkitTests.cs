@@ -1,0 +1,249 @@
+// The UI toolkit (CYDAVIK.Core.V1.UI and the pointer helpers): drag and drop, the scroll lists, the rotation
+// gizmo, the EasyTouch-driven scrolling, pointer taps and holds, driven by the host's taps and drags.
+using System;
+using CYDAVIK.Core.V1.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+
+namespace Tests
+{
+    public class ToolkitTests
+    {
+        /// <summary>An empty engine with an EventSystem and an overlay canvas (world units are screen pixels).</summary>
+        static Transform Canvas()
+        {
+            Engine.Empty();
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            return new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform;
+        }
+
+        static GameObject Ui(string name, Transform parent, float x, float y, params Type[] components)
+        {
+            GameObject go = new GameObject(name, typeof(RectTransform));
+            go.SetActive(false);
+            go.transform.SetParent(parent, false);
+            ((RectTransform)go.transform).anchoredPosition = new Vector2(x, y);
+            foreach (Type t in components) go.AddComponent(t);
+            go.SetActive(true);
+            return go;
+        }
+
+        [Fact]
+        public void DraggedItemsDropOnTheirTargetAndFailElsewhere()
+        {
+            Transform canvas = Canvas();
+            GameObject target = Ui("Target", canvas, 300, 0, typeof(Image));
+            DragItem item = Ui("Item", canvas, -300, 0, typeof(Image), typeof(DragItem)).GetComponent<DragItem>();
+            item.Initialize(target, null);
+            int ok = 0, fail = 0;
+            item.DropSuccess += e => ok++;
+            item.DropFail += e => fail++;
+            HostInput.Drag("Canvas/Item", 212, 384, 812, 384);
+            Host.RunFrames(9);
+            Assert.Equal((1, 0), (ok, fail));
+            Assert.InRange(item.transform.position.x, 762f, 862f);
+            HostInput.Drag("Canvas/Item", 812, 384, 512, 700);
+            Host.RunFrames(9);
+            Assert.Equal((1, 1), (ok, fail));
+
+            // A mesh piece is dropped through the camera's physics raycaster onto the zone's collider.
+            GameObject cam = new GameObject("Main Camera", typeof(Camera), typeof(PhysicsRaycaster));
+            cam.transform.position = new Vector3(0, 0, -10);
+            Mesh quad = new Mesh { vertices = new[] { new Vector3(-1, -1, 0), new Vector3(1, 1, 0) } };
+            quad.RecalculateBounds();
+            GameObject zone = new GameObject("Zone", typeof(MeshCollider));
+            zone.transform.position = new Vector3(3, 0, 0);
+            zone.GetComponent<MeshCollider>().sharedMesh = quad;
+            DragMesh piece = new GameObject("Piece", typeof(MeshRenderer), typeof(MeshFilter), typeof(DragMesh)).GetComponent<DragMesh>();
+            piece.Initialize(zone, null);
+            piece.DropSuccess += e => ok++;
+            piece.DropFail += e => fail++;
+            Vector3 onZone = cam.GetComponent<Camera>().WorldToScreenPoint(zone.transform.position);
+            HostInput.Drag("Piece", 100, 384, onZone.x, onZone.y);
+            Host.RunFrames(9);
+            Assert.Equal((2, 1), (ok, fail));
+            HostInput.Drag("Piece", 100, 384, 100, 700);
+            Host.RunFrames(9);
+            Assert.Equal((2, 2), (ok, fail));
+        }
+
+        static T List<T>(Transform canvas, out RectTransform content) where T : Component
+        {
+            GameObject list = new GameObject("List", typeof(RectTransform), typeof(Image));
+            list.SetActive(false);
+            list.transform.SetParent(canvas, false);
+            content = Ui("Content", list.transform, 0, 0).GetComponent<RectTransform>();
+            for (int i = 0; i < 3; i++) Ui("Item" + i, content, i * 200, 0);
+            T component = list.AddComponent<T>();
+            typeof(T).GetProperty("content").SetValue(component, content);
+            list.SetActive(true);
+            return component;
+        }
+
+        [Fact]
+        public void ScrollListStopsAtItsEndsWhenClampedAndWrapsWhenInfinite()
+        {
+            Transform canvas = Canvas();
+            RectTransform content;
+            NavigationScrollList list = List<NavigationScrollList>(canvas, out content);
+            Button prev = Ui("Prev", canvas, -400, -300, typeof(Image), typeof(Button)).GetComponent<Button>();
+            Button next = Ui("Next", canvas, 400, -300, typeof(Image), typeof(Button)).GetComponent<Button>();
+            Button select = Ui("Select", canvas, 0, -300, typeof(Image), typeof(Button)).GetComponent<Button>();
+            list.Initialize(NavigationScrollList.NavigationMode.CLAMPED, NavigationScrollList.Orientation.HORIZONTAL, prev, next, select, 0);
+            int nexts = 0, selects = 0;
+            list.onNext.AddListener(() => nexts++);
+            list.onSelect.AddListener(() => selects++);
+            Host.RunFrames(2);
+            foreach (string tap in new[] { "Next", "Next", "Next", "Select" }) { HostInput.Tap("Canvas/" + tap); Host.RunFrames(3); }
+            Assert.Equal((2, 3, 1), (list.itemSelectedIndex, nexts, selects));
+            Assert.Equal(-350f, content.anchoredPosition.x, 3);
+
+            list.navigationMode = NavigationScrollList.NavigationMode.INFINITE;
+            HostInput.Tap("Canvas/Next");
+            Host.RunFrames(3);
+            Assert.Equal(0, list.itemSelectedIndex);
+            Assert.Equal(50f, content.anchoredPosition.x, 3);
+            HostInput.Tap("Canvas/Prev");
+            Host.RunFrames(3);
+            Assert.Equal(2, list.itemSelectedIndex);
+        }
+
+        [Fact]
+        public void SwipableListTurnsOnASwipeAndSelectsOnATap()
+        {
+            Transform canvas = Canvas();
+            RectTransform content;
+            NavigationSwipableScrollList list = List<NavigationSwipableScrollList>(canvas, out content);
+            Button prev = Ui("Prev", canvas, -400, -300, typeof(Image), typeof(Button)).GetComponent<Button>();
+            Button next = Ui("Next", canvas, 400, -300, typeof(Image), typeof(Button)).GetComponent<Button>();
+            list.Initialize(NavigationSwipableScrollList.NavigationMode.CLAMPED, NavigationSwipableScrollList.Orientation.HORIZONTAL, prev, next, 0);
+            list.switchCooldown = 0.5f;
+            int nexts = 0, previouses = 0, selects = 0;
+            list.onNext.AddListener(() => nexts++);
+            list.onPrevious.AddListener(() => previouses++);
+            list.onSelect.AddListener(() => selects++);
+            HostInput.Drag("Canvas/List", 500, 384, 600, 390);
+            Host.RunFrames(8);
+            Assert.Equal((1, 0, 1), (nexts, previouses, list.itemSelectedIndex));
+            Assert.False(next.interactable);
+            Host.RunSeconds(0.5f);
+            Assert.True(next.interactable);
+            HostInput.Drag("Canvas/List", 600, 384, 500, 384);
+            HostInput.Tap("Canvas/List");
+            Host.RunFrames(12);
+            Assert.Equal((1, 1, 1, 0), (nexts, previouses, selects, list.itemSelectedIndex));
+        }
+
+        [Fact]
+        public void GizmoMovesFromItsCentreAndRotatesFromOutsideIt()
+        {
+            Transform canvas = Canvas();
+            Camera cam = new GameObject("Main Camera", typeof(Camera)).GetComponent<Camera>();
+            cam.tag = "MainCamera";
+            cam.orthographic = true;
+            cam.orthographicSize = 384;
+            cam.transform.position = new Vector3(0, 0, -10);
+            canvas.GetComponent<Canvas>().worldCamera = cam;
+            canvas.GetComponent<Canvas>().planeDistance = 10;
+            canvas.GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceCamera;
+            RectTransform piece = Ui("Piece", canvas, 0, 0).GetComponent<RectTransform>();
+            Player.Scenes.RegisterAll();
+            RotationGizmo gizmo = RotationGizmo.Create();
+            gizmo.Set(piece, canvas);
+            string moves = "";
+            gizmo.BeginMove += (g, e) => moves += "B";
+            gizmo.EndMove += (g, e) => moves += "E";
+            int rotations = 0;
+            gizmo.RotationEnd += (g, t) => rotations++;
+            Host.RunFrames(2);
+            HostInput.Drag(gizmo.name, 515, 385, 600, 385);
+            Host.RunFrames(9);
+            Assert.Equal(("BE", 0), (moves, rotations));
+            Assert.Equal(piece.position, gizmo.transform.position);
+
+            HostInput.Drag(gizmo.name, 542, 384, 512, 414);
+            Host.RunFrames(9);
+            Assert.Equal(("BE", 1), (moves, rotations));
+            Assert.InRange(gizmo.transform.eulerAngles.z, 50f, 80f);
+            Assert.False(Input.multiTouchEnabled);
+        }
+
+        [Fact]
+        public void SwipesScrollTheTargetWithinItsLimits()
+        {
+            Engine.Empty();
+            ScrollableItem map = new GameObject("Map").AddComponent<ScrollableItem>();
+            map.ItemScrollType = ScrollableItem.ScrollType.Horizontal;
+            map.MaxHorizontalScrollLimit = 0.2f;
+            Host.Frame();
+            HostInput.Drag("Map", 300, 384, 700, 384);
+            Host.RunFrames(8);
+            Assert.Equal(0.2f, map.transform.position.x, 4);
+            HostInput.Drag("Map", 700, 384, 600, 384);
+            Host.RunFrames(8);
+            Assert.Equal(0.2f - 6 * 2f / 30f, map.transform.position.x, 4);
+            Assert.Equal(0f, map.transform.position.y);
+        }
+
+        [Fact]
+        public void PointerHandlerTellsATapFromAHold()
+        {
+            Transform canvas = Canvas();
+            PointerEventHandler handler = Ui("Button", canvas, 0, 0, typeof(Image), typeof(PointerEventHandler)).GetComponent<PointerEventHandler>();
+            string seen = "";
+            handler.OnTapAction = () => seen += "tap ";
+            handler.OnHoldAction = () => seen += "hold ";
+            handler.OnPointerEnterAction = () => seen += "enter ";
+            handler.OnPointerExitAction = () => seen += "exit ";
+            HostInput.Tap("Canvas/Button");
+            Host.RunFrames(3);
+            Assert.Equal("enter tap exit ", seen);
+
+            seen = "";
+            var press = new PointerEventData(EventSystem.current);
+            ExecuteEvents.Execute(handler.gameObject, press, ExecuteEvents.pointerDownHandler);
+            Host.RunSeconds(0.6f);
+            ExecuteEvents.Execute(handler.gameObject, press, ExecuteEvents.pointerUpHandler);
+            Assert.Equal("hold ", seen);
+        }
+
+        class SlideMenu : PopInMenu
+        {
+            public string moves = "";
+            protected override void InFromLeft() { moves += "in "; }
+            protected override void OutToRight() { moves += "out "; }
+            public void Setup() { m_inDirection = Direction.IN_FROM_LEFT; m_outDirection = Direction.OUT_TO_RIGHT; }
+        }
+
+        [Fact]
+        public void MenuClosesFromItsCloseButtonAndTextButtonSetsItsLabel()
+        {
+            Transform canvas = Canvas();
+            GameObject menuObject = Ui("Menu", canvas, 0, 0);
+            menuObject.SetActive(false);
+            Ui("CloseButton", menuObject.transform, 0, 0, typeof(Image), typeof(Button));
+            SlideMenu menu = menuObject.AddComponent<SlideMenu>();
+            menuObject.SetActive(true);
+            menu.Setup();
+            menu.Show();
+            HostInput.Tap("Canvas/Menu/CloseButton");
+            Host.RunFrames(3);
+            Assert.Equal("in out ", menu.moves);
+
+            GameObject buttonObject = Ui("OK", canvas, 0, -200, typeof(Image), typeof(Button));
+            buttonObject.SetActive(false);
+            Text label = Ui("Label", buttonObject.transform, 0, 0, typeof(Text)).GetComponent<Text>();
+            TextButton button = buttonObject.AddComponent<TextButton>();
+            buttonObject.SetActive(true);
+            int clicks = 0;
+            button.onClick.AddListener(() => clicks++);
+            button.SetText("Accept");
+            HostInput.Tap("Canvas/OK");
+            Host.RunFrames(3);
+            Assert.Equal(("Accept", 1), (label.text, clicks));
+        }
+    }
+}
