@@ -26,6 +26,7 @@ public class FrameAnimation : MarkerFormPSD
 	void OnEnable()
 	{
 		enableTime = Time.time;
+		currentFrame = -1;
 		rend = GetComponent<UnityEngine.Renderer> ();
 
 		if (maxFrame < -1)
@@ -41,6 +42,7 @@ public class FrameAnimation : MarkerFormPSD
 		int frameDest = frameDestDirty % (M * N);
 		if (frameDest != currentFrame)
 		{
+			currentFrame = frameDest;
 			int frameM = frameDest % N;
 			int frameN = frameDest / N;
 			rend.material.mainTextureOffset = new Vector2((float)(frameM) / (float)N, (1f - (float)(frameN + 1) / (float)M));

@@ -104,6 +104,7 @@ namespace UnityEngine
             foreach (StandInAnimationEvent e in m_standInEvents)
                 if (e.key == s.name && e.delay >= from)
                     Host.After(e.delay - from, () => { if (Current(gen)) gameObject.SendMessage(e.method, SendMessageOptions.DontRequireReceiver); });
+            Host.After(0f, () => Tick(s, gen));
             Host.After(len - from, () =>
             {
                 if (!Current(gen)) return;
@@ -114,12 +115,19 @@ namespace UnityEngine
             });
         }
 
+        // Samples the playing clip once a frame, after Update and the coroutines, as Unity evaluates animations.
+        void Tick(AnimationState s, int gen)
+        {
+            if (!Current(gen) || !s.m_playing) return;
+            s.clip.Sample(gameObject, s.time);
+            Host.After(0f, () => Tick(s, gen));
+        }
+
         bool Current(int gen) { return gen == m_generation && !m_destroyed && enabled && gameObject.activeInHierarchy; }
 
         // An instantiated copy starts still; the default clip plays when enabled, everything stops when disabled.
         void Awake() { foreach (AnimationState s in m_states) { s.m_playing = false; s.m_time = 0f; } }
         void OnEnable() { if (playAutomatically && clip != null) Play(); }
         void OnDisable() { Stop(); m_generation++; }
-        void LateUpdate() { foreach (AnimationState s in m_states) if (s.m_playing) s.clip.Sample(gameObject, s.time); }
     }
 }

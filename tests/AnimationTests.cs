@@ -1,0 +1,174 @@
+// The animation scripts: the PSD marker components and their parameters, the legacy-Animation dialogs and pops,
+// keyframe sequences, the countdown, the particles and the clouds, run in game time by the Player's frame loop.
+using System.Collections.Generic;
+using System.Linq;
+using BribeRex.AgeGateSwipe.V1;
+using BribeRex.Utility.V1;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+using Mode = BribeRex.Utility.V1.KeyFrameAnimation.KeyFrame.InterpolationMode;
+
+namespace Tests
+{
+    public class AnimationTests
+    {
+        static T Inactive<T>(string name, params System.Type[] components) where T : Component
+        {
+            GameObject go = new GameObject(name, components);
+            go.SetActive(false);
+            return go.AddComponent<T>();
+        }
+
+        static int Errors(string text) { return Host.Lines.Count(l => l.StartsWith("Error") && l.Contains(text)); }
+
+        [Fact]
+        public void MarkersParseTheirParametersAndAnimate()
+        {
+            Engine.Empty();
+            Host.RunSeconds(1.1f);
+            AlphaAnimate alpha = Inactive<AlphaAnimate>("Alpha", typeof(MeshRenderer));
+            alpha.InitWithMarkerParams("0.5,1,0.2,1");
+            Assert.Equal(new List<float> { 0.5f, 1f, 0.2f, 1f }, alpha.paramsListFloat);
+            FrameAnimation frames = Inactive<FrameAnimation>("Frames", typeof(MeshRenderer));
+            frames.InitWithMarkerParamsListFloat(new List<float> { 2, 2, 4, -1, 0 });
+            Rotate spin = Inactive<Rotate>("Spin");
+            spin.InitWithMarkerParams("90,90,0");
+            Scale scale = Inactive<Scale>("Scale");
+            scale.InitWithMarkerParams("2,3");
+            foreach (MarkerFormPSD m in new MarkerFormPSD[] { alpha, frames, spin, scale }) m.gameObject.SetActive(true);
+            Material sheet = frames.GetComponent<Renderer>().material;
+            Assert.Equal((new Vector2(0f, 0.5f), new Vector2(0.5f, 0.5f)), (sheet.mainTextureOffset, sheet.mainTextureScale));
+            Assert.Equal(0.2f, alpha.GetComponent<Renderer>().material.color.a);
+            Host.RunSeconds(0.55f);
+            Assert.Equal(new Vector2(0f, 0f), sheet.mainTextureOffset);
+            Host.RunSeconds(0.45f);
+            Assert.Equal(0.2f + 0.8f * (31 / 30f - 0.5f), alpha.GetComponent<Renderer>().material.color.a, 3);
+            Assert.Equal(new Vector2(0f, 0.5f), sheet.mainTextureOffset);
+            Assert.Equal(90f, spin.transform.localEulerAngles.z, 0);
+            Assert.Equal(new Vector3(2, 3, 1), scale.transform.localScale);
+            Assert.Equal(0, Host.Lines.Count(l => l.StartsWith("Error")));
+
+            // Counts are checked against the list given, a missing maximum (-1) allows any count, a bad number is 0.
+            WaveR wave = Inactive<WaveR>("Wave");
+            wave.InitWithMarkerParams("2,5");
+            wave.InitWithMarkerParamsListFloat(new List<float> { 1 });
+            Assert.Equal(1, Errors("WaveR: Can not set up parameter"));
+            Move move = Inactive<Move>("Move");
+            move.InitWithMarkerParams("1,0,1,10,20,0.5,30,40,x");
+            Assert.Equal(0, Errors("Move: Can not set up parameter"));
+            Assert.Equal(new List<Vector3> { new Vector3(10, 20, 0.5f), new Vector3(30, 40, 0) }, move.routePointZasTime);
+            Assert.Equal(1, Errors("Can not parse s = x"));
+            Seed seed = Inactive<Seed>("Seed");
+            seed.InitWithMarkerParams("3,4");
+            Assert.Equal((3, 1), (seed.seed, Errors("Seed: Can not set up parameter")));
+        }
+
+        [Fact]
+        public void DialogSlidesInFadesItsBackdropAndHidesItself()
+        {
+            Engine.Empty();
+            DialogAnimator dialog = Inactive<DialogAnimator>("Dialog", typeof(RectTransform));
+            RectTransform panel = new GameObject("Panel", typeof(RectTransform)).GetComponent<RectTransform>();
+            Image fade = new GameObject("Fade", typeof(Image)).GetComponent<Image>();
+            panel.SetParent(dialog.transform, false);
+            fade.transform.SetParent(dialog.transform, false);
+            dialog.m_panel = panel.gameObject;
+            dialog.m_fade = fade.gameObject;
+            int done = 0;
+            dialog.m_done.AddListener(() => done++);
+            dialog.gameObject.SetActive(true);
+            Host.Frame();
+            Assert.True(panel.anchoredPosition.y < -Screen.height * 0.5f);
+            Host.RunSeconds(0.4f);
+            Assert.Equal((0f, 0.33f), (panel.anchoredPosition.y, fade.color.a));
+            dialog.PlayHideAnimation();
+            dialog.PlayHideAnimation();
+            Host.RunSeconds(0.4f);
+            Assert.Equal((false, 1, -Screen.height), (dialog.gameObject.activeSelf, done, (int)panel.anchoredPosition.y));
+        }
+
+        [Fact]
+        public void WipePopCountdownParticlesAndCloudsRunInGameTime()
+        {
+            Engine.Empty();
+            CircleWipe wipe = Inactive<CircleWipe>("Wipe", typeof(Image));
+            wipe.m_animationComplete = new UnityEvent();
+            int wiped = 0;
+            wipe.m_animationComplete.AddListener(() => wiped++);
+            MainMenuAnimalPopIn pop = Inactive<MainMenuAnimalPopIn>("Animal", typeof(RectTransform));
+            pop.m_delay = 0.2f;
+            pop.m_animationDone = new MainMenuAnimalPopIn.AnimationDoneEvent();
+            GameObject popped = null;
+            pop.m_animationDone.AddListener(go => popped = go);
+            CountdownTimerController countdown = Inactive<CountdownTimerController>("Countdown", typeof(RectTransform));
+            Image progress = new GameObject("Progress", typeof(Image)).GetComponent<Image>();
+            Text label = new GameObject("Label", typeof(Text)).GetComponent<Text>();
+            progress.transform.SetParent(countdown.transform, false);
+            label.transform.SetParent(countdown.transform, false);
+            ParticleAnimation particles = Inactive<ParticleAnimation>("Particles", typeof(RectTransform));
+            particles.m_capacity = 4;
+            particles.m_sprites = new[] { Player.Blank.Sprite("star") };
+            particles.m_minimumVelocity = particles.m_maximumVelocity = 30f;
+            foreach (Component c in new Component[] { wipe, pop, countdown, particles }) c.gameObject.SetActive(true);
+            Host.Frame();
+            particles.StartParticles(1f);
+            Host.RunSeconds(0.1f);
+            Assert.InRange(pop.transform.localScale.y, 0f, 0.001f);
+            Host.RunSeconds(0.7f);
+            Assert.Equal((new Vector2(-1.5f, -1.5f), new Vector2(3f, 3f), 1), (((RectTransform)wipe.transform).anchorMin, ((RectTransform)wipe.transform).anchorMax, wiped));
+            Assert.Equal((new Vector3(1f, 1f, 1f), pop.gameObject), (pop.transform.localScale, popped));
+            int live = particles.GetComponentsInChildren<Image>().Length;
+            Assert.Equal(4, live);
+            Host.RunSeconds(2.2f);
+            Assert.Equal("7", label.text);
+            Assert.Equal(0.7f, progress.fillAmount, 1);
+            countdown.m_paused = true;
+            Host.RunSeconds(1f);
+            Assert.Equal("7", label.text);
+
+            // A cloud drifts one viewport width left, then comes back from the right, in world space under any parent.
+            Camera cam = new GameObject("Camera", typeof(Camera)).GetComponent<Camera>();
+            cam.orthographic = true;
+            cam.transform.position = new Vector3(0, 0, -10);
+            Transform sky = new GameObject("Sky").transform;
+            sky.position = new Vector3(2, 0, 0);
+            sky.localScale = new Vector3(2, 2, 2);
+            MainMenuCloudController cloud = Inactive<MainMenuCloudController>("Cloud");
+            cloud.transform.SetParent(sky, false);
+            cloud.transform.localPosition = new Vector3(0.5f, 0, 0);
+            cloud.gameObject.SetActive(true);
+            Host.RunSeconds(2.5f);
+            Assert.Equal(3f - 0.5f * 2f * 5f * cam.aspect, cloud.transform.position.x, 1);
+        }
+
+        [Fact]
+        public void KeyFramesInterpolateByModeLoopAndSignal()
+        {
+            Engine.Empty();
+            AgeGateSwipeArrowController arrow = new GameObject("Arrow").AddComponent<AgeGateSwipeArrowController>();
+            Host.RunFrames(39);
+            Assert.Equal(1.025f, arrow.transform.localScale.x, 2);
+
+            var expected = new Dictionary<Mode, float> { { Mode.Linear, 2.5f }, { Mode.EaseIn, 0.761f }, { Mode.EaseOut, 3.827f }, { Mode.EaseInOut, 1.464f }, { Mode.SCurve, 1.5625f } };
+            foreach (var mode in expected)
+            {
+                var animation = new KeyFrameAnimation();
+                animation.AddKeyFrame(1f, mode.Key).Initialize(0, 0, 1, 1, 0, 1, 1, 1, 1);
+                animation.AddKeyFrame(1f, 4, Mode.Linear).Initialize(10, 0, 1, 1, 0, 1, 1, 1, 1);
+                animation.AddKeyFrame(1f, Mode.Linear).Initialize(10, 0, 1, 1, 0, 1, 1, 1, 1);
+                KeyFrameAnimation.KeyFrame frame;
+                Assert.True(animation.GetKeyframeAtTime(out frame, 0.25f));
+                Assert.Equal(mode.Value, frame.x, 3);
+                animation.Update(0.5f);
+                Assert.Equal(0u, animation.signals);
+                animation.Update(0.75f);
+                Assert.Equal((4u, false), (animation.signals, animation.looped));
+                animation.Update(2f);
+                Assert.Equal((0u, true, 0.25f), (animation.signals, animation.looped, animation.Time));
+            }
+        }
+    }
+}
