@@ -172,6 +172,15 @@ namespace Tests
         }
 
         [Fact]
+        public void TestGizmoSceneTurnsItsImageAsItIsDraggedRound()
+        {
+            Engine.Start("TestGizmo");
+            HostInput.Drag("Canvas/Gizmo", 412, 384, 512, 284);
+            Host.RunFrames(9);
+            Assert.Equal(85f, GameObject.Find("Canvas/Gizmo").transform.localEulerAngles.z, 0);
+        }
+
+        [Fact]
         public void SwipesScrollTheTargetWithinItsLimits()
         {
             Engine.Empty();

@@ -419,6 +419,8 @@ namespace UnityStandIn
                 for (Transform p = t.parent; p != null; p = p.parent) depth++;
                 sb.Append(' ', depth * 2).Append(Path(t));
                 GameObject go = t.gameObject;
+                int turned = Mathf.RoundToInt(Mathf.Repeat(t.localEulerAngles.z + 180f, 360f) - 180f);
+                if (turned != 0) sb.Append(" rotation=").Append(turned);
                 Text text = go.GetComponent<Text>();
                 if (On(text)) sb.Append(" text=").Append(Quote(text.text));
                 TMP_Text tmp = go.GetComponent<TMP_Text>();

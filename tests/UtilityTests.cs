@@ -1,0 +1,41 @@
+// The utilities: binary round trips, the string and dictionary extensions as their callers use them, the
+// LitJson getters with their defaults, and the scene singletons.
+using System.Collections.Generic;
+using CYDAVIK.Core.Utils.V2;
+using CYDAVIK.Core.V1.Utils;
+using LitJson;
+using UnityEngine;
+using Xunit;
+using V1 = CYDAVIK.Core.Utils.V1;
+
+namespace Tests
+{
+    public class UtilityTests
+    {
+        class Keeper : BaseSingleton<Keeper> { }
+
+        [Fact]
+        public void UtilitiesRoundTripParseAndFindTheirObjects()
+        {
+            Engine.Empty();
+            var saved = new Dictionary<string, int> { { "tickets", 3 } };
+            Assert.Equal(saved, BinaryConvert.Deserialize<Dictionary<string, int>>(BinaryConvert.Serialize(saved)));
+            Assert.Equal(saved, V1.BinaryConvert.Deserialize<Dictionary<string, int>>(V1.BinaryConvert.Serialize(saved)));
+
+            string disposition = "attachment; filename=\"pack.zip\"";
+            Assert.Equal("pack.zip", V1.StringExtensions.Before(V1.StringExtensions.After(disposition, "filename=\""), "\""));
+            Assert.Equal(("b", "", "", "ab"), ("a[b]c".Between("[", "]"), "a]b[c".Between("[", "]"), "abc".After("c"), "abc".Truncate(2)));
+            var merged = new Dictionary<string, string> { { "k", "1" } }.Combine(new Dictionary<string, string> { { "k", "2" }, { "j", "3" } }).AddOverride("j", "4");
+            Assert.Equal(("1", "4"), (merged["k"], merged["j"]));
+
+            JsonData json = JsonMapper.ToObject("{\"f\":1.5,\"i\":3,\"l\":5000000000,\"s\":\"x\"}");
+            Assert.Equal((1.5f, 3f, 5e9f, 0.5f), (JsonDataUtil.FloatGet(json, "f", 0), JsonDataUtil.FloatGet(json, "i", 0), JsonDataUtil.FloatGet(json, "l", 0), JsonDataUtil.FloatGet(json, "none", 0.5f)));
+            Assert.Equal((3, 7, "x", "d"), (JsonDataUtil.IntGet(json, "i", 0), JsonDataUtil.IntGet(json, "s", 7), JsonDataUtil.StringGet(json, "s", ""), JsonDataUtil.StringGet(json, "none", "d")));
+
+            Keeper placed = new GameObject("Placed").AddComponent<Keeper>();
+            Assert.Same(placed, Keeper.Instance);
+            Object.DestroyImmediate(placed.gameObject);
+            Assert.Equal("Keeper", Keeper.Instance.name);
+        }
+    }
+}
