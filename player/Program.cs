@@ -72,7 +72,9 @@ namespace Player
                     break;
                 case "type":
                     {
-                        string[] pt = rest.Split(new[] { ' ' }, 2);
+                        // a PATH with spaces (an IMGUI field's label) is given in quotes
+                        int end = rest.StartsWith("\"") ? rest.IndexOf('"', 1) : -1;
+                        string[] pt = end > 0 ? new[] { rest.Substring(1, end - 1), rest.Substring(end + 1).TrimStart() } : rest.Split(new[] { ' ' }, 2);
                         Report(HostInput.Type(pt[0], pt.Length > 1 ? pt[1] : ""), pt[0]);
                         break;
                     }

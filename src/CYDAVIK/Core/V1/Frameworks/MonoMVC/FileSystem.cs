@@ -208,7 +208,9 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
 			if(!isAppendMode){
 				File.WriteAllBytes(fullPath, bytes);
 			}else{
-				File.WriteAllBytes(fullPath, bytes);
+				using (FileStream stream = new FileStream(fullPath, FileMode.Append)) {
+					stream.Write(bytes, 0, bytes.Length);
+				}
 			}
 			
 			return true;
@@ -306,6 +308,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
             byte[] bytes = tex.EncodeToPNG();
             string folderFullPath = Path.Combine(instance.GetPath(documentFolderType) , currentDocumentPath.ToLower());
             string fileFullPath = Path.Combine(folderFullPath,textureName+".png");
+            Directory.CreateDirectory(folderFullPath);
             File.WriteAllBytes(fileFullPath, bytes);
         }
 
@@ -343,6 +346,10 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
                 while (!www.isDone) { }
                 bytes = www.bytes;
             } else {
+                if (!File.Exists(fileFullPath)) {
+                    Debug.LogError("Texture file not found fullPath = " + fileFullPath);
+                    return null;
+                }
                 bytes = File.ReadAllBytes(fileFullPath);
             }
 
@@ -483,7 +490,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
 
 		private string GetLastPart(string path)
 		{
-			string PARTS_SEPARATOR = "\\\\";
+			string PARTS_SEPARATOR = "\\/";
 			string[] parts = path.Split(PARTS_SEPARATOR.ToCharArray());
 			if (parts.Length > 0)
 			{

@@ -13,7 +13,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
         public LoadDocumentIC()
         { }
 
-        public LoadDocumentIC(DocumentFolderType type, string documentName, Type documentType)
+        public LoadDocumentIC(DocumentFolderType type, string documentName, Type documentType, string subFoldertName = null)
         {
             this.subFoldertName = subFoldertName;
             this.documentName = documentName;

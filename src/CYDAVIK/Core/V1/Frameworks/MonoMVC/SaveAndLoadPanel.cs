@@ -45,7 +45,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
 
             if (GUI.Button(new Rect(5, (++lineIndex) * 30, firstColumnwidth, 30), "Load From SA:"))
             {
-	                LoadDocumentIC command = new LoadDocumentIC(DocumentFolderType.STREAMING_ASSETS, this.LoadFromStrSA, Facade.instance.GetRecomendedDocumentType());
+	                LoadDocumentIC command = new LoadDocumentIC(DocumentFolderType.STREAMING_ASSETS, this.LoadFromStrSA, Facade.instance.GetRecomendedDocumentType(), this.FolderLoadFromStrSA);
 					Facade.instance.Run(command);
 
             }
@@ -55,7 +55,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
 
             if (GUI.Button(new Rect(5, (++lineIndex) * 30, firstColumnwidth, 30), "Load From PD:"))
             {
-                LoadDocumentIC command = new LoadDocumentIC(DocumentFolderType.PERSISTENT_DATA, this.LoadFromStrPD, Facade.instance.GetRecomendedDocumentType());
+                LoadDocumentIC command = new LoadDocumentIC(DocumentFolderType.PERSISTENT_DATA, this.LoadFromStrPD, Facade.instance.GetRecomendedDocumentType(), this.FolderLoadFromStrPD);
 				Facade.instance.Run(command);
             }
 			

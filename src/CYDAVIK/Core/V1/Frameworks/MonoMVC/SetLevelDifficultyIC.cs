@@ -16,6 +16,12 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
 
         public int levelDifficulty { get; set; }
 
+        // no UnExecute: kept out of the undo history
+        public override bool IsCommandForHistory()
+        {
+            return false;
+        }
+
         protected override List<OutputCommand> Execute(Model model)
         {
             var outputCmds = new List<OutputCommand>();

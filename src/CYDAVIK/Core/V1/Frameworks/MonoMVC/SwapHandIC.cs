@@ -15,6 +15,12 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
 
         public bool isLeftHand { get; set; }
 
+        // no UnExecute: kept out of the undo history
+        public override bool IsCommandForHistory()
+        {
+            return false;
+        }
+
         protected override List<OutputCommand> Execute(Model model)
         {
             return new List<OutputCommand>

@@ -33,7 +33,6 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
                 Debug.LogError("Property with type "+propertyInfo.PropertyType+" require component Slider in gameObject.name="+gameObject.name+" property name = "+ propertyInfo.Name);
                 return false;
             }
-            uiSliderElement.value = value;
             if(!(typeConvertorParam is Point))
             {
                 Debug.LogWarning("[WARNING]:  default value min= 0, max= 100 will be set for slider in IntUITypeConverterSlider require for type"+propertyInfo.PropertyType+" require Point Param"+gameObject.name+" property name = "+ propertyInfo.Name + string.Empty);
@@ -46,6 +45,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
                 uiSliderElement.minValue = sliderMinMax.x;
                 uiSliderElement.maxValue = sliderMinMax.y;
             }
+            uiSliderElement.value = value;
             return true;
         }
 

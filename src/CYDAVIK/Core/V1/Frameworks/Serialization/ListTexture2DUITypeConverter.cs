@@ -63,7 +63,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
                 return false;
             }
             Texture2D texture2D = uiTextElement.mainTexture as Texture2D;
-            propertyInfo.SetValue(modelObject,texture2D,null);
+            propertyInfo.SetValue(modelObject,new List<Texture2D>() { texture2D },null);
             return true;
         }
     }

@@ -76,6 +76,8 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization{
 
 			CustomUITypeDescriptor.Register<int, IntUITypeConverter>();
 
+			CustomUITypeDescriptor.Register<int, IntUITypeConverterSlider>("slider");
+
 			CustomUITypeDescriptor.Register<UnityEngine.Texture2D, Texture2DUITypeConverter>();
 
 			CustomUITypeDescriptor.Register<List<UnityEngine.Texture2D>, ListTexture2DUITypeConverter>();
