@@ -57,8 +57,11 @@ namespace Core.Localization.LinguaFranca.Runtime
             if (!m_tables.TryGetValue(language, out table))
             {
                 TextAsset asset = Resources.Load<TextAsset>("Localization/" + language);
-                table = asset == null ? null : JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(asset.text);
-                table = table ?? new Dictionary<string, Dictionary<string, string>>();
+                if (asset == null)
+                {
+                    return new Dictionary<string, Dictionary<string, string>>();
+                }
+                table = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(asset.text);
                 m_tables.Add(language, table);
             }
             return table;

@@ -72,29 +72,38 @@ namespace Core.Localization.LinguaFranca.Runtime
         {
             foreach (FieldInfo field in target.GetType().GetFieldInfosIncludingBaseClasses(MEMBERS))
             {
-                TranslateMember(target, field, field.FieldType, field.GetValue(target), value => field.SetValue(target, value));
+                BaseTranslationAttribute attribute = GetAttribute(field, field.FieldType);
+                if (attribute != null)
+                {
+                    TranslateMember(target, field, field.FieldType, attribute, field.GetValue(target), value => field.SetValue(target, value));
+                }
             }
             for (System.Type type = target.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
             {
                 foreach (PropertyInfo property in type.GetProperties(MEMBERS))
                 {
-                    if (property.GetIndexParameters().Length > 0 || !property.CanRead || !property.CanWrite)
+                    BaseTranslationAttribute attribute = GetAttribute(property, property.PropertyType);
+                    if (attribute == null || property.GetIndexParameters().Length > 0 || !property.CanRead || !property.CanWrite)
                     {
                         continue;
                     }
                     object owner = property.GetGetMethod(true).IsStatic ? null : target;
-                    TranslateMember(target, property, property.PropertyType, property.GetValue(owner, null), value => property.SetValue(owner, value, null));
+                    TranslateMember(target, property, property.PropertyType, attribute, property.GetValue(owner, null), value => property.SetValue(owner, value, null));
                 }
             }
         }
 
-        private void TranslateMember(MonoBehaviour target, MemberInfo member, System.Type type, object current, System.Action<string> setText)
+        private static BaseTranslationAttribute GetAttribute(MemberInfo member, System.Type type)
         {
-            BaseTranslationAttribute attribute = (BaseTranslationAttribute)System.Attribute.GetCustomAttribute(member, typeof(BaseTranslationAttribute));
-            if (attribute == null || (type != typeof(string) && type != typeof(Text)))
+            if (type != typeof(string) && type != typeof(Text))
             {
-                return;
+                return null;
             }
+            return (BaseTranslationAttribute)System.Attribute.GetCustomAttribute(member, typeof(BaseTranslationAttribute));
+        }
+
+        private void TranslateMember(MonoBehaviour target, MemberInfo member, System.Type type, BaseTranslationAttribute attribute, object current, System.Action<string> setText)
+        {
             Text text = current as Text;
             if (type == typeof(Text))
             {

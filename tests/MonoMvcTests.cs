@@ -1,0 +1,196 @@
+// MonoMVC: the tool scene saving and loading the active document through the Facade and View; the undo
+// history; listener dispatch by output type; the activity scene map; file storage (folders, append, lists,
+// hashes in the file info container and its update check) and the LitJson config files.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using CYDAVIK.Core.V1.Frameworks.MonoMVC;
+using CYDAVIK.Core.V1.Frameworks.MonoMVC.ExternalConfigSystem;
+using CYDAVIK.Core.V1.Frameworks.Serialization;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+using FileInfo = CYDAVIK.Core.V1.Frameworks.MonoMVC.FileInfo;
+
+namespace Tests
+{
+    public class MonoMvcTests
+    {
+        [Fact]
+        public void SaveAndLoadPanelSavesTheDocumentAndLoadsItFromTheTypedFolder()
+        {
+            Facade.instance.Release();
+            string data = Engine.Start("SaveAndLoadPanel");
+            Host.RunSeconds(1f);
+            Assert.Single(Host.Lines, "Start activity command invoked");
+            Assert.True(HostInput.Tap("Save To PD:"));
+            Host.RunSeconds(1f);
+            var messages = UnityEngine.Object.FindObjectOfType<ShowMessagePanel>();
+            Assert.Equal("Notify", messages.Title);
+            Assert.StartsWith("Save file OK!", messages.Message);
+            Assert.True(File.Exists(Path.Combine(data, "model/saveddocs/doc_1/main.json")));
+
+            Assert.True(HostInput.Tap("ok"));
+            Host.RunFrames(3);
+            Assert.True(HostInput.Type("Load From PD:", "saveddocs"));
+            Host.RunFrames(3);
+            Assert.True(HostInput.Tap("Load From PD:"));
+            Host.RunSeconds(1f);
+            Assert.Equal(2, Host.Lines.Count(l => l == "Start activity command invoked"));
+            Assert.DoesNotContain(Host.Lines, l => l.Contains("File not found"));
+        }
+
+        class Step : InputCommand
+        {
+            public static readonly List<string> Log = new List<string>();
+            public string label { get; set; }
+            [DestroyImmediateIfCommandReleaseUnExecuted]
+            public Texture2D redoTexture { get; set; }
+            [DestroyImmediateIfCommandReleaseExecuted]
+            public Texture2D undoTexture { get; set; }
+
+            public Step(string label)
+            {
+                this.label = label;
+                redoTexture = new Texture2D(1, 1);
+                undoTexture = new Texture2D(1, 1);
+            }
+
+            protected override List<OutputCommand> Execute(Model model) { Log.Add(label + "+"); return new List<OutputCommand>(); }
+            protected override List<OutputCommand> UnExecute(Model model) { Log.Add(label + "-"); return new List<OutputCommand>(); }
+        }
+
+        [Fact]
+        public void UndoAndRedoWalkTheHistoryAndANewCommandDropsTheUndoneOnes()
+        {
+            Engine.Empty();
+            Facade.instance.Release();
+            var model = new Model { activeDocument = Document.Create_TestBaseDocument() };
+            Facade.instance.SetNewModel(model);
+            Document doc = model.activeDocument;
+            Step.Log.Clear();
+            Step a = new Step("a"), b = new Step("b"), c = new Step("c"), d = new Step("d");
+            foreach (Step s in new[] { a, b, c }) Facade.instance.Run(s);
+            Facade.instance.Run(new UndoIC());
+            Facade.instance.Run(new UndoIC());
+            Facade.instance.Run(new RedoIC());
+            Assert.Equal(new[] { "a+", "b+", "c+", "c-", "b-", "b+" }, Step.Log);
+            Assert.Equal((1, CommandState.UNEXECUTED), (doc.historyPointer, c.state));
+
+            Facade.instance.Run(new SetLevelDifficultyIC(2));
+            Facade.instance.Run(d);
+            Host.Frame();
+            Assert.Equal(new InputCommand[] { a, b, d }, doc.history);
+            Assert.True(c.redoTexture == null && c.undoTexture != null);
+            Assert.Equal(2, doc.currentLevelDifficulty);
+            Assert.Empty(new SetLevelDifficultyIC(2).Invoke(model));
+
+            for (int i = 0; i < 4; i++) Facade.instance.Run(new UndoIC());
+            Assert.Equal((-1, "a-"), (doc.historyPointer, Step.Log.Last()));
+            Facade.instance.Run(new RedoIC());
+            Assert.Equal("a+", Step.Log.Last());
+
+            for (int i = 0; i < doc.maxCommandInHistory; i++) Facade.instance.Run(new Step("s" + i));
+            Host.Frame();
+            Assert.Equal(doc.maxCommandInHistory, doc.history.Count);
+            Assert.Equal(doc.history.Count - 1, doc.historyPointer);
+            Assert.True(a.undoTexture == null && a.redoTexture != null);
+            Assert.DoesNotContain(a, doc.history);
+        }
+
+        class Listener : MonoBehaviour, IMonoListener<StartActivityOC>, IMonoListener<EndActivityOC>, IMonoListener<OutputCommand>
+        {
+            public readonly List<string> heard = new List<string>();
+            public float HandleOC(StartActivityOC command) { heard.Add("start " + Time.time); return 0.5f; }
+            public float HandleOC(EndActivityOC command) { heard.Add("end " + Time.time); return 0f; }
+            public float HandleOC(OutputCommand command) { heard.Add("any"); return 0f; }
+        }
+
+        [Fact]
+        public void TheViewPlaysEachOutputToTheListenersOfItsExactTypeAndWaitsTheirTime()
+        {
+            Engine.Empty();
+            Facade.instance.Release();
+            Transform view = new GameObject("View").AddComponent<View>().transform;
+            var controller = new GameObject("SceneController").AddComponent<SceneController>();
+            controller.transform.SetParent(view);
+            var listener = new GameObject("listener").AddComponent<Listener>();
+            listener.transform.SetParent(view);
+            var outside = new GameObject("outside").AddComponent<Listener>();
+            Host.Frame();
+            Facade.instance.Run(new EndActivityIC());
+            Host.RunSeconds(1f);
+
+            Assert.Equal(2, listener.heard.Count);
+            float start = float.Parse(listener.heard[0].Split(' ')[1]), end = float.Parse(listener.heard[1].Split(' ')[1]);
+            Assert.StartsWith("end", listener.heard[1]);
+            Assert.InRange(end - start, 0.5f, 0.7f);
+            Assert.Empty(outside.heard);
+            Assert.Contains("Start activity command invoked", Host.Lines);
+            Assert.Contains("End activity command invoked", Host.Lines);
+        }
+
+        [Fact]
+        public void ActivitySceneInfoTakesTheDocumentFromTheUrlAndTheSceneFromTheType()
+        {
+            ActivitySceneInfo info = ActivitySceneInfoContainer.GetActivitySceneInfoByUrlAndType("page?id=42", "paintby");
+            Assert.Equal(("PaintByExampleScene", "doc_42", 0), (info.sceneName, info.documentName, info.startLevelDicicfulty));
+            Assert.Equal("DrawingExampleScene", ActivitySceneInfoContainer.GetActivitySceneInfoByUrlAndType("7", "drawing").sceneName);
+            Assert.Null(ActivitySceneInfoContainer.GetActivitySceneInfoByUrlAndType("7", "unknown").sceneName);
+        }
+
+        [Fact]
+        public void FileSystemKeepsEachFolderAndTheFileInfoContainerTellsChangedFiles()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Host.Echo = false;
+            Host.Reset(Path.Combine(root, "src"), Path.Combine(root, "data"));
+            FileSystem files = FileSystem.instance;
+            Assert.Equal(new[] { root + "/src/StreamingAssets", root + "/src", root + "/data", root + "/data" },
+                new[] { DocumentFolderType.STREAMING_ASSETS, DocumentFolderType.DATA, DocumentFolderType.PERSISTENT_DATA, DocumentFolderType.WEB_SERVER }.Select(files.GetPath));
+            files.SaveFile(DocumentFolderType.PERSISTENT_DATA, "m/s/d/a.txt", "ab");
+            files.SaveFile(DocumentFolderType.PERSISTENT_DATA, "m/s/d/a.txt", "cd", true);
+            files.SaveBytesToFile(DocumentFolderType.PERSISTENT_DATA, "m/s/d/b.bin", new byte[] { 1 });
+            files.SaveBytesToFile(DocumentFolderType.PERSISTENT_DATA, "m/s/d/b.bin", new byte[] { 2 }, true);
+            Assert.Equal("abcd", files.GetFileContent(DocumentFolderType.PERSISTENT_DATA, "m", "s", "d", "a.txt"));
+            Assert.Equal(new byte[] { 1, 2 }, files.GetFileContentBytes(DocumentFolderType.PERSISTENT_DATA, "m", "s", "d", "b.bin"));
+            Assert.Equal(new[] { "a.txt", "b.bin" }, files.GetFileNamesInDirectory(DocumentFolderType.PERSISTENT_DATA, "m/s/d").OrderBy(n => n));
+            Assert.Null(files.LoadTextureForCurrentDocument(DocumentFolderType.PERSISTENT_DATA, "m/s/d", "missing"));
+
+            files.SaveFile(DocumentFolderType.STREAMING_ASSETS, "drawingmodel/initialdocs/doc_1/main.json", "{}");
+            FileInfoContainer container = files.GeneraneFileInfoContainer();
+            FileInfo info = (FileInfo)container.children.Values.Single();
+            Assert.Equal(("drawingmodel", "initialdocs", "doc_1", "main.json"), (info.modelName, info.subFolderName, info.documentName, info.fileName));
+            Assert.Equal(RIPEMD160.Create().ComputeHash(new byte[] { (byte)'{', (byte)'}' }), info.hashValue);
+
+            string error = null;
+            var saved = (FileInfoContainer)Loader.instance.LoadObjectInFolder(DocumentFolderType.STREAMING_ASSETS, "fileinfocontainer", "initialdocs", "model", ref error);
+            Assert.False(saved.DoesSameFileNeedToBeUpdated(info));
+            Assert.True(saved.DoesSameFileNeedToBeUpdated(new FileInfo(DocumentFolderType.WEB_SERVER, "drawingmodel", "initialdocs", "doc_1") { hashValue = new byte[20] }));
+            var other = new FileInfo(DocumentFolderType.WEB_SERVER, "drawingmodel", "initialdocs", "doc_2");
+            Assert.False(saved.DoesSameFileExist(other));
+            Assert.True(saved.DoesSameFileNeedToBeUpdated(other));
+        }
+
+        [Fact]
+        public void ConfigFilesLoadTheMainThenTheDebugFileAndSkipAMalformedOne()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Host.Echo = false;
+            Host.Reset(root, Path.Combine(root, "data"));
+            var config = new ConfigBase();
+            config.ConfigSave();
+            Assert.Equal("{\"name\":\"config\"}", File.ReadAllText(Path.Combine(root, "Config/config.json")));
+            File.WriteAllText(Path.Combine(root, "Config/config.json"), "{\"name\":\"renamed\"}");
+            config.ConfigLoad();
+            Assert.Equal("renamed", config.name);
+            var broken = new ConfigBase();
+            File.WriteAllText(Path.Combine(root, "Config/config.json"), "{name");
+            broken.ConfigLoad();
+            Assert.Equal("config", broken.name);
+            Assert.Contains("Config File: Config/config.json is malformed.", Host.Lines);
+        }
+    }
+}
