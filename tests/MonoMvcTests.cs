@@ -132,6 +132,47 @@ namespace Tests
             Assert.Contains("End activity command invoked", Host.Lines);
         }
 
+        class Catcher : MonoBehaviour, IMonoListener<UpdateModelOC>, IMonoListener<StartActivityOC>
+        {
+            public Model model;
+            public Document document;
+            public float HandleOC(UpdateModelOC command) { model = command.model; return 0f; }
+            public float HandleOC(StartActivityOC command) { document = command.document; return 0f; }
+        }
+
+        [Fact]
+        public void ModelsAndDocumentsAreSavedAndLoadedInEachFolder()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Host.Echo = false;
+            Host.Reset(Path.Combine(root, "src"), Path.Combine(root, "data"));
+            Facade.instance.Release();
+            Transform view = new GameObject("View").AddComponent<View>().transform;
+            new GameObject("SceneController").AddComponent<SceneController>().transform.SetParent(view);
+            var catcher = new GameObject("catcher").AddComponent<Catcher>();
+            catcher.transform.SetParent(view);
+            Host.RunSeconds(0.5f);
+            Model model = catcher.model;
+            model.activeDocument.levelDifficultiesCount = 3;
+            foreach (DocumentFolderType folder in new[] { DocumentFolderType.STREAMING_ASSETS, DocumentFolderType.DATA, DocumentFolderType.PERSISTENT_DATA })
+            {
+                Facade.instance.Run(new SaveDocumentIC(folder, "initialdocs", "model"));
+                Facade.instance.Run(new SaveDocumentIC(folder, "initialdocs", "doc_1"));
+                Assert.True(File.Exists(Path.Combine(FileSystem.instance.GetPath(folder), "model/initialdocs/doc_1/main.json")));
+                Facade.instance.Run(new LoadModelIC(folder, "model", typeof(Model)));
+                Host.RunSeconds(0.5f);
+                Assert.NotSame(model, catcher.model);
+                Assert.Equal(10, catcher.model.maxNumberOpenedDocument);
+                Facade.instance.Run(new LoadDocumentIC(folder, "doc_1", typeof(Document)));
+                Host.RunSeconds(0.5f);
+                Assert.Equal(3, catcher.document.levelDifficultiesCount);
+                model = catcher.model;
+            }
+            Facade.instance.Run(new LoadModelIC(DocumentFolderType.PERSISTENT_DATA, "nomodel", typeof(Model)));
+            Assert.Contains("Error: ERROR: Model is empty, Please check it in Steraming Assets or Persistent data path", Host.Lines);
+            Assert.Equal(typeof(Model), Facade.instance.GetModelType());
+        }
+
         [Fact]
         public void ActivitySceneInfoTakesTheDocumentFromTheUrlAndTheSceneFromTheType()
         {
