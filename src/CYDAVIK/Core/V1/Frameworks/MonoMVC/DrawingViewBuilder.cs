@@ -34,7 +34,6 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
                 m_labelParent.transform.localPosition = Vector3.zero;
                 m_labelParent.transform.localScale = Vector3.one;
                 m_labelParent.transform.localRotation = Quaternion.identity;
-                m_labelParent = new GameObject();
             }
             if (m_defaulLabelPrefab == null)
             {
@@ -44,7 +43,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
                 m_defaulLabelPrefab.transform.localPosition = new Vector3(-10000, -10000, 0);
                 m_defaulLabelPrefab.transform.localScale = new Vector3(1,1,1);
                 m_defaulLabelPrefab.transform.localRotation = Quaternion.identity;
-                m_defaulLabelPrefab = new GameObject();
+                m_defaulLabelPrefab.AddComponent<Text>();
                 
             }
         }
