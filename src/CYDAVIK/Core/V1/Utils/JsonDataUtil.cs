@@ -41,7 +41,7 @@ namespace CYDAVIK.Core.V1.Utils
 			try
 			{
 				JsonData value = aJsonData[aKey];
-				m_return = value.IsDouble ? (float)(double)value : (long)value;
+				m_return = value.IsDouble ? (float)(double)value : value.IsInt ? (int)value : (long)value;
 			}
 			catch (Exception )
 			{
