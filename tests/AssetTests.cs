@@ -54,23 +54,26 @@ namespace Tests
         }
 
         [Fact]
-        public void V1BManagerExtractsThePackageOfADownloadedBundleAndReportsAFailedOne()
+        public void V1BLoaderExtractsEachPackageOfItsBundledSystemAndReportsAPartialLoad()
         {
             Engine.Empty();
-            Host.RegisterPrefab("VoicePack", () => new GameObject("VoicePack", typeof(V1B.AudioBundlePackage)));
-            V1B.BundleManager manager = V1B.BundleManager.Create();
-            V1B.BundlePackage got = null;
-            V1B.BundlePackageMetadata failed = null;
-            var meta = new V1B.BundlePackageMetadata { m_packageName = "VoicePack", m_url = Zip("VoicePack.prefab", "VoicePack"), m_bundleType = BundledContentType.AUDIO };
-            manager.StartCoroutine(manager.DownloadBundle(meta, p => got = p, m => failed = m));
-            Assert.True(Host.RunUntil(() => got != null || failed != null, 2f));
-            Assert.IsType<V1B.AudioBundlePackage>(got);
-
-            var missing = new V1B.BundlePackageMetadata { m_packageName = "Gone", m_url = "file:///nonexistent/gone.zip", m_packageType = PackageType.TEMPORARY };
-            manager.StartCoroutine(manager.DownloadBundle(missing, p => got = null, m => failed = m));
-            Assert.True(Host.RunUntil(() => failed != null, 2f));
-            Assert.Same(missing, failed);
-            Assert.NotNull(got);
+            Host.RegisterPrefab("VoicePack", () =>
+            {
+                V1B.AudioBundlePackage package = new GameObject("VoicePack").AddComponent<V1B.AudioBundlePackage>();
+                package.Initialize();
+                package.metadata.m_packageName = "VoicePack";
+                return package.gameObject;
+            });
+            var container = Newtonsoft.Json.JsonConvert.DeserializeObject<V1B.BundledSystemContainer>("{\"manifest\":{\"packages\":["
+                + "{\"m_packageName\":\"Missing\",\"m_bundleType\":\"LAYOUT\",\"m_isRequired\":false,\"m_packageType\":\"TEMPORARY\"},"
+                + "{\"m_packageName\":\"VoicePack\",\"m_bundleType\":\"AUDIO\",\"m_packageType\":\"TEMPORARY\"}],"
+                + "\"metadata\":{\"platform\":\"ANDROID\",\"is_required\":true}}}");
+            string outcome = null;
+            V1B.BundleLoadTool.instance.LoadBundle(container, Zip("VoicePack.prefab", "VoicePack"), () => outcome = "success", () => outcome = "partial", () => outcome = "fail");
+            Assert.True(Host.RunUntil(() => outcome != null, 2f));
+            Assert.Equal("partial", outcome);
+            Assert.NotNull(V1B.BundleLoadTool.instance.GetBundlePackage<V1B.AudioBundlePackage>("VoicePack"));
+            Assert.Single(V1B.BundleLoadTool.instance.failedPackages, m => m.m_packageName == "Missing");
         }
 
         [Fact]

@@ -165,12 +165,13 @@ namespace CYDAVIK.Core.Bundles.V1B
 			else
 			{
 				Debug.LogError("Request or request contents were null");
+				m_pendingObjects[metadata.m_url] = null;
 			}
 		}
 
 		private T ExtractAssetComponent<T>(GameObject container) where T : Component
 		{
-			return container.GetComponent<T>();
+			return container != null ? container.GetComponent<T>() : null;
 		}
 
 		public void UnloadAll()
