@@ -17,7 +17,6 @@ using CYDAVIK.Core.V1.Scenes;
 using CYDAVIK.DalneTia.UserData;
 using CYDAVIK.Core.V1.AppData;
 using CYDAVIK.Core.V1.Settings;
-using CYDAVIK.DalneTia.ABTest;
 using CYDAVIK.Analytics.V1;
 using CYDAVIK.ResourceEnumerate;
 using BribeRex.Utility.V1;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using CYDAVIK.Core.Synapse.V1;
-using CYDAVIK.Splash.V1;
 using CYDAVIK.Core.ConnectivityManager;
 using BribeRex.Utility.V1;
 using CYDAVIK.AppSession.V1;

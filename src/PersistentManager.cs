@@ -20,14 +20,9 @@ using CYDAVIK.Core.V1.Settings;
 using CYDAVIK.DalneTia.UI;
 using CYDAVIK.DalneTia.UserData;
 using CYDAVIK.DalneTia.Debugger.V1;
-using CYDAVIK.DalneTia.ABTest;
 using CYDAVIK.DalneTia.Facebook;
 using CYDAVIK.DalneTia.IAP;
 using CYDAVIK.DalneTia.UI.Popups;
-using CYDAVIK.DalneTia.Margaret;
-using CYDAVIK.DalneTia.Page.V1;
-using CYDAVIK.DalneTia.Page.V2;
-using CYDAVIK.DalneTia.Page.V3;
 using CYDAVIK.DalneTia.Webview;
 
 

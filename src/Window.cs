@@ -260,7 +260,7 @@ public class Window : MonoBehaviour
         if (content_window == null)
         {
 
-            rt_wnd.FindChildrenWithName("Content");
+            content_window = rt_wnd.FindChildrenWithName("Content", true).FirstOrDefault();
         }
 
             GameObject blocker = new GameObject("Blocker");

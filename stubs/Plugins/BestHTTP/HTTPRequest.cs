@@ -1,7 +1,8 @@
 // Stand-in for the BestHTTP plug-in (not its code): real HTTP through System.Net on a background thread.
 // Fields go as application/x-www-form-urlencoded, or multipart/form-data once binary data is added. The
 // response is set on the background thread (so code that waits on it works); State and the callback follow
-// on the main thread at the next frame. Any HTTP answer, 4xx/5xx included, finishes as Finished.
+// on the main thread at the next frame. Any HTTP answer, 4xx/5xx included, finishes as Finished. Cookies
+// the server sets are kept and sent back, as the plug-in's cookie jar does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -64,6 +65,7 @@ namespace BestHTTP
                 var req = (HttpWebRequest)WebRequest.Create(Uri);
                 req.Method = m_method.ToString().ToUpperInvariant();
                 req.Timeout = req.ReadWriteTimeout = 60000;
+                req.CookieContainer = Cookies.CookieJar.s_container;
                 foreach (KeyValuePair<string, string> h in m_headers) SetHeader(req, h.Key, h.Value);
                 byte[] body = Body(req);
                 if (body != null)
@@ -150,5 +152,16 @@ namespace BestHTTP
             using (Stream s = resp.GetResponseStream()) s.CopyTo(ms);
             Data = ms.ToArray();
         }
+    }
+}
+
+namespace BestHTTP.Cookies
+{
+    /// <summary>The cookies every request sends and keeps, as the plug-in's cookie jar does.</summary>
+    public static class CookieJar
+    {
+        internal static CookieContainer s_container = new CookieContainer();
+        static CookieJar() { Host.OnReset(Clear); }
+        public static void Clear() { s_container = new CookieContainer(); }
     }
 }

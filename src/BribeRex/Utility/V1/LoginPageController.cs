@@ -216,7 +216,7 @@ namespace BribeRex.Utility.V1
 
         public void OnUnsupportedAccount()
         {
-            if (m_unsupportedAccount.result == BasicDialogController.Result.Ok)
+            if (m_unsupportedAccount.result == BasicDialogController.Result.Accept)
             {
                 StartCoroutine(TransitionManager.DispatchParentGateCodeEvent(m_parentGate, OnUnsupportedAccountParentGate));
             }

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using BribeRex.AgeGateSwipe.V1;
 using BribeRex.Scene.V1;
-using CYDAVIK.Utils;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

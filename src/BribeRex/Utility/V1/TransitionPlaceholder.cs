@@ -1,4 +1,3 @@
-using CYDAVIK.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using CYDAVIK.Utils;
 
 namespace BribeRex.Utility.V1
 {

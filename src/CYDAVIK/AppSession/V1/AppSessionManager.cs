@@ -8,7 +8,6 @@
  * or call LoadSceneAfterLogout. Sign-in from sibling-app tokens chains get_valid_login,
  * migrate_login and a restore, and subclasses react through the empty virtual hooks.
  */
-using CYDAVIK.AppManager.V1;
 using CYDAVIK.Core.V1.AppData;
 using CYDAVIK.ResourceEnumerate;
 using CYDAVIK.Core.Synapse.V1;

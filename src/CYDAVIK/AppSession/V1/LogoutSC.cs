@@ -8,6 +8,8 @@ namespace CYDAVIK.AppSession.V1
 {
     public class LogoutSC : SynapseCommand
     {
+        public interface IListener : ISynapseListener<LogoutSC> { }
+
         public LogoutSC() { }
     }
 }

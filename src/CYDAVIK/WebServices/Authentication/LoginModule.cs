@@ -7,6 +7,7 @@ using BribeRex;
 using BribeRex.Utility.V1;
 using CYDAVIK.Core.V1;
 using CYDAVIK.AppSession.V1;
+using CYDAVIK.UI.V1;
 
 namespace CYDAVIK.WebServices.Authentication
 {

@@ -1,6 +1,5 @@
 using System;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC.ExternalConfigSystem;
-using CYDAVIK.Core.V1.Logger;
 using CYDAVIK.Core.V1.AppData;
 using CYDAVIK.Core.Platforms.V1;
 using CYDAVIK.Core.V1.Utils;

@@ -4,5 +4,6 @@ namespace CYDAVIK.Core.Synapse.V1
 {
     public class PopupInstantiatedSC : SynapseCommand
     {
+        public interface IListener : ISynapseListener<PopupInstantiatedSC> { }
     }
 }

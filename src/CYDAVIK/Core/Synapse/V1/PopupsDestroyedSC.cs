@@ -4,5 +4,6 @@ namespace CYDAVIK.Core.Synapse.V1
 {
     public class PopupsDestroyedSC : SynapseCommand
     {
+        public interface IListener : ISynapseListener<PopupsDestroyedSC> { }
     }
 }

@@ -10,6 +10,8 @@ namespace CYDAVIK.Core.Synapse.V1
 {
     public class ValidatedSessionSC : SynapseCommand
     {
+        public interface IListener : ISynapseListener<ValidatedSessionSC> { }
+
         public UserDataModel userDataPayload;
 
         public ValidatedSessionSC(UserDataModel payload)

@@ -7,5 +7,6 @@ namespace CYDAVIK.Core.V1.Scenes
 
     public class LoadOfflineContentWebview : SynapseCommand
     {
+        public interface IListener : ISynapseListener<LoadOfflineContentWebview> { }
     }
 }

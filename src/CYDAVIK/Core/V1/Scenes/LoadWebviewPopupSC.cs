@@ -6,6 +6,8 @@ namespace CYDAVIK.Core.V1.Scenes
 	/// </summary>
 	public class LoadWebviewPopupSC: CYDAVIK.Core.Synapse.V1.SynapseCommand, CYDAVIK.Core.Synapse.V1.ISynapseReversalCommand
 	{	
+		public interface IListener : CYDAVIK.Core.Synapse.V1.ISynapseListener<LoadWebviewPopupSC> { }
+
 		public string popupUrl { get; private set; }
 		public LoadWebviewPopupSC(string inPopupURL)
 		{

@@ -10,6 +10,8 @@ namespace CYDAVIK.Core.V1.Scenes
 
     public class LoadWebviewSceneSC : SynapseCommand
     {
+        public interface IListener : ISynapseListener<LoadWebviewSceneSC> { }
+
         public Action OnComplete;
 
         public string sceneName { get; private set; }

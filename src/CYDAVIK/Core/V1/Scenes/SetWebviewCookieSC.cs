@@ -7,6 +7,7 @@ namespace CYDAVIK.Core.V1.Scenes
 
     public class SetWebviewCookieSC : SynapseCommand
     {
+        public interface IListener : ISynapseListener<SetWebviewCookieSC> { }
         public string m_cookie { get; private set; }
 
         public SetWebviewCookieSC(string cookie)

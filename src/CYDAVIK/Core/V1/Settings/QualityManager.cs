@@ -9,7 +9,6 @@
  */
 using System;
 using UnityEngine;
-using CYDAVIK.Core.V1.Synapse;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using CYDAVIK.Core.V1.Audio;

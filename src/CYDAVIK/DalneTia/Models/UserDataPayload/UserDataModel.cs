@@ -44,6 +44,12 @@ namespace CYDAVIK.DalneTia.Models.UserDataPayload
         [JsonProperty("cookies")]
         public List<Cookie> m_cookies;
 
+        /// <summary>
+        /// The child profiles of the family account, the signed-in one among them
+        /// </summary>
+        [JsonProperty("users")]
+        public List<AccountData> m_users;
+
         public string GetGoTo()
         {
             var goto_key = m_goTo;

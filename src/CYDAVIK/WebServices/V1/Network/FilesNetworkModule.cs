@@ -1,6 +1,5 @@
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
 using CYDAVIK.Core.V1.Frameworks.Serialization;
-using CYDAVIK.Core.V1.Logger;
 using CYDAVIK.WebServices.V1;
 using System;
 using System.IO;

@@ -1,0 +1,10 @@
+/*
+ * The market (country) a build is made for.
+ */
+namespace CYDAVIK.Core.V1.AppData
+{
+    public enum MarketInfo
+    {
+        US
+    }
+}

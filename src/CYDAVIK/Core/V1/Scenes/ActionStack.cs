@@ -1,0 +1,66 @@
+/*
+ * The navigation history SceneLoader keeps beside itself: every stacked navigation records the
+ * scene it left (m_lastScene with its parameters), and a stack-reset scene empties the history.
+ * The back key, when no popup takes it, returns to the last recorded scene without stacking it
+ * again; with the history empty it sends ActionStackIsEmptySC instead.
+ */
+using System.Collections.Generic;
+using CYDAVIK.AppSession.V1;
+using CYDAVIK.Core.Synapse.V1;
+using UnityEngine;
+
+namespace CYDAVIK.Core.V1.Scenes
+{
+    public class ActionStack : MonoBehaviour,
+        ISynapseListener<LoadSceneSC>,
+        ISynapseListener<PopupsDestroyedSC>,
+        ISynapseListener<NativeBackButtonPressedSC>
+    {
+        private readonly Stack<LoadSceneSC> m_stack = new Stack<LoadSceneSC>();
+
+        /// <summary>
+        /// The frame the last popup closed in, so the back press that closed it does not also go back.
+        /// </summary>
+        private int m_popupsClosedFrame = -1;
+
+        public void ClearActionStack()
+        {
+            m_stack.Clear();
+        }
+
+        /// <summary>
+        /// Runs after SceneLoader has handled the request, which fills m_lastScene only for a stacked
+        /// navigation it accepted.
+        /// </summary>
+        public void HandleSC(LoadSceneSC command)
+        {
+            if (SceneLoader.instance != null && SceneLoader.instance.IsSceneInResetScenes(command.m_scene))
+            {
+                ClearActionStack();
+            }
+            else if (!command.m_doNotStack && !string.IsNullOrEmpty(command.m_lastScene))
+            {
+                m_stack.Push(new LoadSceneSC(command.m_lastScene, command.m_lastParameters, true));
+            }
+        }
+
+        public void HandleSC(PopupsDestroyedSC command)
+        {
+            m_popupsClosedFrame = Time.frameCount;
+        }
+
+        public void HandleSC(NativeBackButtonPressedSC command)
+        {
+            if (WindowsManager.instance != null && WindowsManager.instance.IsThereAnyPopupOpen || m_popupsClosedFrame == Time.frameCount)
+            {
+                return;
+            }
+            if (m_stack.Count == 0)
+            {
+                Transmitter.instance.Send(new ActionStackIsEmptySC());
+                return;
+            }
+            Transmitter.instance.Send(m_stack.Pop());
+        }
+    }
+}
