@@ -36,7 +36,7 @@ public class BackButtonManager : MonoBehaviour
 
 	void Update()
 	{
-		if (Input.GetKey (KeyCode.Escape) && m_backButtonListeners.Count > 0){
+		if (Input.GetKeyDown (KeyCode.Escape) && m_backButtonListeners.Count > 0){
 			m_backButtonListeners[m_backButtonListeners.Count-1].OnBackButtonPressed();
 		}
 	}

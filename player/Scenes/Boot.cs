@@ -1,6 +1,16 @@
-// The app's boot scene stand-in: the objects the start finds (filled in as their classes come into the build).
+// The app's boot scene stand-in ("AppInit"): the persistent manager object with the services the start
+// finds (the web-services wrapper, connectivity and session managers, the popup and kill-switch handlers,
+// and what PersistentManager requires), the offline popup under it, AppInitController with its loading
+// screen and splash video, "BlackScreen", the transition manager and the thumbnail store. As a Unity scene
+// names its scripts, classes are named here: one that is not in the build yet is a missing script, skipped
+// with Unity's warning, and its fields are set by name.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using BribeRex.Utility.V1;
 using CYDAVIK.Core.Synapse.V1;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Player
 {
@@ -9,7 +19,85 @@ namespace Player
         [Scene(Program.BootScene)]
         static void AppInit()
         {
-            Build.Add<Transmitter>("PersistentManager");
+            GameObject persistent = Scripts("PersistentManager", null, "CYDAVIK.Core.Synapse.V1.Transmitter", "ConstellationWebServicesWrapper",
+                "ConstellationConnectivityManager", "ConstellationSessionManager", "CYDAVIK.WebServices.V1.MWSDataCache", "CYDAVIK.UI.V1.MobilePluginControl",
+                "CYDAVIK.DalneTia.Popups.PopupsController", "CYDAVIK.ResourceEnumerate.KillSwitchController", "BackButtonManager", "PersistentManager");
+            Set(persistent, "WindowsManager", "m_defaultMessageWindowsInBuild", Resources.Load<GameObject>(MessageWindow));
+            Set(persistent, "WindowsManager", "m_windowsPrefabInBuild", new List<GameObject> { Resources.Load<GameObject>(TwoButtonWindow) });
+
+            GameObject offline = Scripts("OfflinePopup", persistent.transform, "OfflinePopupHandler");
+            offline.AddComponent<Canvas>();
+            BasicDialogController dialog = Dialog("OfflineDialog", offline.transform, "You are offline", "Please connect to the internet and try again.", "Retry");
+            Set(offline, "OfflinePopupHandler", "m_offlineDialog", dialog);
+            Tapped(dialog.transform.Find("Popup/button-accept"), offline, "RetryConnection");
+
+            GameObject init = Scripts("AppInitController", null, "AppInitController");
+            GameObject loading = Build.Obj("LoadingScreen", null, typeof(Canvas));
+            Build.Add<Text>("LoadingText", loading.transform).text = "Loading...";
+            loading.SetActive(false);
+            GameObject video = Build.Obj("SplashVideo", null, typeof(Canvas), typeof(MediaPlayerCtrl), typeof(RawImage), typeof(Button));
+            video.GetComponent<Canvas>().enabled = false;
+            Tapped(video.transform, init, "AttemptToSkipVideo");
+            Set(init, "AppInitController", "m_loadingScreen", loading);
+            Set(init, "AppInitController", "m_splashVideo", video);
+            Set(init, "AppInitController", "m_mediaPlayerController", video.GetComponent<MediaPlayerCtrl>());
+            Set(init, "AppInitController", "m_splashVideoOverlays", Build.Add<Canvas>("SplashVideoOverlays"));
+            Build.Obj("BlackScreen", null, typeof(Canvas));
+
+            GameObject transition = Scripts("TransitionManager", null, "BribeRex.Utility.V1.TransitionManager");
+            transition.AddComponent<Canvas>().worldCamera = Build.Add<Camera>("TransitionCamera", transition.transform);
+            Build.Obj("TransitionPlaceholder", transition.transform, typeof(RawImage), typeof(TransitionPlaceholder));
+
+            VideoContentAssetManager thumbnails = Build.Add<VideoContentAssetManager>("VideoContentAssetManager");
+            thumbnails.sprites = new List<Sprite>();
+            thumbnails.audioClips = new List<AudioClip>();
+        }
+
+        /// <summary>A stand-in dialog as BasicDialogController finds its parts: "Popup" with header, body and accept button.</summary>
+        static BasicDialogController Dialog(string name, Transform parent, string title, string message, string button)
+        {
+            GameObject go = Build.Obj(name, parent, typeof(DialogAnimator));
+            Transform popup = Build.Obj("Popup", go.transform).transform;
+            Build.Add<Text>("text-header", popup).text = title;
+            Build.Add<Text>("text-body", popup).text = message;
+            Build.Add<Text>("Text", Build.Add<Button>("button-accept", popup).transform).text = button;
+            go.SetActive(false);
+            return go.AddComponent<BasicDialogController>();
+        }
+
+        static Type Script(string name)
+        {
+            Type type = typeof(Transmitter).Assembly.GetType(name);
+            if (type == null) Debug.LogWarning("The referenced script (" + name + ") on this Behaviour is missing!");
+            return type;
+        }
+
+        /// <summary>An object with the named scripts that are in the build, each filled as Build.Obj fills them.</summary>
+        static GameObject Scripts(string name, Transform parent, params string[] scripts)
+        {
+            List<Type> types = new List<Type>();
+            foreach (string script in scripts)
+            {
+                Type type = Script(script);
+                if (type != null) types.Add(type);
+            }
+            return Build.Obj(name, parent, types.ToArray());
+        }
+
+        /// <summary>Sets a serialized field of the object's component with that class name, when it is there.</summary>
+        static void Set(GameObject go, string script, string field, object value)
+        {
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                if (c.GetType().Name != script) continue;
+                c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(c, value);
+            }
+        }
+
+        /// <summary>The button's click calls the method on the target object, as a scene's persistent listener does.</summary>
+        static void Tapped(Transform button, GameObject target, string method)
+        {
+            button.GetComponent<Button>().onClick.AddListener(() => target.SendMessage(method));
         }
     }
 }
