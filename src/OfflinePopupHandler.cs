@@ -67,5 +67,15 @@ public class OfflinePopupHandler : MonoBehaviour,
         LoadingIndicatorHandler.instance.ShowProgressIndicator(true);
         m_offlineDialog.OnAccept();
         ConstellationConnectivityManager.Instance.TestConnectivityStatus(true);
+
+        // Goes on where the popup was asked for: its retry, or the page it was to open.
+        if (m_command != null && m_command.retryAction != null)
+        {
+            m_command.retryAction();
+        }
+        else if (m_command != null && !string.IsNullOrEmpty(m_command.navigationGoto))
+        {
+            ConstellationConnectivityManager.Instance.CheckConnectionAndLoadScene(m_command.navigationGoto);
+        }
     }
 }

@@ -7,6 +7,7 @@
  */
 using UnityEngine;
 using System.Collections;
+using System.Linq;
 
 using CYDAVIK.Core.ConnectivityManager;
 using CYDAVIK.Analytics.V1;
@@ -75,8 +76,7 @@ public class PersistentManager : MonoBehaviour {
    }
 
     /// <summary>
-    /// resourcePayload must already be set, since its m_apiEndpoints is read without a check. The
-    /// match is exact on the whole key.
+    /// A URL counts as an API endpoint when it ends with one of the payload's endpoint paths.
     /// </summary>
     private bool isRequiredUrl(string url){
         // Ignore local requests
@@ -85,7 +85,7 @@ public class PersistentManager : MonoBehaviour {
             return false;
         }
 
-        if (WebServicesWrapper.instance.resourcePayload.m_apiEndpoints.ContainsKey(url))
+        if (WebServicesWrapper.instance.resourcePayload != null && WebServicesWrapper.instance.resourcePayload.m_apiEndpoints.Values.Any(url.EndsWith))
         {
             return false;
         }

@@ -53,16 +53,23 @@ namespace Player
             thumbnails.audioClips = new List<AudioClip>();
         }
 
-        /// <summary>A stand-in dialog as BasicDialogController finds its parts: "Popup" with header, body and accept button.</summary>
+        /// <summary>A stand-in dialog as BasicDialogController finds its parts: "Popup" with header, body and the accept
+        /// button, shown and hidden by its DialogAnimator.</summary>
         static BasicDialogController Dialog(string name, Transform parent, string title, string message, string button)
         {
-            GameObject go = Build.Obj(name, parent, typeof(DialogAnimator));
+            GameObject go = Build.Obj(name, parent);
+            DialogAnimator animator = go.AddComponent<DialogAnimator>();
             Transform popup = Build.Obj("Popup", go.transform).transform;
+            animator.m_panel = popup.gameObject;
+            animator.m_fade = Build.Obj("Fade", go.transform, typeof(Image));
             Build.Add<Text>("text-header", popup).text = title;
             Build.Add<Text>("text-body", popup).text = message;
-            Build.Add<Text>("Text", Build.Add<Button>("button-accept", popup).transform).text = button;
+            Button accept = Build.Add<Button>("button-accept", popup);
+            Build.Add<Text>("Text", accept.transform).text = button;
             go.SetActive(false);
-            return go.AddComponent<BasicDialogController>();
+            BasicDialogController dialog = go.AddComponent<BasicDialogController>();
+            accept.onClick.AddListener(dialog.OnAccept);
+            return dialog;
         }
 
         static Type Script(string name)
@@ -72,16 +79,16 @@ namespace Player
             return type;
         }
 
-        /// <summary>An object with the named scripts that are in the build, each filled as Build.Obj fills them.</summary>
+        /// <summary>An object with the named scripts that are in the build; their fields are set by the scene.</summary>
         static GameObject Scripts(string name, Transform parent, params string[] scripts)
         {
-            List<Type> types = new List<Type>();
+            GameObject go = Build.Obj(name, parent);
             foreach (string script in scripts)
             {
                 Type type = Script(script);
-                if (type != null) types.Add(type);
+                if (type != null) go.AddComponent(type);
             }
-            return Build.Obj(name, parent, types.ToArray());
+            return go;
         }
 
         /// <summary>Sets a serialized field of the object's component with that class name, when it is there.</summary>
@@ -95,9 +102,9 @@ namespace Player
         }
 
         /// <summary>The button's click calls the method on the target object, as a scene's persistent listener does.</summary>
-        static void Tapped(Transform button, GameObject target, string method)
+        static void Tapped(Transform button, GameObject target, string method, object argument = null)
         {
-            button.GetComponent<Button>().onClick.AddListener(() => target.SendMessage(method));
+            button.GetComponent<Button>().onClick.AddListener(() => target.SendMessage(method, argument));
         }
     }
 }

@@ -73,7 +73,7 @@ namespace BribeRex.Utility.V1
 		void GoToAppStore(ParentGateCodeController.Result result)
 		{
 #if !UNITY_EDITOR
-			if (result == ParentGateCodeController.Result.Passed)
+			if (result == ParentGateCodeController.Result.Ok)
 			{
 				StartCoroutine( DeepLinkWaterfall("learnapp://partner-app.example/launchAndroidPartnerApp",
 					"https://partner-app.example/launchAndroidPartnerApp"));

@@ -76,7 +76,7 @@ namespace Constellation.Drawers.V1
 
 		private void GoToMarketPage(ParentGateCodeController.Result result, string deepLink)
 		{
-			if (result == ParentGateCodeController.Result.Passed)
+			if (result == ParentGateCodeController.Result.Ok)
 			{
 				DeepLinkMessenger.OpenMarketPage(deepLink);
 			}

@@ -74,7 +74,7 @@ namespace CYDAVIK.DalneTia.Webview.Components
 
         protected void OnParentGateComplete(ParentGateCodeController.Result result)
         {
-            if(result == ParentGateCodeController.Result.sucess)
+            if(result == ParentGateCodeController.Result.Ok)
             {
                 AgeGateCallback();
             }
@@ -122,7 +122,7 @@ namespace CYDAVIK.DalneTia.Webview.Components
         // Show Spinner
         public void ShowSpinner()
         {
-            LoadingIndicatorHandler.instance.ShowProgressIndicator();
+            LoadingIndicatorHandler.instance.ShowProgressIndicator(true);
         }
         // HideSpinner
         public void HideSpinner()
