@@ -82,10 +82,10 @@ namespace BestHTTP
             catch (Exception) { state = HTTPRequestStates.Error; }
             Host.RunOnMainThread(() =>
             {
-                Host.IoEnded();
                 State = state;
                 if (m_callback != null) m_callback(this, Response);
             });
+            Host.IoEnded();
         }
 
         byte[] Body(HttpWebRequest req)
