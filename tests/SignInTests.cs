@@ -168,6 +168,7 @@ namespace Tests
             Assert.True(OrientationManager.Instance.FinishedChangingOrientation);
             Assert.True(Screen.height > Screen.width);
             Assert.Equal(type, QualityManager.GetDeviceType());
+            Screen.SetHostScreen(1024, 768, 132f);
         }
 
         [Fact]

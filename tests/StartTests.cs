@@ -1,0 +1,261 @@
+// The start and sign-in jobs from the Player's boot scene, against the backend stand-in: the splash and
+// the routing of a signed-out user, a stored session restored behind the subscription check, the login
+// page's results, logout, going offline and back, popups, and the scene router.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BribeRex.Utility.V1;
+using CYDAVIK.AppSession.V1;
+using CYDAVIK.Core.ConnectivityManager;
+using CYDAVIK.Core.Synapse.V1;
+using CYDAVIK.Core.V1.AppData;
+using CYDAVIK.Core.V1.Scenes;
+using CYDAVIK.DalneTia.Popups;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Keeps the navigation and result commands the start sends.</summary>
+    public class Routes : MonoBehaviour, ISynapseListener<LoadWebviewSceneSC>, ISynapseListener<LoginRequestCompleteSC>,
+        ISynapseListener<LoadSceneRequiresPasswordSC>, ISynapseListener<ActionStackIsEmptySC>
+    {
+        public readonly List<SynapseCommand> Heard = new List<SynapseCommand>();
+        public void HandleSC(LoadWebviewSceneSC command) { Heard.Add(command); }
+        public void HandleSC(LoginRequestCompleteSC command) { Heard.Add(command); }
+        public void HandleSC(LoadSceneRequiresPasswordSC command) { Heard.Add(command); }
+        public void HandleSC(ActionStackIsEmptySC command) { Heard.Add(command); }
+        public string LastPage { get { LoadWebviewSceneSC c = Heard.OfType<LoadWebviewSceneSC>().LastOrDefault(); return c == null ? null : c.sceneName; } }
+        public LoginRequestCompleteSC.Result? LastResult { get { LoginRequestCompleteSC c = Heard.OfType<LoginRequestCompleteSC>().LastOrDefault(); return c == null ? (LoginRequestCompleteSC.Result?)null : c.result; } }
+
+        /// <summary>Boots the Player's first scene over the data folder, with the app pointed at the server.</summary>
+        public static Routes Boot(Server.Backend server, string data, int width = 1024, int height = 768, float dpi = 132f)
+        {
+            Host.Echo = false;
+            Player.Program.Boot(Player.Program.BootScene, data, width, height, dpi);
+            AppData.ServerURI = server != null ? server.Uri.ToString().TrimEnd('/') : "http://127.0.0.1:1";
+            Routes routes = new GameObject("routes").AddComponent<Routes>();
+            Object.DontDestroyOnLoad(routes.gameObject);
+            return routes;
+        }
+
+        public static string NewData() { return Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N")); }
+    }
+
+    public class StartTests
+    {
+        const string NonMemberPage = "/html5/nonmember/home", SubscriptionPage = "/html5/nonmember/subscription";
+
+        static void SignIn(string password)
+        {
+            Transmitter.instance.Send(new CallLoginSC("parent@example.com", password));
+        }
+
+        [Fact]
+        public void SplashThenThumbnailsThenASignedOutUserGoesToTheNonMemberPage()
+        {
+            using (Server.Backend server = Backend.Start())
+            {
+                Routes routes = Routes.Boot(server, Routes.NewData());
+                Assert.Contains("MediaPlayerCtrl Load splash_video_960_notm_land.mp4 (3 s)", Host.Lines);
+                Assert.False(GameObject.Find("BlackScreen"));
+                Assert.True(Host.RunUntil(() => routes.LastPage != null, 15f));
+                Assert.Equal(NonMemberPage, routes.LastPage);
+                Assert.NotNull(CYDAVIK.WebServices.V1.WebServicesWrapper.instance.resourcePayload);
+
+                routes = Routes.Boot(server, Routes.NewData(), 1136, 640, 326f);
+                Assert.Contains("MediaPlayerCtrl Load splash_video_960_notm_port.mp4 (3 s)", Host.Lines);
+                Assert.True(Screen.height > Screen.width);
+                Host.RunSeconds(0.5f);
+                Assert.True(HostInput.Tap("SplashVideo"));
+                Assert.True(Host.RunUntil(() => GameObject.Find("LoadingScreen") != null, 1f));
+                Assert.True(Host.RunUntil(() => routes.LastPage == NonMemberPage, 10f));
+                Screen.SetHostScreen(1024, 768, 132f);
+            }
+        }
+
+        [Fact]
+        public void AStoredSessionIsRestoredAndOnlyAPaidAccountGetsPastTheSubscriptionCheck()
+        {
+            using (Server.Backend server = Backend.Start())
+            {
+                string data = Routes.NewData();
+                Routes routes = Routes.Boot(server, data);
+                Assert.True(Host.RunUntil(() => routes.LastPage == NonMemberPage, 15f));
+                SignIn("parent-pass");
+                Assert.True(Host.RunUntil(() => routes.LastResult != null, 5f));
+                Assert.Equal(LoginRequestCompleteSC.Result.Renew, routes.LastResult);
+                Assert.True(ConstellationSessionManager.Instance.HasSessionDataInPlayerPrefs());
+                Assert.Equal(new[] { "Ava", "Ben" }, SaveData.allUsers.Select(u => u.name));
+
+                routes = Routes.Boot(server, data);
+                Assert.True(Host.RunUntil(() => routes.LastPage != null, 15f));
+                Assert.Equal(LoginRequestCompleteSC.Result.Renew, routes.LastResult);
+                Assert.Equal(SubscriptionPage, routes.LastPage);
+
+                server.Accounts.Find("parent@example.com").Paid = true;
+                routes = Routes.Boot(server, data);
+                Assert.True(Host.RunUntil(() => routes.LastResult != null, 15f));
+                Assert.Equal(LoginRequestCompleteSC.Result.Success, routes.LastResult);
+                Assert.Null(routes.LastPage);
+            }
+        }
+
+        [Fact]
+        public void TheLoginPageChecksItsFormAndRoutesEachResult()
+        {
+            using (Server.Backend server = Backend.Start())
+            {
+                Routes routes = Routes.Boot(server, Routes.NewData());
+                Assert.True(Host.RunUntil(() => routes.LastPage == NonMemberPage, 15f));
+                Transmitter.instance.Send(new LoadSceneSC("LoginPage"));
+                Assert.True(Host.RunUntil(() => GameObject.Find("LoginButton") != null, 2f));
+                HostInput.Type("LoginLandscape/Email", "parent@example.com");
+                HostInput.Type("LoginLandscape/Password", "wrong");
+                HostInput.Tap("LoginButton");
+                Assert.True(Host.RunUntil(() => routes.LastResult != null, 5f));
+                Assert.Equal(LoginRequestCompleteSC.Result.NotAuthorized, routes.LastResult);
+                Assert.Equal("The email address or password you have entered is incorrect.", GameObject.Find("InvalidCredentials").GetComponent<Text>().text);
+
+                Transmitter.instance.Send(new LoginRequestCompleteSC(LoginRequestCompleteSC.Result.UnsupportedAccount));
+                Host.RunFrames(2);
+                Assert.True(GameObject.Find("UnsupportedAccountDialog"));
+                Transmitter.instance.Send(new LoginRequestCompleteSC(LoginRequestCompleteSC.Result.NetworkError));
+                Host.RunFrames(2);
+                Assert.True(GameObject.Find("LoginCanvas/OfflineDialog"));
+
+                HostInput.Tap("PrivacyPolicyButton");
+                Host.RunFrames(3);
+                string code = GameObject.Find("CodeText").GetComponent<Text>().text;
+                string[] words = { "Zero", "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
+                foreach (string word in code.Split(','))
+                {
+                    HostInput.Tap("Number" + System.Array.IndexOf(words, word.Trim()));
+                    Host.RunFrames(2);
+                }
+                Host.RunSeconds(1f);
+                Assert.Contains("OpenURL " + AppData.ServerURI + "/privacy", Host.Lines);
+
+                HostInput.Type("LoginLandscape/Password", "parent-pass");
+                HostInput.Tap("LoginButton");
+                Assert.True(Host.RunUntil(() => routes.LastPage == SubscriptionPage, 5f));
+            }
+        }
+
+        [Fact]
+        public void LogoutForgetsTheSessionAndTheProfilesAndGoesBackToTheSignedOutStart()
+        {
+            using (Server.Backend server = Backend.Start())
+            {
+                string data = Routes.NewData();
+                Routes routes = Routes.Boot(server, data);
+                Assert.True(Host.RunUntil(() => routes.LastPage == NonMemberPage, 15f));
+                SignIn("parent-pass");
+                Assert.True(Host.RunUntil(() => routes.LastPage == SubscriptionPage, 5f));
+                Assert.True(File.Exists(Path.Combine(data, "SaveData.json")));
+
+                ConstellationSessionManager.Instance.LogoutAndClearSaveData();
+                Assert.True(Host.RunUntil(() => routes.LastPage == NonMemberPage, 5f));
+                Assert.False(ConstellationSessionManager.Instance.HasSessionDataInPlayerPrefs());
+                Assert.False(File.Exists(Path.Combine(data, "SaveData.json")));
+                Assert.False(SaveData.Load());
+            }
+        }
+
+        [Fact]
+        public void OfflineTheRetryPopupShowsAndGoesOnOnceTheServerAnswers()
+        {
+            Routes routes = Routes.Boot(null, Routes.NewData());
+            Assert.True(Host.RunUntil(() => GameObject.Find("OfflineDialog") != null, 15f));
+            Assert.Null(routes.LastPage);
+            using (Server.Backend server = Backend.Start())
+            {
+                HostInput.Tap("OfflineDialog/Popup/button-accept");
+                Assert.True(Host.RunUntil(() => routes.LastPage == NonMemberPage, 10f));
+                Host.RunSeconds(1f);
+                Assert.False(GameObject.Find("OfflineDialog"));
+            }
+        }
+
+        [Fact]
+        public void TheOfflineWarningComesOnTheThirdOfflineRunAndAValidationEndsTheStrikes()
+        {
+            string data = Routes.NewData();
+            for (int run = 1; run <= 3; run++)
+            {
+                Routes.Boot(null, data);
+                Assert.False(ConstellationSessionManager.Instance.ShouldShowOfflineWarning());
+                ConnectivityManager.Instance.OnConnectivityEvent("false");
+                ConnectivityManager.Instance.OnConnectivityEvent("true");
+                ConnectivityManager.Instance.OnConnectivityEvent("false");
+                Assert.Equal(run == 3, ConstellationSessionManager.Instance.ShouldShowOfflineWarning());
+            }
+            var validated = new CYDAVIK.DalneTia.Models.UserDataPayload.UserDataModel { m_goTo = "LOCATION_PARENT_HOME", m_userInfo = new CYDAVIK.DalneTia.Models.UserDataPayload.AccountData { m_id = "2001" } };
+            CYDAVIK.DalneTia.UserData.UserDataManager.instance.Initialize(validated);
+            Transmitter.instance.Send(new ValidatedSessionSC(validated));
+            Assert.False(ConstellationSessionManager.Instance.ShouldShowOfflineWarning());
+        }
+
+        [Fact]
+        public void PopupsOpenFromTheirPrefabRefuseRepeatsAndCloseOnBack()
+        {
+            Routes.Boot(null, Routes.NewData());
+            Transmitter.instance.Send(new ShowMessageSC { title = "Hello", message = "First", lables = new List<string> { "OK" } });
+            Transmitter.instance.Send(new ShowMessageSC { title = "Hello", message = "First" });
+            Transmitter.instance.Send(new OpenPopupSC("POPUP_ACCOUNT_UNAVAILABLE"));
+            Host.RunFrames(2);
+            Window[] windows = Object.FindObjectsOfType<Window>();
+            Assert.Equal(2, windows.Length);
+            Assert.Equal("First", windows[0].transform.Find("Content/UIPanel/message").GetComponent<Text>().text);
+            Assert.Equal("OK", windows[0].transform.Find("Content/UIPanel/OkButton/label_0").GetComponent<Text>().text);
+            Assert.NotNull(windows[0].transform.Find("Content/Blocker"));
+            Transmitter.instance.Send(new ShowMessageSC { title = "Hello", message = "First" });
+            Host.RunFrames(2);
+            Assert.Equal(2, Object.FindObjectsOfType<Window>().Length);
+
+            Transmitter.instance.Send(new NativeBackButtonPressedSC());
+            Host.Frame();
+            Assert.Equal(new[] { "First" }, Object.FindObjectsOfType<Window>().Select(w => w.transform.Find("Content/UIPanel/message").GetComponent<Text>().text));
+            HostInput.Tap("Blocker");
+            Host.RunFrames(3);
+            Assert.Empty(Object.FindObjectsOfType<Window>());
+        }
+
+        [Fact]
+        public void TheRouterMapsAliasesGuardsPasswordScenesAndGoesBack()
+        {
+            Routes routes = Routes.Boot(null, Routes.NewData());
+            Host.RunFrames(2);
+            Transmitter.instance.Send(new LoadSceneSC("LOCATION_RENEW_SUBSCRIPTION"));
+            Host.RunFrames(2);
+            Assert.Equal(SubscriptionPage, routes.LastPage);
+
+            Transmitter.instance.Send(new LoadSceneSC("ParentHomepage"));
+            Host.RunFrames(2);
+            Assert.Single(routes.Heard.OfType<LoadSceneRequiresPasswordSC>());
+            Dictionary<string, string> unlocked = new Dictionary<string, string> { { SceneLoader.PASSWORD_VALIDATED_KEY, "" } };
+            Transmitter.instance.Send(new LoadSceneSC("ParentHomepage", unlocked));
+            Host.RunFrames(2);
+            Assert.Single(routes.Heard.OfType<LoadSceneRequiresPasswordSC>());
+            Assert.Empty(unlocked);
+
+            Transmitter.instance.Send(new LoadSceneSC("http://127.0.0.1:8765/html5/nonmember/home?cid=7,8"));
+            Host.RunFrames(2);
+            Assert.Equal(NonMemberPage + "?cid=7,8", routes.LastPage);
+            Assert.Equal("7", SceneLoader.instance.navigateParameters["cid"]);
+
+            Transmitter.instance.Send(new LoadSceneSC("LoginPage"));
+            Host.RunFrames(3);
+            Assert.Equal("LoginPage", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Transmitter.instance.Send(new NativeBackButtonPressedSC());
+            Host.RunFrames(2);
+            Assert.Equal(NonMemberPage + "?cid=7,8", routes.LastPage);
+            Transmitter.instance.Send(new NativeBackButtonPressedSC());
+            Transmitter.instance.Send(new NativeBackButtonPressedSC());
+            Transmitter.instance.Send(new NativeBackButtonPressedSC());
+            Assert.NotEmpty(routes.Heard.OfType<ActionStackIsEmptySC>());
+        }
+    }
+}
