@@ -1,10 +1,10 @@
 /*
  * Singleton that creates popups and tracks which ones are open. A ShowMessageSC is rejected if a
- * window with the same title@message id is open or about to open. Otherwise a coroutine waits for scene loading to
- * end, instantiates the prefab for the style, attaches or reuses a Window, initializes it and
- * records it. Windows report their closing through OnWindowsClosed, which sends PopupsDestroyedSC
- * when the list empties. On Android the back key either calls a replaceable delegate or broadcasts
- * NativeBackButtonPressedSC, which closes the most recently opened window.
+ * window with the same title@message id is open or about to open. Otherwise a coroutine waits for
+ * scene loading to end, instantiates the prefab for the style, attaches or reuses a Window,
+ * initializes it and records it. Windows report their closing through OnWindowsClosed, which sends
+ * PopupsDestroyedSC when the list empties. On Android the back key either calls a replaceable
+ * delegate or broadcasts NativeBackButtonPressedSC, which closes the most recently opened window.
  */
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 /*
- * The in-app purchase service kept on the persistent object; purchases and restores asked for by
- * the web pages are handled here.
+ * The in-app purchase service, kept on the persistent object with the app's other managers.
  */
 using UnityEngine;
 
