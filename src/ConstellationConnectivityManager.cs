@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using CYDAVIK.Core.Synapse.V1;
-using CYDAVIK.Splash.V1;
 using CYDAVIK.Core.ConnectivityManager;
 using BribeRex.Utility.V1;
 using CYDAVIK.AppSession.V1;
@@ -78,7 +77,7 @@ public class ConstellationConnectivityManager : CYDAVIK.Core.ConnectivityManager
 			else
 			{
 				// Show that we're offline because of the active subscription status. Use the 3 strikes rules here.
-				if (ConstellationSessionManager.Instance.ShouldShowOfflineWarning())
+				if (ConstellationSessionManager.Instance.ShouldShowOfflineWarning() && SceneMain.ShowSubscriptionEndedPopup != null)
 				{
 					SceneMain.ShowSubscriptionEndedPopup();
 				}
