@@ -19,7 +19,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Server
 {
-    public class Backend : IDisposable
+    public partial class Backend : IDisposable
     {
         public const int DefaultPort = 8765;
         const string SessionCookie = "session";
@@ -27,7 +27,7 @@ namespace Server
         static readonly string[] Endpoints =
         {
             "member_login", "member_revalidate", "member_get_valid_login", "member_migrate_login", "user_change",
-            "user_reset_account_password", "constellation_app_enumerate_apps", "constellation_app_get_app_info"
+            "user_reset_account_password", "constellation_app_enumerate_apps", "constellation_app_get_app_info", "unity_get_bundles"
         };
 
         readonly string m_dir;
@@ -105,6 +105,7 @@ namespace Server
             Dictionary<string, string> fields = Fields(context.Request);
             Match api = Regex.Match(path, @"^/api/v\d+/(\w+)$");
             if (path.EndsWith("/resource_enumerate")) Json(context, ResourceEnumerate());
+            else if (AnswerAssets(context, path, fields)) { }
             else if (api.Success && Endpoints.Contains(api.Groups[1].Value)) Json(context, Call(api.Groups[1].Value, fields, context));
             else if (path.StartsWith("/cdn/") && File.Exists(CdnFile(path))) Send(context, 200, "application/octet-stream", File.ReadAllBytes(CdnFile(path)));
             else Send(context, 404, "text/plain", Encoding.UTF8.GetBytes("not found: " + path));
