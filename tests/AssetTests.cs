@@ -3,10 +3,19 @@
 // the app's start.
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using CYDAVIK;
+using CYDAVIK.Assets.V2;
 using CYDAVIK.Core;
+using CYDAVIK.Core.Synapse.V1;
+using CYDAVIK.DalneTia.UserData;
+using CYDAVIK.Error.V1;
+using CYDAVIK.Fonts.V1;
+using CYDAVIK.WebServices.V1;
+using CYDAVIK.WebServices.V1.Network;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 using V2 = CYDAVIK.Bundles.V2;
@@ -16,6 +25,85 @@ namespace Tests
 {
     public class AssetTests
     {
+        /// <summary>The services the asset side finds on the boot scene's persistent object, the app's asset
+        /// addresses pointed at the backend stand-in and its resource enumerate read.</summary>
+        static GameObject Services(Server.Backend server)
+        {
+            AssetPathConfig.instance.cdnName = AssetPathConfig.instance.sandboxName = server.Uri + "cdn/";
+            AssetPathConfig.instance.yourGoogleDocAppLinkForErrorWithRes = server.Uri + "error_report";
+            AssetBundleVariantSelector.instance.SetBundleInfoStorage(null, AssetSourceType.BUNDLE_FROM_CDN);
+            Player.Scenes.RegisterAll();
+            GameObject go = new GameObject("PersistentManager", typeof(Transmitter), typeof(UserDataManager), typeof(NetworkWrapper),
+                typeof(WebServicesWrapper), typeof(BundleStorage), typeof(RuntimeFontRestorer), typeof(ErrorHandler));
+            go.GetComponent<WebServicesWrapper>().Initialize();
+            Assert.True(Host.RunUntil(() => go.GetComponent<WebServicesWrapper>().resourcePayload != null, 5f));
+            return go;
+        }
+
+        static T Loaded<T>(Action<BundleStorage.GetUnityObjectCallback<T>> load) where T : UnityEngine.Object
+        {
+            T result = null;
+            bool done = false;
+            load((ok, obj, request) => { result = ok ? obj : null; done = true; });
+            Assert.True(Host.RunUntil(() => done, 5f));
+            return result;
+        }
+
+        [Fact]
+        public void BundleStorageLoadsByKeyFromResourcesTheCdnAndTheBundleApi()
+        {
+            Engine.Empty();
+            using (Server.Backend server = Backend.Start())
+            {
+                Services(server);
+                GameObject fromResources = null, fromCdn = null;
+                BundleStorage.instance.GetInstantiatedGameObject("ShellUI", (ok, go, r) => fromResources = go);
+                BundleStorage.instance.GetInstantiatedGameObject("ShellUI", (ok, go, r) => fromCdn = go, null, null, false, false, AssetSourceType.BUNDLE_FROM_CDN);
+                Assert.True(Host.RunUntil(() => fromResources != null && fromCdn != null, 5f));
+                Assert.Equal(new[] { "ShellUI(Clone)", "ShellUI(Clone)" }, new[] { fromResources.name, fromCdn.name });
+                Assert.NotNull(fromCdn.transform.Find("Title").GetComponent<Text>());
+
+                GameObject fonts = Loaded<GameObject>(cb => BundleStorage.instance.GetUnityObject("EnglishFonts", cb, AssetSourceType.LOAD_FROM_API));
+                Assert.Equal(new[] { "Headline", "Body" }, fonts.GetComponent<FontContainer>().m_fonts.Select(f => f.name));
+                Assert.Null(Loaded<GameObject>(cb => BundleStorage.instance.GetUnityObject("NoSuchBundle", cb, AssetSourceType.LOAD_FROM_API)));
+            }
+        }
+
+        /// <summary>Runs the coroutine on the asset storage's object, as the start does, to its end.</summary>
+        static void Run(System.Collections.IEnumerator routine)
+        {
+            bool done = false;
+            BundleStorage.instance.StartCoroutine(Then(routine, () => done = true));
+            Assert.True(Host.RunUntil(() => done, 10f));
+        }
+
+        static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action next)
+        {
+            yield return routine;
+            next();
+        }
+
+        [Fact]
+        public void FontsPreloadedAfterServerInitAreRestoredOnAPrefabFromABundle()
+        {
+            Engine.Empty();
+            using (Server.Backend server = Backend.Start())
+            {
+                Services(server);
+                UserDataManager.instance.nativeUserLanguage = UserDataManager.instance.selectedUserLanguage = "es";
+                Host.Frame();
+                Run(ResourcesUpdater.UpdateAfterServerInit());
+
+                GameObject shell = null;
+                BundleStorage.instance.GetInstantiatedGameObject("ShellUI", (ok, go, r) => shell = go, null, null, false, false, AssetSourceType.BUNDLE_FROM_CDN);
+                Assert.True(Host.RunUntil(() => shell != null, 5f));
+                Font english = Resources.Load<GameObject>(Player.Scenes.BundlePrefabs + "EnglishFonts/EnglishFonts").GetComponent<FontContainer>().m_fonts[0];
+                Font foreign = Resources.Load<GameObject>(Player.Scenes.BundlePrefabs + "Fonts/ForeignFonts").GetComponent<FontContainer>().m_fonts[0];
+                Assert.Same(english, shell.transform.Find("Title").GetComponent<Text>().font);
+                Assert.Same(foreign, shell.transform.Find("Caption").GetComponent<Text>().font);
+            }
+        }
+
         /// <summary>A zip (the stand-in's bundle) with the named text entries, in a fresh temp folder; its file
         /// url. With one argument, a plain text file instead.</summary>
         static string Zip(params string[] nameThenText)
