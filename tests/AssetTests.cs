@@ -8,10 +8,13 @@ using System.Text;
 using CYDAVIK;
 using CYDAVIK.Assets.V2;
 using CYDAVIK.Core;
+using CYDAVIK.Core.Frameworks.V1;
 using CYDAVIK.Core.Synapse.V1;
+using CYDAVIK.DalneTia.AssetLoader;
 using CYDAVIK.DalneTia.UserData;
 using CYDAVIK.Error.V1;
 using CYDAVIK.Fonts.V1;
+using CYDAVIK.Memory.V1;
 using CYDAVIK.WebServices.V1;
 using CYDAVIK.WebServices.V1.Network;
 using UnityEngine;
@@ -33,6 +36,8 @@ namespace Tests
             AssetPathConfig.instance.yourGoogleDocAppLinkForErrorWithRes = server.Uri + "error_report";
             AssetBundleVariantSelector.instance.SetBundleInfoStorage(null, AssetSourceType.BUNDLE_FROM_CDN);
             Player.Scenes.RegisterAll();
+            Host.RegisterScene("Assets", () => { });
+            UnityEngine.SceneManagement.SceneManager.LoadNow("Assets");
             GameObject go = new GameObject("PersistentManager", typeof(Transmitter), typeof(UserDataManager), typeof(NetworkWrapper),
                 typeof(WebServicesWrapper), typeof(BundleStorage), typeof(RuntimeFontRestorer), typeof(ErrorHandler));
             go.GetComponent<WebServicesWrapper>().Initialize();
@@ -102,6 +107,71 @@ namespace Tests
                 Assert.Same(english, shell.transform.Find("Title").GetComponent<Text>().font);
                 Assert.Same(foreign, shell.transform.Find("Caption").GetComponent<Text>().font);
             }
+        }
+
+        class Releases : MonoBehaviour, ISynapseListener<ReleaseMemorySC>
+        {
+            public int heard;
+            public void HandleSC(ReleaseMemorySC command) { heard++; }
+        }
+
+        [Fact]
+        public void MemoryManagerAsksForAReleaseWhenTheHeapGrowsPastItsStartSize()
+        {
+            Engine.Empty();
+            GameObject go = new GameObject("PersistentManager", typeof(Transmitter), typeof(BundleStorage), typeof(MemoryManager), typeof(Releases));
+            Host.RunFrames(2);
+            byte[] ballast = new byte[64 << 20];
+            Host.RunSeconds(5.5f);
+            GC.KeepAlive(ballast);
+            Assert.True(go.GetComponent<Releases>().heard > 0);
+        }
+
+        [Fact]
+        public void DynamicAssetLoaderTakesAssetsFromResourcesTheWebAndBundlesAndAMissingOneIsReported()
+        {
+            Engine.Empty();
+            using (Server.Backend server = Backend.Start())
+            {
+                DynamicAssetLoader loader = Services(server).AddComponent<DynamicAssetLoader>();
+                Func<AssetSource, string, string, UnityEngine.Object> load = (source, path, bundle) =>
+                {
+                    UnityEngine.Object result = null;
+                    bool done = false;
+                    var request = new AssetLoadRequest { m_source = source, m_partialAssetPath = path, m_bundleKey = bundle, m_assetBundleKey = bundle, m_variant = "THIS_VERSIONS_VARIANT" };
+                    if (bundle == null) loader.GetAsset<Texture2D>(request, (ok, asset, sender, r) => { result = asset; done = true; });
+                    else loader.GetAsset<GameObject>(request, (ok, asset, sender, r) => { result = asset; done = true; });
+                    Assert.True(Host.RunUntil(() => done, 5f));
+                    return result;
+                };
+                Assert.NotNull(load(AssetSource.LOAD_FROM_WEB, "icons/zoo.png", null));
+                Assert.Equal("EnglishFonts", load(AssetSource.BUNDLE_FROM_CDN, null, "EnglishFonts").name);
+                Assert.Null(load(AssetSource.RESOURCES_ALWAYS_IN_BUILD, "NoSuchTexture", null));
+
+                Assert.Null(load(AssetSource.LOAD_FROM_WEB, "icons/missing.png", null));
+                Assert.True(Host.RunUntil(() => server.ErrorReports().Length > 0, 5f));
+                var report = Newtonsoft.Json.Linq.JObject.Parse(server.ErrorReports()[0]);
+                Assert.Equal(("CAN_NOT_LOAD_RES", "dynamic_asset_loader_can_not_load_res", "icons/missing.png"), ((string)report["p3"], (string)report["p4"], (string)report["p5"]));
+                Assert.Contains("404", (string)report["p8"]);
+            }
+        }
+
+        class Chatty : CYDAVIKBehaviour
+        {
+            public void Say() { Log("{0} sang {1} songs", "Ava", 3); }
+        }
+
+        [Fact]
+        public void LoggerAppendsEachMessageWithItsDataToItsFile()
+        {
+            Engine.Empty();
+            new GameObject("chatty").AddComponent<Chatty>().Say();
+            var stream = (FileStream)typeof(CYDAVIK.Core.Frameworks.V1.Logger).GetField("m_fileStream", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            // Mono keeps others from opening the file while the logger appends to it, so another process reads it.
+            var cat = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("cat", "\"" + stream.Name + "\"") { RedirectStandardOutput = true, UseShellExecute = false });
+            string text = cat.StandardOutput.ReadToEnd();
+            Assert.EndsWith(Path.Combine("CYDAVIK", "Log.txt"), stream.Name);
+            Assert.Contains("[Message] {0} sang {1} songs\r\n[Data] Ava, 3\r\n", text);
         }
 
         /// <summary>A zip (the stand-in's bundle) with the named text entries, in a fresh temp folder; its file

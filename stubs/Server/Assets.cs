@@ -115,6 +115,13 @@ namespace Server
             return new JObject { ["bundle_paths"] = paths, ["bundle_info"] = info };
         }
 
+        /// <summary>The error reports received, one JSON object of their query fields each.</summary>
+        internal string[] ErrorReports()
+        {
+            string file = Path.Combine(m_dir, "error_reports.txt");
+            return File.Exists(file) ? File.ReadAllLines(file) : new string[0];
+        }
+
         void ErrorReport(HttpListenerContext context)
         {
             var query = context.Request.QueryString;
