@@ -1,3 +1,5 @@
+using BestHTTP;
+using CYDAVIK.Core.Utils.V2;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
 using CYDAVIK.Core.V1.Frameworks.Serialization;
 using CYDAVIK.WebServices.V1;
@@ -15,11 +17,41 @@ namespace CYDAVIK.WebServices.V1.Network
 		// i e - "skeleton_loader.mp3",  "gameconfig.json"
 		public static void UpdateOneByteFileFromServer(string modelName, string subFolderName, string documentName, string fileName, Action< byte[] > externalCallback, Action< string > externalCallbackFail)
 		{
+			HTTPResponse response = UpdateOneFileFromServer(modelName, subFolderName, documentName, fileName, externalCallbackFail);
+			if (response != null && externalCallback != null)
+			{
+				externalCallback(response.Data);
+			}
 		}
 
 		// i e - "hierarchy.json"
 		public static void UpdateOneConfigFileFromServer(string modelName, string subFolderName, string documentName, string fileName, Action< string > externalCallback, Action< string > externalCallbackFail)
 		{
+			HTTPResponse response = UpdateOneFileFromServer(modelName, subFolderName, documentName, fileName, externalCallbackFail);
+			if (response != null && externalCallback != null)
+			{
+				externalCallback(response.DataAsText);
+			}
+		}
+
+		// Downloads the file from the site's streamingassets folder and keeps it at the same path in STREAMING_ASSETS;
+		// null when it cannot be had.
+		private static HTTPResponse UpdateOneFileFromServer(string modelName, string subFolderName, string documentName, string fileName, Action< string > externalCallbackFail)
+		{
+			string path = Path.Combine(Path.Combine(Path.Combine(modelName, subFolderName), documentName), fileName);
+			Uri url = new Uri(WebServicesWrapper.instance.GetDomainWithKey(WebServicesWrapper.DomainKey.SiteRootUrl) + "/streamingassets/" + path.Replace('\\', '/'));
+			HTTPResponse response = url.DownloadContent();
+			if (response == null || !response.IsSuccess || !IsInsideBaseFolder(path))
+			{
+				if (externalCallbackFail != null)
+				{
+					externalCallbackFail(response == null ? "No answer from " + url : url + ": " + response.StatusCode);
+				}
+				return null;
+			}
+
+			FileSystem.instance.SaveBytesToFile(DocumentFolderType.STREAMING_ASSETS, path, response.Data, false);
+			return response;
 		}
 
 		public static void UpdateAllConfigFiles(Action< Point > progressCallback, Action< Point > compliteCallback, Action< string > failCallback)
