@@ -131,7 +131,8 @@ namespace Tests
         public void DynamicAssetLoaderTakesAssetsFromResourcesTheWebAndBundlesAndAMissingOneIsReported()
         {
             Engine.Empty();
-            using (Server.Backend server = Backend.Start())
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            using (Server.Backend server = Backend.Start(dir))
             {
                 DynamicAssetLoader loader = Services(server).AddComponent<DynamicAssetLoader>();
                 Func<AssetSource, string, string, UnityEngine.Object> load = (source, path, bundle) =>
@@ -149,8 +150,9 @@ namespace Tests
                 Assert.Null(load(AssetSource.RESOURCES_ALWAYS_IN_BUILD, "NoSuchTexture", null));
 
                 Assert.Null(load(AssetSource.LOAD_FROM_WEB, "icons/missing.png", null));
-                Assert.True(Host.RunUntil(() => server.ErrorReports().Length > 0, 5f));
-                var report = Newtonsoft.Json.Linq.JObject.Parse(server.ErrorReports()[0]);
+                string reports = Path.Combine(dir, "error_reports.txt");
+                Assert.True(Host.RunUntil(() => File.Exists(reports), 5f));
+                var report = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllLines(reports).Single());
                 Assert.Equal(("CAN_NOT_LOAD_RES", "dynamic_asset_loader_can_not_load_res", "icons/missing.png"), ((string)report["p3"], (string)report["p4"], (string)report["p5"]));
                 Assert.Contains("404", (string)report["p8"]);
             }

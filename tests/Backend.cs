@@ -8,9 +8,9 @@ namespace Tests
 {
     public static class Backend
     {
-        public static Server.Backend Start()
+        public static Server.Backend Start(string dataDir = null)
         {
-            var backend = new Server.Backend(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"), "server"));
+            var backend = new Server.Backend(dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"), "server"));
             backend.Start();
             AppData.LoadLocalConfigFile();
             AppData.ServerURI = backend.Uri.ToString().TrimEnd('/');

@@ -4,7 +4,7 @@
 // DIR/streamingassets) and the CDN files under DIR/cdn. A folder named like a file (Fonts.unity3d, configs.zip)
 // goes out as a zip of its contents, as a built bundle or package would; an AssetBundles.json that is not
 // there is the index of the bundle folders below its own folder; every file names itself in a
-// Content-Disposition header.
+// Content-Disposition header, and only GET fetches them.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -38,6 +38,11 @@ namespace Server
 
         bool SendFile(HttpListenerContext context, string file)
         {
+            if (context.Request.HttpMethod != "GET")
+            {
+                Send(context, 405, "text/plain", Encoding.UTF8.GetBytes("files are only got"));
+                return true;
+            }
             byte[] body;
             if (Directory.Exists(file)) body = Zip(file);
             else if (File.Exists(file)) body = File.ReadAllBytes(file);
@@ -113,13 +118,6 @@ namespace Server
                 };
             }
             return new JObject { ["bundle_paths"] = paths, ["bundle_info"] = info };
-        }
-
-        /// <summary>The error reports received, one JSON object of their query fields each.</summary>
-        internal string[] ErrorReports()
-        {
-            string file = Path.Combine(m_dir, "error_reports.txt");
-            return File.Exists(file) ? File.ReadAllLines(file) : new string[0];
         }
 
         void ErrorReport(HttpListenerContext context)
