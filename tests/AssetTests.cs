@@ -109,6 +109,19 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void TheLoadingScreenBundlesArePreloadedAfterLogin()
+        {
+            Engine.Empty();
+            using (Server.Backend server = Backend.Start())
+            {
+                Services(server).AddComponent<BundleStorageUpdater>();
+                Run(ResourcesUpdater.UpdateAfterLogin());
+                Assert.Equal(0, Host.ExceptionCount);
+                Assert.DoesNotContain(Host.Lines, l => l.StartsWith("Error"));
+            }
+        }
+
         class Releases : MonoBehaviour, ISynapseListener<ReleaseMemorySC>
         {
             public int heard;

@@ -257,7 +257,16 @@ namespace UnityStandIn
         {
             if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type))
                 throw new ArgumentException("Cannot add component of type " + type.Name);
-            return (Component)Activator.CreateInstance(type, true);
+            Component c = (Component)Activator.CreateInstance(type, true);
+            // As Unity's serializer does for a script, its serialized list and array fields start empty, not null.
+            for (Type t = type; c is MonoBehaviour && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    bool list = f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+                    if (list && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(c) == null)
+                        f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+                }
+            return c;
         }
 
         internal static IEnumerable<Type> RequiredComponents(Type type)
