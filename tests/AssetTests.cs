@@ -189,6 +189,42 @@ namespace Tests
             Assert.Contains("[Message] {0} sang {1} songs\r\n[Data] Ava, 3\r\n", text);
         }
 
+        [Fact]
+        public void TheBundleIndexIsReadAndTheVariantIsTheFirstIndexedMixOfThePerfectAndDefaultFolders()
+        {
+            Engine.Empty();
+            var index = new AssetInfoStorage("[{\"pathToBundle\":\"./international/AnyCountry/sdpi/NoEvent/NoRotation/ShellUI.unity3d\"},"
+                + "{\"pathToBundle\":\"./international/US/hdpi/NoEvent/NoRotation/ShellUI.unity3d\"},"
+                + "{\"pathToBundle\":\"./en/AnyCountry/sdpi/NoEvent/NoRotation/ShellUI.unity3d\",\"crc\":7}]");
+            Assert.Equal((7u, "unity3d"), (index.GetDescritption("Android/en/AnyCountry/sdpi/NoEvent/NoRotation/ShellUI").crc,
+                index.GetDescritption("Android/en/AnyCountry/sdpi/NoEvent/NoRotation/ShellUI").keyTemp));
+            Assert.False(new AssetInfoStorage("not an index").IsFileExist("Android/international/AnyCountry/sdpi/NoEvent/NoRotation/ShellUI"));
+
+            var selector = AssetBundleVariantSelector.instance;
+            selector.SetBundleInfoStorage(index, AssetSourceType.BUNDLE_FROM_MY_SANDBOX);
+            var perfect = new System.Collections.Generic.List<string> { "Android", "en", "US", "hdpi", "Winter", "A" };
+            var defaults = selector.GetDefaultMatchNamesList(AssetSourceType.BUNDLE_FROM_MY_SANDBOX);
+            Func<string, string> choose = key =>
+            {
+                var folders = selector.GetExistedMatchNamesList(perfect, defaults, key, key, AssetSourceType.BUNDLE_FROM_MY_SANDBOX);
+                return folders == null ? null : selector.ListToPath(folders);
+            };
+            Assert.Equal("Android/en/AnyCountry/sdpi/NoEvent/NoRotation", choose("ShellUI"));
+            Assert.Null(choose("NoSuchUI"));
+        }
+
+        [Fact]
+        public void OnlyTheShoppingPageHasSeasonsAndTheyFollowTheHemisphere()
+        {
+            Engine.Empty();
+            UserDataManager user = new GameObject("user").AddComponent<UserDataManager>();
+            string north = AssetEventSelector.instance.DetectEvent("Pages/ShoppingPlazaLandingUI");
+            user.isUserCountrySouthernHemisphere = true;
+            string south = AssetEventSelector.instance.DetectEvent("Pages/ShoppingPlazaLandingUI");
+            Assert.Contains(north + "/" + south, new[] { "Winter/NoEvent", "Spring/Autumn", "NoEvent/Winter", "Autumn/Spring" });
+            Assert.Equal("NoEvent", AssetEventSelector.instance.DetectEvent("Pages/OtherLandingUI"));
+        }
+
         /// <summary>A zip (the stand-in's bundle) with the named text entries, in a fresh temp folder; its file
         /// url. With one argument, a plain text file instead.</summary>
         static string Zip(params string[] nameThenText)
