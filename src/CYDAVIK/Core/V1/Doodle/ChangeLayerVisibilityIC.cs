@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
-using CYDAVIK.Core.V1.Raster;
 
 namespace CYDAVIK.Core.V1.Doodle {
 	public class ChangeLayerVisibilityIC: InputCommand {
@@ -36,7 +35,7 @@ namespace CYDAVIK.Core.V1.Doodle {
 			layer.isHided = newIsHided;
 
 			return new List<OutputCommand>() {
-				new ChangeLayerVisibilityOC(layerId, layer.isHided)
+				new ChangeLayerVisibilityOC(layerId, !layer.isHided)
 			};
 		}
 
@@ -48,7 +47,7 @@ namespace CYDAVIK.Core.V1.Doodle {
 
 			layer.isHided = oldIsHided;
 			return new List<OutputCommand>() {
-				new ChangeLayerVisibilityOC(layerId, layer.isHided)
+				new ChangeLayerVisibilityOC(layerId, !layer.isHided)
 			};
 		}
 	}

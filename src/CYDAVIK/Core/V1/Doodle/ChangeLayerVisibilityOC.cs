@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
-using CYDAVIK.Core.V1.Raster;
 
 namespace CYDAVIK.Core.V1.Doodle {
 	public class ChangeLayerVisibilityOC: OutputCommand {

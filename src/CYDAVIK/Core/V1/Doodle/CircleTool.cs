@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CYDAVIK.Core.Shared;
-using CYDAVIK.Core.V1.Runtimes;
 namespace CYDAVIK.Core.V1.Doodle
 {
     public class CircleTool : FreePoligoneShapeTool

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
-using CYDAVIK.Core.V1.Raster;
 
 namespace CYDAVIK.Core.V1.Doodle {
 	public class ClearLayerIC : InputCommand {

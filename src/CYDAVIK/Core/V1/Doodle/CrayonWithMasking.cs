@@ -1,7 +1,4 @@
-using CYDAVIK.Core.Shared;
-using CYDAVIK.Core.V1.Log;
 using UnityEngine;
-using CYDAVIK.Core.V1.Maskings;
 namespace CYDAVIK.Core.V1.Doodle
 {
     public class CrayonWithMasking : CircleBrushTool

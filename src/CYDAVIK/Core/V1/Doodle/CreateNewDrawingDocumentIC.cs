@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
 using CYDAVIK.Core.V1.Frameworks;
-using CYDAVIK.Core.V1.NotificationManager.Command;
 
 namespace CYDAVIK.Core.V1.Doodle {
 	public class CreateNewDrawingDocumentIC: CreateNewDocumentIC {

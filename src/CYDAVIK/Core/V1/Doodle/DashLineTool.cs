@@ -1,5 +1,4 @@
 using UnityEngine;
-using CYDAVIK.Core.Shared;
 namespace CYDAVIK.Core.V1.Doodle
 {
     public class DashLineTool : LineToolWithMaskingBase

@@ -259,6 +259,10 @@ namespace CYDAVIK.Core.V1.Doodle
                 var rect = new Rect(0, 0, textureChangeInfo.width, textureChangeInfo.height);
                 Facade.instance.Run(new UpdateLayerTextureIC(textureChangeInfo, activeTool.origLayerId, rect, rect));
             }
+            else
+            {
+                m_isDrawing = false;
+            }
         }
 
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
-using CYDAVIK.Core.V1.Maskings;
 using System.Collections.Generic;
 
     namespace CYDAVIK.Core.V1.Doodle
@@ -75,8 +74,8 @@ using System.Collections.Generic;
             }
             Color[] maskPixels = maskLayer.texture.GetPixels((int)texRect.x, (int)texRect.y, (int)texRect.width, (int)texRect.height);
             Rect rect = maskLayer.rect;
-            int maskW = maskLayer.texture.width;
-            int maskH = maskLayer.texture.height;
+            int maskW = (int)texRect.width;
+            int maskH = (int)texRect.height;
 
             Color32[] storePixels = drawingTexture.GetPixels32();
             int storeW = drawingTexture.width;

@@ -1,4 +1,3 @@
-using CYDAVIK.Core.Shared;
 using UnityEngine;
 namespace CYDAVIK.Core.V1.Doodle
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CYDAVIK.Core.V1.Maskings;
 
 namespace CYDAVIK.Core.V1.Doodle
 {

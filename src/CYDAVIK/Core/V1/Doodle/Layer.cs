@@ -67,7 +67,7 @@ namespace CYDAVIK.Core.V1.Doodle
 			return l;
 		}
 
-		public static Texture2D CreateMonoColorTexture( int width, int height, Color clr )
+		public static Texture2D CreateMonoColorTexture( int width, int height, Color clr = default(Color) )
 		{
 			Texture2D tex = new Texture2D( width, height, TextureFormat.ARGB32, false );
 			Drawing.FillTextureOneColor( tex, clr );

@@ -15,6 +15,10 @@ namespace CYDAVIK.Core.V1.Doodle {
 		}
 		
 		public static void FloodFill(int startX, int startY, int width, int height, Color32 startColor, Color32 newColor, ref Color32[] pixels) {
+			if (startColor.Equals(newColor)) {
+				return;
+			}
+			pixels[startY * width + startX] = newColor;
 			FillStruct fs = new FillStruct(startX, startY);
 			Queue<FillStruct> queue = new Queue<FillStruct>();
 			queue.Enqueue(fs);

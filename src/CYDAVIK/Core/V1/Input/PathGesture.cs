@@ -9,6 +9,7 @@ namespace CYDAVIK.Core.V1.Input
 		private static float currentDistance;
 		private static float previousDistance;
 		private static float accuracy;
+		private static float scaleMultiplier = 1;
 		private static readonly float ENDPOINT_DISTANCE_THRESHOLD = 5;
 
 		private static Vector3 previousPosition;
@@ -23,6 +24,7 @@ namespace CYDAVIK.Core.V1.Input
 			startPoint = a;
 			endPoint = b;
 			accuracy = acc;
+			scaleMultiplier = scale;
 			previousPosition = a.transform.position;
 		}
 
@@ -36,7 +38,7 @@ namespace CYDAVIK.Core.V1.Input
 			{
 				
 				var tDistance = Vector3.Distance(currentPos, endPoint.transform.position);
-				if(tDistance<ENDPOINT_DISTANCE_THRESHOLD)
+				if(tDistance<ENDPOINT_DISTANCE_THRESHOLD*scaleMultiplier)
 					{
 						return new bool []{true, true};
 					} else {

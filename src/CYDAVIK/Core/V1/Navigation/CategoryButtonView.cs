@@ -13,13 +13,15 @@ namespace CYDAVIK.Core.V1.Navigation
 
         public int row { get; set; }
         public int col { get; set; }
+        public List<int> selectedIndexes { get; set; }
 
 		/// <summary>
 		/// Do not rename because may be changed in editor 
 		/// </summary>
 		public void HandlePress()
 		{
-            List<int> indexes = new List<int>() { row, col };
+            List<int> indexes = new List<int>(selectedIndexes);
+            indexes[row] = col;
             Facade.instance.Run(new ShowNavigationDocumentStateIC(indexes));
 		}
 	}

@@ -23,7 +23,7 @@ namespace CYDAVIK.Core.V1.Navigation
       string path = null;
       if (subFoldertName == null || subFoldertName == string.Empty)
         subFoldertName = CYDAVIK.Core.V1.Frameworks.MonoMVC.Facade.currentFolderNameABtesting;
-      NavigationDocument document = NavigationDocumentLoader.LoadNavigationDocumenInFolder(documentFolderType, model.GetType().Name, subFoldertName, documentName, out path);
+      NavigationDocument document = NavigationDocumentLoader.LoadNavigationDocumenInFolder(documentFolderType, model.GetType().Name, subFoldertName, documentName, ref path);
       return GenerateDefaultOutputCommandsForDocument(model, path, document);
     }
   }

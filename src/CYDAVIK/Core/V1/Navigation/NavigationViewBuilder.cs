@@ -30,6 +30,10 @@ namespace CYDAVIK.Core.V1.Navigation
         public float HandleOC(ShowNavigationDocumentStateOC command)
         {
             NavigationDocumentState state = command.documentState;
+            foreach (BindedObject oldButton in container.GetComponentsInChildren<BindedObject>())
+            {
+                Destroy(oldButton.gameObject);
+            }
 
             BuildHeader(state.headerId);
             BuildCategoryButtons(state.categoryButtonNames, state.selectedCategoryButtonIndexes);
@@ -61,6 +65,9 @@ namespace CYDAVIK.Core.V1.Navigation
                 if(btnView != null)
                 {
                     btnView.InitViewByModelObject(btnModel);
+                    btnView.row = btnModel.row;
+                    btnView.col = btnModel.col;
+                    btnView.selectedIndexes = selectedCategoryButtonIndexes;
                 }
             }
 

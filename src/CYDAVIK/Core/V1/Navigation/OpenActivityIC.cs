@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CYDAVIK.Core.V1.Doodle;
-using CYDAVIK.Core.V1.Doodle.Cool;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
 
 namespace CYDAVIK.Core.V1.Navigation

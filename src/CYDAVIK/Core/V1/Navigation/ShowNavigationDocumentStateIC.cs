@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CYDAVIK.Core.V1.Doodle;
-using CYDAVIK.Core.V1.Doodle.Cool;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
 
 namespace CYDAVIK.Core.V1.Navigation
@@ -11,7 +10,7 @@ namespace CYDAVIK.Core.V1.Navigation
 	{
 	}
 	
-    public ShowNavigationDocumentStateIC(List<int> menuIndexes, int pageIndex) : base()
+    public ShowNavigationDocumentStateIC(List<int> menuIndexes, int pageIndex = 0) : base()
     {
       this.menuIndexes = menuIndexes;
       this.pageIndex = pageIndex;

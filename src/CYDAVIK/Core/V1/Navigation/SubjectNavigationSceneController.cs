@@ -172,10 +172,11 @@ namespace CYDAVIK.Core.V1.Navigation
                 string subjectName = tmpName[tmpName.Length - 1];
                 categoryButtonNames.Add(new CatedoryNavigationButton(gradeLevelIndex, 1, subjections, subjectName));
                 subjections++;
+                gradeLevelIndex++;
             }
 
             int numberOfButtonOnPage = numberOfActivityBunntonInRow * numberOfActivityBunntonInCollumn;
-            state.pageCount = currentActivityPage.count / numberOfButtonOnPage + ((currentActivityPage.count % numberOfButtonOnPage) == 0 ? 0 : 1);
+            state.pageCount = currentActivityPage.activityContainer.count / numberOfButtonOnPage + ((currentActivityPage.activityContainer.count % numberOfButtonOnPage) == 0 ? 0 : 1);
 
             int firstActivityIndex = pageIndex * numberOfButtonOnPage;
 
@@ -184,6 +185,10 @@ namespace CYDAVIK.Core.V1.Navigation
             for (int i = 0; i < numberOfButtonOnPage; i++)
             {
                 ActivityButtonInfo btnInfo = currentActivityPage.activityContainer.GetElementByIndex(firstActivityIndex + i) as ActivityButtonInfo;
+                if (btnInfo == null)
+                {
+                    break;
+                }
 
                 ActivityNavigationButton button = new ActivityNavigationButton();
                 button.text = btnInfo.iconText;

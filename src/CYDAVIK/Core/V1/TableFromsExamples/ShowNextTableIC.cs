@@ -22,20 +22,21 @@ namespace CYDAVIK.Core.V1.TableFromsExamples
             TableDocument doc = (modelBase.activeDocument as TableDocument);
             List<OutputCommand> result = new List<OutputCommand>();
 
+            int tableId;
             if (toPreviosTable)
             {
-                doc.selectedTableId = doc.tables.GetPrevChildId(doc.selectedTableId);
+                tableId = doc.tables.GetPrevChildId(doc.selectedTableId);
             }
             else
             {
-                doc.selectedTableId = doc.tables.GetNextChildId(doc.selectedTableId);
+                tableId = doc.tables.GetNextChildId(doc.selectedTableId);
             }
-            if (doc.selectedTableId < 0)
+            if (tableId < 0)
             {
                result.Add(new ShowMessageOC("No Table", "This is a " + (toPreviosTable ? "first" : "last") + " table of " + doc.tables.count + ")", 0));
             } else
             {
-                result.AddRange(new ShowTableIC(doc.selectedTableId).Invoke(modelBase));
+                result.AddRange(new ShowTableIC(tableId).Invoke(modelBase));
             }
             return result;
         }

@@ -102,7 +102,7 @@ namespace CYDAVIK.Core.V1.TableFromsExamples
             if (answerCount <= 1)
             {
                 Debug.LogError("Only One Answer in question card");
-                return ((m_currentLastRow.localPosition - m_currentFirstRow.localPosition) / 2);
+                return m_currentFirstRow.localPosition + (m_currentLastRow.localPosition - m_currentFirstRow.localPosition) / 2;
             }
             return m_currentFirstRow.localPosition + (answerIndex) * (m_currentLastRow.localPosition - m_currentFirstRow.localPosition) / ((answerCount - 1));
         }
@@ -149,6 +149,7 @@ namespace CYDAVIK.Core.V1.TableFromsExamples
             }
 
 
+            int rowIndex = 0;
             foreach (var item in card.children.Values)
             {
                 var answerCardGo = Object.Instantiate(protoAnswer.gameObject);
@@ -156,7 +157,7 @@ namespace CYDAVIK.Core.V1.TableFromsExamples
 
                 currectAnswers.Add(tableRow);
                 answerCardGo.transform.SetParent(m_currentTable.transform);
-                answerCardGo.transform.localPosition = DetectAnswerPosition(item.id, card.count);
+                answerCardGo.transform.localPosition = DetectAnswerPosition(rowIndex++, card.count);
                 tableRow.InitViewByModelObject(item, null, true);
 
                 tableRow.InitPropertyBySelfChildObject();

@@ -38,14 +38,6 @@ namespace CYDAVIK.Core.V1.Doodle.DotToDotExample
             bool isConnectedCorrect = dotIndex == doc.currentDotIndex;
             if (isConnectedCorrect)
             {
-                if (doc.currentDotIndex == doc.dots.GetMaxId())
-                {
-                    output.Add(new ShowMessageOC("Congratulations!", "Level complete!", 0));
-                    output.Add(new BlockDrawingInputOC(true, 0));
-                    return output;
-                }
-
-                doc.currentDotIndex++;
                 if (newLayerTexture != null)
                 {
                     Layer layer = doc.GetActiveLayer();
@@ -54,6 +46,15 @@ namespace CYDAVIK.Core.V1.Doodle.DotToDotExample
                     layer.texture = newLayerTexture;
                     output.Add(new UpdateLayerTextureOC(layer.id, layer.texture, layer.rect, layer.textureRect, 0));
                 }
+
+                if (doc.currentDotIndex == doc.dots.GetMaxId())
+                {
+                    output.Add(new ShowMessageOC("Congratulations!", "Level complete!", 0));
+                    output.Add(new BlockDrawingInputOC(true, 0));
+                    return output;
+                }
+
+                doc.currentDotIndex++;
 
                 output.Add(new UpdateCurrentCircleAroundDotPositionOC(doc.currentDotIndex, 2));
 

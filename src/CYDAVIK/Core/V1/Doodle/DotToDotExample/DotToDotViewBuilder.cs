@@ -66,7 +66,7 @@ namespace CYDAVIK.Core.V1.Doodle.DotToDotExample
         private void BuildDots(DotInfoContainer dots)
         {
             var dotToDotDrawingController = transform.GetComponentInChildren<DotToDotDrawingController>();
-            foreach (var DotInfo in dots.children.Values)
+            foreach (DotInfo DotInfo in dots.children.Values)
             {
                 GameObject dotObj = Instantiate(m_dotPrefab);
                 DotView dotView = dotObj.AddComponent<DotView>();

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
@@ -15,6 +17,8 @@ namespace CYDAVIK.Core.V1.Doodle.PaintByExample
 		{
 		}
 
+		public LevelDifficulty difficulty { get; set; }
+
 		/// <summary>
 		/// Gets the typed paint-by document.
 		/// </summary>
@@ -22,6 +26,25 @@ namespace CYDAVIK.Core.V1.Doodle.PaintByExample
         public PaintByDocument GetPaintByDocument()
 		{
             return activeDocument as PaintByDocument;
+		}
+
+		public PaintByDocument GetPaintBytDocument()
+		{
+			return activeDocument as PaintByDocument;
+		}
+
+		public override List<OutputCommand> GetStartDocumentCommands()
+		{
+			PaintByDocument doc = GetPaintBytDocument();
+			List<OutputCommand> list = base.GetStartDocumentCommands();
+			list.AddRange(new SelectToolContainerIC(int.MinValue).Invoke(this));
+			list.AddRange(new SelectToolIC(int.MinValue).Invoke(this));
+			list.AddRange(new SelectColorIC(1, Color.red).Invoke(this));
+			list.Add(new SelectPaletteOC(doc.palette));
+			list.AddRange(new SelectToolIC(6).Invoke(this));
+			list.AddRange(new SelectColorIC(0, Color.red).Invoke(this));
+			list.AddRange(new SelectColorIC(1, Color.blue).Invoke(this));
+			return list;
 		}
 
 		public static PaintByExampleModel Test_Create()

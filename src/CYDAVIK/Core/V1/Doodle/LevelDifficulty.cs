@@ -1,0 +1,10 @@
+/*
+ * The difficulty a drawing activity model starts with.
+ */
+namespace CYDAVIK.Core.V1.Doodle
+{
+    public enum LevelDifficulty
+    {
+        BEGINER
+    }
+}
