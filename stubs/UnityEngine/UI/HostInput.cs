@@ -1,7 +1,8 @@
 // Stand-in for the touch input and the screen (not Unity's code): the host's taps, typing, drags and keys,
 // delivered frame by frame as Unity's input module would, and the `screen` print of what is shown.
 //
-// PATH is a GameObject path or name as GameObject.Find takes it ("Canvas/Panel/OK"); when no active object
+// PATH is a GameObject path or name as GameObject.Find takes it ("Canvas/Panel/OK"), "PATH#n" the n-th active object
+// at a path several share (the screen print shows them so); when no active object
 // has it, it names an IMGUI control of the last OnGUI pass: a Button, Toggle, Label or Window by its text (an
 // image button by its texture's name; "X#2" is the second control with the text "X"), and a TextField,
 // TextArea or PasswordField by the text of the nearest Label, Button, Toggle or Window title drawn before it
@@ -60,7 +61,7 @@ namespace UnityStandIn
 
         public static bool Tap(string path)
         {
-            GameObject go = GameObject.Find(path);
+            GameObject go = FindObject(path);
             if (go != null)
             {
                 Vector2 p = Center(go);
@@ -79,7 +80,7 @@ namespace UnityStandIn
 
         public static bool Type(string path, string text)
         {
-            GameObject go = GameObject.Find(path);
+            GameObject go = FindObject(path);
             if (go != null)
             {
                 Vector2 p = Center(go);
@@ -99,7 +100,7 @@ namespace UnityStandIn
 
         public static bool Drag(string path, float x1, float y1, float x2, float y2)
         {
-            GameObject go = GameObject.Find(path);
+            GameObject go = FindObject(path);
             if (go == null) return false;
             Vector2 a = new Vector2(x1, y1), b = new Vector2(x2, y2);
             Input.Queue(() => Down(go, a));
@@ -124,6 +125,16 @@ namespace UnityStandIn
         // ---- pointer events, as the input module sends them ----
 
         static EventSystem System { get { return EventSystem.current; } }
+
+        static GameObject FindObject(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            int hash = path.LastIndexOf('#'), n;
+            if (go != null || hash <= 0 || !int.TryParse(path.Substring(hash + 1), out n)) return go;
+            foreach (Transform t in Hierarchy())
+                if (Path(t) == path.Substring(0, hash) && --n == 0) return t.gameObject;
+            return null;
+        }
 
         static Vector2 Center(GameObject go)
         {
@@ -410,11 +421,14 @@ namespace UnityStandIn
         public static string Screen()
         {
             var sb = new StringBuilder();
+            var paths = new Dictionary<string, int>();
             foreach (Transform t in Hierarchy())
             {
-                int depth = 0;
+                int depth = 0, n;
                 for (Transform p = t.parent; p != null; p = p.parent) depth++;
-                sb.Append(' ', depth * 2).Append(Path(t));
+                paths.TryGetValue(Path(t), out n);
+                paths[Path(t)] = ++n;
+                sb.Append(' ', depth * 2).Append(Path(t)).Append(n > 1 ? "#" + n : "");
                 GameObject go = t.gameObject;
                 Text text = go.GetComponent<Text>();
                 if (On(text)) sb.Append(" text=").Append(Quote(text.text));

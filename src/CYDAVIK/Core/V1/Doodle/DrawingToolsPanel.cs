@@ -74,9 +74,9 @@ namespace CYDAVIK.Core.V1.Doodle
 		{
 		  for (int i = 0; i < toolContainerIds.Count; ++i )
 		  {
-			GUI.color = i == selectedToolContainerId ? Color.yellow : Color.white;
-			if (GUI.Button(new Rect(m_windowRect.x + i * 30, m_windowRect.y - 31, 30, 30), i.ToString()))
-			  SelectToolContainer(i);
+			GUI.color = toolContainerIds[i] == selectedToolContainerId ? Color.yellow : Color.white;
+			if (GUI.Button(new Rect(m_windowRect.x + i * 30, m_windowRect.y - 31, 30, 30), toolContainerIds[i].ToString()))
+			  SelectToolContainer(toolContainerIds[i]);
 		  }
 		  GUI.color = Color.white;
 		}
