@@ -224,8 +224,8 @@ namespace CYDAVIK.Core.V1.Doodle
 					float localX;
 					float localY;
 					
-					localX = ( xcf - upRect.x ) / upRect.width;
-					localY = ( ycf - upRect.y ) / upRect.height;
+					localX = ( xcf - upRect.x + 0.5f ) / upRect.width;
+					localY = ( ycf - upRect.y + 0.5f ) / upRect.height;
 					
 					float xTex = newUpTextRect.x + localX * newUpTextRect.width;
 					float yTex = newUpTextRect.y + localY * newUpTextRect.height;
@@ -264,8 +264,8 @@ namespace CYDAVIK.Core.V1.Doodle
 					float localX;
 					float localY;
 					
-					localX = ( xcf - upRect.x ) / upRect.width;
-					localY = ( ycf - upRect.y ) / upRect.height;
+					localX = ( xcf - upRect.x + 0.5f ) / upRect.width;
+					localY = ( ycf - upRect.y + 0.5f ) / upRect.height;
 					float xTex = newUpTextRect.x + localX * newUpTextRect.width;
 					float yTex = newUpTextRect.y + localY * newUpTextRect.height;
 					

@@ -89,7 +89,7 @@ namespace CYDAVIK.Core.V1.Doodle
         {
             Texture2D layerTexture = m_origLayer.texture;
             Rect drawingRect = new Rect(0, 0, m_drawingTexture.width, m_drawingTexture.height);
-            if (m_origLayer.rect == drawingRect && m_origLayer.textureRect == default(Rect)
+            if (m_origLayer.rect == drawingRect && (m_origLayer.textureRect == default(Rect) || m_origLayer.textureRect == drawingRect)
                 && layerTexture.width == m_drawingTexture.width && layerTexture.height == m_drawingTexture.height)
             {
                 return Layer.MergeTwoTexture(m_drawingTexture, layerTexture);
