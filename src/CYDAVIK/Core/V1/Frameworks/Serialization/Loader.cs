@@ -76,6 +76,8 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization{
 
 			CustomUITypeDescriptor.Register<int, IntUITypeConverter>();
 
+			CustomUITypeDescriptor.Register<int, IntUITypeConverterSlider>("slider");
+
 			CustomUITypeDescriptor.Register<UnityEngine.Texture2D, Texture2DUITypeConverter>();
 
 			CustomUITypeDescriptor.Register<List<UnityEngine.Texture2D>, ListTexture2DUITypeConverter>();
@@ -101,7 +103,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization{
             return ++lastInstanceId;
         }
 
-		public MonoMVC.SerializableObject LoadObjectInFolder(DocumentFolderType documentFolderType,string modelName,string subFolderName,string documentName,ref string errorMessage, Type recomendedType)
+		public MonoMVC.SerializableObject LoadObjectInFolder(MonoMVC.DocumentFolderType documentFolderType,string modelName,string subFolderName,string documentName,ref string errorMessage, Type recomendedType = null)
 		{
 
             
