@@ -6,6 +6,8 @@ using System.Linq;
 using CYDAVIK.Core.V1.Doodle;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
 using CYDAVIK.Core.V1.Input;
+using CYDAVIK.Core.V1.Navigation;
+using CYDAVIK.Core.V1.TableFromsExamples;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandIn;
@@ -249,6 +251,38 @@ namespace Tests
             Host.RunSeconds(1);
             Assert.Equal("0,255,0,255 0,255,0,255 black 0,255,0,255 white",
                 At(LayerViewSet.instance.GetAllLayers()[0].texture, 10, 10, 300, 100, 320, 100, 400, 100, 10, 260));
+        }
+
+        [Fact]
+        public void NextAndPreviousTablesStopAtTheEndsWithoutLosingTheShownTable()
+        {
+            Engine.Empty();
+            var model = new TableModel();
+            Facade.instance.SetNewModel(model);
+            Facade.instance.Run(new TableCreateNewDocumentIC());
+            TableDocument doc = model.GetTableDocument();
+            Assert.Equal(1, doc.selectedTableId);
+            var shown = new List<string>();
+            foreach (bool previous in new[] { false, false, false, true })
+            {
+                OutputCommand oc = new ShowNextTableIC(previous).Invoke(model).Single();
+                shown.Add(oc is ShowTableOC ? ((ShowTableOC)oc).questionCard.name : ((ShowMessageOC)oc).title);
+            }
+            Assert.Equal(new[] { "Second table", "Third table", "No Table", "Second table" }, shown);
+        }
+
+        [Fact]
+        public void NavigationStateHasBothCategoryRowsAndPagesTheActivities()
+        {
+            Engine.Empty();
+            var model = new NavigationModel();
+            Facade.instance.SetNewModel(model);
+            Facade.instance.Run(new LoadNavigationDocumentIC(DocumentFolderType.STREAMING_ASSETS, "jsonfromserver_forparse"));
+            NavigationDocumentState state = model.GetNavigationDocument().BuilNewCurrentState(new List<int> { 2, 1 }, 1);
+            Assert.Equal(new[] { "0:PreK", "0:K", "0:Grade 1", "1:Math", "1:Reading", "1:Art" }, state.categoryButtonNames.Select(b => b.row + ":" + b.text));
+            Assert.Equal(6, state.categoryButtonNames.Select(b => b.id).Distinct().Count());
+            Assert.Equal(2, state.pageCount);
+            Assert.Equal(new[] { "Dots", "Colors" }, state.activityButtons.Select(b => b.text));
         }
 
         [Fact]
