@@ -52,6 +52,17 @@ namespace Player
             }
         }
 
+        /// <summary>Sets a serialized field (private ones included) as the scene file would.</summary>
+        public static void Set(Component c, string field, object value)
+        {
+            for (Type t = c.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, Fields | BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(c, value); return; }
+            }
+            throw new MissingFieldException(c.GetType().Name, field);
+        }
+
         static string FieldName(string name)
         {
             if (name.StartsWith("m_")) name = name.Substring(2);

@@ -325,7 +325,8 @@ namespace UnityStandIn
 
         // ---- building scenes and prefabs ----
 
-        /// <summary>Runs a builder with object lifecycles held back, then wakes what it built (as a scene load does).</summary>
+        /// <summary>Runs a builder with object lifecycles held back, then wakes what it built (as a scene load does);
+        /// what the wake destroys is gone before any Start, as in Unity.</summary>
         public static void BuildScene(Action build)
         {
             s_mode.Push(BuildMode.Scene);
@@ -336,6 +337,7 @@ namespace UnityStandIn
             GameObject[] built = s_deferred.ToArray();
             s_deferred.Clear();
             WakeAll(built);
+            FlushDestroyed();
         }
 
         internal static void WakeAll(IEnumerable<GameObject> objects)
