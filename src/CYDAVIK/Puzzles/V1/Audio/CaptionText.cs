@@ -137,6 +137,16 @@ namespace CYDAVIK.Puzzles.V1.Audio {
             return colorHex;
         }
 
+        /// <summary>
+        /// Characters from the start of the word to the start of the next one in the text: the word, its separator
+        /// and, when highlights are kept, its color tags.
+        /// </summary>
+        private int WordSpan(int index)
+        {
+            int span = m_words[index].Length + 1;
+            return m_clearHighlighting ? span : span + m_colorHex.Length + "</color>".Length;
+        }
+
         public void Next() 
         {
             if (m_indexer < m_words.Count - 1) 
@@ -152,7 +162,7 @@ namespace CYDAVIK.Puzzles.V1.Audio {
                     m_gotoIndex.text = m_indexer.ToString();
                 }
                 
-                m_charIndexer = m_clearHighlighting ? m_charIndexer += m_words[m_indexer - 1].Length : m_charIndexer += (m_words[m_indexer].Length + m_colorHex.Length);
+                m_charIndexer += WordSpan(m_indexer - 1);
                 HighlightWord(m_indexer);
             }
         }
@@ -163,7 +173,7 @@ namespace CYDAVIK.Puzzles.V1.Audio {
             {
                 ClearHighlighting(m_indexer);
 
-                m_charIndexer = m_clearHighlighting ? m_charIndexer -= m_words[m_indexer-1].Length : m_charIndexer -= (m_words[m_indexer].Length + m_colorHex.Length);
+                m_charIndexer -= WordSpan(m_indexer - 1);
 
                 m_indexer -= 1;
                 if (m_gotoIndex) {
@@ -192,7 +202,7 @@ namespace CYDAVIK.Puzzles.V1.Audio {
 
                 foreach (string word in temp)
                 {
-                    m_charIndexer += word.Length;
+                    m_charIndexer += word.Length + 1;
                 }
 
                 HighlightWord(m_indexer);
