@@ -1,7 +1,6 @@
 using UnityEngine;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
 using CYDAVIK.Core.V1.Frameworks;
-using CYDAVIK.Core.V1.Frameworks.ServiceLocator;
 using Newtonsoft.Json;
 using CYDAVIK.WebServices.V1;
 
