@@ -213,11 +213,6 @@ namespace CYDAVIK.UnityAudio.V1
 					var request = m_downloadRequestsQueue[0];
 					m_downloadRequestsQueue.RemoveAt(0);
 					StartDownloadRequest(request);
-					numberOfDownloads--;
-					if (numberOfDownloads == 0)
-					{
-						break;
-					}
 				}
 				yield return null;
 			}
@@ -404,7 +399,7 @@ namespace CYDAVIK.UnityAudio.V1
 					m_sounds.Remove(id);
 					if (m_soundConfigs.ContainsKey(id))
 					{
-						m_clips.Remove(m_soundConfigs[id].m_pathToClip.GetHashCode());
+						ReleaseClip(m_soundConfigs[id].m_pathToClip.GetHashCode());
 					}
 					m_soundConfigs.Remove(id);
 				}
@@ -424,10 +419,25 @@ namespace CYDAVIK.UnityAudio.V1
 				{
 					Destroy(sound2D.gameObject);
 					m_sounds.Remove(config.m_uniqueId);
-					m_clips.Remove(config.m_pathToClip.GetHashCode());
+					ReleaseClip(config.m_pathToClip.GetHashCode());
 					m_soundConfigs.Remove(config.m_uniqueId);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Removes a clip from the cache once no remaining sound plays it.
+		/// </summary>
+		private void ReleaseClip(int clipKey)
+		{
+			foreach (var sound in m_sounds)
+			{
+				if (sound.Value != null && sound.Value.clipKey == clipKey)
+				{
+					return;
+				}
+			}
+			m_clips.Remove(clipKey);
 		}
 
 		/// <summary>
@@ -609,7 +619,11 @@ namespace CYDAVIK.UnityAudio.V1
 
 				sound.volume = m_soundRules.GetVolumeReduction(playingGroups, sound.audioGroupType);
 				sound.isLooped = m_soundRules.GetIsLooped(sound.audioGroupType);
-				sound.pitch *= Time.timeScale;
+				SoundConfigParamObject config;
+				if (m_soundConfigs.TryGetValue(sound.soundName, out config))
+				{
+					sound.pitch = config.m_pitch * Time.timeScale;
+				}
 			}
 		}
 
@@ -1097,7 +1111,7 @@ namespace CYDAVIK.UnityAudio.V1
 				}
 				else
 				{
-					foreach (var sound2D in m_soundsCurrentlyPlaying)
+					foreach (var sound2D in new List<Sound2D>(m_soundsCurrentlyPlaying))
 					{
 						if (sound2D.audioGroupType == audioGroup)
 						{
@@ -1123,7 +1137,7 @@ namespace CYDAVIK.UnityAudio.V1
 		{
 			m_soundRules = new DefaultAudioRules();
 			StopDownloads();
-			StopAllSounds();
+			StopAllSounds(true);
 			ReleaseExceptTag(parameters.m_scene);
 			ReleaseAllMemory();
 		}
@@ -1134,7 +1148,7 @@ namespace CYDAVIK.UnityAudio.V1
 			{
 				m_soundRules = command.m_rules;
 				// reapply all rules for all playing sounds, since the rule set changed
-				foreach (var sound in m_soundsCurrentlyPlaying)
+				foreach (var sound in new List<Sound2D>(m_soundsCurrentlyPlaying))
 				{
 					if (MayPlaySound(sound))
 					{// there are no problems with this sound, volume is being adjusted

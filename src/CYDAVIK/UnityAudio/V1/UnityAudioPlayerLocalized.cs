@@ -390,13 +390,13 @@ namespace CYDAVIK.UnityAudio.V1
             }
             else
             {
-                Debug.LogError("UnityAudioPlayerLocalized.OnInitRequestFailure");
+                Debug.LogError("UnityAudioPlayerLocalized.OnInitRequestSuccess error");
             }
         }
 
         private void OnInitRequestFailure()
         {
-            Debug.LogError("UnityAudioPlayerLocalized.OnInitRequestSuccess error");
+            Debug.LogError("UnityAudioPlayerLocalized.OnInitRequestFailure");
         }
 
         private static SoundConfigParamObject GenerateSoundConfig(LocalizedSoundConfigParamsObject toCopy, string uid, string url)

@@ -66,7 +66,7 @@ namespace CYDAVIK.UnityAudio.V1
                     UnityAudioPlayerLocalized.instance.PlaySoundByUid(audioKey, screenId);
                     break;
                 case AudioFunctionType.PRELOAD:
-                    UnityAudioPlayerLocalized.instance.PreloadSound(audioKey, screenId, soundConfig);
+                    UnityAudioPlayerLocalized.instance.PreloadSound(audioKey, screenId, soundConfig, null);
                     break;
                 case AudioFunctionType.STOP:
                     UnityAudioPlayerLocalized.instance.StopSound(audioKey, screenId);
