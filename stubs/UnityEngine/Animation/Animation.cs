@@ -1,6 +1,6 @@
 // Stand-in for Unity's legacy Animation and AnimationState (not Unity's code): playing a clip runs it for its
-// length in game time and sends its events as messages at their times (and the scene stand-in's events for the
-// clip, see UnityStandIn.AnimationEvents); properties are not animated.
+// length in game time, samples its curves onto the bound properties each frame (and at its end), and sends its
+// events as messages at their times (and the scene stand-in's events for the clip, see UnityStandIn.AnimationEvents).
 using System.Collections;
 using System.Collections.Generic;
 using UnityStandIn;
@@ -104,13 +104,23 @@ namespace UnityEngine
             foreach (StandInAnimationEvent e in m_standInEvents)
                 if (e.key == s.name && e.delay >= from)
                     Host.After(e.delay - from, () => { if (Current(gen)) gameObject.SendMessage(e.method, SendMessageOptions.DontRequireReceiver); });
+            Host.After(0f, () => Tick(s, gen));
             Host.After(len - from, () =>
             {
                 if (!Current(gen)) return;
                 WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : s.clip.wrapMode != WrapMode.Default ? s.clip.wrapMode : wrapMode;
+                s.clip.Sample(gameObject, len);
                 if (mode == WrapMode.Loop && len > 0f) { s.m_time = 0f; Run(s); }
                 else if (mode != WrapMode.ClampForever) { s.m_playing = false; s.m_time = 0f; }
             });
+        }
+
+        // Samples the playing clip once a frame, after Update and the coroutines, as Unity evaluates animations.
+        void Tick(AnimationState s, int gen)
+        {
+            if (!Current(gen) || !s.m_playing) return;
+            s.clip.Sample(gameObject, s.time);
+            Host.After(0f, () => Tick(s, gen));
         }
 
         bool Current(int gen) { return gen == m_generation && !m_destroyed && enabled && gameObject.activeInHierarchy; }
