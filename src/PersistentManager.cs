@@ -7,6 +7,7 @@
  */
 using UnityEngine;
 using System.Collections;
+using System.Linq;
 
 using CYDAVIK.Core.ConnectivityManager;
 using CYDAVIK.Analytics.V1;
@@ -20,14 +21,9 @@ using CYDAVIK.Core.V1.Settings;
 using CYDAVIK.DalneTia.UI;
 using CYDAVIK.DalneTia.UserData;
 using CYDAVIK.DalneTia.Debugger.V1;
-using CYDAVIK.DalneTia.ABTest;
 using CYDAVIK.DalneTia.Facebook;
 using CYDAVIK.DalneTia.IAP;
 using CYDAVIK.DalneTia.UI.Popups;
-using CYDAVIK.DalneTia.Margaret;
-using CYDAVIK.DalneTia.Page.V1;
-using CYDAVIK.DalneTia.Page.V2;
-using CYDAVIK.DalneTia.Page.V3;
 using CYDAVIK.DalneTia.Webview;
 
 
@@ -80,8 +76,7 @@ public class PersistentManager : MonoBehaviour {
    }
 
     /// <summary>
-    /// resourcePayload must already be set, since its m_apiEndpoints is read without a check. The
-    /// match is exact on the whole key.
+    /// A URL counts as an API endpoint when it ends with one of the payload's endpoint paths.
     /// </summary>
     private bool isRequiredUrl(string url){
         // Ignore local requests
@@ -90,7 +85,7 @@ public class PersistentManager : MonoBehaviour {
             return false;
         }
 
-        if (WebServicesWrapper.instance.resourcePayload.m_apiEndpoints.ContainsKey(url))
+        if (WebServicesWrapper.instance.resourcePayload != null && WebServicesWrapper.instance.resourcePayload.m_apiEndpoints.Values.Any(url.EndsWith))
         {
             return false;
         }
