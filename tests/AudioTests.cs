@@ -1,13 +1,16 @@
 // The audio jobs: the audio player's test scene, Sound2D on its mixer group, the audio rules, the download
-// queue, release by tag, and the puzzle narration with its highlighted caption word.
+// queue, release by tag, localized audio and counting from the backend stand-in, the legacy audio player,
+// and the puzzle narration with its highlighted caption word.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CYDAVIK.Core.Synapse.V1;
+using CYDAVIK.Core.V1.Audio;
 using CYDAVIK.DalneTia.Webview;
 using CYDAVIK.Puzzles.V1.Audio;
 using CYDAVIK.UnityAudio.V1;
+using CYDAVIK.WebServices.V1;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityStandIn;
@@ -184,6 +187,72 @@ namespace Tests
             player.ReleaseByTag("a");
             Assert.False(player.IsSoundReady("dropped"));
             Assert.True(player.IsSoundReady("kept") && player.IsSoundReady("playing") && player.IsSoundReady("other"));
+        }
+
+        static WebServicesWrapper Services()
+        {
+            WebServicesWrapper wrapper = new GameObject("services").AddComponent<WebServicesWrapper>();
+            wrapper.Initialize();
+            Assert.True(Host.RunUntil(() => wrapper.resourcePayload != null, 5f));
+            return wrapper;
+        }
+
+        [Fact]
+        public void LocalizedTesterPlaysTheCurrentLanguageOrFallsBackToEnglish()
+        {
+            using (Backend.Start())
+            {
+                Engine.Start("UnityAudioPlayerLocalizedTester");
+                UnityAudioPlayerController player = UnityAudioPlayerController.instance;
+                HostInput.Tap("PLAY/SpeakEnglish_zh_CN");
+                Assert.True(Host.RunUntil(() => player.IsPlaying("SpeakEnglish_CN2_ClassroomMain_zh-CN"), 5f));
+                Assert.Equal(1.5f, player.GetTimeDuration("SpeakEnglish_CN2_ClassroomMain_zh-CN"), 3);
+                HostInput.Tap("PLAY/November_zh_CN");
+                Assert.True(Host.RunUntil(() => player.IsPlaying("month_november_ClassroomMain_en-US"), 5f));
+                HostInput.Tap("STOP/November_zh_CN");
+                Host.RunFrames(3);
+                Assert.False(player.IsPlaying("month_november_ClassroomMain_en-US"));
+                Assert.Equal(0, Host.ExceptionCount);
+            }
+        }
+
+        [Fact]
+        public void CountingSpeaksMillionsThousandsAndHundredsWithTheirKeys()
+        {
+            Engine.Empty();
+            using (Server.Backend server = Backend.Start())
+            {
+                Services();
+                Counting counting = new GameObject("counting").AddComponent<Counting>();
+                string cdn = server.Uri + "cdn/audio/counting/";
+                Func<int, bool, string> spoken = (n, daily) => string.Join(" ", counting.GetOrderedNumber(n, daily)
+                    .Select(c => c.m_pathToClip == null ? "?" : c.m_pathToClip.Replace(cdn, "").Replace(".mp3", "")));
+                Assert.True(Host.RunUntil(() => spoken(0, false) == "0", 5f));
+                Assert.Equal("2t million1 300t 45t thousand 21t", spoken(2345021, true));
+                Assert.Equal("1 thousand 100 10", spoken(1110, false));
+            }
+        }
+
+        [Fact]
+        public void LegacyPlayerPlaysWebSoundsAndSkipsOnesThatFailToLoad()
+        {
+            Engine.Empty();
+            using (Backend.Start())
+            {
+                Services();
+                AudioPlayerController player = new GameObject("legacy").AddComponent<AudioPlayerController>();
+                bool started = false, finished = false, failed = false;
+                player.AddSound("word", "audio/ClassroomMain/en-US/month_november.wav", true, true, false, s => started = true, null, null, () => finished = true);
+                player.AddSound("missing", "audio/none.wav", true, true, false, s => started = false, null, s => failed = true);
+                Assert.True(Host.RunUntil(() => started && failed, 5f));
+                player.PlayOrLoadAndPlay("audio/ClassroomMain/en-US/month_november.wav");
+                Assert.True(Host.RunUntil(() => finished, 1f));
+                player.PlayWebMapSound("word");
+                Assert.Contains(player.GetComponents<AudioSource>(), a => a.isPlaying);
+                Transmitter.instance.Send(new LoadSceneSC("Next", null));
+                Assert.DoesNotContain(player.GetComponents<AudioSource>(), a => a.isPlaying);
+                Assert.Equal(0, Host.ExceptionCount);
+            }
         }
 
         [Fact]

@@ -19,7 +19,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Server
 {
-    public class Backend : IDisposable
+    public partial class Backend : IDisposable
     {
         public const int DefaultPort = 8765;
         const string SessionCookie = "session";
@@ -27,7 +27,7 @@ namespace Server
         static readonly string[] Endpoints =
         {
             "member_login", "member_revalidate", "member_get_valid_login", "member_migrate_login", "user_change",
-            "user_reset_account_password", "constellation_app_enumerate_apps", "constellation_app_get_app_info"
+            "user_reset_account_password", "constellation_app_enumerate_apps", "constellation_app_get_app_info", "unity_get_assets"
         };
 
         readonly string m_dir;
@@ -245,6 +245,8 @@ namespace Server
                     File.AppendAllText(Path.Combine(m_dir, "password_resets.txt"), DateTime.UtcNow.ToString("o") + " " + account.Email + "\n");
                     return Ok(new JObject());
                 }
+                case "unity_get_assets":
+                    return Ok(new JObject { ["asset_info"] = AssetInfo(args) });
                 default:
                     return Ok(new JObject { ["apps"] = Apps((string)args.ElementAtOrDefault(0), endpoint == "constellation_app_enumerate_apps") });
             }

@@ -1,5 +1,5 @@
 // Stand-in for the touch input and the screen (not Unity's code): the host's taps, typing, drags and keys,
-// delivered frame by frame as Unity's input module would, and the `screen` print of what is shown.
+// delivered frame by frame as Unity's input module would, and the `screen` print of what is shown (and heard).
 //
 // PATH is a GameObject path or name as GameObject.Find takes it ("Canvas/Panel/OK"); when no active object
 // has it, it names an IMGUI control of the last OnGUI pass: a Button, Toggle, Label or Window by its text (an
@@ -442,6 +442,10 @@ namespace UnityStandIn
                 if (On(field)) sb.Append(" input=").Append(Quote(field.text));
                 TMP_InputField tfield = go.GetComponent<TMP_InputField>();
                 if (On(tfield)) sb.Append(" input=").Append(Quote(tfield.text));
+                AudioSource audio = go.GetComponent<AudioSource>();
+                if (audio != null && audio.clip != null && audio.isPlaying)
+                    sb.Append(" playing=").Append(Quote(audio.clip.name)).Append(' ').Append(audio.time.ToString("0.0", CultureInfo.InvariantCulture))
+                        .Append('/').Append(audio.clip.length.ToString("0.0", CultureInfo.InvariantCulture)).Append('s');
                 sb.Append('\n');
             }
             if (s_lastPass.Count > 0)
