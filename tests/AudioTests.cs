@@ -65,6 +65,10 @@ namespace Tests
             HostInput.Tap("TestFinishedPlayingCallback");
             Host.RunSeconds(1.5f);
             Assert.Contains("Sound finished playingm, soundUniqueID = moi", Host.Lines);
+            HostInput.Tap("TestPlaylist");
+            Host.RunSeconds(1.5f);
+            Assert.True(player.IsPlaying("UAPC-Playlist0Sound1") && !player.IsPlaying("UAPC-Playlist0Sound2"));
+            Assert.True(Host.RunUntil(() => Host.Lines.Contains("Success playing playlist"), 3f));
             Assert.Equal(0, Host.ExceptionCount);
         }
 

@@ -29,7 +29,8 @@ namespace Player
             Build.Set(test, "m_pathToAudioStreamed", "file://" + Application.dataPath + "/Resources/" + TestClip + ".wav");
             Build.Set(test, "m_playlist", new List<SoundConfigParamObject>
             {
-                new SoundConfigParamObject(TestClip), new SoundConfigParamObject(TestClip), new SoundConfigParamObject(TestClip)
+                new SoundConfigParamObject(TestClip, isPlayOnAwake: false), new SoundConfigParamObject(TestClip, isPlayOnAwake: false),
+                new SoundConfigParamObject(TestClip, isPlayOnAwake: false)
             });
             Build.Set(test, "m_audioControllerPrefab", Resources.Load<UnityAudioPlayerController>("UnityAudioPlayerController"));
             Build.Fill(test, 1);
