@@ -27,7 +27,8 @@ namespace Server
         static readonly string[] Endpoints =
         {
             "member_login", "member_revalidate", "member_get_valid_login", "member_migrate_login", "user_change",
-            "user_reset_account_password", "constellation_app_enumerate_apps", "constellation_app_get_app_info", "unity_get_bundles"
+            "user_reset_account_password", "constellation_app_enumerate_apps", "constellation_app_get_app_info", "unity_get_assets",
+            "unity_get_bundles"
         };
 
         readonly string m_dir;
@@ -105,7 +106,7 @@ namespace Server
             Dictionary<string, string> fields = Fields(context.Request);
             Match api = Regex.Match(path, @"^/api/v\d+/(\w+)$");
             if (path.EndsWith("/resource_enumerate")) Json(context, ResourceEnumerate());
-            else if (AnswerAssets(context, path, fields)) { }
+            else if (AnswerContent(context, path, fields)) { }
             else if (api.Success && Endpoints.Contains(api.Groups[1].Value)) Json(context, Call(api.Groups[1].Value, fields, context));
             else if (path.StartsWith("/cdn/") && File.Exists(CdnFile(path))) Send(context, 200, "application/octet-stream", File.ReadAllBytes(CdnFile(path)));
             else Send(context, 404, "text/plain", Encoding.UTF8.GetBytes("not found: " + path));
@@ -246,6 +247,8 @@ namespace Server
                     File.AppendAllText(Path.Combine(m_dir, "password_resets.txt"), DateTime.UtcNow.ToString("o") + " " + account.Email + "\n");
                     return Ok(new JObject());
                 }
+                case "unity_get_assets":
+                    return Ok(new JObject { ["asset_info"] = AssetInfo(args) });
                 default:
                     return Ok(new JObject { ["apps"] = Apps((string)args.ElementAtOrDefault(0), endpoint == "constellation_app_enumerate_apps") });
             }
