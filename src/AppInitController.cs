@@ -4,8 +4,10 @@
  * and other devices are locked to portrait and get the portrait video. When the video ends, the
  * player is torn down, m_splashVideoComplete is set, the loading screen shows and thumbnails load
  * asynchronously before PerformInitialization runs. PerformInitialization checks the web-services
- * payload, then connectivity, then stored session state. Signal handlers call it again, or route
- * by login result, and fall back to cached save data when the network is down.
+ * payload, then connectivity, runs the updates that follow the server's answer once, then checks
+ * stored session state. Signal handlers call it again, or route by login result (a login runs the
+ * updates that follow it before the main scene), and fall back to cached save data when the network
+ * is down.
  */
 using UnityEngine;
 using System.Collections;
@@ -21,6 +23,7 @@ using CYDAVIK.Analytics.V1;
 using CYDAVIK.ResourceEnumerate;
 using BribeRex.Utility.V1;
 using BribeRex.Synapse.V1;
+using CYDAVIK.Assets.V2;
 
 /// <summary>
 /// The ResourceEnumerate, Offline and LoginRequestComplete handlers do nothing until
@@ -54,6 +57,12 @@ public class AppInitController : MonoBehaviour, ISynapseListener<ResourceEnumera
     private bool m_bSplashScreenStarted = false;
     
     protected bool m_resourcesLoaded = false;
+
+    /// <summary>
+    /// The resources that follow the server's answer are brought up to date once, before the session.
+    /// </summary>
+    private Coroutine m_updateAfterServerInit;
+    private bool m_updatedAfterServerInit = false;
 
     private void Awake()
     {
@@ -241,15 +250,16 @@ public class AppInitController : MonoBehaviour, ISynapseListener<ResourceEnumera
 
 
 	/// <summary>
-	/// Success opens the main scene, NetworkError falls back to cached data, and NotAuthorized and
-	/// Renew load their pages after a connection check; any other result is ignored.
+	/// Success opens the main scene once the updates after login are done, NetworkError falls back to
+	/// cached data, and NotAuthorized and Renew load their pages after a connection check; any other
+	/// result is ignored.
 	/// </summary>
 	public void HandleSC(LoginRequestCompleteSC command)
 	{
 		if(m_splashVideoComplete){
 			switch (command.result){
 			case LoginRequestCompleteSC.Result.Success:
-				BribeRex.Scene.V1.SceneMain.Show(false);
+				StartCoroutine(ShowMainAfterLoginUpdate());
 				break;
 			case LoginRequestCompleteSC.Result.NetworkError:
 				LoadCachedDataAndProceedOffline();
@@ -314,6 +324,15 @@ public class AppInitController : MonoBehaviour, ISynapseListener<ResourceEnumera
             return;
         }
 
+        if (!m_updatedAfterServerInit)
+        {
+            if (m_updateAfterServerInit == null)
+            {
+                m_updateAfterServerInit = StartCoroutine(UpdateAfterServerInit());
+            }
+            return;
+        }
+
 		// A stored session takes priority, so it is restored even if an explicit-logout flag is
 		// also stored.
 		if (manager.HasSessionDataInPlayerPrefs ())
@@ -342,6 +361,19 @@ public class AppInitController : MonoBehaviour, ISynapseListener<ResourceEnumera
 
             PerformInitialization();
         }
+    }
+
+    private IEnumerator UpdateAfterServerInit()
+    {
+        yield return ResourcesUpdater.UpdateAfterServerInit();
+        m_updatedAfterServerInit = true;
+        PerformInitialization();
+    }
+
+    private IEnumerator ShowMainAfterLoginUpdate()
+    {
+        yield return ResourcesUpdater.UpdateAfterLogin();
+        BribeRex.Scene.V1.SceneMain.Show(false);
     }
 
     private void OnSplashVideoComplete()

@@ -1,6 +1,7 @@
 // The app's boot scene stand-in ("AppInit"): the persistent manager object with the services the start
 // finds (the web-services wrapper, connectivity and session managers, the popup and kill-switch handlers,
-// and what PersistentManager requires), the offline popup under it, AppInitController with its loading
+// what PersistentManager requires, the network wrapper, error handler, asset storage, font restorer,
+// memory manager and the updaters run after server init and login), the offline popup under it, AppInitController with its loading
 // screen and splash video, "BlackScreen", the transition manager and the thumbnail store. As a Unity scene
 // names its scripts, classes are named here: one that is not in the build yet is a missing script, skipped
 // with Unity's warning, and its fields are set by name.
@@ -21,7 +22,10 @@ namespace Player
         {
             GameObject persistent = Scripts("PersistentManager", null, "CYDAVIK.Core.Synapse.V1.Transmitter", "ConstellationWebServicesWrapper",
                 "ConstellationConnectivityManager", "ConstellationSessionManager", "CYDAVIK.WebServices.V1.MWSDataCache", "CYDAVIK.UI.V1.MobilePluginControl",
-                "CYDAVIK.DalneTia.Popups.PopupsController", "CYDAVIK.ResourceEnumerate.KillSwitchController", "BackButtonManager", "PersistentManager");
+                "CYDAVIK.DalneTia.Popups.PopupsController", "CYDAVIK.ResourceEnumerate.KillSwitchController", "BackButtonManager", "PersistentManager",
+                "CYDAVIK.DalneTia.UserData.UserDataManager", "CYDAVIK.WebServices.V1.Network.NetworkWrapper", "CYDAVIK.Error.V1.ErrorHandler",
+                "CYDAVIK.Assets.V2.BundleStorage", "CYDAVIK.Fonts.V1.RuntimeFontRestorer", "CYDAVIK.Memory.V1.MemoryManager",
+                "CYDAVIK.Assets.V2.BundleStorageUpdater", "CYDAVIK.Assets.V2.AssetStorageUpdater");
             Set(persistent, "WindowsManager", "m_defaultMessageWindowsInBuild", Resources.Load<GameObject>(MessageWindow));
             Set(persistent, "WindowsManager", "m_windowsPrefabInBuild", new List<GameObject> { Resources.Load<GameObject>(TwoButtonWindow) });
 
