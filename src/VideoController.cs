@@ -12,7 +12,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using System.Collections;
 using System.Collections.Generic;
-using BribeRex.Scene.V1.VideoContent;
+using static BribeRex.Scene.V1.VideoContent;
 using BribeRex.Utility.V1;
 using Newtonsoft.Json;
 

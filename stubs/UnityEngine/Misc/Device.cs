@@ -1,4 +1,4 @@
-// Stand-in for Unity's legacy Profiler, QualitySettings and the Android Java bridge (not Unity's code). This is a
+// Stand-in for Unity's legacy Profiler, QualitySettings, the Android Java bridge and iOS's Device (not Unity's code). This is a
 // desktop player: Java objects can be made and called, calls do nothing and typed calls return default(T).
 using System;
 
@@ -22,6 +22,7 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return default(T); }
         public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+        public T Get<T>(string fieldName) { return default(T); }
         public T GetStatic<T>(string fieldName) { return default(T); }
         public void Dispose() { }
     }
@@ -29,6 +30,15 @@ namespace UnityEngine
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(className) { }
+    }
+}
+
+namespace UnityEngine.iOS
+{
+    /// <summary>iOS's store-review prompt: there is none on this player.</summary>
+    public static class Device
+    {
+        public static bool RequestStoreReview() { return false; }
     }
 }
 

@@ -130,11 +130,11 @@ namespace BribeRex.Scene.V1
                     categoryName = "AZButton";
                     break;
 
-                case VideoContent.VideoCategory.ClassicMusicVideos:
+                case VideoContent.VideoCategory.ClassicSongs:
                     categoryName = "ClassicButton";
                     break;
 
-                case VideoContent.VideoCategory.OriginalMusicVideos:
+                case VideoContent.VideoCategory.OriginalSongs:
                     categoryName = "OriginalButton";
                     break;
             }

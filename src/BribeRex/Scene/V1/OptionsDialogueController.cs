@@ -8,7 +8,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using VideoContent = BribeRex.Video.V2.VideoContent;
 
 namespace BribeRex.Scene.V1
 {

@@ -136,7 +136,7 @@ namespace BribeRex.Scene.V1
         {
 		    VideoContent.Video[] videos = VideoContent.GetCategoryVideos(m_videoCategory);
 		    VideoContent.Video video = videos[m_videoIndex];
-            if (video.category == VideoContent.VideoCategory.AToZVideos)
+            if (video.category == VideoContent.VideoCategory.AZLetterSongs)
             {
                 m_background.sprite = m_backgroundAZ;
             }
@@ -193,7 +193,7 @@ namespace BribeRex.Scene.V1
             switch (m_exitScene)
             {
                 case CustomVideoPlayerController.ExitScene.Browse:
-                    BrowseController.ShowBrowser(m_videoCategory);
+                    BrowseController.ShowBrowser(m_videoCategory, null);
                     break;
                 case CustomVideoPlayerController.ExitScene.Lyrics:
                     SceneMain.Show(SceneMain.SubMenu.Lyrics, m_videoCategory, true);

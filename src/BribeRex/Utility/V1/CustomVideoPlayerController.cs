@@ -8,9 +8,7 @@ using VideoCategory = BribeRex.Scene.V1.VideoContent.VideoCategory;
 using Video = BribeRex.Scene.V1.VideoContent.Video;
 using BribeRex.Helpers;
 using BribeRex.Helpers.V1;
-using BribeRex.Helpers.ANALYTICS;
 using CYDAVIK.Core.Synapse.V1;
-using CYDAVIK.Core.HTTP.V1;
 using BribeRex.AppSession.V1;
 
 namespace BribeRex.Utility.V1

@@ -17,6 +17,19 @@ namespace BribeRex.Utility.V1
     public class RateController : MonoBehaviour
     {
         private const string m_rateRespondEndpoint = "popup_response";
+
+        // How the prompt came up and what was chosen, sent to CallEndpoint as "rated" and "noshow" when
+        // the native review prompt was shown instead of this popup.
+        public enum PromptType
+        {
+            Manual,
+            Auto
+        }
+
+        public enum SelectedRating
+        {
+            None
+        }
         
         public UnityEvent m_done;
         public Scene.V1.ParentGateCodeController m_parentGateController;

@@ -3,12 +3,16 @@
  * family's child profiles (name, tickets, favourite videos, views per video per day) with the
  * active one, the master account id, the page the last session was sent to, and the rating
  * prompt's state. Load reads the file back and reports whether it holds a profile; without one the
- * app is in setup mode. Save writes it; every rating setter saves at once.
+ * app is in setup mode. Save writes it; every rating setter saves at once. Synchronize takes the
+ * ticket totals the backend reports after processing activity events.
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
+using BribeRex.AppSession.V1;
+using BribeRex.Helpers.V1;
 using BribeRex.Scene.V1;
+using CYDAVIK.Core.Synapse.V1;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -228,6 +232,33 @@ namespace BribeRex.Utility.V1
 		public static int FindUserIndex(string id)
 		{
 			return m_contents.users.FindIndex(u => u.id == id);
+		}
+
+		/// <summary>
+		/// Takes the ticket total the backend reports for each profile, by user id; profiles it does not
+		/// name keep theirs. A changed count is saved and sends TicketCountChangedSC.
+		/// </summary>
+		public static void Synchronize(ActivityEventManager.ProcessEventsModel model)
+		{
+			if (model.m_ticketCounts == null)
+			{
+				return;
+			}
+			bool changed = false;
+			foreach (KeyValuePair<string, int> count in model.m_ticketCounts)
+			{
+				UserData user = m_contents.users.Find(u => u.id == count.Key);
+				if (user != null && user.ticketCount != count.Value)
+				{
+					user.ticketCount = count.Value;
+					changed = true;
+				}
+			}
+			if (changed)
+			{
+				Save();
+				Transmitter.instance.Send(new TicketCountChangedSC());
+			}
 		}
 
 		public static void SetRatingVersion(string version)

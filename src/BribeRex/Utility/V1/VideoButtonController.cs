@@ -8,7 +8,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using BribeRex.Scene.V1.VideoContent;
+using static BribeRex.Scene.V1.VideoContent;
 
 namespace BribeRex.Utility.V1
 {

@@ -8,7 +8,6 @@ using CYDAVIK.Core.Synapse.V1;
 using CYDAVIK.Core.V1.AppData;
 using CYDAVIK.Core.V1.Settings;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
-using CYDAVIK.Core.V1.Frameworks.MonoMVC.PopupFramework.GenericPopups;
 using CYDAVIK.Core.V1.Scenes;
 using CYDAVIK.DalneTia.Webview.Components;
 using CYDAVIK.AppSession.V1;
@@ -18,8 +17,6 @@ using CYDAVIK.UnityAudio.V1;
 using CYDAVIK.UI.V1;
 using Newtonsoft.Json;
 using CYDAVIK.DalneTia.UserData;
-using CYDAVIK.DalneTia.Priority;
-using CYDAVIK.DalneTia.Loaders;
 using CYDAVIK.WebServices.V1;
 
 namespace CYDAVIK.DalneTia.Webview

@@ -1,13 +1,10 @@
 using CYDAVIK.DalneTia;
 using CYDAVIK.DalneTia.Models.UserDataPayload;
 using CYDAVIK.DalneTia.UserData;
-using CYDAVIK.DalneTia.VoiceRecognitionService;
 using CYDAVIK.AppSession.V1;
-using CYDAVIK.Channel.V1;
 using CYDAVIK.Core.Synapse.V1;
 using CYDAVIK.Core.V1;
 using CYDAVIK.Core.V1.Scenes;
-using CYDAVIK.SceneManager.V1;
 using CYDAVIK.UI.V1;
 using CYDAVIK.WebServices.V1;
 using Ionic.Zip;

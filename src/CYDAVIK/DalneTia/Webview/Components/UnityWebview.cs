@@ -1,16 +1,12 @@
 using UnityEngine;
 using System;
-using CYDAVIK.DalneTia.BackendContracts;
-using CYDAVIK.Core.V1.Common;
 using Newtonsoft.Json;
-using CYDAVIK.DalneTia.V1;
 using CYDAVIK.Core.Synapse.V1;
 using CYDAVIK.Core.V1.Scenes;
 using CYDAVIK.Analytics.V1;
 using System.Collections.Generic;
 using CYDAVIK.WebServices.V1;
 using UnityEngine.SceneManagement;
-using CYDAVIK.Core.V1.Generic;
 
 namespace CYDAVIK.DalneTia.Webview.Components
 {

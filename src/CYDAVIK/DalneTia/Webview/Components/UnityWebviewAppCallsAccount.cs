@@ -1,18 +1,14 @@
 using UnityEngine;
 using System.Collections;
 using LitJson;
-using CYDAVIK.DalneTia.VoiceRecognitionService;
 using CYDAVIK.WebServices.V1;
 using CYDAVIK.DalneTia.Models.UserDataPayload;
 using CYDAVIK.DalneTia.UserData;
 using CYDAVIK.Core.Synapse.V1;
 using Newtonsoft.Json;
 using UnityEngine.UI;
-using CYDAVIK.Debugger.V1;
 using CYDAVIK.UI.V1;
-using CYDAVIK.SceneManager.V1;
 using CYDAVIK.AppSession.V1;
-using CYDAVIK.Channel.V1;
 using System.Collections.Generic;
 
 namespace CYDAVIK.DalneTia.Webview.Components

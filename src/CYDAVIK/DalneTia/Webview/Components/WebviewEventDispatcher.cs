@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CYDAVIK.Adjust.V1;
 using CYDAVIK.Core.Synapse.V1;
 using CYDAVIK.Core.V1.AppData;
-using CYDAVIK.Core.V1.AppData.LoadScene;
 using CYDAVIK.UI.V1;
 using CYDAVIK.WebServices.V1;
 using Newtonsoft.Json;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Text.RegularExpressions;
 
-using CYDAVIK.Core.V1.AppData.LoadScene;
 using CYDAVIK.Core.Synapse.V1;
 
 using CYDAVIK.DalneTia.Webview;
