@@ -1,13 +1,15 @@
 // The app's boot scene stand-in ("AppInit"): the persistent manager object with the services the start
 // finds (the web-services wrapper, connectivity and session managers, the popup and kill-switch handlers,
 // what PersistentManager requires, the network wrapper, error handler, asset storage, font restorer,
-// memory manager and the updaters run after server init and login), the offline popup under it, AppInitController with its loading
-// screen and splash video, "BlackScreen", the transition manager and the thumbnail store. As a Unity scene
-// names its scripts, classes are named here: one that is not in the build yet is a missing script, skipped
-// with Unity's warning, and its fields are set by name.
+// memory manager and the updaters run after server init and login), the offline popup under it,
+// AppInitController with its loading screen and splash video, "BlackScreen", the transition manager and the
+// thumbnail store (a blank thumbnail and voice clip for each video of the catalogue). As a Unity scene names
+// its scripts, classes are named here: one that is not in the build yet is a missing script, skipped with
+// Unity's warning, and its fields are set by name.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using BribeRex.Scene.V1;
 using BribeRex.Utility.V1;
 using CYDAVIK.Core.Synapse.V1;
 using UnityEngine;
@@ -20,14 +22,18 @@ namespace Player
         [Scene(Program.BootScene)]
         static void AppInit()
         {
-            GameObject persistent = Scripts("PersistentManager", null, "CYDAVIK.Core.Synapse.V1.Transmitter", "ConstellationWebServicesWrapper",
+            GameObject persistent = Scripts("PersistentManager", null, "CYDAVIK.Core.Synapse.V1.Transmitter", "ConstellationWebServicesWrapper", "CYDAVIK.Analytics.V1.AnalyticsReceiver",
                 "ConstellationConnectivityManager", "ConstellationSessionManager", "CYDAVIK.WebServices.V1.MWSDataCache", "CYDAVIK.UI.V1.MobilePluginControl",
-                "CYDAVIK.DalneTia.Popups.PopupsController", "CYDAVIK.ResourceEnumerate.KillSwitchController", "BackButtonManager", "PersistentManager",
+                "CYDAVIK.DalneTia.Popups.PopupsController", "CYDAVIK.ResourceEnumerate.KillSwitchController", "BackButtonManager",
                 "CYDAVIK.DalneTia.UserData.UserDataManager", "CYDAVIK.WebServices.V1.Network.NetworkWrapper", "CYDAVIK.Error.V1.ErrorHandler",
                 "CYDAVIK.Assets.V2.BundleStorage", "CYDAVIK.Fonts.V1.RuntimeFontRestorer", "CYDAVIK.Memory.V1.MemoryManager",
-                "CYDAVIK.Assets.V2.BundleStorageUpdater", "CYDAVIK.Assets.V2.AssetStorageUpdater");
+                "CYDAVIK.Assets.V2.BundleStorageUpdater", "CYDAVIK.Assets.V2.AssetStorageUpdater",
+                "CYDAVIK.DalneTia.Webview.Components.ConstellationAppCallParser", "PersistentManager");
             Set(persistent, "WindowsManager", "m_defaultMessageWindowsInBuild", Resources.Load<GameObject>(MessageWindow));
+            Set(persistent, "UnityWebviewController", "m_appCallParser", persistent.GetComponent("ConstellationAppCallParser"));
             Set(persistent, "WindowsManager", "m_windowsPrefabInBuild", new List<GameObject> { Resources.Load<GameObject>(TwoButtonWindow) });
+
+            Scripts("UnityAudioPlayerController", null, "CYDAVIK.UnityAudio.V1.UnityAudioPlayerController");
 
             GameObject offline = Scripts("OfflinePopup", persistent.transform, "OfflinePopupHandler");
             offline.AddComponent<Canvas>();
@@ -55,6 +61,16 @@ namespace Player
             VideoContentAssetManager thumbnails = Build.Add<VideoContentAssetManager>("VideoContentAssetManager");
             thumbnails.sprites = new List<Sprite>();
             thumbnails.audioClips = new List<AudioClip>();
+            foreach (VideoContent.VideoCategory category in Enum.GetValues(typeof(VideoContent.VideoCategory)))
+            {
+                if (category == VideoContent.VideoCategory.FavoriteSongs) continue;
+                foreach (VideoContent.Video v in VideoContent.GetCategoryVideos(category))
+                {
+                    string thumbnail = (string)typeof(VideoContent.Video).GetField("m_thumbnail", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(v);
+                    thumbnails.sprites.Add(Blank.Sprite(thumbnail.Substring(thumbnail.LastIndexOf('/') + 1)));
+                    thumbnails.audioClips.Add(Blank.Clip(System.IO.Path.GetFileName(v.lyricsPath), 1f));
+                }
+            }
         }
 
         /// <summary>A stand-in dialog as BasicDialogController finds its parts: "Popup" with header, body and the accept

@@ -160,10 +160,10 @@ public class UniWebView : MonoBehaviour
             catch (Exception e) { error = e.Message; }
             Host.RunOnMainThread(() =>
             {
-                Host.IoEnded();
                 UniWebViewPlugin.Keep(jar.GetCookies(new Uri(final)));
                 Complete(id, final, push, error);
             });
+            Host.IoEnded();
         }) { IsBackground = true }.Start();
     }
 
