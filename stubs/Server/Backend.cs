@@ -28,7 +28,7 @@ namespace Server
         {
             "member_login", "member_revalidate", "member_get_valid_login", "member_migrate_login", "user_change",
             "user_reset_account_password", "constellation_app_enumerate_apps", "constellation_app_get_app_info", "unity_get_assets",
-            "unity_get_bundles"
+            "unity_get_bundles", "animal_enumerate_farm_animals", "animal_enumerate_zoo_animals", "animal_get_info"
         };
 
         readonly string m_dir;
@@ -249,9 +249,27 @@ namespace Server
                 }
                 case "unity_get_assets":
                     return Ok(new JObject { ["asset_info"] = AssetInfo(args) });
+                case "animal_enumerate_farm_animals":
+                case "animal_enumerate_zoo_animals":
+                {
+                    string section = endpoint == "animal_enumerate_farm_animals" ? "farm" : "zoo";
+                    return Ok(new JObject { ["animal_info"] = new JArray(Animals().Properties().Where(a => (string)a.Value["section"] == section).Select(a => a.Name)) });
+                }
+                case "animal_get_info":
+                {
+                    JObject animals = Animals();
+                    JArray names = args.ElementAtOrDefault(0) as JArray ?? new JArray();
+                    return Ok(new JObject { ["animal_info"] = new JObject(animals.Properties().Where(a => names.Any(n => (string)n == a.Name))) });
+                }
                 default:
                     return Ok(new JObject { ["apps"] = Apps((string)args.ElementAtOrDefault(0), endpoint == "constellation_app_enumerate_apps") });
             }
+        }
+
+        /// <summary>The animals of the farm and zoo pages by name, each with its section and facts (animals.json).</summary>
+        JObject Animals()
+        {
+            return JObject.Parse(File.ReadAllText(Path.Combine(m_dir, "animals.json")));
         }
 
         /// <summary>The other apps with their store page in the store asked for; all of them, or only those in that store.</summary>
