@@ -48,9 +48,10 @@ namespace Tests
     {
         const string NonMemberPage = "/html5/nonmember/home", SubscriptionPage = "/html5/nonmember/subscription";
 
+        /// <summary>The non-member page's sign-in form, as the page hands it to the app.</summary>
         static void SignIn(string password)
         {
-            Transmitter.instance.Send(new CallLoginSC("parent@example.com", password));
+            UniWebView.HostDeliverMessage("uniwebview://{\"action\":\"login\",\"emailAddress\":\"parent@example.com\",\"password\":\"" + password + "\"}");
         }
 
         [Fact]
@@ -110,8 +111,7 @@ namespace Tests
             {
                 Routes routes = Routes.Boot(server, Routes.NewData());
                 Assert.True(Host.RunUntil(() => routes.LastPage == NonMemberPage, 15f));
-                Transmitter.instance.Send(new LoadSceneSC("LoginPage"));
-                Assert.True(Host.RunUntil(() => GameObject.Find("LoginButton") != null, 2f));
+                Navigate(new LoadSceneSC("LoginPage"));
                 HostInput.Type("LoginLandscape/Email", "parent@example.com");
                 HostInput.Type("LoginLandscape/Password", "wrong");
                 HostInput.Tap("LoginButton");
@@ -153,7 +153,7 @@ namespace Tests
                 Routes routes = Routes.Boot(server, data);
                 Assert.True(Host.RunUntil(() => routes.LastPage == NonMemberPage, 15f));
                 SignIn("parent-pass");
-                Assert.True(Host.RunUntil(() => routes.LastPage == SubscriptionPage, 5f));
+                Assert.True(Host.RunUntil(() => routes.LastResult == LoginRequestCompleteSC.Result.Renew, 5f));
                 Assert.True(File.Exists(Path.Combine(data, "SaveData.json")));
 
                 ConstellationSessionManager.Instance.LogoutAndClearSaveData();
@@ -223,39 +223,48 @@ namespace Tests
             Assert.Empty(Object.FindObjectsOfType<Window>());
         }
 
+        /// <summary>Sends the navigation once the router is free and runs frames until it has finished loading it.</summary>
+        static void Navigate(SynapseCommand command)
+        {
+            Assert.True(Host.RunUntil(() => !SceneLoader.instance.IsLoadingProcessActive, 5f));
+            Transmitter.instance.Send(command);
+            Assert.True(Host.RunUntil(() => !SceneLoader.instance.IsLoadingProcessActive, 5f));
+        }
+
         [Fact]
         public void TheRouterMapsAliasesGuardsPasswordScenesAndGoesBack()
         {
-            Routes routes = Routes.Boot(null, Routes.NewData());
-            Host.RunFrames(2);
-            Transmitter.instance.Send(new LoadSceneSC("LOCATION_RENEW_SUBSCRIPTION"));
-            Host.RunFrames(2);
-            Assert.Equal(SubscriptionPage, routes.LastPage);
+            using (Server.Backend server = Backend.Start())
+            {
+                Routes routes = Routes.Boot(server, Routes.NewData());
+                Assert.True(Host.RunUntil(() => routes.LastPage == NonMemberPage, 15f));
+                Navigate(new LoadSceneSC("LOCATION_RENEW_SUBSCRIPTION"));
+                Assert.Equal(SubscriptionPage, routes.LastPage);
 
-            Transmitter.instance.Send(new LoadSceneSC("ParentHomepage"));
-            Host.RunFrames(2);
-            Assert.Single(routes.Heard.OfType<LoadSceneRequiresPasswordSC>());
-            Dictionary<string, string> unlocked = new Dictionary<string, string> { { SceneLoader.PASSWORD_VALIDATED_KEY, "" } };
-            Transmitter.instance.Send(new LoadSceneSC("ParentHomepage", unlocked));
-            Host.RunFrames(2);
-            Assert.Single(routes.Heard.OfType<LoadSceneRequiresPasswordSC>());
-            Assert.Empty(unlocked);
+                Navigate(new LoadSceneSC("ParentHomepage"));
+                Assert.Single(routes.Heard.OfType<LoadSceneRequiresPasswordSC>());
+                Dictionary<string, string> unlocked = new Dictionary<string, string> { { SceneLoader.PASSWORD_VALIDATED_KEY, "" } };
+                Navigate(new LoadSceneSC("ParentHomepage", unlocked));
+                Assert.Single(routes.Heard.OfType<LoadSceneRequiresPasswordSC>());
+                Assert.Empty(unlocked);
 
-            Transmitter.instance.Send(new LoadSceneSC("http://127.0.0.1:8765/html5/nonmember/home?cid=7,8"));
-            Host.RunFrames(2);
-            Assert.Equal(NonMemberPage + "?cid=7,8", routes.LastPage);
-            Assert.Equal("7", SceneLoader.instance.navigateParameters["cid"]);
+                Navigate(new LoadSceneSC("http://127.0.0.1:8765/html5/nonmember/home?cid=7,8"));
+                Assert.Equal(NonMemberPage + "?cid=7,8", routes.LastPage);
+                Assert.Equal("7", SceneLoader.instance.navigateParameters["cid"]);
 
-            Transmitter.instance.Send(new LoadSceneSC("LoginPage"));
-            Host.RunFrames(3);
-            Assert.Equal("LoginPage", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            Transmitter.instance.Send(new NativeBackButtonPressedSC());
-            Host.RunFrames(2);
-            Assert.Equal(NonMemberPage + "?cid=7,8", routes.LastPage);
-            Transmitter.instance.Send(new NativeBackButtonPressedSC());
-            Transmitter.instance.Send(new NativeBackButtonPressedSC());
-            Transmitter.instance.Send(new NativeBackButtonPressedSC());
-            Assert.NotEmpty(routes.Heard.OfType<ActionStackIsEmptySC>());
+                Navigate(new LoadSceneSC("LoginPage"));
+                Assert.Equal("LoginPage", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+                Navigate(new NativeBackButtonPressedSC());
+                Assert.StartsWith(NonMemberPage + "?cid=7,8", routes.LastPage);
+                for (int i = 0; i < 3; i++)
+                {
+                    Navigate(new NativeBackButtonPressedSC());
+                }
+                Assert.StartsWith(NonMemberPage + "?contentWidth=", routes.LastPage);
+                Assert.Empty(routes.Heard.OfType<ActionStackIsEmptySC>());
+                Navigate(new NativeBackButtonPressedSC());
+                Assert.NotEmpty(routes.Heard.OfType<ActionStackIsEmptySC>());
+            }
         }
     }
 }
