@@ -4,12 +4,12 @@
  * to renew its subscription, UnsupportedAccount when the account cannot use this app, NotAuthorized
  * when the server refused the login and NetworkError when it could not be asked. Every login or
  * validation copies the family's child profiles into SaveData, keeping the active child when it is
- * still there; a change of the list sends UsersModifiedSC, and an active child gone from it sends
- * UserMissingSC (after a validation this is the passive login error). It counts runs that went
- * offline for the three-strikes warning, switches the active child on the server, asks for the
- * validation the subscription-ended dialog offers, fetches the icons of the other apps and keeps
- * the server's clock offset. LogoutAndClearSaveData forgets everything and leaves for the
- * signed-out start.
+ * still there; a change of the list sends UsersModifiedSC, a new ticket count of a profile
+ * TicketCountChangedSC, and an active child gone from it UserMissingSC (after a validation this is
+ * the passive login error). It counts runs that went offline for the three-strikes warning,
+ * switches the active child on the server, asks for the validation the subscription-ended dialog
+ * offers, fetches the icons of the other apps and keeps the server's clock offset.
+ * LogoutAndClearSaveData forgets everything and leaves for the signed-out start.
  */
 using System;
 using System.Collections.Generic;
@@ -153,11 +153,13 @@ public class ConstellationSessionManager : AppSessionManager,
 		string activeId = SaveData.activeUser != null ? SaveData.activeUser.id : null;
 		List<string> oldIds = SaveData.allUsers.Select(u => u.id + "/" + u.name).ToList();
 		List<SaveData.UserData> users = new List<SaveData.UserData>();
+		bool ticketsChanged = false;
 		foreach (AccountData account in accounts.Where(a => a != null))
 		{
 			int index = SaveData.FindUserIndex(account.m_id);
 			SaveData.UserData user = index >= 0 ? SaveData.allUsers[index] : new SaveData.UserData { id = account.m_id };
 			user.name = account.m_firstname;
+			ticketsChanged |= index >= 0 && user.ticketCount != (account.m_points ?? 0);
 			user.ticketCount = account.m_points ?? 0;
 			users.Add(user);
 		}
@@ -174,6 +176,10 @@ public class ConstellationSessionManager : AppSessionManager,
 		if (!oldIds.SequenceEqual(SaveData.allUsers.Select(u => u.id + "/" + u.name)))
 		{
 			Transmitter.instance.Send(new UsersModifiedSC());
+		}
+		if (ticketsChanged)
+		{
+			Transmitter.instance.Send(new TicketCountChangedSC());
 		}
 		if (activeMissing)
 		{

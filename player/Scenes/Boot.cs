@@ -1,11 +1,11 @@
 // The app's boot scene stand-in ("AppInit"): the persistent manager object with the services the start
 // finds (the web-services wrapper, connectivity and session managers, the popup and kill-switch handlers,
 // what PersistentManager requires, the network wrapper, error handler, asset storage, font restorer,
-// memory manager and the updaters run after server init and login), the offline popup under it,
-// AppInitController with its loading screen and splash video, "BlackScreen", the transition manager and the
-// thumbnail store (a blank thumbnail and voice clip for each video of the catalogue). As a Unity scene names
-// its scripts, classes are named here: one that is not in the build yet is a missing script, skipped with
-// Unity's warning, and its fields are set by name.
+// memory manager and the updaters run after server init and login), the offline popup under it, the audio
+// player, the container of kept-alive scenes, AppInitController with its loading screen and splash video,
+// "BlackScreen", the transition manager and the thumbnail store (a blank thumbnail and voice clip for each
+// video of the catalogue). As a Unity scene names its scripts, classes are named here: one that is not in
+// the build yet is a missing script, skipped with Unity's warning, and its fields are set by name.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -34,12 +34,15 @@ namespace Player
             Set(persistent, "WindowsManager", "m_windowsPrefabInBuild", new List<GameObject> { Resources.Load<GameObject>(TwoButtonWindow) });
 
             Scripts("UnityAudioPlayerController", null, "CYDAVIK.UnityAudio.V1.UnityAudioPlayerController");
+            Scripts("PersistentContainer", null, "CYDAVIK.Core.V1.Scenes.PersistentScenesContainer");
 
             GameObject offline = Scripts("OfflinePopup", persistent.transform, "OfflinePopupHandler");
             offline.AddComponent<Canvas>();
             BasicDialogController dialog = Dialog("OfflineDialog", offline.transform, "You are offline", "Please connect to the internet and try again.", "Retry");
             Set(offline, "OfflinePopupHandler", "m_offlineDialog", dialog);
-            Tapped(dialog.transform.Find("Popup/button-accept"), offline, "RetryConnection");
+            Button retry = dialog.transform.Find("Popup/button-accept").GetComponent<Button>();
+            retry.onClick.RemoveAllListeners();
+            Tapped(retry.transform, offline, "RetryConnection");
 
             GameObject init = Scripts("AppInitController", null, "AppInitController");
             GameObject loading = Build.Obj("LoadingScreen", null, typeof(Canvas));

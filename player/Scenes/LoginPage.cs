@@ -1,7 +1,8 @@
 // The native login scene stand-in ("LoginPage"): LoginPageController with a landscape (tablet) and a portrait
 // (phone) login form (email and password fields, the login button submitting the BasicForm to LoginModule,
 // the error text, the links), the forgot-password dialog, the sent, offline and unsupported-account dialogs,
-// and the parent gate (code words, digit buttons, its Hide animation event) and swipe gate of each layout.
+// and the parent gate (code words, digit buttons, its Hide animation event) and swipe gate (swipe area, close
+// button, its Activate and Hide animation events) of each layout, with the scene's swipe detector.
 using BribeRex.Utility.V1;
 using CYDAVIK.Forms.V1;
 using CYDAVIK.WebServices.Authentication;
@@ -15,7 +16,7 @@ namespace Player
         [Scene("LoginPage")]
         static void LoginPage()
         {
-            GameObject controller = Scripts("LoginPageController", null, "BribeRex.Utility.V1.LoginPageController");
+            GameObject controller = Scripts("LoginPageController", null, "BribeRex.Utility.V1.LoginPageController", "BribeRex.AgeGateSwipe.V1.SwipeManager");
             Transform canvas = Build.Obj("LoginCanvas", null, typeof(Canvas)).transform;
             BasicDialogController sent = Dialog("ForgotPasswordSent", canvas, "Email sent", "Check your email for a link to reset your password.", "OK");
             Set(controller, "LoginPageController", "m_forgotPasswordSentDialog", sent);
@@ -41,6 +42,11 @@ namespace Player
                 Set(controller, "LoginPageController", "m_forgotPassword" + layout, forgot);
                 Set(controller, "LoginPageController", "m_parentGate" + layout, ParentGate("ParentGate" + layout, canvas));
                 GameObject swipe = Scripts("AgeGateSwipe" + layout, canvas, "BribeRex.AgeGateSwipe.V1.AgeGateSwipeController");
+                swipe.AddComponent<Animator>();
+                UnityStandIn.AnimationEvents.Add(swipe, "Activate", "CloseDialog", 0.5f);
+                UnityStandIn.AnimationEvents.Add(swipe, "Hide", "OnDialogHidden", 0.3f);
+                Build.Obj("SwipeArea", swipe.transform, typeof(Image));
+                Tapped(Build.Add<Button>("CloseButton", swipe.transform).transform, swipe, "CloseDialog");
                 swipe.SetActive(false);
                 Set(controller, "LoginPageController", "m_ageGateSwipeController" + layout, swipe.GetComponent("AgeGateSwipeController"));
             }

@@ -258,13 +258,17 @@ namespace UnityStandIn
             if (type.IsAbstract || !typeof(Component).IsAssignableFrom(type))
                 throw new ArgumentException("Cannot add component of type " + type.Name);
             Component c = (Component)Activator.CreateInstance(type, true);
-            // As Unity's serializer does for a script, its serialized list and array fields start empty, not null.
+            // As Unity's serializer does for a script, its serialized list and array fields start empty, and those
+            // of a [Serializable] class (a UnityEvent, say) as a new instance, not null.
             for (Type t = type; c is MonoBehaviour && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool list = f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
-                    if (list && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(c) == null)
-                        f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+                    Type ft = f.FieldType;
+                    bool list = ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+                    bool plain = ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !ft.IsGenericType && !typeof(Object).IsAssignableFrom(ft)
+                        && !ft.Assembly.GetName().Name.StartsWith("System") && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null;
+                    if ((list || plain) && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(c) == null)
+                        f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
                 }
             return c;
         }
