@@ -65,6 +65,7 @@ namespace Tests
                 Assert.True(Host.RunUntil(() => routes.LastPage != null, 15f));
                 Assert.Equal(NonMemberPage, routes.LastPage);
                 Assert.NotNull(CYDAVIK.WebServices.V1.WebServicesWrapper.instance.resourcePayload);
+                Assert.Equal("CAMV_v01_thumb_Original_SevenDaystoPlay_19", BribeRex.Scene.V1.VideoContent.GetCategoryVideo(BribeRex.Scene.V1.VideoContent.VideoCategory.OriginalSongs, 23).thumbnail.name);
 
                 routes = Routes.Boot(server, Routes.NewData(), 1136, 640, 326f);
                 Assert.Contains("MediaPlayerCtrl Load splash_video_960_notm_port.mp4 (3 s)", Host.Lines);
