@@ -22,7 +22,7 @@ namespace CYDAVIK.Deeplink.V1
 
         public static void SerializeAndPushMessage(string deepLink, DeeplinkMessage message)
         {
-            string url = deepLink.Contains("://") ? deepLink : deepLink + "://";
+            string url = deepLink;
             if (message != null)
             {
                 url += "?message=" + WWW.EscapeURL(JsonConvert.SerializeObject(message));
