@@ -23,6 +23,11 @@ namespace Player
                 else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
                 else scene = args[i];
             }
+            if (Scenes.IsBehindCheck(scene))
+            {
+                Console.WriteLine(scene + " is behind the sign-in and subscription check: start from " + BootScene);
+                return 1;
+            }
             Boot(scene, data ?? DefaultDataDir(), width, height, dpi);
             string line;
             while (!Host.QuitRequested && (line = Console.ReadLine()) != null)

@@ -277,8 +277,8 @@ public class VideoController : MonoBehaviour
         //Load local or external video based on the file location given
         m_videoEndAction = videoEndAction;
         m_videoReadyAction = videoReadyAction;
-        videoCtrl.OnReady += OnVideoReady;
-        videoCtrl.OnEnd += OnVideoEnd;
+        videoCtrl.OnReady = OnVideoReady;
+        videoCtrl.OnEnd = OnVideoEnd;
         // Looping is turned off so the player's end callback fires and OnVideoEnd runs.
         videoCtrl.m_bLoop = false;
 

@@ -1,7 +1,8 @@
 // The app's boot scene stand-in ("AppInit"): the persistent manager object with the services the start
 // finds (the web-services wrapper, connectivity and session managers, the popup and kill-switch handlers,
 // what PersistentManager requires, the network wrapper, error handler, asset storage, font restorer,
-// memory manager and the updaters run after server init and login), the offline popup under it, the audio
+// memory manager, the updaters run after server init and login, the activity event reporter and the video
+// player's canvas, see CustomVideoPlayer.cs), the offline popup under it, the audio
 // player, the container of kept-alive scenes, AppInitController with its loading screen and splash video,
 // "BlackScreen", the transition manager and the thumbnail store (a blank thumbnail and voice clip for each
 // video of the catalogue). As a Unity scene names its scripts, classes are named here: one that is not in
@@ -28,7 +29,8 @@ namespace Player
                 "CYDAVIK.DalneTia.UserData.UserDataManager", "CYDAVIK.WebServices.V1.Network.NetworkWrapper", "CYDAVIK.Error.V1.ErrorHandler",
                 "CYDAVIK.Assets.V2.BundleStorage", "CYDAVIK.Fonts.V1.RuntimeFontRestorer", "CYDAVIK.Memory.V1.MemoryManager",
                 "CYDAVIK.Assets.V2.BundleStorageUpdater", "CYDAVIK.Assets.V2.AssetStorageUpdater",
-                "CYDAVIK.DalneTia.Webview.Components.ConstellationAppCallParser", "PersistentManager");
+                "CYDAVIK.DalneTia.Webview.Components.ConstellationAppCallParser", "BribeRex.Helpers.V1.ActivityEventManager", "PersistentManager");
+            VideoPlayer(persistent.GetComponent<VideoController>());
             Set(persistent, "WindowsManager", "m_defaultMessageWindowsInBuild", Resources.Load<GameObject>(MessageWindow));
             Set(persistent, "UnityWebviewController", "m_appCallParser", persistent.GetComponent("ConstellationAppCallParser"));
             Set(persistent, "WindowsManager", "m_windowsPrefabInBuild", new List<GameObject> { Resources.Load<GameObject>(TwoButtonWindow) });

@@ -12,6 +12,8 @@ namespace Player
     public sealed class SceneAttribute : Attribute
     {
         public readonly string Name;
+        /// <summary>A scene the app reaches only past the sign-in and subscription check.</summary>
+        public bool BehindCheck { get; set; }
         public SceneAttribute(string name) { Name = name; }
     }
 
@@ -35,6 +37,17 @@ namespace Player
                 PrefabAttribute prefab = method.GetCustomAttribute<PrefabAttribute>();
                 if (prefab != null) Host.RegisterPrefab(prefab.Path, () => (GameObject)method.Invoke(null, null));
             }
+        }
+
+        /// <summary>Whether the scene is one behind the sign-in and subscription check, which the Player never starts in.</summary>
+        public static bool IsBehindCheck(string name)
+        {
+            foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                SceneAttribute scene = m.GetCustomAttribute<SceneAttribute>();
+                if (scene != null && scene.Name == name) return scene.BehindCheck;
+            }
+            return false;
         }
     }
 }

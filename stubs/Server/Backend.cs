@@ -28,7 +28,8 @@ namespace Server
         {
             "member_login", "member_revalidate", "member_get_valid_login", "member_migrate_login", "user_change",
             "user_reset_account_password", "constellation_app_enumerate_apps", "constellation_app_get_app_info", "unity_get_assets",
-            "unity_get_bundles", "animal_enumerate_farm_animals", "animal_enumerate_zoo_animals", "animal_get_info"
+            "unity_get_bundles", "animal_enumerate_farm_animals", "animal_enumerate_zoo_animals", "animal_get_info",
+            "process_event", "popup_response"
         };
 
         readonly string m_dir;
@@ -247,6 +248,10 @@ namespace Server
                     File.AppendAllText(Path.Combine(m_dir, "password_resets.txt"), DateTime.UtcNow.ToString("o") + " " + account.Email + "\n");
                     return Ok(new JObject());
                 }
+                case "process_event":
+                    return ProcessEvent(args, SessionOf(fields, context));
+                case "popup_response":
+                    return PopupResponse(args);
                 case "unity_get_assets":
                     return Ok(new JObject { ["asset_info"] = AssetInfo(args) });
                 case "animal_enumerate_farm_animals":

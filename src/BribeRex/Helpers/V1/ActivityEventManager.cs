@@ -453,6 +453,7 @@ namespace BribeRex.Helpers.V1
 		{
 			m_events.RemoveAll(e => e.m_transimissionId == m_activeTransmissionId);
 			m_activeTransmissionId = 0;
+			m_dirty = true;
 			UpdateCache();
 			m_transmissionInProgress = false;
 		}
@@ -466,7 +467,7 @@ namespace BribeRex.Helpers.V1
 		{
 			if (response.m_success == false) {
 				ReportTransmissionError(response);
-				EndActiveTransmission();
+				OnProcessEventsError();
 				StartCoroutine(QueueReportEvents(RetryDelaySeconds));
 			} else {
 				if (response.m_payload != null) {
@@ -507,7 +508,7 @@ namespace BribeRex.Helpers.V1
 			string ticketMessage = string.Empty;
 			foreach (EventData eventData in events) {
 				if (eventData.m_eventType == EventType.EndActivity) {
-					ticketMessage += String.Format("Member: {0}, tickets: {1}, cid: {2}\n", eventData.m_memberId, eventData.m_points, eventData.m_activityId);
+					ticketMessage += String.Format("Member: {0}, tickets: {1}, cid: {2}\n", eventData.m_memberId, eventData.m_points, string.Join(",", eventData.m_activityId));
 				}
 			}
 			Debug.Log(message + "\n" + ticketMessage);

@@ -257,6 +257,7 @@ namespace BribeRex.Scene.V1
 			LoadingIndicatorHandler.instance.ShowProgressIndicator(false);
 			if (!success)
 			{
+				SaveData.activeUserIndex = m_activeUser0;
 				m_ignoreUserChange = true;
 				m_userDropdown.value = m_activeUser0;
 			}

@@ -79,6 +79,7 @@ namespace BribeRex.Utility.V1
             if (result == Scene.V1.ParentGateCodeController.Result.Ok)
             {
                 // Rated
+                m_animator.SetTrigger("Hide");
                 CallEndpoint(1, 1);
 
                 string url = AppData.MarketURI;

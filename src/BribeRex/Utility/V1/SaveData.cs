@@ -128,9 +128,9 @@ namespace BribeRex.Utility.V1
 			[JsonProperty("navigation_goto")]
 			public string navigationGoto;
 			[JsonProperty("rating_version")]
-			public string ratingVersion;
+			public string ratingVersion = string.Empty;
 			[JsonProperty("rating_prompt_date")]
-			public string ratingPromptLastShowDate;
+			public string ratingPromptLastShowDate = string.Empty;
 			[JsonProperty("rating_prompt_no_thanks")]
 			public bool ratingPromptNoThanks;
 			[JsonProperty("rating_prompt_counter")]
