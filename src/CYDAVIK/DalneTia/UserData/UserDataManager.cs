@@ -19,7 +19,7 @@ namespace CYDAVIK.DalneTia.UserData
 		{
 			get
 			{
-				return m_userData.m_masterAccountType == "teacher" ? true : false;
+				return m_userData != null && m_userData.m_masterAccountType == "teacher" ? true : false;
 			}
 		}
 
