@@ -379,6 +379,8 @@ namespace Tests
             using (Server.Backend server = Backend.Start(serverData))
             {
                 MainMenu(server, Routes.NewData(), () => { for (int day = 0; day < 3; day++) SaveData.IncrementRatingPromptCounter(); });
+                Tap("CategoryButton0", 2f);
+                Tap("BackButton", 2f);
                 Assert.True(Host.RunUntil(() => Shown("RatePopup"), 3f));
                 Tap("RateButton");
                 PassParentGate();
@@ -390,6 +392,8 @@ namespace Tests
                 Assert.Equal("rateapp", (string)response["popup"]);
                 Assert.Equal(1, (int)response["response"]["rated"]);
                 Assert.Equal(1, (int)response["response"]["noshow"]);
+                Host.RunSeconds(2f);
+                Assert.Equal(0, Host.ExceptionCount);
             }
         }
 

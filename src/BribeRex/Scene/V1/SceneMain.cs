@@ -38,6 +38,7 @@ namespace BribeRex.Scene.V1
 
 		private int m_activeUser0;
 		private bool m_ignoreUserChange = false;
+		private System.Action m_moreAppsUpdated;
 
 
 		private static SubMenu m_subMenu;
@@ -76,6 +77,11 @@ namespace BribeRex.Scene.V1
 			BackButtonManager.instance.RemoveListener(this);
 		}
 
+		void OnDestroy()
+		{
+			ConstellationSessionManager.Instance.OnMoreAppsUpdated -= m_moreAppsUpdated;
+		}
+
 		void Start()
 		{
 			OrientationManager.Instance.AllowLandscapeOrientationOnly();
@@ -102,13 +108,14 @@ namespace BribeRex.Scene.V1
 			{
 				ShowOfflineWarning();
 			}
-			ConstellationSessionManager.Instance.OnMoreAppsUpdated += () =>
+			m_moreAppsUpdated = () =>
 			{
 				// get more apps from app session
 				List<EnumeratedApp> otherAppsInfos = AppSessionManager.StoreSpecificEnumeratedAppList;
 				// update the drawer with the appropriate icon
 				m_moreApps.PopulateMoreAppsDrawer(otherAppsInfos);
 			};
+			ConstellationSessionManager.Instance.OnMoreAppsUpdated += m_moreAppsUpdated;
 			// Initilize the more apps drawer with the previous information
 			List<EnumeratedApp> otherAppInfosArr = AppSessionManager.StoreSpecificEnumeratedAppList;
 			m_moreApps.PopulateMoreAppsDrawer(otherAppInfosArr);
