@@ -28,7 +28,7 @@ namespace CYDAVIK.Core.V1.AppData
         private static bool m_clearDataOnNewVersion = false;
         private static float m_apiVersion = 0.0f;
 
-        private static MarketInfo m_market = MarketInfo.US;
+        private static MarketLocation m_market = MarketLocation.USA;
         private static StoreInfo m_store;
         private static string m_facebookAppID;
         private static Dictionary<StoreInfo, string> m_storeURL = null;
@@ -52,7 +52,7 @@ namespace CYDAVIK.Core.V1.AppData
         public static string MarketURI { get { return m_marketURI; } }
         public static string BuildNumber { get { return m_buildNumber; } }
         public static string VersionCode { get { return m_versionCode; } }
-        public static MarketInfo Market { get { return m_market; } }
+        public static MarketLocation Market { get { return m_market; } }
         public static StoreInfo Store { get { return m_store; } }
         public static string FacebookAppID { get { return m_facebookAppID; } }
         public static Dictionary<StoreInfo, string> StoreURL { get { return m_storeURL; } }

@@ -3,8 +3,9 @@
  */
 namespace CYDAVIK.Core.V1.AppData
 {
-    public enum MarketInfo
+    public enum MarketLocation
     {
-        US
+        USA,
+        UK
     }
 }
