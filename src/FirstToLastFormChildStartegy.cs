@@ -14,6 +14,7 @@ public class FirstToLastFormChildStartegy : FormChildBuildStartegy
         var first = (parentView.transform).FindInTwoLevelChild("answer_first");
         var last = (parentView.transform).FindInTwoLevelChild("answer_last");
 
+        int index = 0;
         foreach (var childObject in parentModel.children.Values)
         {
             var inst = GameObject.Instantiate(childPrefab) as GameObject;
@@ -23,7 +24,7 @@ public class FirstToLastFormChildStartegy : FormChildBuildStartegy
                 childBindedView = inst.AddComponent(childComponet) as Component;
             }
             inst.transform.SetParent(parentView.transform);
-            inst.transform.localPosition = EvaluateChildPosition(childObject.id, parentModel.count, first, last);
+            inst.transform.localPosition = EvaluateChildPosition(index++, parentModel.count, first, last);
 
             if (childBindedView != null && childBindedView is BindedObject)
             {

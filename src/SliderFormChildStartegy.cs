@@ -35,6 +35,7 @@ public class SliderFormChildStartegy : FormChildBuildStartegy {
 		// scroll's origin.
 		Transform firstAnswerTransform = parentView.transform.FindInTwoLevelChild("answer_first");
 		Transform lastAnswerTransform = parentView.transform.FindInTwoLevelChild("answer_last");
+		int index = 0;
 		foreach (SerializableObject child in parentModel.children.Values) {
 			GameObject childView = GameObject.Instantiate (childPrefab) as GameObject;
 			Component childComponent = null;
@@ -42,9 +43,8 @@ public class SliderFormChildStartegy : FormChildBuildStartegy {
 				childComponent = childView.AddComponent(childComponet);
 			}
 			childView.transform.SetParent(scroll.transform);
-			// child.id serves as the slot index, so children fill the span evenly only when their
-			// ids run from 0 to count-1.
-			childView.transform.localPosition = this.EvaluateChildPosition(child.id,parentModel.count ,firstAnswerTransform,lastAnswerTransform);
+			// Children take the slots in their order, whatever their ids.
+			childView.transform.localPosition = this.EvaluateChildPosition(index++,parentModel.count ,firstAnswerTransform,lastAnswerTransform);
 			if ( childComponent != null && childComponent is BindedObject ) {
 				BindedObject childBinded = childComponent as BindedObject;
 				childBinded.InitViewByModelObject(child,null,true);

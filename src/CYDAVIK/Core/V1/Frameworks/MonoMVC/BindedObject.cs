@@ -341,7 +341,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
             if ((countBindedProp == 0) && (showWarningIfNoOneHandlerNotSet))
             {
                 Debug.LogWarning("FORMS: no one field was not set up in InitModelByViewObject. " +
-                 "may be you need to compare model class " + modelObject.GetType() + " with children names of rootTransform = " + rootTransform.gameObject.name + " or use attribute AlternativeFormObjectName to mark field for binding with object");
+                 "may be you need to compare model class " + handlesComponent.GetType() + " with children names of rootTransform = " + rootTransform.gameObject.name + " or use attribute AlternativeFormObjectName to mark field for binding with object");
             }
         }
 
@@ -416,7 +416,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
             if ((countBindedProp == 0) && (showWarningIfNoOneHandlerNotSet))
             {
                 Debug.LogWarning("FORMS: no one field was not set up in InitModelByViewObject. " +
-                 "may be you need to compare model class " + modelObject.GetType() + " with children names of rootTransform = " + rootTransform.gameObject.name + " or use attribute AlternativeFormObjectName to mark field for binding with object");
+                 "may be you need to compare model class " + handlesComponent.GetType() + " with children names of rootTransform = " + rootTransform.gameObject.name + " or use attribute AlternativeFormObjectName to mark field for binding with object");
             }
         }
 
