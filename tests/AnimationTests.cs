@@ -1,11 +1,13 @@
 // The animation scripts: the PSD marker components and their parameters, the legacy-Animation dialogs and pops,
-// keyframe sequences, the countdown, the particles and the clouds, run in game time by the Player's frame loop.
+// keyframe sequences, the countdown, the particles and the clouds, the default button's press and pop, the wide
+// phone's animation override, run in game time by the Player's frame loop.
 using System.Collections.Generic;
 using System.Linq;
 using BribeRex.AgeGateSwipe.V1;
 using BribeRex.Utility.V1;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
@@ -169,6 +171,72 @@ namespace Tests
                 animation.Update(2f);
                 Assert.Equal((0u, true, 0.25f), (animation.signals, animation.looped, animation.Time));
             }
+        }
+    
+        [Fact]
+        public void DefaultButtonPopsOnATapAndClicksOnceAsThePopEnds()
+        {
+            Engine.Empty();
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            Transform canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform;
+            var clicks = new List<string>();
+            var buttons = new List<DefaultButton>();
+            foreach (string name in new[] { "Play", "Now" })
+            {
+                DefaultButton button = Inactive<DefaultButton>(name, typeof(RectTransform), typeof(Image));
+                button.transform.SetParent(canvas, false);
+                button.m_click = new UnityEvent();
+                button.m_click.AddListener(() => clicks.Add(name));
+                button.gameObject.SetActive(true);
+                buttons.Add(button);
+            }
+            buttons[1].m_activationType = DefaultButton.ActivationType.TouchDown;
+            Host.Frame();
+            Transform play = buttons[0].transform;
+            var press = new PointerEventData(EventSystem.current);
+            ExecuteEvents.Execute(play.gameObject, press, ExecuteEvents.pointerDownHandler);
+            Host.RunSeconds(0.15f);
+            Assert.Equal(0.9f, play.localScale.x, 2);
+            ExecuteEvents.Execute(play.gameObject, press, ExecuteEvents.pointerUpHandler);
+            Host.RunSeconds(0.3f);
+            Assert.Equal(1f, play.localScale.x, 2);
+
+            HostInput.Tap("Canvas/Play");
+            Host.RunFrames(2);
+            Host.RunSeconds(0.15f);
+            Assert.InRange(play.localScale.x, 1.05f, 1.1f);
+            Assert.InRange(Mathf.Abs(Mathf.Repeat(play.localEulerAngles.z + 180f, 360f) - 180f), 2f, 10f);
+            HostInput.Tap("Canvas/Play");
+            Host.RunFrames(2);
+            Assert.Empty(clicks);
+            Host.RunSeconds(0.3f);
+            Assert.Equal(new[] { "Play" }, clicks);
+            Assert.Equal((1f, 0f), (play.localScale.x, Mathf.Repeat(play.localEulerAngles.z + 180f, 360f) - 180f));
+            HostInput.Tap("Canvas/Now");
+            Host.RunFrames(1);
+            Assert.Equal(new[] { "Play", "Now" }, clicks);
+        }
+
+        [Fact]
+        public void WidePhonesOverrideTheAnimatorsDummyClip()
+        {
+            Engine.Empty();
+            AnimationClip wide = new AnimationClip { name = "HeaderWide" };
+            var controllers = new List<RuntimeAnimatorController>();
+            foreach (int width in new[] { 1024, 2436 })
+            {
+                Screen.SetHostScreen(width, 1125, 458);
+                iPhoneXAdjuster adjuster = Inactive<iPhoneXAdjuster>("Header", typeof(Animator));
+                Animator animator = adjuster.GetComponent<Animator>();
+                animator.runtimeAnimatorController = new RuntimeAnimatorController();
+                controllers.Add(animator.runtimeAnimatorController);
+                Player.Build.Set(adjuster, "_overrideAnimationClip", wide);
+                adjuster.gameObject.SetActive(true);
+                controllers.Add(animator.runtimeAnimatorController);
+            }
+            Assert.Same(controllers[0], controllers[1]);
+            AnimatorOverrideController over = Assert.IsType<AnimatorOverrideController>(controllers[3]);
+            Assert.Equal((controllers[2], wide), (over.runtimeAnimatorController, over["DUMMY"]));
         }
     }
 }

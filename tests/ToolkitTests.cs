@@ -1,7 +1,12 @@
 // The UI toolkit (CYDAVIK.Core.V1.UI and the pointer helpers): drag and drop, the scroll lists, the rotation
-// gizmo, the EasyTouch-driven scrolling, pointer taps and holds, driven by the host's taps and drags.
+// gizmo, the EasyTouch-driven scrolling, pointer taps and holds, driven by the host's taps and drags; the UI
+// layer's modals, the canvas scale direction a scene load asks for, MyButton's signals.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using CYDAVIK.Core.Synapse.V1;
 using CYDAVIK.Core.V1.UI;
+using CYDAVIK.Puzzles.V1.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -253,6 +258,91 @@ namespace Tests
             HostInput.Tap("Canvas/OK");
             Host.RunFrames(3);
             Assert.Equal(("Accept", 1), (label.text, clicks));
+        }
+    
+        [Fact]
+        public void BasicModalsShowOnTheUiLayerAndCloseOnAcceptOrCancel()
+        {
+            Canvas();
+            GameObject layerObject = new GameObject("Layer", typeof(RectTransform), typeof(Canvas));
+            layerObject.SetActive(false);
+            GameObject modalCanvas = Ui("ModalCanvas", layerObject.transform, 0, 0);
+            UILayer layer = layerObject.AddComponent<UILayer>();
+            Player.Build.Set(layer, "m_modalCanvas", modalCanvas);
+            layerObject.SetActive(true);
+            Assert.Equal((layer, false), (UILayer.Find(), modalCanvas.activeSelf));
+            Player.Scenes.RegisterAll();
+            string seen = "";
+            Func<string, BasicModal> create = title => BasicModal.Create(layer, new BasicModal.Parameters { m_title = title, m_message = "Sure?", m_acceptCallback = () => seen += title + " " });
+            BasicModal save = create("Save");
+            layer.ShowModal(save, 0.5f);
+            Host.RunSeconds(0.3f);
+            Assert.Equal((0f, false), (save.GetComponent<CanvasGroup>().alpha, modalCanvas.activeSelf));
+            Host.RunSeconds(0.3f);
+            Assert.Equal((1f, true), (save.GetComponent<CanvasGroup>().alpha, modalCanvas.activeSelf));
+            Assert.Contains("UILayer/ModalCanvas/Modal(Clone)/Title text=\"Save\"", HostInput.Screen());
+            HostInput.Tap("UILayer/ModalCanvas/Modal(Clone)/AcceptButton");
+            Host.RunFrames(3);
+            Assert.Equal(("Save ", false), (seen, modalCanvas.activeSelf));
+            Assert.Null(GameObject.Find("UILayer/ModalCanvas/Modal(Clone)"));
+
+            // the modal canvas stays on until the last modal closes; the back key cancels the selected one
+            BasicModal quit = create("Quit"), delete = create("Delete");
+            layer.ShowModal(quit);
+            layer.ShowModal(delete);
+            delete.Cancel = () => seen += "cancel ";
+            HostInput.Key("Escape");
+            Host.RunFrames(3);
+            Assert.Equal(("Save cancel ", true), (seen, modalCanvas.activeSelf));
+            HostInput.Tap("UILayer/ModalCanvas/Modal(Clone)/AcceptButton");
+            Host.RunFrames(3);
+            Assert.Equal(("Save cancel Quit ", false), (seen, modalCanvas.activeSelf));
+        }
+
+        [Fact]
+        public void CanvasesMatchTheDirectionTheSceneLoadAskedFor()
+        {
+            Engine.Empty();
+            GameObject canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
+            canvas.SetActive(false);
+            CanvasScaleDirectionModifier modifier = canvas.AddComponent<CanvasScaleDirectionModifier>();
+            CanvasScaler scaler = canvas.GetComponent<CanvasScaler>();
+            scaler.matchWidthOrHeight = 0.5f;
+            canvas.SetActive(true);
+            Assert.Contains(Host.Lines, l => l.Contains("CanvasScaleDirection.Find() returned null"));
+
+            new GameObject("AppInit").AddComponent<CanvasScaleDirection>();
+            var sent = new List<float>();
+            foreach (string bar in new[] { "vertical", "default", "horizontal" })
+            {
+                Transmitter.instance.Send(new LoadSceneSC("Activity", new Dictionary<string, string> { { "bar_type", bar } }));
+                canvas.SetActive(false);
+                canvas.SetActive(true);
+                sent.Add(scaler.matchWidthOrHeight);
+            }
+            Assert.Equal(new[] { 1f, 1f, 0f }, sent);
+            Transmitter.instance.Send(new LoadSceneSC("Other"));
+            modifier.Refresh();
+            Assert.Equal(CanvasScaleDirection.CanvasScaleDirectionEnum.HORIZONTAL, CanvasScaleDirection.Find().direction);
+        }
+
+        class BigButton : MyButton { }
+
+        [Fact]
+        public void MyButtonSignalsItsTargetByMethodNameWithItselfOfTheRecordedType()
+        {
+            Transform canvas = Canvas();
+            Door door = new GameObject("Door").AddComponent<Door>();
+            MyButton button = Ui("Open", canvas, 0, 0, typeof(Image), typeof(Button), typeof(MyButton)).GetComponent<MyButton>();
+            button.onPress.target = door.gameObject;
+            button.onPress.method = "Open";
+            BigButton big = Ui("Big", canvas, 0, -200, typeof(Image), typeof(Button), typeof(BigButton)).GetComponent<BigButton>();
+            big.onPress.target = door.gameObject;
+            big.onPress.method = "Close";
+            foreach (string tap in new[] { "Canvas/Open", "Canvas/Big" }) { HostInput.Tap(tap); Host.RunFrames(3); }
+            Assert.Equal(1, Host.Lines.Count(l => l.Contains("Opening door...")));
+            Assert.DoesNotContain(Host.Lines, l => l.Contains("Closing door..."));
+            Assert.Contains(Host.Lines, l => l.Contains("Incorrect parameter type, expected [MyButton], got [Tests.ToolkitTests+BigButton]"));
         }
     }
 }
