@@ -1,15 +1,19 @@
 // MonoMVC: the tool scene saving and loading the active document through the Facade and View; the undo
 // history; listener dispatch by output type; the activity scene map; file storage (folders, append, lists,
-// hashes in the file info container and its update check) and the LitJson config files.
+// hashes in the file info container and its update check) and the LitJson config files (the login one too);
+// the config tool scenes switching the A/B version and updating the streaming assets from the site.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
+using CYDAVIK.Core.V1.Frameworks.MonoMVC.ConfigExamples;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC.ExternalConfigSystem;
 using CYDAVIK.Core.V1.Frameworks.Serialization;
+using CYDAVIK.WebServices.V1;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityStandIn;
 using Xunit;
 using FileInfo = CYDAVIK.Core.V1.Frameworks.MonoMVC.FileInfo;
@@ -232,6 +236,58 @@ namespace Tests
             broken.ConfigLoad();
             Assert.Equal("config", broken.name);
             Assert.Contains("Config File: Config/config.json is malformed.", Host.Lines);
+
+            // the login config keeps only its url; the debug file alone sets the user id
+            new ConfigLogin { url = "http://127.0.0.1:1", username = "dev", password = "pw" }.ConfigSave();
+            Assert.Equal("{\"name\":\"Login\",\"url\":\"http://127.0.0.1:1\"}", File.ReadAllText(Path.Combine(root, "Config/Login.json")));
+            File.WriteAllText(Path.Combine(root, "Config/Login.json"), "{\"url\":\"u\",\"username\":\"kid\",\"password\":\"p\",\"manualLogin\":\"false\",\"user_id\":7}");
+            File.WriteAllText(Path.Combine(root, "Config/Login.debug.json"), "{\"password\":\"debug\",\"user_id\":42}");
+            var login = new ConfigLogin();
+            login.ConfigLoad();
+            Assert.Equal(("u", "kid", "debug", false, true, 42), (login.url, login.username, login.password, login.manualLogin, login.manualInit, login.userId));
+        }
+
+        [Fact]
+        public void ConfigToolScenesSwitchTheABVersionAndUpdateTheStreamingAssetsFromTheSite()
+        {
+            Engine.Empty();
+            using (Server.Backend server = Backend.Start())
+            {
+                string root = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+                Host.Reset(Path.Combine(root, "src"), Path.Combine(root, "data"));
+                Player.Scenes.RegisterAll();
+                SceneManager.LoadNow("UpdateAllConfigPanel");
+                Assert.True(Host.RunUntil(() => WebServicesWrapper.instance.resourcePayload != null, 5f));
+                foreach (string tap in new[] { "Update current config LIST from server", "Update All config in list" })
+                {
+                    HostInput.Tap(tap);
+                    Host.RunFrames(3);
+                }
+                Assert.Contains("Label \" 2 / 2\"", HostInput.Screen());
+                Assert.True(File.Exists(Path.Combine(Application.streamingAssetsPath, "songsmodel/initialdocs/doc_1/lyrics.txt")));
+
+                SceneManager.LoadNow("ConfigViewPanel");
+                Assert.True(Host.RunUntil(() => WebServicesWrapper.instance.resourcePayload != null, 5f));
+                var panel = UnityEngine.Object.FindObjectOfType<ConfigViewPanel>();
+                Assert.Equal("TEST text", ((ConfigExampleModel)panel.objectLoadedFromConfig).text);
+                HostInput.Tap("Update current config from server");
+                Host.RunFrames(3);
+                Assert.Equal("text from the site", ((ConfigExampleModel)panel.objectLoadedFromConfig).text);
+
+                SceneManager.LoadNow("ABSwitcher");
+                Host.Frame();
+                HostInput.Tap("initialdocs_b");
+                Host.RunFrames(3);
+                Assert.Equal("initialdocs_b", Facade.currentFolderNameABtesting);
+                HostInput.Type("  or set up custom version here", "initialdocs_x");
+                HostInput.Tap("set custom AB version");
+                Host.RunFrames(5);
+                Assert.Equal("initialdocs_x", Facade.currentFolderNameABtesting);
+                HostInput.Tap("initialdocs");
+                HostInput.Tap("go to previous scene");
+                Host.RunFrames(5);
+                Assert.Equal(("initialdocs", Facade.previousScene), (Facade.currentFolderNameABtesting, SceneManager.GetActiveScene().name));
+            }
         }
     }
 }

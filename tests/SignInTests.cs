@@ -1,6 +1,6 @@
 // The start and sign-in pieces that run on their own: the web-service layer against the backend stand-in,
 // the location maps of its layout, the login form's checks, the saved profiles, the device classes, the
-// popup and kill-switch handlers.
+// popup and kill-switch handlers, the developers' login window.
 using System.Collections.Generic;
 using System.Linq;
 using BribeRex.Scene.V1;
@@ -16,6 +16,7 @@ using CYDAVIK.ResourceEnumerate;
 using CYDAVIK.WebServices.Authentication;
 using CYDAVIK.WebServices.V1;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
@@ -226,6 +227,25 @@ namespace Tests
             Assert.Equal(("You are offline", "OK"), (recorder.Last<ShowMessageSC>().title, recorder.Last<ShowMessageSC>().lables.Single()));
             Transmitter.instance.Send(new OpenPopupSC("SomeMissingScene"));
             Assert.Equal(4, recorder.Heard.OfType<ShowMessageSC>().Count());
+        }
+    
+        [Fact]
+        public void DevelopersLoginWindowRemembersWhatWasTypedUntilCleared()
+        {
+            Engine.Start("LoginGuiPanel");
+            HostInput.Type("login", "dev@test.example");
+            HostInput.Type("password", "pw");
+            HostInput.Tap("Login");
+            Host.RunFrames(8);
+            Assert.Contains("Label \"STATUS: REQUEST_WAS_SENDED\"", HostInput.Screen());
+            SceneManager.LoadScene("LoginGuiPanel");
+            Host.RunFrames(2);
+            Assert.Contains("TextField \"login\" = \"dev@test.example\"", HostInput.Screen());
+            HostInput.Tap("clear");
+            Host.RunFrames(3);
+            SceneManager.LoadScene("LoginGuiPanel");
+            Host.RunFrames(2);
+            Assert.Contains("TextField \"login\" = \"guest@test.example\"", HostInput.Screen());
         }
     }
 }

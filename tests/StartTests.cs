@@ -166,6 +166,29 @@ namespace Tests
         }
 
         [Fact]
+        public void DebugPanelOptionsReportTheConnectionAndChangeTheServerWithALogout()
+        {
+            using (Server.Backend server = Backend.Start())
+            {
+                Routes routes = Routes.Boot(server, Routes.NewData());
+                Assert.True(Host.RunUntil(() => routes.LastPage == NonMemberPage, 15f));
+                SignIn("parent-pass");
+                Assert.True(Host.RunUntil(() => routes.LastResult == LoginRequestCompleteSC.Result.Renew, 5f));
+                Assert.Equal("OK", SROptions.Current.PingStatus);
+                SROptions.Current.LogDetails();
+                Assert.Contains(ConnectivityManager.Instance.ToString(), Host.Lines);
+                SROptions.Current.Disconnect();
+                Assert.Contains("ConstellationConnectivityManager: HandleSC-ConnectionChangeStatusSC", Host.Lines);
+
+                Assert.True(ConstellationSessionManager.Instance.HasSessionDataInPlayerPrefs());
+                SROptions.Current.APIServer = server.Uri.ToString().TrimEnd('/');
+                SROptions.Current.SetServer();
+                Assert.True(Host.RunUntil(() => !ConstellationSessionManager.Instance.HasSessionDataInPlayerPrefs(), 5f));
+                Assert.False(SaveData.Load());
+            }
+        }
+
+        [Fact]
         public void OfflineTheRetryPopupShowsAndGoesOnOnceTheServerAnswers()
         {
             Routes routes = Routes.Boot(null, Routes.NewData());

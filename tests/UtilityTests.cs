@@ -1,10 +1,12 @@
 // The utilities: binary round trips, the string and dictionary extensions as their callers use them, the
-// LitJson getters with their defaults, and the scene singletons.
+// LitJson getters with their defaults, and the scene singletons; the test scenes of the display size, the
+// streaming assets reads and the PHP export.
 using System.Collections.Generic;
 using CYDAVIK.Core.Utils.V2;
 using CYDAVIK.Core.V1.Utils;
 using LitJson;
 using UnityEngine;
+using UnityStandIn;
 using Xunit;
 using V1 = CYDAVIK.Core.Utils.V1;
 
@@ -36,6 +38,29 @@ namespace Tests
             Assert.Same(placed, Keeper.Instance);
             Object.DestroyImmediate(placed.gameObject);
             Assert.Equal("Keeper", Keeper.Instance.name);
+        }
+    
+        [Fact]
+        public void TestScenesShowTheDeviceTheFilesTheyReadAndThePhpExport()
+        {
+            Engine.Start("TestDisplaySize", 2436, 1125, 458f);
+            Assert.Contains("TestDisplaySize/DeviceTypeLabel text=\"Phone\"", HostInput.Screen());
+            Engine.Start("TestDisplaySize");
+            Assert.Contains("TestDisplaySize/DeviceTypeLabel text=\"Tablet (or Larger)\"", HostInput.Screen());
+
+            Engine.Start("AndroidPathTest");
+            foreach (string tap in new[] { "load xml", "FileSystem png" }) { HostInput.Tap(tap); Host.RunFrames(3); }
+            string screen = HostInput.Screen();
+            Assert.Contains("\\\"class\\\": \\\"DrawingDocument\\\"", screen);
+            Assert.Contains("Button \"painthole_1\"", screen);
+            HostInput.Tap("FileSystem GetFileContent Up");
+            Host.RunFrames(3);
+            Assert.Contains(Host.Lines, l => l.StartsWith("Error: File not found") && l.EndsWith("Drawingmodel/initialdocs/Model/main.json"));
+
+            Engine.Start("TestPHPConvertorGui");
+            HostInput.Tap("test");
+            Host.RunFrames(3);
+            Assert.Contains("'supported_devices'  =>  array('ios','android'),\\n\t'bundle_filename'  =>  'my bundleName'", HostInput.Screen());
         }
     }
 }
