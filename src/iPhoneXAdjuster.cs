@@ -2,7 +2,7 @@
  * Runs once at Awake and only when the quality settings report a wide phone: it wraps the
  * animator's current controller in an override controller that swaps the clip keyed DUMMY for the
  * serialized clip. A controller loaded from Resources is used as the base when the animator has
- * none.
+ * none. With _updatePropertiesWithScript on, each of its script updates then sets its rectangle.
  */
 using UnityEngine;
 
@@ -20,6 +20,9 @@ public class iPhoneXAdjuster : MonoBehaviour
     [SerializeField]
     private bool _updatePropertiesWithScript;
 
+    [SerializeField]
+    private iPhoneXScriptUpdate[] _scriptUpdates;
+
 
     /// <summary>
     /// True when an override clip has been assigned in the inspector.
@@ -36,6 +39,10 @@ public class iPhoneXAdjuster : MonoBehaviour
             UpdateControllerWithOverride();
             if (_updatePropertiesWithScript)
             {
+                foreach (iPhoneXScriptUpdate scriptUpdate in _scriptUpdates)
+                {
+                    scriptUpdate.UpdateProperties();
+                }
             }
         }
     }

@@ -223,20 +223,29 @@ namespace Tests
             Engine.Empty();
             AnimationClip wide = new AnimationClip { name = "HeaderWide" };
             var controllers = new List<RuntimeAnimatorController>();
+            var sizes = new List<Vector2>();
             foreach (int width in new[] { 1024, 2436 })
             {
                 Screen.SetHostScreen(width, 1125, 458);
-                iPhoneXAdjuster adjuster = Inactive<iPhoneXAdjuster>("Header", typeof(Animator));
+                iPhoneXAdjuster adjuster = Inactive<iPhoneXAdjuster>("Header", typeof(RectTransform), typeof(Animator));
                 Animator animator = adjuster.GetComponent<Animator>();
                 animator.runtimeAnimatorController = new RuntimeAnimatorController();
                 controllers.Add(animator.runtimeAnimatorController);
                 Player.Build.Set(adjuster, "_overrideAnimationClip", wide);
+                var update = new iPhoneXScriptUpdate();
+                foreach (var field in new (string, object)[] { ("_targetRectTransform", adjuster.transform), ("_updateSizeDelta", true), ("_newSizeDelta", new Vector2(300, 40)) })
+                    typeof(iPhoneXScriptUpdate).GetField(field.Item1, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(update, field.Item2);
+                Player.Build.Set(adjuster, "_scriptUpdates", new[] { update });
+                Player.Build.Set(adjuster, "_updatePropertiesWithScript", true);
                 adjuster.gameObject.SetActive(true);
                 controllers.Add(animator.runtimeAnimatorController);
+                sizes.Add(((RectTransform)adjuster.transform).sizeDelta);
             }
             Assert.Same(controllers[0], controllers[1]);
             AnimatorOverrideController over = Assert.IsType<AnimatorOverrideController>(controllers[3]);
             Assert.Equal((controllers[2], wide), (over.runtimeAnimatorController, over["DUMMY"]));
+            Assert.Equal(new Vector2(300, 40), sizes[1]);
+            Assert.NotEqual(sizes[1], sizes[0]);
         }
     }
 }
