@@ -1,8 +1,14 @@
-// The engine rules the project's classes rely on: CYDAVIKBehaviour's OnAwake/OnStart hooks and its
-// coroutine wrappers, run by the Player's frame loop.
+// The engine rules the project's classes rely on: the Synapse bus delivering the project's commands to its
+// listeners, CYDAVIKBehaviour's OnAwake/OnStart hooks and its coroutine wrappers, run by the Player's frame loop.
 using System;
 using System.Collections;
+using CYDAVIK.AppSession.V1;
+using CYDAVIK.Core.ConnectivityManager;
 using CYDAVIK.Core.Frameworks.V1;
+using CYDAVIK.Core.Synapse.V1;
+using CYDAVIK.DalneTia.Models.UserDataPayload;
+using CYDAVIK.DalneTia.UserData;
+using CYDAVIK.UI.V1;
 using UnityEngine;
 using UnityStandIn;
 using LogType = CYDAVIK.Core.Frameworks.V1.LogType;
@@ -40,6 +46,48 @@ namespace Tests
             {
                 while (true) yield return null;
             }
+        }
+
+        static UserDataManager Profile(GameObject go, int points)
+        {
+            UserDataManager user = go.AddComponent<UserDataManager>();
+            user.Initialize(new UserDataModel { m_userInfo = new AccountData { m_points = points } });
+            return user;
+        }
+
+        [Fact]
+        public void BusDeliversByRuntimeTypeToLiveActiveListenersOnly()
+        {
+            Engine.Empty();
+            Host.RunFrames(1);
+            UserDataManager added = Profile(new GameObject("added at runtime"), 2);
+            GameObject off = new GameObject("inactive");
+            off.SetActive(false);
+            UserDataManager sleeping = Profile(off, 2);
+            SynapseCommand ticket = new TicketSC(5);
+
+            Transmitter.instance.Send(ticket);
+            Assert.Equal(5, added.GetCurrentUser().m_points);
+            Assert.Equal(2, sleeping.GetCurrentUser().m_points);
+
+            Transmitter.instance.Send(new LogoutSC());
+            Assert.Null(added.GetCurrentUser());
+            Assert.NotNull(sleeping.GetCurrentUser());
+        }
+
+        [Fact]
+        public void ACommandReachesTheComponentThatSentIt()
+        {
+            Engine.Empty();
+            GameObject go = new GameObject("PersistentManager");
+            LoadingIndicatorHandler indicator = go.AddComponent<LoadingIndicatorHandler>();
+            ConnectivityManager connectivity = go.AddComponent<ConnectivityManager>();
+            indicator.ShowProgressIndicator(true);
+
+            connectivity.OnConnectivityEvent("false");
+
+            Assert.False(indicator.IsShowing());
+            Assert.False(connectivity.IsNetworkConnected());
         }
 
         [Fact]
