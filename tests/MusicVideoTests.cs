@@ -91,13 +91,13 @@ namespace Tests
                 Assert.Equal("You have 3 tickets!", Text("TicketsPopup/TicketsText"));
                 Tap("TicketsPopup/CloseButton");
                 Assert.False(Shown("TicketsPopup"));
-                Assert.Contains(Host.Lines, l => l.StartsWith("Analytics {\"event\":\"@linkClick\",\"linkName\":\"music video:home:tickets\",\"Connection_status\":\"online::wifi\",\"Server_time\":\""));
             }
             Tap("UserDropdown");
             Tap("Item 0: Ava", 15f);
             Assert.Equal("Ben", SaveData.activeUser.name);
             Assert.Equal(1, GameObject.Find("UserDropdown").GetComponent<Dropdown>().value);
             Assert.Equal("3", Text("TicketLabel"));
+            Assert.Contains(Host.Lines, l => l.StartsWith("Analytics {\"event\":\"@linkClick\",\"linkName\":\"music video:home:tickets\",\"Connection_status\":\"online::wifi\",\"Server_time\":\""));
 
             HostInput.Key("Escape");
             Host.RunFrames(3);

@@ -2,7 +2,7 @@
 // content, on an Animator whose intro ends in the OnIntroMidPoint event that starts the video. And the player it
 // drives, which the boot scene keeps under its persistent object (VideoController's canvas): the video surface (a tap
 // collapses or expands the controls), the controls bar with play/pause, the scrubber, the elapsed and total time and
-// the lyrics button, the collapsed watermark, the lyrics panel, and the back and favourite buttons.
+// the lyrics button, the collapsed watermark, the lyrics panel, and the back (also the back key) and favourite buttons.
 using System.Collections.Generic;
 using BribeRex.Utility.V1;
 using UnityEngine;
@@ -61,6 +61,7 @@ namespace Player
 
             player.hudControls = Build.Obj("Hud", canvas.transform);
             player.backButton = Build.Add<DefaultButton>("BackButton", player.hudControls.transform);
+            player.backButton.m_handleBack = true;
             player.favoriteButton = Favorite("FavoriteButton", player.hudControls.transform);
             canvas.SetActive(false);
         }
