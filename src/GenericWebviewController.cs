@@ -5,19 +5,14 @@ using UnityEngine.UI;
 using Newtonsoft.Json;
 using CYDAVIK.Core.Synapse.V1;
 using CYDAVIK.Core.V1.Scenes;
-using CYDAVIK.DalneTia.VoiceRecognitionService;
 using CYDAVIK.WebServices.V1;
 using CYDAVIK.DalneTia.UserData;
 using UnityEngine.SceneManagement;
-using CYDAVIK.Debugger.V1;
 using BribeRex.Scene.V1;
 using BribeRex.AgeGateSwipe.V1;
 using BribeRex;
-using CYDAVIK.PrintScreen.V1;
 using CYDAVIK.DalneTia;
 using CYDAVIK.Analytics.V1;
-using CYDAVIK.Channel.V1;
-using CYDAVIK.FileSaving.V1;
 
 public class GenericWebviewController : MonoBehaviour, CYDAVIK.Core.Synapse.V1.ISynapseListener<CYDAVIK.AppSession.V1.LoginSuccessSC>
 {
