@@ -1,7 +1,8 @@
 // The app's boot scene stand-in ("AppInit"): the persistent manager object with the services the start
 // finds (the web-services wrapper, connectivity and session managers, the popup and kill-switch handlers,
 // what PersistentManager requires, the network wrapper, error handler, asset storage, font restorer,
-// memory manager and the updaters run after server init and login), the offline popup under it, the audio
+// memory manager and the updaters run after server init and login, the parent gate the web pages open and the
+// Adjust event sender), the offline popup under it, the audio
 // player, the container of kept-alive scenes, AppInitController with its loading screen and splash video,
 // "BlackScreen", the transition manager and the thumbnail store (a blank thumbnail and voice clip for each
 // video of the catalogue). As a Unity scene names its scripts, classes are named here: one that is not in
@@ -31,6 +32,8 @@ namespace Player
                 "CYDAVIK.DalneTia.Webview.Components.ConstellationAppCallParser", "PersistentManager");
             Set(persistent, "WindowsManager", "m_defaultMessageWindowsInBuild", Resources.Load<GameObject>(MessageWindow));
             Set(persistent, "UnityWebviewController", "m_appCallParser", persistent.GetComponent("ConstellationAppCallParser"));
+            Set(persistent, "ConstellationAppCallParser", "m_parentGateCodeController", ParentGate("ParentGate", Build.Obj("ParentGateCanvas", persistent.transform, typeof(Canvas)).transform));
+            persistent.AddComponent<CYDAVIK.Adjust.V1.AdjustController>();
             Set(persistent, "WindowsManager", "m_windowsPrefabInBuild", new List<GameObject> { Resources.Load<GameObject>(TwoButtonWindow) });
 
             Scripts("UnityAudioPlayerController", null, "CYDAVIK.UnityAudio.V1.UnityAudioPlayerController");

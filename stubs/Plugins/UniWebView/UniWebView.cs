@@ -4,7 +4,8 @@
 // succeeds when the file exists, an http(s) page is really requested (user agent and cookies sent, cookies it
 // sets kept) and fails with the error when the machine can't reach it. The host hands the web page's messages
 // to the code with HostDeliverMessage; the JavaScript the code evaluates is kept in JavaScript and logged as
-// "JS <code>". Escape pressed while a webview is shown is reported as the Android back key (code 4).
+// "JS <code>". Escape pressed while a webview is shown is reported as the Android back key (code 4). The screen
+// print names the page a shown webview shows ("webview=URL").
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,7 +23,7 @@ public class UniWebViewEdgeInsets
     public int top, left, bottom, right;
 }
 
-public class UniWebView : MonoBehaviour
+public class UniWebView : MonoBehaviour, IHostShown
 {
     public delegate void LoadBeginDelegate(UniWebView webView, string loadingUrl);
     public delegate void LoadCompleteDelegate(UniWebView webView, bool success, string errorMessage);
@@ -70,7 +71,8 @@ public class UniWebView : MonoBehaviour
     public void Load() { StartLoad(string.IsNullOrEmpty(url) ? "about:blank" : url.Trim(), true); }
     public void Reload() { StartLoad(!string.IsNullOrEmpty(currentUrl) ? currentUrl : string.IsNullOrEmpty(url) ? "about:blank" : url, false); }
     public bool CanGoBack() { return m_history.Count > 1; }
-    public void CleanHistory() { if (m_history.Count > 1) m_history.RemoveRange(0, m_history.Count - 1); }
+    /// <summary>Empties the back list: the pages loaded after it are the first it can go back through.</summary>
+    public void CleanHistory() { m_history.Clear(); }
     public void CleanCache() { }
 
     public void GoBack()
@@ -93,6 +95,7 @@ public class UniWebView : MonoBehaviour
     }
 
     public bool IsHidden() { return m_hidden; }
+    string IHostShown.Shown { get { return m_hidden ? "webview hidden" : "webview=" + currentUrl; } }
 
     public virtual void SetUserAgent(string value) { userAgent = value; }
     public virtual void CleanCookie(string key = null) { UniWebViewPlugin.CleanCookie(key); }

@@ -30,6 +30,12 @@ using Object = UnityEngine.Object;
 
 namespace UnityStandIn
 {
+    /// <summary>A component of a plug-in stand-in that shows something the screen print should name (a native view).</summary>
+    public interface IHostShown
+    {
+        string Shown { get; }
+    }
+
     public static class HostInput
     {
         class GuiControl { public string Kind, Label, Name, Text; public Rect Rect; }
@@ -460,6 +466,8 @@ namespace UnityStandIn
                 if (audio != null && audio.clip != null && audio.isPlaying)
                     sb.Append(" playing=").Append(Quote(audio.clip.name)).Append(' ').Append(audio.time.ToString("0.0", CultureInfo.InvariantCulture))
                         .Append('/').Append(audio.clip.length.ToString("0.0", CultureInfo.InvariantCulture)).Append('s');
+                foreach (IHostShown shown in go.GetComponents<IHostShown>())
+                    if (On(shown as Behaviour) && shown.Shown != null) sb.Append(' ').Append(shown.Shown);
                 sb.Append('\n');
             }
             if (s_lastPass.Count > 0)

@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using CYDAVIK.Core.Synapse.V1;
 using CYDAVIK.Core.V1.AppData;
 using CYDAVIK.Core.V1.Settings;
@@ -610,16 +611,16 @@ namespace CYDAVIK.DalneTia.Webview
 			}else{
 				paramsToAppend += "&";
 			}
-			paramsToAppend = paramsToAppend+"contentWidth="+webViewWidth.ToString();
-			paramsToAppend = paramsToAppend+"&contentHeight="+webViewHeight.ToString();
-			paramsToAppend = paramsToAppend+"&contentScale="+UniWebViewHelper.screenScale;
-			paramsToAppend = paramsToAppend+"&popupScale="+UniWebViewHelper.screenScale;
+			paramsToAppend = paramsToAppend+"contentWidth="+webViewWidth.ToString(CultureInfo.InvariantCulture);
+			paramsToAppend = paramsToAppend+"&contentHeight="+webViewHeight.ToString(CultureInfo.InvariantCulture);
+			paramsToAppend = paramsToAppend+"&contentScale="+UniWebViewHelper.screenScale.ToString(CultureInfo.InvariantCulture);
+			paramsToAppend = paramsToAppend+"&popupScale="+UniWebViewHelper.screenScale.ToString(CultureInfo.InvariantCulture);
 			
 			paramsToAppend += "&";
 			float displayWidth = (float)Screen.width/(float)Screen.dpi;
 			float displayHeight = (float)Screen.height/(float)Screen.dpi;
-			paramsToAppend = paramsToAppend +"displayWidthDp="+displayWidth.ToString();
-			paramsToAppend = paramsToAppend +"&displayHeightDp="+displayHeight.ToString();
+			paramsToAppend = paramsToAppend +"displayWidthDp="+displayWidth.ToString(CultureInfo.InvariantCulture);
+			paramsToAppend = paramsToAppend +"&displayHeightDp="+displayHeight.ToString(CultureInfo.InvariantCulture);
 			urlToAppend = urlToAppend + paramsToAppend;
 			
 			return urlToAppend;

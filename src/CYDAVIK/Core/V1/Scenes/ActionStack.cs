@@ -2,7 +2,8 @@
  * The navigation history SceneLoader keeps beside itself: every stacked navigation records the
  * scene it left (m_lastScene with its parameters), and a stack-reset scene empties the history.
  * The back key, when no popup takes it, returns to the last recorded scene without stacking it
- * again; with the history empty it sends ActionStackIsEmptySC instead.
+ * again; with the history empty it sends ActionStackIsEmptySC instead. A webview page that can go back
+ * (WebviewCanGoBackSC's check) takes the back key first.
  */
 using System.Collections.Generic;
 using CYDAVIK.AppSession.V1;
@@ -14,9 +15,11 @@ namespace CYDAVIK.Core.V1.Scenes
     public class ActionStack : MonoBehaviour,
         ISynapseListener<LoadSceneSC>,
         ISynapseListener<PopupsDestroyedSC>,
-        ISynapseListener<NativeBackButtonPressedSC>
+        ISynapseListener<NativeBackButtonPressedSC>,
+        ISynapseListener<WebviewCanGoBackSC>
     {
         private readonly Stack<LoadSceneSC> m_stack = new Stack<LoadSceneSC>();
+        private System.Func<bool> m_webviewCanGoBack;
 
         /// <summary>
         /// The frame the last popup closed in, so the back press that closed it does not also go back.
@@ -49,9 +52,18 @@ namespace CYDAVIK.Core.V1.Scenes
             m_popupsClosedFrame = Time.frameCount;
         }
 
+        public void HandleSC(WebviewCanGoBackSC command)
+        {
+            m_webviewCanGoBack = command.m_canGoBack;
+        }
+
         public void HandleSC(NativeBackButtonPressedSC command)
         {
             if (WindowsManager.instance != null && WindowsManager.instance.IsThereAnyPopupOpen || m_popupsClosedFrame == Time.frameCount)
+            {
+                return;
+            }
+            if (m_webviewCanGoBack != null && !m_webviewCanGoBack())
             {
                 return;
             }

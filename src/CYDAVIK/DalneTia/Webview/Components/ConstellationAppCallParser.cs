@@ -45,17 +45,20 @@ namespace CYDAVIK.DalneTia.Webview.Components
 
             m_instance = this;
 
-            if (gameObject.GetComponent<UnityWebviewAppCallsMedia>() == null)
+            mediaAppCalls = gameObject.GetComponent<UnityWebviewAppCallsMedia>();
+            if (mediaAppCalls == null)
             {
                 mediaAppCalls = gameObject.AddComponent<UnityWebviewAppCallsMedia>();
             }
 
-            if (gameObject.GetComponent<UnityWebviewAppCallsGeneric>() == null)
+            genericAppCalls = gameObject.GetComponent<UnityWebviewAppCallsGeneric>();
+            if (genericAppCalls == null)
             {
                 genericAppCalls = gameObject.AddComponent<UnityWebviewAppCallsGeneric>();
             }
 
-            if (gameObject.GetComponent<UnityWebviewAppCallsAccount>() == null)
+            accountAppCalls = gameObject.GetComponent<UnityWebviewAppCallsAccount>();
+            if (accountAppCalls == null)
             {
                 accountAppCalls = gameObject.AddComponent<UnityWebviewAppCallsAccount>();
             }

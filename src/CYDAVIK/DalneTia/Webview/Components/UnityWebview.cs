@@ -72,7 +72,7 @@ namespace CYDAVIK.DalneTia.Webview.Components
                 string[] pairs = unparsed.Split(';');
                 foreach(string pair in pairs)
                 {
-                    string[] cook = pair.Split('=');
+                    string[] cook = pair.Split(new[] { '=' }, 2);
                     if (cook.Length >= 2)
                     {
                         m_cookies[cook[0].Trim()] = cook[1].Trim();

@@ -268,7 +268,7 @@ namespace CYDAVIK.DalneTia.Webview.Components
         {
             if (m_isLibraryStarted == false || m_validateLoginAndLoadScene == true)
             {
-                if (CYDAVIK.DalneTia.UserData.UserDataManager.instance.GetUserGoToLocation() == "LOCATION_RENEW_SUBSCRIPTION")
+                if (CYDAVIK.DalneTia.UserData.UserDataManager.instance.GetUserGoToLocation() == MWSDataCache.m_locationMap["LOCATION_RENEW_SUBSCRIPTION"])
                 {
                     CYDAVIK.Core.Synapse.V1.Transmitter.instance.Send(new LoadSceneSC(CYDAVIK.DalneTia.UserData.UserDataManager.instance.GetUserGoToLocation(), null, false) { OnComplete = SetScreenOrientation });
                 }

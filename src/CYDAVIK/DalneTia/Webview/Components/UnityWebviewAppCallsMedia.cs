@@ -191,7 +191,7 @@ namespace CYDAVIK.DalneTia.Webview.Components
             getPlayerProperties getPlayerPropertiesObject = JsonConvert.DeserializeObject<getPlayerProperties>(jsonUnityCall);
             if(getPlayerPropertiesObject != null)
             {
-                m_audioController.StopSound(getPlayerPropertiesObject.playerId.ToString());
+                m_WebviewEventDispatcher.AudioPositionEvent(getPlayerPropertiesObject.playerId, m_audioController.GetTimeAsSeconds(getPlayerPropertiesObject.playerId.ToString()));
             }
         }
         public void SetAudioPosition(string jsonUnityCall)

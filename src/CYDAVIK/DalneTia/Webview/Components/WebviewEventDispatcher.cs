@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using CYDAVIK.Adjust.V1;
 using CYDAVIK.Core.Synapse.V1;
 using CYDAVIK.Core.V1.AppData;
@@ -69,14 +70,14 @@ namespace CYDAVIK.DalneTia.Webview.Components
         public void AudioLoadedEvent(int soundID, float soundDuration)
         {
             string returnString = "WebviewToSiteAudioMessage(";
-            returnString = returnString + soundID + ", 'loaded', " + soundDuration + ")";
+            returnString = returnString + soundID + ", 'loaded', " + soundDuration.ToString(CultureInfo.InvariantCulture) + ")";
             PostEventToSite(returnString);
         }
 
         public void AudioPositionEvent(int soundID, float soundPosition)
         {
             string returnString = "WebviewToSiteAudioMessage(";
-            returnString = returnString + soundID + ", 'position', " + soundPosition + ")";
+            returnString = returnString + soundID + ", 'position', " + soundPosition.ToString(CultureInfo.InvariantCulture) + ")";
             PostEventToSite(returnString);
         }
 
