@@ -1,7 +1,7 @@
 // Stand-in for the app's backend web services (not its code): a plain HttpListener on 127.0.0.1. It answers
 // the resource enumerate request (the endpoint and domain maps of this server, the action, store and layout
-// of resource_enumerate.json), the endpoint calls posted to /api/v{version}/{endpoint} with form fields,
-// and serves the files under DIR/cdn. Replies are the JSON the app reads: {"success", "payload", ...}.
+// of resource_enumerate.json), the endpoint calls posted to /api/v{version}/{endpoint} with form fields and the
+// purchase page (Purchases.cs), and serves the files under DIR/cdn. Replies are the JSON the app reads: {"success", "payload", ...}.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -107,6 +107,7 @@ namespace Server
             Match api = Regex.Match(path, @"^/api/v\d+/(\w+)$");
             if (path.EndsWith("/resource_enumerate")) Json(context, ResourceEnumerate());
             else if (AnswerContent(context, path, fields)) { }
+            else if (path == PurchasePage) Json(context, ProcessPurchase(fields));
             else if (api.Success && Endpoints.Contains(api.Groups[1].Value)) Json(context, Call(api.Groups[1].Value, fields, context));
             else if (path.StartsWith("/cdn/") && File.Exists(CdnFile(path))) Send(context, 200, "application/octet-stream", File.ReadAllBytes(CdnFile(path)));
             else Send(context, 404, "text/plain", Encoding.UTF8.GetBytes("not found: " + path));
