@@ -36,7 +36,7 @@ namespace Player
             persistent.AddComponent<CYDAVIK.Adjust.V1.AdjustController>();
             Set(persistent, "WindowsManager", "m_windowsPrefabInBuild", new List<GameObject> { Resources.Load<GameObject>(TwoButtonWindow) });
 
-            Scripts("UnityAudioPlayerController", null, "CYDAVIK.UnityAudio.V1.UnityAudioPlayerController");
+            Scripts("UnityAudioPlayerController", null, "CYDAVIK.UnityAudio.V1.UnityAudioPlayerController", "CYDAVIK.UnityAudio.V1.Sound2dChannelController");
             Scripts("PersistentContainer", null, "CYDAVIK.Core.V1.Scenes.PersistentScenesContainer");
 
             GameObject offline = Scripts("OfflinePopup", persistent.transform, "OfflinePopupHandler");
