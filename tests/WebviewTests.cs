@@ -26,7 +26,7 @@ namespace Tests
     public class Heard : MonoBehaviour, ISynapseListener<LoadSceneSC>, ISynapseListener<CallLoginSC>, ISynapseListener<LogoutSC>,
         ISynapseListener<RestoreSessionSC>, ISynapseListener<NativeBackButtonPressedSC>, ISynapseListener<IAPPurchaseSC>,
         ISynapseListener<IAPRestorePurchasesSC>, ISynapseListener<IAPPurchaseSucceedSC>, ISynapseListener<OpenLibraryLoginSC>,
-        ISynapseListener<UnityWebviewValidatedSC>
+        ISynapseListener<UnityWebviewValidatedSC>, ISynapseListener<VideoAppCallStartSC>
     {
         public readonly List<SynapseCommand> All = new List<SynapseCommand>();
         public void HandleSC(LoadSceneSC c) { All.Add(c); }
@@ -39,6 +39,7 @@ namespace Tests
         public void HandleSC(IAPPurchaseSucceedSC c) { All.Add(c); }
         public void HandleSC(OpenLibraryLoginSC c) { All.Add(c); }
         public void HandleSC(UnityWebviewValidatedSC c) { All.Add(c); }
+        public void HandleSC(VideoAppCallStartSC c) { All.Add(c); }
         public T Last<T>() where T : SynapseCommand { return All.OfType<T>().LastOrDefault(); }
         public string Scene { get { LoadSceneSC c = Last<LoadSceneSC>(); return c == null ? null : c.m_scene; } }
     }
@@ -163,6 +164,9 @@ namespace Tests
                 Assert.NotNull(heard.Last<OpenLibraryLoginSC>());
                 Page("{\"action\":\"validateLogin\",\"isGoTo\":true}");
                 Assert.Equal("LoginPage", heard.Scene);
+                View.SetCookie(root, "pathid", "12", UnityWebviewController.m_primaryDomain);
+                Page("{\"action\":\"showVideoActivity\",\"movieId\":5,\"videoPath\":\"v.mp4\"}");
+                Assert.Equal((5, "12"), (heard.Last<VideoAppCallStartSC>().m_videoId, heard.Last<VideoAppCallStartSC>().m_pathIdStr));
                 Page("{\"action\":\"noSuchAction\"}");
                 Assert.Contains("Error: No Action for noSuchAction", Host.Lines);
 

@@ -2,8 +2,8 @@
 // finds (the web-services wrapper, connectivity and session managers, the popup and kill-switch handlers,
 // what PersistentManager requires, the network wrapper, error handler, asset storage, font restorer,
 // memory manager and the updaters run after server init and login, the parent gate the web pages open and the
-// Adjust event sender), the offline popup under it, the audio
-// player, the container of kept-alive scenes, AppInitController with its loading screen and splash video,
+// Adjust event sender), the offline popup under it, the audio player with its channels controller,
+// the container of kept-alive scenes, AppInitController with its loading screen and splash video,
 // "BlackScreen", the transition manager and the thumbnail store (a blank thumbnail and voice clip for each
 // video of the catalogue). As a Unity scene names its scripts, classes are named here: one that is not in
 // the build yet is a missing script, skipped with Unity's warning, and its fields are set by name.
