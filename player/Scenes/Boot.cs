@@ -1,9 +1,10 @@
 // The app's boot scene stand-in ("AppInit"): the persistent manager object with the services the start
 // finds (the web-services wrapper, connectivity and session managers, the popup and kill-switch handlers,
 // what PersistentManager requires, the network wrapper, error handler, asset storage, font restorer,
-// memory manager, the updaters run after server init and login, the activity event reporter and the video
-// player's canvas, see CustomVideoPlayer.cs), the offline popup under it, the audio
-// player, the container of kept-alive scenes, AppInitController with its loading screen and splash video,
+// memory manager, the updaters run after server init and login, the parent gate the web pages open, the
+// Adjust event sender, the activity event reporter and the video player's canvas, see CustomVideoPlayer.cs),
+// the offline popup under it, the audio player with its channels controller,
+// the container of kept-alive scenes, AppInitController with its loading screen and splash video,
 // "BlackScreen", the transition manager and the thumbnail store (a blank thumbnail and voice clip for each
 // video of the catalogue). As a Unity scene names its scripts, classes are named here: one that is not in
 // the build yet is a missing script, skipped with Unity's warning, and its fields are set by name.
@@ -33,9 +34,11 @@ namespace Player
             VideoPlayer(persistent.GetComponent<VideoController>());
             Set(persistent, "WindowsManager", "m_defaultMessageWindowsInBuild", Resources.Load<GameObject>(MessageWindow));
             Set(persistent, "UnityWebviewController", "m_appCallParser", persistent.GetComponent("ConstellationAppCallParser"));
+            Set(persistent, "ConstellationAppCallParser", "m_parentGateCodeController", ParentGate("ParentGate", Build.Obj("ParentGateCanvas", persistent.transform, typeof(Canvas)).transform));
+            persistent.AddComponent<CYDAVIK.Adjust.V1.AdjustController>();
             Set(persistent, "WindowsManager", "m_windowsPrefabInBuild", new List<GameObject> { Resources.Load<GameObject>(TwoButtonWindow) });
 
-            Scripts("UnityAudioPlayerController", null, "CYDAVIK.UnityAudio.V1.UnityAudioPlayerController");
+            Scripts("UnityAudioPlayerController", null, "CYDAVIK.UnityAudio.V1.UnityAudioPlayerController", "CYDAVIK.UnityAudio.V1.Sound2dChannelController");
             Scripts("PersistentContainer", null, "CYDAVIK.Core.V1.Scenes.PersistentScenesContainer");
 
             GameObject offline = Scripts("OfflinePopup", persistent.transform, "OfflinePopupHandler");
