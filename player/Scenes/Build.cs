@@ -42,8 +42,7 @@ namespace Player
             {
                 foreach (FieldInfo f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) continue;
-                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+                    if (!UnityStandIn.Host.IsSerialized(f)) continue;
                     object current = f.GetValue(c);
                     if (current is UnityEngine.Object && (UnityEngine.Object)current != null) continue;
                     object made = Make(f.FieldType, FieldName(f.Name), c.transform, depth);

@@ -94,10 +94,7 @@ namespace UnityStandIn
                 bool engine = IsEngine(t);
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (f.IsLiteral || f.IsNotSerialized && !engine) continue;
-                    if (!engine && !((f.IsPublic && !f.IsInitOnly) || f.IsDefined(typeof(SerializeField), false))) continue;
-                    if (!engine && f.Name.Contains("k__BackingField") && !f.IsDefined(typeof(SerializeField), false)) continue;
-                    if (f.IsInitOnly && !engine) continue;
+                    if (!engine && !Host.IsSerialized(f)) continue;
                     object v = f.GetValue(src);
                     f.SetValue(dst, CopyValue(v, map, engine));
                 }

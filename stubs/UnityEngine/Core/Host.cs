@@ -267,10 +267,17 @@ namespace UnityStandIn
                     bool list = ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
                     bool plain = ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !ft.IsGenericType && !typeof(Object).IsAssignableFrom(ft)
                         && !ft.Assembly.GetName().Name.StartsWith("System") && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null;
-                    if ((list || plain) && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(c) == null)
+                    if ((list || plain) && IsSerialized(f) && f.GetValue(c) == null)
                         f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
                 }
             return c;
+        }
+
+        /// <summary>Whether Unity serializes a script's instance field: public or [SerializeField], not
+        /// [NonSerialized] nor readonly.</summary>
+        public static bool IsSerialized(FieldInfo f)
+        {
+            return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
         }
 
         internal static IEnumerable<Type> RequiredComponents(Type type)
