@@ -66,7 +66,7 @@ namespace BestHTTP
                 req.Method = m_method.ToString().ToUpperInvariant();
                 req.Timeout = req.ReadWriteTimeout = 60000;
                 req.CookieContainer = Cookies.CookieJar.s_container;
-                foreach (KeyValuePair<string, string> h in m_headers) SetHeader(req, h.Key, h.Value);
+                foreach (KeyValuePair<string, string> h in m_headers) Http.SetHeader(req, h.Key, h.Value);
                 byte[] body = Body(req);
                 if (body != null)
                 {
@@ -110,18 +110,6 @@ namespace BestHTTP
                 return Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value))));
             }
             return m_method == HTTPMethods.Post || m_method == HTTPMethods.Put || m_method == HTTPMethods.Patch ? new byte[0] : null;
-        }
-
-        static void SetHeader(HttpWebRequest req, string name, string value)
-        {
-            switch (name.ToLowerInvariant())
-            {
-                case "content-type": req.ContentType = value; break;
-                case "user-agent": req.UserAgent = value; break;
-                case "accept": req.Accept = value; break;
-                case "referer": req.Referer = value; break;
-                default: req.Headers[name] = value; break;
-            }
         }
     }
 

@@ -113,7 +113,7 @@ namespace UnityEngine
                     req.Method = postData != null ? "POST" : "GET";
                     req.ServicePoint.Expect100Continue = false;
                     if (req.RequestUri.IsLoopback) req.Proxy = null;
-                    foreach (var h in headers) SetHeader(req, h.Key, h.Value);
+                    foreach (var h in headers) Http.SetHeader(req, h.Key, h.Value);
                     if (postData != null)
                     {
                         if (req.ContentType == null) req.ContentType = "application/x-www-form-urlencoded";
@@ -142,19 +142,6 @@ namespace UnityEngine
                     Host.IoEnded();
                 }
             });
-        }
-
-        static void SetHeader(HttpWebRequest req, string name, string value)
-        {
-            switch (name.ToLowerInvariant())
-            {
-                case "content-type": req.ContentType = value; break;
-                case "user-agent": req.UserAgent = value; break;
-                case "accept": req.Accept = value; break;
-                case "referer": req.Referer = value; break;
-                case "content-length": case "host": case "connection": break;
-                default: req.Headers[name] = value; break;
-            }
         }
     }
 
@@ -210,6 +197,28 @@ namespace UnityEngine
                 byte[] end = Encoding.UTF8.GetBytes("--" + m_boundary + "--\r\n");
                 ms.Write(end, 0, end.Length);
                 return ms.ToArray();
+            }
+        }
+    }
+}
+
+namespace UnityStandIn
+{
+    /// <summary>Stand-in side, shared by the stand-ins that do real HTTP (WWW, the plug-ins).</summary>
+    public static class Http
+    {
+        /// <summary>Sets a request header; the ones .NET keeps as properties go there, and those it sets
+        /// itself (length, host, connection) are left to it.</summary>
+        public static void SetHeader(HttpWebRequest req, string name, string value)
+        {
+            switch (name.ToLowerInvariant())
+            {
+                case "content-type": req.ContentType = value; break;
+                case "user-agent": req.UserAgent = value; break;
+                case "accept": req.Accept = value; break;
+                case "referer": req.Referer = value; break;
+                case "content-length": case "host": case "connection": break;
+                default: req.Headers[name] = value; break;
             }
         }
     }
