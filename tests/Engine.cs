@@ -28,6 +28,7 @@ namespace Tests
             string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Host.Echo = false;
             Host.Reset(Player.Program.SourceDir(), data);
+            UnityEngine.Screen.SetHostScreen(1024, 768, 132f);
         }
     }
 }

@@ -48,9 +48,11 @@ namespace UnityStandIn
 
         // ---- setup ----
 
-        /// <summary>Destroys everything and clears all engine state (time, scenes, prefabs, input, log).</summary>
+        /// <summary>Destroys everything and clears all engine state (time, scenes, prefabs, input, log). Requests still
+        /// in flight end first, so that their callbacks go with the old state and never reach the new one.</summary>
         public static void Reset(string dataPath, string persistentDataPath)
         {
+            WaitIo();
             foreach (GameObject go in s_objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             s_objects.Clear(); s_deferred.Clear(); s_mode.Clear(); s_destroyQueue.Clear(); s_timers.Clear();
             Action a; while (s_mainThread.TryDequeue(out a)) { }
