@@ -129,12 +129,14 @@ namespace Tests
         }
 
         [Fact]
-        public void MemoryManagerAsksForAReleaseWhenTheHeapGrowsPastItsStartSize()
+        public void MemoryManagerAsksForAReleaseOnlyWhenTheHeapInUseNearsTheHeapSize()
         {
             Engine.Empty();
             GameObject go = new GameObject("PersistentManager", typeof(Transmitter), typeof(BundleStorage), typeof(MemoryManager), typeof(Releases));
             Host.RunFrames(2);
-            byte[] ballast = new byte[64 << 20];
+            Host.RunSeconds(5.5f);
+            Assert.Equal(0, go.GetComponent<Releases>().heard);
+            byte[] ballast = new byte[Profiler.GetMonoHeapSize() - GC.GetTotalMemory(false)];
             Host.RunSeconds(5.5f);
             GC.KeepAlive(ballast);
             Assert.True(go.GetComponent<Releases>().heard > 0);

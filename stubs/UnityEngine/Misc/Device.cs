@@ -4,11 +4,11 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>The legacy UnityEngine.Profiler: the mono heap is the managed heap's size.</summary>
+    /// <summary>The legacy UnityEngine.Profiler: the mono heap's size is the memory the process holds (its working set), above the heap in use.</summary>
     public static class Profiler
     {
         public static bool enabled { get; set; }
-        public static uint GetMonoHeapSize() { return (uint)Math.Min(uint.MaxValue, GC.GetTotalMemory(false)); }
+        public static uint GetMonoHeapSize() { return (uint)Math.Min(uint.MaxValue, System.Diagnostics.Process.GetCurrentProcess().WorkingSet64); }
     }
 
     public static class QualitySettings
