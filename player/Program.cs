@@ -95,12 +95,14 @@ namespace Player
                     HostInput.Key(rest);
                     break;
                 case "page":
-                    UniWebView.HostDeliverMessage(rest);
+                    if (!UniWebView.HostPageCall(rest)) Console.WriteLine("the shown page offers no such call: " + rest);
                     break;
                 default:
                     Console.WriteLine("unknown command: " + parts[0]);
                     return true;
             }
+            // the command's queued input is played out before the next command is read
+            Host.RunUntil(() => !Input.HasQueued);
             Host.RunFrames(3);
             return true;
         }

@@ -44,6 +44,9 @@ namespace UnityEngine
         /// <summary>Host side: one change of the input state per frame, applied at the start of a frame.</summary>
         public static void Queue(Action change) { s_pending.Enqueue(change); }
 
+        /// <summary>Host side: changes queued that the coming frames have yet to apply.</summary>
+        public static bool HasQueued { get { return s_pending.Count > 0; } }
+
         /// <summary>Host side: the key goes down in the next frame and up in the one after.</summary>
         public static void PressKey(KeyCode key)
         {
