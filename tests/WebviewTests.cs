@@ -207,6 +207,40 @@ namespace Tests
         }
 
         [Fact]
+        public void APlayersPageLineReachesTheAppOnlyAsACallTheShownPageOffersAndNoneTakesAnUnpaidSessionBehindTheCheck()
+        {
+            using (Server.Backend server = Backend.Start())
+            {
+                Heard heard = Boot(server);
+                var loaded = new List<string>();
+                UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => loaded.Add(scene.name);
+                UniWebView.HostDeliverMessage("uniwebview://not json");
+                UniWebView.HostDeliverMessage("uniwebview://{\"action\":\"addSound\"}");
+                Assert.Contains(Host.Lines, l => l.Contains("NullReferenceException"));
+                Assert.False(UniWebView.HostPageCall("uniwebview://loadscene:MainMenu"));
+                Assert.False(UniWebView.HostPageCall("uniwebview://{\"action\":\"openUrlInApp\",\"url\":\"MainMenu\"}"));
+                Assert.True(UniWebView.HostPageCall("uniwebview://{\"action\":\"login\",\"password\":\"parent-pass\",\"emailAddress\":\"parent@example.com\"}"));
+                Assert.True(Host.RunUntil(() => heard.Last<UnityWebviewValidatedSC>() != null, 5f));
+
+                var form = new Dictionary<string, string> { ["emailAddress"] = "parent@example.com", ["password"] = "parent-pass", ["productId"] = Product,
+                    ["userId"] = "1001", ["newUserId"] = "2001", ["numberOfTickets"] = "7", ["customer_id"] = "1001" };
+                foreach (string page in new[] { "SubscriptionPage", "NonMemberHomePage" })
+                {
+                    Transmitter.instance.Send(new LoadSceneSC(page));
+                    Assert.True(Host.RunUntil(() => !View.IsHidden() && View.offeredCalls.Count > 0 && !SceneLoader.instance.IsLoadingProcessActive, 5f));
+                    foreach (string call in View.offeredCalls.ToList())
+                    {
+                        string filled = System.Text.RegularExpressions.Regex.Replace(call, "\"(\\w+)\":\"\"", m => "\"" + m.Groups[1].Value + "\":\"" + form[m.Groups[1].Value] + "\"");
+                        UniWebView.HostDeliverMessage(filled);
+                        Host.RunSeconds(1f);
+                    }
+                }
+                Assert.DoesNotContain(loaded, Player.Scenes.IsBehindCheck);
+                Assert.DoesNotContain(heard.All.OfType<LoadSceneSC>(), c => Player.Scenes.IsBehindCheck(c.m_scene) || c.m_scene == "LOCATION_PARENT_HOME");
+            }
+        }
+
+        [Fact]
         public void PageAudioIsLoadedPlayedAndReportedToThePageInJavaScriptWhateverTheCulture()
         {
             CultureInfo culture = CultureInfo.CurrentCulture;

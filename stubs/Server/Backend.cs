@@ -1,7 +1,9 @@
 // Stand-in for the app's backend web services (not its code): a plain HttpListener on 127.0.0.1. It answers
 // the resource enumerate request (the endpoint and domain maps of this server, the action, store and layout
 // of resource_enumerate.json), the endpoint calls posted to /api/v{version}/{endpoint} with form fields and the
-// purchase page (Purchases.cs), and serves the files under DIR/cdn. Replies are the JSON the app reads: {"success", "payload", ...}.
+// purchase page (Purchases.cs), and serves the files under DIR/cdn and the web pages DIR/html5/PATH.html (with
+// {site} read as this server's address). Replies are the JSON the app reads: {"success", "payload", ...}.
+// Each request is printed as a line: method, path and the endpoint it calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -106,7 +108,10 @@ namespace Server
             string path = context.Request.Url.AbsolutePath;
             Dictionary<string, string> fields = Fields(context.Request);
             Match api = Regex.Match(path, @"^/api/v\d+/(\w+)$");
+            Console.WriteLine("Server: " + context.Request.HttpMethod + " " + path + (api.Success ? " " + api.Groups[1].Value : ""));
             if (path.EndsWith("/resource_enumerate")) Json(context, ResourceEnumerate());
+            else if (path.StartsWith("/html5/") && File.Exists(DataFile(path + ".html")))
+                Send(context, 200, "text/html", Encoding.UTF8.GetBytes(File.ReadAllText(DataFile(path + ".html")).Replace("{site}", Uri.ToString().TrimEnd('/'))));
             else if (AnswerContent(context, path, fields)) { }
             else if (path == PurchasePage) Json(context, ProcessPurchase(fields));
             else if (api.Success && Endpoints.Contains(api.Groups[1].Value)) Json(context, Call(api.Groups[1].Value, fields, context));
@@ -116,8 +121,15 @@ namespace Server
 
         string CdnFile(string path)
         {
-            string file = Path.GetFullPath(Path.Combine(m_dir, "cdn", Uri.UnescapeDataString(path.Substring(5))));
+            string file = DataFile(path);
             return file.StartsWith(Path.GetFullPath(Path.Combine(m_dir, "cdn"))) ? file : "";
+        }
+
+        /// <summary>The file of the data folder at the request's path ("" outside the folder).</summary>
+        string DataFile(string path)
+        {
+            string file = Path.GetFullPath(Path.Combine(m_dir, Uri.UnescapeDataString(path).TrimStart('/')));
+            return file.StartsWith(Path.GetFullPath(m_dir)) ? file : "";
         }
 
         static Dictionary<string, string> Fields(HttpListenerRequest request)

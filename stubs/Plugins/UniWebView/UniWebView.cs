@@ -2,15 +2,21 @@
 // drawn. It keeps the url, user agent, history, shown/hidden state and the cookies; Load raises OnLoadBegin on
 // the next frame and OnLoadComplete on a later one: about:blank and other local pages succeed, a file:// page
 // succeeds when the file exists, an http(s) page is really requested (user agent and cookies sent, cookies it
-// sets kept) and fails with the error when the machine can't reach it. The host hands the web page's messages
-// to the code with HostDeliverMessage; the JavaScript the code evaluates is kept in JavaScript and logged as
-// "JS <code>". Escape pressed while a webview is shown is reported as the Android back key (code 4). The screen
-// print names the page a shown webview shows ("webview=URL").
+// sets kept) and fails with the error when the machine can't reach it or answers other than 2xx. The page's
+// `uniwebview://...` links are the calls it offers: the Player's `page` line goes to the code (HostPageCall) only
+// when the shown page offers that call, a link's empty JSON values being the form's fields the line fills in;
+// tests hand any message to the code with HostDeliverMessage. A handler's exception is logged, as Unity does.
+// The JavaScript the code evaluates is kept in JavaScript and logged as "JS <code>". Escape pressed while a
+// webview is shown is reported as the Android back key (code 4). The screen print names the page a shown
+// webview shows and the calls it offers ("webview=URL offers: ...").
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Threading;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityStandIn;
 using UnityStandIn.Plugins;
@@ -49,6 +55,8 @@ public class UniWebView : MonoBehaviour, IHostShown
     bool m_hidden = true;
     int m_loadId;
     readonly List<string> m_history = new List<string>();
+    /// <summary>The calls the shown page offers: its uniwebview:// links.</summary>
+    public List<string> offeredCalls { get; private set; } = new List<string>();
 
     static UniWebView() { Host.OnReset(() => { s_live.Clear(); JavaScript.Clear(); }); }
 
@@ -64,7 +72,39 @@ public class UniWebView : MonoBehaviour, IHostShown
     public static void HostDeliverMessage(string raw)
     {
         foreach (UniWebView w in s_live.ToArray())
-            if (w != null && w.OnReceivedMessage != null) w.OnReceivedMessage(w, new UniWebViewMessage(raw));
+        {
+            try { if (w != null && w.OnReceivedMessage != null) w.OnReceivedMessage(w, new UniWebViewMessage(raw)); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+    }
+
+    /// <summary>Host side: the message goes to the code only when the shown page offers that call; false otherwise.</summary>
+    public static bool HostPageCall(string raw)
+    {
+        UniWebView shown = s_live.LastOrDefault(w => w != null && !w.m_hidden);
+        if (shown == null || !shown.offeredCalls.Exists(link => Offers(link, raw))) return false;
+        HostDeliverMessage(raw);
+        return true;
+    }
+
+    /// <summary>The same call: the same text, or the same JSON where the link's empty values are filled in.</summary>
+    static bool Offers(string link, string raw)
+    {
+        if (link == raw) return true;
+        JObject offered = Call(link), call = Call(raw);
+        if (offered == null || call == null) return false;
+        foreach (JProperty p in call.Properties())
+            if (offered[p.Name] == null) return false;
+        foreach (JProperty p in offered.Properties())
+            if (!(p.Value.Type == JTokenType.String && (string)p.Value == "") && !JToken.DeepEquals(p.Value, call[p.Name])) return false;
+        return true;
+    }
+
+    static JObject Call(string message)
+    {
+        int s = message.IndexOf("://{", StringComparison.Ordinal);
+        try { return s < 0 ? null : JObject.Parse(message.Substring(s + 3)); }
+        catch (Newtonsoft.Json.JsonException) { return null; }
     }
 
     public void Load(string aUrl) { url = aUrl; Load(); }
@@ -95,7 +135,10 @@ public class UniWebView : MonoBehaviour, IHostShown
     }
 
     public bool IsHidden() { return m_hidden; }
-    string IHostShown.Shown { get { return m_hidden ? "webview hidden" : "webview=" + currentUrl; } }
+    string IHostShown.Shown
+    {
+        get { return m_hidden ? "webview hidden" : "webview=" + currentUrl + (offeredCalls.Count == 0 ? "" : " offers:\n      " + string.Join("\n      ", offeredCalls)); }
+    }
 
     public virtual void SetUserAgent(string value) { userAgent = value; }
     public virtual void CleanCookie(string key = null) { UniWebViewPlugin.CleanCookie(key); }
@@ -117,6 +160,7 @@ public class UniWebView : MonoBehaviour, IHostShown
     {
         if (id != m_loadId || this == null) return;
         currentUrl = target;
+        offeredCalls = new List<string>();
         Debug.Log("UniWebView Load " + target);
         if (OnLoadBegin != null) OnLoadBegin(this, target);
         if (target.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || target.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
@@ -124,13 +168,17 @@ public class UniWebView : MonoBehaviour, IHostShown
             Fetch(id, target, push);
             return;
         }
-        string error = null;
+        string error = null, page = "";
         if (target.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
         {
-            try { if (!File.Exists(new Uri(target).LocalPath)) error = "File not found: " + target; }
+            try
+            {
+                if (!File.Exists(new Uri(target).LocalPath)) error = "File not found: " + target;
+                else page = File.ReadAllText(new Uri(target).LocalPath);
+            }
             catch (UriFormatException e) { error = e.Message; }
         }
-        PluginHost.NextFrame(() => Complete(id, target, push, error));
+        PluginHost.NextFrame(() => Complete(id, target, push, error, page));
     }
 
     void Fetch(int id, string target, bool push)
@@ -138,7 +186,7 @@ public class UniWebView : MonoBehaviour, IHostShown
         Uri uri;
         if (!Uri.TryCreate(target, UriKind.Absolute, out uri))
         {
-            PluginHost.NextFrame(() => Complete(id, target, push, "Invalid URL: " + target));
+            PluginHost.NextFrame(() => Complete(id, target, push, "Invalid URL: " + target, ""));
             return;
         }
         var jar = new CookieContainer();
@@ -150,31 +198,45 @@ public class UniWebView : MonoBehaviour, IHostShown
         Host.IoStarted();
         new Thread(() =>
         {
-            string final = target, error = null;
+            string final = target, error = null, page = "";
             try
             {
                 var req = (HttpWebRequest)WebRequest.Create(uri);
                 req.UserAgent = agent;
                 req.CookieContainer = jar;
                 req.Timeout = 30000;
-                try { using (WebResponse resp = req.GetResponse()) final = resp.ResponseUri.ToString(); }
-                catch (WebException e) when (e.Response != null) { final = e.Response.ResponseUri.ToString(); e.Response.Close(); }
+                try
+                {
+                    using (WebResponse resp = req.GetResponse())
+                    using (var reader = new StreamReader(resp.GetResponseStream()))
+                    {
+                        final = resp.ResponseUri.ToString();
+                        page = reader.ReadToEnd();
+                    }
+                }
+                catch (WebException e) when (e.Response != null)
+                {
+                    final = e.Response.ResponseUri.ToString();
+                    error = e.Message;
+                    e.Response.Close();
+                }
             }
             catch (Exception e) { error = e.Message; }
             Host.RunOnMainThread(() =>
             {
                 UniWebViewPlugin.Keep(jar.GetCookies(new Uri(final)));
-                Complete(id, final, push, error);
+                Complete(id, final, push, error, page);
             });
             Host.IoEnded();
         }) { IsBackground = true }.Start();
     }
 
-    void Complete(int id, string final, bool push, string error)
+    void Complete(int id, string final, bool push, string error, string page)
     {
         if (id != m_loadId || this == null) return;
         m_loading = false;
         currentUrl = final;
+        offeredCalls = Regex.Matches(page, @"href=(['""])(uniwebview://.*?)\1").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[2].Value)).ToList();
         if (error == null && push && (m_history.Count == 0 || m_history[m_history.Count - 1] != final)) m_history.Add(final);
         if (OnLoadComplete != null) OnLoadComplete(this, error == null, error);
     }
