@@ -22,8 +22,7 @@ namespace BribeRex.Utility.V1
         // the native review prompt was shown instead of this popup.
         public enum PromptType
         {
-            Manual,
-            Auto
+            Auto = 1
         }
 
         public enum SelectedRating
