@@ -68,8 +68,15 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
 
     public class ByteArrayConverter : StringValueConverter<byte[]>
     {
-        protected override byte[] FromString(string text, CultureInfo culture) { return Convert.FromBase64String(text); }
-        protected override string ToString(byte[] value, CultureInfo culture) { return Convert.ToBase64String(value); }
+        protected override byte[] FromString(string text, CultureInfo culture)
+        {
+            return Convert.FromBase64String(text);
+        }
+
+        protected override string ToString(byte[] value, CultureInfo culture)
+        {
+            return Convert.ToBase64String(value);
+        }
     }
 
     public class ColorConverter : StringValueConverter<Color>
@@ -80,7 +87,10 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
             return new Color(v[0], v[1], v[2], v.Length > 3 ? v[3] : 1f);
         }
 
-        protected override string ToString(Color value, CultureInfo culture) { return Join(culture, value.r, value.g, value.b, value.a); }
+        protected override string ToString(Color value, CultureInfo culture)
+        {
+            return Join(culture, value.r, value.g, value.b, value.a);
+        }
     }
 
     public class Vector2Converter : StringValueConverter<Vector2>
@@ -91,7 +101,10 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
             return new Vector2(v[0], v[1]);
         }
 
-        protected override string ToString(Vector2 value, CultureInfo culture) { return Join(culture, value.x, value.y); }
+        protected override string ToString(Vector2 value, CultureInfo culture)
+        {
+            return Join(culture, value.x, value.y);
+        }
     }
 
     public class Vector3Converter : StringValueConverter<Vector3>
@@ -102,7 +115,10 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
             return new Vector3(v[0], v[1], v[2]);
         }
 
-        protected override string ToString(Vector3 value, CultureInfo culture) { return Join(culture, value.x, value.y, value.z); }
+        protected override string ToString(Vector3 value, CultureInfo culture)
+        {
+            return Join(culture, value.x, value.y, value.z);
+        }
     }
 
     public class RectConverter : StringValueConverter<Rect>
@@ -113,7 +129,10 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
             return new Rect(v[0], v[1], v[2], v[3]);
         }
 
-        protected override string ToString(Rect value, CultureInfo culture) { return Join(culture, value.x, value.y, value.width, value.height); }
+        protected override string ToString(Rect value, CultureInfo culture)
+        {
+            return Join(culture, value.x, value.y, value.width, value.height);
+        }
     }
 
     public class PointConverter : StringValueConverter<Point>
@@ -124,7 +143,10 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
             return new Point(v[0], v[1]);
         }
 
-        protected override string ToString(Point value, CultureInfo culture) { return Join(culture, value.x, value.y); }
+        protected override string ToString(Point value, CultureInfo culture)
+        {
+            return Join(culture, value.x, value.y);
+        }
     }
 
     public class RectangleConverter : StringValueConverter<Rectangle>
@@ -135,7 +157,10 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
             return new Rectangle(v[0], v[1], v[2], v[3]);
         }
 
-        protected override string ToString(Rectangle value, CultureInfo culture) { return Join(culture, value.x, value.y, value.width, value.height); }
+        protected override string ToString(Rectangle value, CultureInfo culture)
+        {
+            return Join(culture, value.x, value.y, value.width, value.height);
+        }
     }
 
     public class FontConverter : StringValueConverter<Font>
@@ -145,6 +170,9 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
             return FileSystem.instance.LoadFontForCurrentDocument(DocumentFolderType.STREAMING_ASSETS, null, text);
         }
 
-        protected override string ToString(Font value, CultureInfo culture) { return value.name; }
+        protected override string ToString(Font value, CultureInfo culture)
+        {
+            return value.name;
+        }
     }
 }

@@ -10,7 +10,10 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization.PHP
 {
     public class StringPHPConverter : StringValueConverter<string>
     {
-        protected override string FromString(string text, CultureInfo culture) { throw new System.NotSupportedException(); }
+        protected override string FromString(string text, CultureInfo culture)
+        {
+            throw new System.NotSupportedException();
+        }
 
         protected override string ToString(string value, CultureInfo culture)
         {
@@ -20,16 +23,25 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization.PHP
 
     public class BoolPHPConverter : StringValueConverter<bool>
     {
-        protected override bool FromString(string text, CultureInfo culture) { throw new System.NotSupportedException(); }
+        protected override bool FromString(string text, CultureInfo culture)
+        {
+            throw new System.NotSupportedException();
+        }
 
-        protected override string ToString(bool value, CultureInfo culture) { return value ? "true" : "false"; }
+        protected override string ToString(bool value, CultureInfo culture)
+        {
+            return value ? "true" : "false";
+        }
     }
 
     public class ListStringPHPConverter : StringValueConverter<List<string>>
     {
         private static readonly StringPHPConverter m_stringConverter = new StringPHPConverter();
 
-        protected override List<string> FromString(string text, CultureInfo culture) { throw new System.NotSupportedException(); }
+        protected override List<string> FromString(string text, CultureInfo culture)
+        {
+            throw new System.NotSupportedException();
+        }
 
         protected override string ToString(List<string> value, CultureInfo culture)
         {
