@@ -3,8 +3,8 @@
  * session validated at start, into one LoginRequestCompleteSC: Success, Renew when the account has
  * to renew its subscription, UnsupportedAccount when the account cannot use this app, NotAuthorized
  * when the server refused the login and NetworkError when it could not be asked. Every login or
- * validation copies the family's child profiles into SaveData, keeping the active child when it is
- * still there; a change of the list sends UsersModifiedSC, a new ticket count of a profile
+ * validation copies the family's child profiles into SaveData, making the server's active child the
+ * active one; a change of the list sends UsersModifiedSC, a new ticket count of a profile
  * TicketCountChangedSC, and an active child gone from it UserMissingSC (after a validation this is
  * the passive login error). It counts runs that went offline for the three-strikes warning,
  * switches the active child on the server, asks for the validation the subscription-ended dialog
@@ -169,7 +169,7 @@ public class ConstellationSessionManager : AppSessionManager,
 		SaveData.navigationGoto = payload.m_goTo;
 
 		bool activeMissing = activeId != null && SaveData.FindUserIndex(activeId) < 0;
-		string wantedId = activeId != null && !activeMissing ? activeId : (payload.m_userInfo != null ? payload.m_userInfo.m_id : null);
+		string wantedId = payload.m_userInfo != null && SaveData.FindUserIndex(payload.m_userInfo.m_id) >= 0 ? payload.m_userInfo.m_id : activeId;
 		SaveData.activeUserIndex = Math.Max(0, SaveData.FindUserIndex(wantedId));
 		SaveData.Save();
 

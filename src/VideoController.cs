@@ -510,7 +510,11 @@ public class VideoController : MonoBehaviour
         while (IsVideoActive())
         {
             int currentPosition = videoCtrl.GetSeekPosition();
-            videoScrubber.value = (float) currentPosition;
+            // Paused, as while scrubbing, the slider leads: SeekToFromScrubberPosition reads it.
+            if (m_isPlaying)
+            {
+                videoScrubber.value = (float) currentPosition;
+            }
             timeElapsedText.text = GetTimeString(currentPosition);
 
             if (m_lyrics != null)

@@ -89,14 +89,19 @@ namespace Tests
                 Assert.Equal("Ben", SaveData.activeUser.name);
                 Tap("TicketsButton");
                 Assert.Equal("You have 3 tickets!", Text("TicketsPopup/TicketsText"));
-                Tap("TicketsPopup/CloseButton");
+                Tap("TicketsPopup/CloseButton", 1f);
                 Assert.False(Shown("TicketsPopup"));
+
+                UniWebView.HostDeliverMessage("uniwebview://{\"action\":\"changeUser\",\"newUserId\":\"2001\"}");
+                Host.RunSeconds(3f);
+                Assert.Equal("12", Text("TicketLabel"));
+                Assert.Equal("Ava", SaveData.activeUser.name);
             }
             Tap("UserDropdown");
-            Tap("Item 0: Ava", 15f);
-            Assert.Equal("Ben", SaveData.activeUser.name);
-            Assert.Equal(1, GameObject.Find("UserDropdown").GetComponent<Dropdown>().value);
-            Assert.Equal("3", Text("TicketLabel"));
+            Tap("Item 1: Ben", 15f);
+            Assert.Equal("Ava", SaveData.activeUser.name);
+            Assert.Equal(0, GameObject.Find("UserDropdown").GetComponent<Dropdown>().value);
+            Assert.Equal("12", Text("TicketLabel"));
             Assert.Contains(Host.Lines, l => l.StartsWith("Analytics {\"event\":\"@linkClick\",\"linkName\":\"music video:home:tickets\",\"Connection_status\":\"online::wifi\",\"Server_time\":\""));
 
             HostInput.Key("Escape");
@@ -130,9 +135,10 @@ namespace Tests
         [Fact]
         public void TheBrowserShowsACategorysTilesSwitchesCategoryAndTheFavouritesTabDropsUnfavouritedVideosOnLeaving()
         {
+            string data = Routes.NewData();
             using (Server.Backend server = Backend.Start())
             {
-                MainMenu(server, Routes.NewData());
+                MainMenu(server, data);
                 Tap("CategoryButton0", 2f);
                 Assert.Equal("Browse", Scene());
                 Assert.Equal(26, Object.FindObjectsOfType<VideoButtonController>().Length);
@@ -147,17 +153,28 @@ namespace Tests
                 Assert.True(Shown("Canvas/FavoritesTutorial"));
                 SaveData.activeUser.AddFavorite(Category.ClassicSongs, 2);
                 SaveData.activeUser.AddFavorite(Category.AZLetterSongs, 1);
+                SaveData.activeUser.AddFavorite(Category.AZLetterSongs, 2);
                 Tap("Category0 Button", 2f);
                 Tap("Category3 Button", 2f);
-                Assert.Equal(new[] { "The Wheels on the Bus", "The Letter B Video" }, Object.FindObjectsOfType<VideoButtonController>().Select(b => b.video.title));
+                Assert.Equal(new[] { "The Wheels on the Bus", "The Letter B Video", "The Letter C Video" }, Object.FindObjectsOfType<VideoButtonController>().Select(b => b.video.title));
                 Tap(Tiles + "/FavoriteOn");
                 Assert.True(Shown(Tiles + "/FavoriteOff"));
                 Tap("BackButton", 2f);
                 Assert.Equal("MainMenu", Scene());
-                Assert.False(SaveData.activeUser.IsFavorite(Category.ClassicSongs, 2));
-                Assert.True(SaveData.activeUser.IsFavorite(Category.AZLetterSongs, 1));
+
+                Routes.Boot(server, data);
+                Assert.True(Host.RunUntil(() => Object.FindObjectOfType<SceneMain>() != null, 15f));
+                Host.RunSeconds(1f);
+                Tap("CategoryButton3", 2f);
+                Assert.Equal(new[] { "The Letter B Video", "The Letter C Video" }, Object.FindObjectsOfType<VideoButtonController>().Select(b => b.video.title));
+                Tap(Tiles + "/FavoriteOn#2");
+                PlayToTheEnd(Tiles + "#2");
+                Assert.Equal("The Letter D Video", Text("Video 0/Thumbnail/Label"));
                 Assert.Equal(0, Host.ExceptionCount);
             }
+            Routes.Boot(null, data);
+            Assert.True(Host.RunUntil(() => Object.FindObjectOfType<SceneMain>() != null, 15f));
+            Assert.Equal(new[] { "The Letter B Video" }, VideoContent.GetCategoryVideos(Category.FavoriteSongs).Select(v => v.title));
         }
 
         [Fact]
@@ -176,6 +193,9 @@ namespace Tests
                 string paused = Text("TimeElapsed");
                 Host.RunSeconds(2f);
                 Assert.Equal(paused, Text("TimeElapsed"));
+                Assert.True(HostInput.Drag("Scrubber", 412, 384, 482, 384));
+                Host.RunSeconds(1f);
+                Assert.Equal("00:04", Text("TimeElapsed"));
                 Tap("PlayPauseButton");
                 Tap("LyricsButton", 6f);
                 Assert.False(Shown("PlayerControls"));

@@ -1,10 +1,12 @@
 // The main menu's scene stand-in ("MainMenu"): SceneMain with its transition settings on "Canvas", the ticket
-// label and tickets button, the child dropdown (its picture, label and arrow), the options, more-apps and category
-// buttons, the background, the circle wipe, the idle voice, the subscription-ended (parent and teacher) and
-// favourites-error dialogs, and the popups with the animation events they show and close through: the options
-// modal with its lyrics, parent tips and customer support panels (each panel's text dialog), the tickets popup,
-// the more-apps drawer (its app template), the rate popup, the parent gate and the swipe gate with the scene's
-// swipe detector. The "Lyrics" scene (LyricsBrowseController.ShowBrowser loads it) is the lyrics panel alone.
+// label and tickets button, the child dropdown (its picture, caption label and arrow, and the list's template with
+// its close button), the options, more-apps and category buttons, the background, the circle wipe, the idle voice
+// (its trigger plays it after the idle time), the subscription-ended (parent and teacher) and favourites-error
+// dialogs, and the popups with the animation events they show and close through: the options modal with its
+// lyrics, parent tips and customer support panels (each panel's text dialog), the tickets popup, the more-apps
+// drawer (its app template), the rate popup, the parent gate and the swipe gate with the scene's swipe detector.
+// The close buttons of the options, the tickets popup and the child list also take the back key. The "Lyrics"
+// scene (LyricsBrowseController.ShowBrowser loads it) is the lyrics panel alone.
 using BribeRex.AgeGateSwipe.V1;
 using BribeRex.Scene.V1;
 using BribeRex.Utility.V1;
@@ -30,9 +32,7 @@ namespace Player
             main.m_circleWipe.gameObject.AddComponent<Image>();
             main.m_circleWipe.enabled = false;
             main.m_circleWipe.m_animationComplete.AddListener(main.OnCircleWipeComplete);
-            main.m_idleAudioTrigger = Build.Obj("IdleVoice", root, typeof(AudioSource)).AddComponent<AudioTrigger>();
-            main.m_idleAudioTrigger.GetComponent<AudioSource>().clip = Blank.Clip("idle", 2f);
-            main.m_idleAudioTrigger.m_delay = 10f;
+            main.m_idleAudioTrigger = Sound("IdleVoice", root, Blank.Clip("idle", 2f), 10f);
             main.m_ticketLabel = Build.Add<Text>("TicketLabel", root);
             Build.Add<Button>("TicketsButton", root).onClick.AddListener(main.OnTicketClick);
             Build.Add<Button>("OptionsButton", root).onClick.AddListener(main.OnOptionsButton);
@@ -45,7 +45,13 @@ namespace Player
 
             main.m_userDropdown = Build.Obj("UserDropdown", root, typeof(Dropdown), typeof(UserDropDownController)).GetComponent<Dropdown>();
             Build.Add<RawImage>("Image", main.m_userDropdown.transform);
-            Build.Obj("Arrow", Build.Add<Text>("Label", main.m_userDropdown.transform).transform, typeof(Image));
+            main.m_userDropdown.captionText = Build.Add<Text>("Label", main.m_userDropdown.transform);
+            Build.Obj("Arrow", main.m_userDropdown.captionText.transform, typeof(Image));
+            Transform list = Build.Obj("Template", main.m_userDropdown.transform).transform;
+            list.gameObject.SetActive(false);
+            Build.Obj("Content", Build.Obj("Viewport", list).transform);
+            Clicked(Build.Add<DefaultButton>("CloseButton", list), main.m_userDropdown.Hide).m_handleBack = true;
+            main.m_userDropdown.template = (RectTransform)list;
             main.m_userDropdown.onValueChanged.AddListener(main.OnUserDropdownUserChanged);
             main.m_userDropdown.GetComponent<UserDropDownController>().m_openClose.AddListener(main.OnUserDropDownOpenClose);
 
@@ -65,7 +71,8 @@ namespace Player
             options.m_parentGateController = gate;
             options.m_ageGateSwipeController = swipe;
             options.m_offlineDialog = Dialog("OptionsOfflineDialog", root, "You are offline", "Please connect to the internet and try again.", "OK");
-            foreach (string tap in new[] { "Close", "ParentTipsTap", "LyricsTap", "CustomerSupportTap", "PrivacyTap", "LogOutTap" })
+            Clicked(Build.Add<DefaultButton>("CloseButton", options.transform), options.Close).m_handleBack = true;
+            foreach (string tap in new[] { "ParentTipsTap", "LyricsTap", "CustomerSupportTap", "PrivacyTap", "LogOutTap" })
                 Tapped(Build.Add<Button>(tap.Replace("Tap", "") + "Button", options.transform).transform, options.gameObject, tap);
             options.m_lyrics = LyricsPanel(root, main);
             options.m_parentTips = ParentTipsPanel(root, main);
@@ -125,8 +132,19 @@ namespace Player
             tickets.m_text = text;
             tickets.m_ageGateSwipeController = swipe;
             Build.Add<Button>("ShopButton", go.transform).onClick.AddListener(tickets.OnGoToDalneTia);
-            Build.Add<Button>("CloseButton", go.transform).onClick.AddListener(tickets.OnClose);
+            Clicked(Build.Add<DefaultButton>("CloseButton", go.transform), tickets.OnClose).m_handleBack = true;
             return tickets;
+        }
+
+        /// <summary>A voice or sound its AudioTrigger plays after the delay (the source itself does not play on awake).</summary>
+        static AudioTrigger Sound(string name, Transform parent, AudioClip clip, float delay)
+        {
+            AudioSource source = Build.Add<AudioSource>(name, parent);
+            source.clip = clip;
+            source.playOnAwake = false;
+            AudioTrigger trigger = source.gameObject.AddComponent<AudioTrigger>();
+            trigger.m_delay = delay;
+            return trigger;
         }
 
         /// <summary>The more-apps drawer with its inactive app template (name, icon, shadows, button).</summary>

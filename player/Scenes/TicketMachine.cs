@@ -3,7 +3,8 @@
 // clip with the ticket sequences, and the Animator whose entry starts the clip and whose TicketAnimationComplete
 // counts the tickets up and ends the presentation), the countdown ("Progress", "Label"), the ticket sound, the
 // seven suggested videos ("Video 0".."Video 6", VideoButton tiles), play again, back (also the back key), the
-// cart button and the tickets popup with its swipe gate and the scene's swipe detector.
+// cart button and the tickets popup (its close button also takes the back key) with its swipe gate and the scene's
+// swipe detector.
 using BribeRex.AgeGateSwipe.V1;
 using BribeRex.Scene.V1;
 using BribeRex.Utility.V1;
@@ -40,10 +41,7 @@ namespace Player
             scene.m_countdownTimer = Build.Add<CountdownTimerController>("Countdown", root);
             Build.Add<Image>("Progress", scene.m_countdownTimer.transform);
             Build.Add<Text>("Label", scene.m_countdownTimer.transform);
-            AudioTrigger sound = Build.Obj("TicketSound", root, typeof(AudioSource)).AddComponent<AudioTrigger>();
-            sound.GetComponent<AudioSource>().clip = Blank.Clip("tickets", 1f);
-            sound.m_delay = 1f;
-            scene.m_ticketAwardSounds = new[] { sound };
+            scene.m_ticketAwardSounds = new[] { Sound("TicketSound", root, Blank.Clip("tickets", 1f), 1f) };
 
             GameObject tilePrefab = Resources.Load<GameObject>("VideoButton");
             for (int i = 0; i < 7; i++)

@@ -59,10 +59,10 @@ namespace BribeRex.Scene.V1
         void Start()
         {
             m_videoCategory = CustomVideoPlayerController.currentVideoCategory;
-            m_videoIndex = CustomVideoPlayerController.currentVideoIndex;
+            m_videoIndex = VideoContent.GetVideoCategoryIndex(m_videoCategory, VideoContent.GetVideoCID(CustomVideoPlayerController.currentRawVideoCategory, CustomVideoPlayerController.currentRawVideoIndex));
             m_videos = VideoContent.GetSuggestedVideos(m_videoCategory, m_videoIndex);
 
-            if (m_videos.Length == 0)
+            if (m_videoIndex < 0)
             {
                 m_videoCategory = CustomVideoPlayerController.currentRawVideoCategory;
                 m_videoIndex = CustomVideoPlayerController.currentRawVideoIndex;

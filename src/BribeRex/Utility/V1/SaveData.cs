@@ -3,8 +3,8 @@
  * family's child profiles (name, tickets, favourite videos, views per video per day) with the
  * active one, the master account id, the page the last session was sent to, and the rating
  * prompt's state. Load reads the file back and reports whether it holds a profile; without one the
- * app is in setup mode. Save writes it; every rating setter saves at once. Synchronize takes the
- * ticket totals the backend reports after processing activity events.
+ * app is in setup mode. Save writes it; every rating setter and favourite change saves at once.
+ * Synchronize takes the ticket totals the backend reports after processing activity events.
  */
 using System;
 using System.Collections.Generic;
@@ -84,11 +84,13 @@ namespace BribeRex.Utility.V1
 				{
 					favorites.Add(new FavoriteVideo { m_videoCategory = category, m_videoIndex = index });
 				}
+				Save();
 			}
 
 			public void RemoveFavorite(VideoContent.VideoCategory category, int index)
 			{
 				favorites.RemoveAll(f => f.m_videoCategory == category && f.m_videoIndex == index);
+				Save();
 			}
 
 			/// <summary>
