@@ -13,7 +13,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using BribeRex.AppSession.V1;
 using BribeRex.Synapse.V1;
 using BribeRex.Utility.V1;
@@ -151,16 +150,24 @@ public class ConstellationSessionManager : AppSessionManager,
 		}
 
 		string activeId = SaveData.activeUser != null ? SaveData.activeUser.id : null;
-		List<string> oldIds = SaveData.allUsers.Select(u => u.id + "/" + u.name).ToList();
+		string oldIds = UserIds();
 		List<SaveData.UserData> users = new List<SaveData.UserData>();
 		bool ticketsChanged = false;
-		foreach (AccountData account in accounts.Where(a => a != null))
+		foreach (AccountData account in accounts)
 		{
+			if (account == null)
+			{
+				continue;
+			}
 			int index = SaveData.FindUserIndex(account.m_id);
 			SaveData.UserData user = index >= 0 ? SaveData.allUsers[index] : new SaveData.UserData { id = account.m_id };
+			int tickets = account.m_points.HasValue ? account.m_points.Value : 0;
+			if (index >= 0 && user.ticketCount != tickets)
+			{
+				ticketsChanged = true;
+			}
 			user.name = account.m_firstname;
-			ticketsChanged |= index >= 0 && user.ticketCount != (account.m_points ?? 0);
-			user.ticketCount = account.m_points ?? 0;
+			user.ticketCount = tickets;
 			users.Add(user);
 		}
 		SaveData.allUsers.Clear();
@@ -169,11 +176,15 @@ public class ConstellationSessionManager : AppSessionManager,
 		SaveData.navigationGoto = payload.m_goTo;
 
 		bool activeMissing = activeId != null && SaveData.FindUserIndex(activeId) < 0;
-		string wantedId = payload.m_userInfo != null && SaveData.FindUserIndex(payload.m_userInfo.m_id) >= 0 ? payload.m_userInfo.m_id : activeId;
+		string wantedId = activeId;
+		if (payload.m_userInfo != null && SaveData.FindUserIndex(payload.m_userInfo.m_id) >= 0)
+		{
+			wantedId = payload.m_userInfo.m_id;
+		}
 		SaveData.activeUserIndex = Math.Max(0, SaveData.FindUserIndex(wantedId));
 		SaveData.Save();
 
-		if (!oldIds.SequenceEqual(SaveData.allUsers.Select(u => u.id + "/" + u.name)))
+		if (UserIds() != oldIds)
 		{
 			Transmitter.instance.Send(new UsersModifiedSC());
 		}
@@ -189,6 +200,19 @@ public class ConstellationSessionManager : AppSessionManager,
 			}
 			Transmitter.instance.Send(new UserMissingSC());
 		}
+	}
+
+	/// <summary>
+	/// The profiles' ids and names, to tell whether the list changed.
+	/// </summary>
+	private static string UserIds()
+	{
+		string ids = string.Empty;
+		foreach (SaveData.UserData user in SaveData.allUsers)
+		{
+			ids += user.id + "/" + user.name + ";";
+		}
+		return ids;
 	}
 
 	/// <summary>
@@ -291,7 +315,14 @@ public class ConstellationSessionManager : AppSessionManager,
 	/// </summary>
 	public void RequestMoreAppsInfo()
 	{
-		List<EnumeratedApp> apps = StoreSpecificEnumeratedAppList.Where(a => !string.IsNullOrEmpty(a.m_icon_path) && !bundleIDsWithIcons.ContainsKey(a.m_bundle_id)).ToList();
+		List<EnumeratedApp> apps = new List<EnumeratedApp>();
+		foreach (EnumeratedApp app in StoreSpecificEnumeratedAppList)
+		{
+			if (!string.IsNullOrEmpty(app.m_icon_path) && !bundleIDsWithIcons.ContainsKey(app.m_bundle_id))
+			{
+				apps.Add(app);
+			}
+		}
 		int pending = apps.Count;
 		if (pending == 0)
 		{
