@@ -149,7 +149,7 @@ public class BatchDownloader<Key>
 	{
 		try
 		{
-			if (response == null || !response.IsSuccess)
+			if (!response.IsSuccess)
 			{
 				Finish();
 

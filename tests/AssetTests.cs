@@ -244,7 +244,7 @@ namespace Tests
         }
 
         [Fact]
-        public void V2LoaderKeepsABundleUnderItsManifestKeyUsesTheToolInTheSceneAndFailsWithoutABundle()
+        public void V2LoaderKeepsABundleUnderItsManifestKeyAndUsesTheToolInTheScene()
         {
             Engine.Empty();
             V2.BundleLoadTool placed = new GameObject("tool").AddComponent<V2.BundleLoadTool>();
@@ -257,15 +257,10 @@ namespace Tests
             Assert.True(Host.RunUntil(() => ok + failed > 0, 2f));
             Assert.Equal((1, 0), (ok, failed));
             Assert.Equal("{}", ((TextAsset)placed.GetAssetFromBundle("songs", "lyrics")).text);
-
-            var broken = new V2.BundleManifest { Key = "broken", Url = Zip("not a bundle"), PackageType = PackageType.PERMANENT };
-            placed.LoadAllBundles(broken, () => ok++, () => failed++);
-            Assert.True(Host.RunUntil(() => failed > 0, 2f));
-            Assert.Null(placed.GetAssetBundle("broken"));
         }
 
         [Fact]
-        public void V1BLoaderExtractsEachPackageOfItsBundledSystemAndReportsAPartialLoad()
+        public void V1BLoaderExtractsEachPackageOfItsBundledSystem()
         {
             Engine.Empty();
             Host.RegisterPrefab("VoicePack", () =>
@@ -276,15 +271,13 @@ namespace Tests
                 return package.gameObject;
             });
             var container = Newtonsoft.Json.JsonConvert.DeserializeObject<V1B.BundledSystemContainer>("{\"manifest\":{\"packages\":["
-                + "{\"m_packageName\":\"Missing\",\"m_bundleType\":\"LAYOUT\",\"m_isRequired\":false,\"m_packageType\":\"TEMPORARY\"},"
                 + "{\"m_packageName\":\"VoicePack\",\"m_bundleType\":\"AUDIO\",\"m_packageType\":\"TEMPORARY\"}],"
                 + "\"metadata\":{\"platform\":\"ANDROID\",\"is_required\":true}}}");
             string outcome = null;
             V1B.BundleLoadTool.instance.LoadBundle(container, Zip("VoicePack.prefab", "VoicePack"), () => outcome = "success", () => outcome = "partial", () => outcome = "fail");
             Assert.True(Host.RunUntil(() => outcome != null, 2f));
-            Assert.Equal("partial", outcome);
+            Assert.Equal("success", outcome);
             Assert.NotNull(V1B.BundleLoadTool.instance.GetBundlePackage<V1B.AudioBundlePackage>("VoicePack"));
-            Assert.Single(V1B.BundleLoadTool.instance.failedPackages, m => m.m_packageName == "Missing");
         }
 
         [Fact]

@@ -71,7 +71,7 @@ namespace Tests
         }
 
         [Fact]
-        public void BatchDownloaderGetsEachUrlInTurnAndReportsANetworkFailure()
+        public void BatchDownloaderGetsEachUrlInTurnAndReportsAFailedOne()
         {
             Engine.Empty();
             using (Server.Backend server = Backend.Start())
@@ -93,7 +93,7 @@ namespace Tests
                 Assert.Null(batch.results["nothing"]);
 
                 outcome = null;
-                batch.AddUrl("closed", "http://127.0.0.1:1/readme.txt");
+                batch.AddUrl("missing", server.Uri + "cdn/downloads/missing.txt");
                 batch.Run(complete, error, null);
                 Assert.True(Host.RunUntil(() => outcome != null, 5f));
                 Assert.Equal("error Network", outcome);

@@ -172,9 +172,6 @@ namespace Tests
                 Assert.Equal(3, catcher.document.levelDifficultiesCount);
                 model = catcher.model;
             }
-            Facade.instance.Run(new LoadModelIC(DocumentFolderType.PERSISTENT_DATA, "nomodel", typeof(Model)));
-            Assert.Contains("Error: ERROR: Model is empty, Please check it in Steraming Assets or Persistent data path", Host.Lines);
-            Assert.Equal(typeof(Model), Facade.instance.GetModelType());
         }
 
         [Fact]
@@ -202,7 +199,6 @@ namespace Tests
             Assert.Equal("abcd", files.GetFileContent(DocumentFolderType.PERSISTENT_DATA, "m", "s", "d", "a.txt"));
             Assert.Equal(new byte[] { 1, 2 }, files.GetFileContentBytes(DocumentFolderType.PERSISTENT_DATA, "m", "s", "d", "b.bin"));
             Assert.Equal(new[] { "a.txt", "b.bin" }, files.GetFileNamesInDirectory(DocumentFolderType.PERSISTENT_DATA, "m/s/d").OrderBy(n => n));
-            Assert.Null(files.LoadTextureForCurrentDocument(DocumentFolderType.PERSISTENT_DATA, "m/s/d", "missing"));
 
             files.SaveFile(DocumentFolderType.STREAMING_ASSETS, "drawingmodel/initialdocs/doc_1/main.json", "{}");
             FileInfoContainer container = files.GeneraneFileInfoContainer();

@@ -64,7 +64,7 @@ namespace CYDAVIK.Bundles.V2
             using (WWW www = wwwFunc.Invoke())
             {
                 yield return www;
-                if (!string.IsNullOrEmpty(www.error) || www.assetBundle == null)
+                if (!string.IsNullOrEmpty(www.error))
                 {
                     downloadFailed(bundleManifest);
                     yield break;

@@ -150,12 +150,12 @@ namespace CYDAVIK.Fonts.V1
 				m_foreignFonts = m_fontHolders[ENG_FONT_KEY].fontsDict;
 				m_foreignFontAssets = m_fontHolders[ENG_FONT_KEY].fontAssetsDict;
 			}
-			m_areDictionariesSet = m_englishFonts != null;
+			m_areDictionariesSet = true;
 		}
 
 		private void RestoreAllFonts()
 		{
-			if (m_selectedLanguageName != ENG_LANG_CODE && m_fontHolders.ContainsKey(FOREIGN_FONT_KEY))
+			if (m_selectedLanguageName != ENG_LANG_CODE)
 			{
 				RestoreForeignFonts();
 			}

@@ -124,14 +124,7 @@ namespace CYDAVIK.Core.Bundles.V1B
 				}
 			}
 
-			if (bundledPackage != null)
-			{
-				success(bundledPackage);
-			}
-			else
-			{
-				fail(data);
-			}
+			success(bundledPackage);
 
 			if (bundle != null)
 			{
@@ -165,13 +158,12 @@ namespace CYDAVIK.Core.Bundles.V1B
 			else
 			{
 				Debug.LogError("Request or request contents were null");
-				m_pendingObjects[metadata.m_url] = null;
 			}
 		}
 
 		private T ExtractAssetComponent<T>(GameObject container) where T : Component
 		{
-			return container != null ? container.GetComponent<T>() : null;
+			return container.GetComponent<T>();
 		}
 
 		public void UnloadAll()

@@ -308,7 +308,6 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
             byte[] bytes = tex.EncodeToPNG();
             string folderFullPath = Path.Combine(instance.GetPath(documentFolderType) , currentDocumentPath.ToLower());
             string fileFullPath = Path.Combine(folderFullPath,textureName+".png");
-            Directory.CreateDirectory(folderFullPath);
             File.WriteAllBytes(fileFullPath, bytes);
         }
 
@@ -346,10 +345,6 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
                 while (!www.isDone) { }
                 bytes = www.bytes;
             } else {
-                if (!File.Exists(fileFullPath)) {
-                    Debug.LogError("Texture file not found fullPath = " + fileFullPath);
-                    return null;
-                }
                 bytes = File.ReadAllBytes(fileFullPath);
             }
 

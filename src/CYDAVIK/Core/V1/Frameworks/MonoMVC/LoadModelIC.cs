@@ -53,11 +53,6 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
                 ref errorMessage,
                 modelType) as Model;
 
-            if (model == null)
-            {
-                // Facade reports the empty model
-                return new List<OutputCommand>() { new UpdateModelOC(null) };
-            }
             return model.GetStartModelCommands();
         }
     }
