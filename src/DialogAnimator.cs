@@ -72,6 +72,7 @@ public class DialogAnimator : MonoBehaviour
     /// </summary>
     public void PlayShowAnimation()
     {
+        m_hiding = false;
         AnimationClip animationClip = m_animation.GetClip("animation");
 
         // If there is a panel to animate...

@@ -31,6 +31,8 @@ public class OfflinePopupHandler : MonoBehaviour,
         //show a polite popup asking the user to reconnect:
         if (m_offlineDialog != null)
         {
+            // a dialog still hiding from the last retry is shown again from the start
+            m_offlineDialog.gameObject.SetActive(false);
             StartCoroutine(TransitionManager.DispatchObjectActiveEvent(m_offlineDialog.gameObject));
         }
     }

@@ -8,6 +8,7 @@ using BribeRex.Utility.V1;
 using CYDAVIK.AppSession.V1;
 using CYDAVIK.Core.Synapse.V1;
 using CYDAVIK.Core.V1.AppData;
+using CYDAVIK.Core.V1.Scenes;
 using CYDAVIK.Core.V1.Settings;
 using CYDAVIK.DalneTia.Models.UserDataPayload;
 using CYDAVIK.DalneTia.Popups;
@@ -201,12 +202,8 @@ namespace Tests
         [Fact]
         public void KillSwitchShowsThePromptsForThisVersionAndPopupsByKey()
         {
-            Engine.Empty();
-            AppData.LoadLocalConfigFile();
-            GameObject go = new GameObject("handlers");
-            go.AddComponent<KillSwitchController>();
-            go.AddComponent<PopupsController>();
-            Recorder recorder = go.AddComponent<Recorder>();
+            Routes.Boot(null, Routes.NewData());
+            Recorder recorder = new GameObject("recorder").AddComponent<Recorder>();
             KillSwitchData data = new KillSwitchData
             {
                 informative = new[]
@@ -227,6 +224,13 @@ namespace Tests
             Assert.Equal(("You are offline", "OK"), (recorder.Last<ShowMessageSC>().title, recorder.Last<ShowMessageSC>().lables.Single()));
             Transmitter.instance.Send(new OpenPopupSC("SomeMissingScene"));
             Assert.Equal(4, recorder.Heard.OfType<ShowMessageSC>().Count());
+
+            Host.RunFrames(2);
+            Transmitter.instance.Send(new LoadSceneSC("LoginPage"));
+            Host.RunFrames(3);
+            Assert.NotEqual("LoginPage", SceneManager.GetActiveScene().name);
+            Transform stop = Object.FindObjectsOfType<Window>().Single(w => w.transform.Find("Content/UIPanel/title").GetComponent<Text>().text == "Stop").transform;
+            Assert.Equal("OK", stop.Find("Content/UIPanel/OkButton/label_0").GetComponent<Text>().text);
         }
     
         [Fact]

@@ -194,6 +194,9 @@ namespace Tests
             Routes routes = Routes.Boot(null, Routes.NewData());
             Assert.True(Host.RunUntil(() => GameObject.Find("OfflineDialog") != null, 15f));
             Assert.Null(routes.LastPage);
+            HostInput.Tap("OfflineDialog/Popup/button-accept");
+            Host.RunSeconds(1f);
+            Assert.True(GameObject.Find("OfflineDialog"));
             using (Server.Backend server = Backend.Start())
             {
                 HostInput.Tap("OfflineDialog/Popup/button-accept");
@@ -279,12 +282,12 @@ namespace Tests
                 Navigate(new LoadSceneSC("LoginPage"));
                 Assert.Equal("LoginPage", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
                 Navigate(new NativeBackButtonPressedSC());
-                Assert.StartsWith(NonMemberPage + "?cid=7,8", routes.LastPage);
+                Assert.Equal(NonMemberPage + "?cid=7,8", routes.LastPage);
                 for (int i = 0; i < 3; i++)
                 {
                     Navigate(new NativeBackButtonPressedSC());
                 }
-                Assert.StartsWith(NonMemberPage + "?contentWidth=", routes.LastPage);
+                Assert.Equal(NonMemberPage, routes.LastPage);
                 Assert.Empty(routes.Heard.OfType<ActionStackIsEmptySC>());
                 Navigate(new NativeBackButtonPressedSC());
                 Assert.NotEmpty(routes.Heard.OfType<ActionStackIsEmptySC>());

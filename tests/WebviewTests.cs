@@ -124,11 +124,15 @@ namespace Tests
                 Assert.Null(View.GetCookie(root, "plog"));
                 Assert.Equal(track, View.GetCookie(root, "track"));
                 SignIn(heard);
-                Assert.NotNull(View.GetCookie(root, "plog"));
+                token = View.GetCookie(root, "plog");
+                Assert.NotNull(token);
                 Page("{\"action\":\"logout\"}");
                 Assert.Null(View.GetCookie(root, "plog"));
                 Assert.Null(View.GetCookie(root, "ulog"));
                 Assert.NotNull(View.GetCookie(root, "track"));
+                Page("{\"action\":\"changeUser\",\"newUserId\":\"2001\"}");
+                Host.RunSeconds(1f);
+                Assert.Equal("1001", server.Accounts.SessionFor(token).UserId);
             }
         }
 
@@ -165,8 +169,11 @@ namespace Tests
                 Page("{\"action\":\"validateLogin\",\"isGoTo\":true}");
                 Assert.Equal("LoginPage", heard.Scene);
                 View.SetCookie(root, "pathid", "12", UnityWebviewController.m_primaryDomain);
-                Page("{\"action\":\"showVideoActivity\",\"movieId\":5,\"videoPath\":\"v.mp4\"}");
+                Page("{\"action\":\"showVideoActivity\",\"movieId\":5,\"videoPath\":\"" + root + "/cdn/v.mp4\"}");
                 Assert.Equal((5, "12"), (heard.Last<VideoAppCallStartSC>().m_videoId, heard.Last<VideoAppCallStartSC>().m_pathIdStr));
+                MediaPlayerCtrl video = VideoController.Instance.videoCtrl;
+                Assert.True(Host.RunUntil(() => video.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING && !SpinnerShown && View.IsHidden(), 2f));
+                Assert.Equal(root + "/cdn/v.mp4", video.m_strFileName);
                 Page("{\"action\":\"noSuchAction\"}");
                 Assert.Contains("Error: No Action for noSuchAction", Host.Lines);
 

@@ -2,7 +2,8 @@
 // finds (the web-services wrapper, connectivity and session managers, the popup and kill-switch handlers,
 // what PersistentManager requires, the network wrapper, error handler, asset storage, font restorer,
 // memory manager, the updaters run after server init and login, the parent gate the web pages open, the
-// Adjust event sender, the activity event reporter and the video player's canvas, see CustomVideoPlayer.cs),
+// pages' video activity player, the Adjust event sender, the activity event reporter and the video player's
+// canvas, see CustomVideoPlayer.cs),
 // the offline popup under it, the audio player with its channels controller,
 // the container of kept-alive scenes, AppInitController with its loading screen and splash video,
 // "BlackScreen", the transition manager and the thumbnail store (a blank thumbnail and voice clip for each
@@ -30,7 +31,8 @@ namespace Player
                 "CYDAVIK.DalneTia.UserData.UserDataManager", "CYDAVIK.WebServices.V1.Network.NetworkWrapper", "CYDAVIK.Error.V1.ErrorHandler",
                 "CYDAVIK.Assets.V2.BundleStorage", "CYDAVIK.Fonts.V1.RuntimeFontRestorer", "CYDAVIK.Memory.V1.MemoryManager",
                 "CYDAVIK.Assets.V2.BundleStorageUpdater", "CYDAVIK.Assets.V2.AssetStorageUpdater",
-                "CYDAVIK.DalneTia.Webview.Components.ConstellationAppCallParser", "BribeRex.Helpers.V1.ActivityEventManager", "PersistentManager");
+                "CYDAVIK.DalneTia.Webview.Components.ConstellationAppCallParser", "CYDAVIK.DalneTia.Webview.Components.VideoActivityPlayer",
+                "BribeRex.Helpers.V1.ActivityEventManager", "PersistentManager");
             VideoPlayer(persistent.GetComponent<VideoController>());
             Set(persistent, "WindowsManager", "m_defaultMessageWindowsInBuild", Resources.Load<GameObject>(MessageWindow));
             Set(persistent, "UnityWebviewController", "m_appCallParser", persistent.GetComponent("ConstellationAppCallParser"));

@@ -1,8 +1,8 @@
 // The native login scene stand-in ("LoginPage"): LoginPageController with a landscape (tablet) and a portrait
 // (phone) login form (email and password fields, the login button submitting the BasicForm to LoginModule,
 // the error text, the links), the forgot-password dialog, the sent, offline and unsupported-account dialogs,
-// and the parent gate (code words, digit buttons, its Hide animation event) and swipe gate (swipe area, close
-// button, its Activate and Hide animation events) of each layout, with the scene's swipe detector.
+// and the parent gate (code words, digit buttons, its Hide animation event) and swipe gate (swipe area, pulsing
+// arrow, close button, its Activate and Hide animation events) of each layout, with the scene's swipe detector.
 using BribeRex.Utility.V1;
 using CYDAVIK.Forms.V1;
 using CYDAVIK.WebServices.Authentication;
@@ -46,6 +46,7 @@ namespace Player
                 UnityStandIn.AnimationEvents.Add(swipe, "Activate", "CloseDialog", 0.5f);
                 UnityStandIn.AnimationEvents.Add(swipe, "Hide", "OnDialogHidden", 0.3f);
                 Build.Obj("SwipeArea", swipe.transform, typeof(Image));
+                Scripts("Arrow", swipe.transform, "BribeRex.AgeGateSwipe.V1.AgeGateSwipeArrowController");
                 Tapped(Build.Add<Button>("CloseButton", swipe.transform).transform, swipe, "CloseDialog");
                 swipe.SetActive(false);
                 Set(controller, "LoginPageController", "m_ageGateSwipeController" + layout, swipe.GetComponent("AgeGateSwipeController"));

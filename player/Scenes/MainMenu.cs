@@ -109,6 +109,7 @@ namespace Player
             AgeGateSwipeController swipe = Popup<AgeGateSwipeController>(name, parent, null, "OnDialogHidden");
             UnityStandIn.AnimationEvents.Add(swipe.gameObject, "Activate", "CloseDialog", 0.5f);
             Build.Obj("SwipeArea", swipe.transform, typeof(Image));
+            Build.Add<AgeGateSwipeArrowController>("Arrow", swipe.transform);
             Build.Add<Button>("CloseButton", swipe.transform).onClick.AddListener(swipe.CloseDialog);
             return swipe;
         }

@@ -1,7 +1,7 @@
 // The popup window prefab stand-ins WindowsManager opens ShowMessageSC popups from: a canvas with the
 // "Content" child (where Window adds its blocker) holding "UIPanel" with the "title" and "message" texts and
-// labelled buttons ("label_0", ...). The default window has one button; "Popup_Generic2button" has the
-// close button and the two call-to-action buttons PopupWrapper listens for.
+// labelled buttons ("label_0", ...). The default window has one button, "OK" unless the popup names it;
+// "Popup_Generic2button" has the close button and the two call-to-action buttons PopupWrapper listens for.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,7 +15,9 @@ namespace Player
         [Prefab(MessageWindow)]
         static GameObject MessageWindowPrefab()
         {
-            return Window("MessageWindow", "OkButton");
+            GameObject window = Window("MessageWindow", "OkButton");
+            window.transform.Find("Content/UIPanel/OkButton/label_0").GetComponent<Text>().text = "OK";
+            return window;
         }
 
         [Prefab(TwoButtonWindow)]

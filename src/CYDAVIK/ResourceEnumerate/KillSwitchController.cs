@@ -8,6 +8,7 @@
 using System;
 using CYDAVIK.Core.Synapse.V1;
 using CYDAVIK.Core.V1.AppData;
+using CYDAVIK.Core.V1.Scenes;
 using UnityEngine;
 
 namespace CYDAVIK.ResourceEnumerate
@@ -46,6 +47,11 @@ namespace CYDAVIK.ResourceEnumerate
                     blockClose = restrictive,
                     callbackAction = button => { if (!string.IsNullOrEmpty(action)) Application.OpenURL(action); }
                 });
+                if (restrictive)
+                {
+                    // nothing navigates any more, so no scene change closes the prompt
+                    SceneLoader.instance.enabled = false;
+                }
             }
         }
 

@@ -12,12 +12,11 @@ namespace CYDAVIK.Deeplink.V1
     public static class DeepLinkMessenger
     {
         /// <summary>
-        /// Only the installed apps of a device register URL schemes, and the OS answers through a native
-        /// plug-in this build does not have: no scheme counts as handled, so callers go to the store page.
+        /// Only the installed apps of a device register URL schemes: the native plug-in asks the OS.
         /// </summary>
         public static bool IsUrlSchemeHandled(string deepLink)
         {
-            return false;
+            return NativeWrapper.IsUrlSchemeValidNative(deepLink);
         }
 
         public static void SerializeAndPushMessage(string deepLink, DeeplinkMessage message)

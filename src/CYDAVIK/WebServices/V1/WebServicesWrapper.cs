@@ -11,6 +11,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using BestHTTP;
+using CYDAVIK.AppSession.V1;
 using CYDAVIK.Core.Synapse.V1;
 using CYDAVIK.Core.V1.AppData;
 using CYDAVIK.DalneTia.UserData;
@@ -20,7 +21,7 @@ using UnityEngine;
 
 namespace CYDAVIK.WebServices.V1
 {
-    public class WebServicesWrapper : BaseWebServicesController
+    public class WebServicesWrapper : BaseWebServicesController, ISynapseListener<LogoutSC>
     {
         /// <summary>
         /// Key of the API server among the payload's api_domains.
@@ -246,6 +247,14 @@ namespace CYDAVIK.WebServices.V1
         protected virtual void HandleOffline()
         {
             Debug.LogWarning("WebServicesWrapper: the server cannot be reached.");
+        }
+
+        /// <summary>
+        /// Signed out, requests no longer carry the session cookie the server set at sign-in.
+        /// </summary>
+        public void HandleSC(LogoutSC command)
+        {
+            BestHTTP.Cookies.CookieJar.Clear();
         }
 
         public void SetUserAgent(string userAgent)

@@ -6,6 +6,7 @@
  * (WebviewCanGoBackSC's check) takes the back key first.
  */
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using CYDAVIK.AppSession.V1;
 using CYDAVIK.Core.Synapse.V1;
 using UnityEngine;
@@ -43,7 +44,9 @@ namespace CYDAVIK.Core.V1.Scenes
             }
             else if (!command.m_doNotStack && !string.IsNullOrEmpty(command.m_lastScene))
             {
-                m_stack.Push(new LoadSceneSC(command.m_lastScene, command.m_lastParameters, true));
+                // A page is kept without the size parameters UnityWebviewController adds to every page
+                // it loads.
+                m_stack.Push(new LoadSceneSC(Regex.Replace(command.m_lastScene, "[?&]contentWidth=.*", ""), command.m_lastParameters, true));
             }
         }
 
