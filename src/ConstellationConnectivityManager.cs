@@ -77,7 +77,7 @@ public class ConstellationConnectivityManager : CYDAVIK.Core.ConnectivityManager
 			else
 			{
 				// Show that we're offline because of the active subscription status. Use the 3 strikes rules here.
-				if (ConstellationSessionManager.Instance.ShouldShowOfflineWarning() && SceneMain.ShowSubscriptionEndedPopup != null)
+				if (ConstellationSessionManager.Instance.ShouldShowOfflineWarning())
 				{
 					SceneMain.ShowSubscriptionEndedPopup();
 				}

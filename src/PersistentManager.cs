@@ -7,7 +7,6 @@
  */
 using UnityEngine;
 using System.Collections;
-using System.Linq;
 
 using CYDAVIK.Core.ConnectivityManager;
 using CYDAVIK.Analytics.V1;
@@ -76,7 +75,8 @@ public class PersistentManager : MonoBehaviour {
    }
 
     /// <summary>
-    /// A URL counts as an API endpoint when it ends with one of the payload's endpoint paths.
+    /// resourcePayload must already be set, since its m_apiEndpoints is read without a check. The
+    /// match is exact on the whole key.
     /// </summary>
     private bool isRequiredUrl(string url){
         // Ignore local requests
@@ -85,7 +85,7 @@ public class PersistentManager : MonoBehaviour {
             return false;
         }
 
-        if (WebServicesWrapper.instance.resourcePayload != null && WebServicesWrapper.instance.resourcePayload.m_apiEndpoints.Values.Any(url.EndsWith))
+        if (WebServicesWrapper.instance.resourcePayload.m_apiEndpoints.ContainsKey(url))
         {
             return false;
         }
