@@ -2,5 +2,5 @@
 // Credentials.cs (a BestHTTP file kept in src) refers to.
 namespace BestHTTP.Authentication
 {
-    public enum AuthenticationTypes { Unknown, Basic, Digest }
+    public enum AuthenticationTypes { Unknown }
 }

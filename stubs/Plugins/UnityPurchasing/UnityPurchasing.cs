@@ -14,10 +14,10 @@ using UnityStandIn.Plugins;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, PaymentDeclined, UserCancelled, Unknown }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum ProductType { Subscription }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
+    public enum InitializationFailureReason { NoProductsAvailable }
 
     public class ProductDefinition
     {
@@ -36,7 +36,6 @@ namespace UnityEngine.Purchasing
     public class ProductCollection
     {
         internal readonly List<Product> m_all = new List<Product>();
-        public Product[] all { get { return m_all.ToArray(); } }
         public Product WithID(string id) { return m_all.FirstOrDefault(p => p.definition.id == id); }
     }
 
@@ -56,7 +55,6 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreController
     {
-        ProductCollection products { get; }
         void InitiatePurchase(string productId);
     }
 
@@ -106,7 +104,6 @@ namespace UnityEngine.Purchasing
 
         readonly IStoreListener m_listener;
         readonly ProductCollection m_products = new ProductCollection();
-        public ProductCollection products { get { return m_products; } }
 
         internal Store(IStoreListener listener, List<ProductDefinition> definitions)
         {

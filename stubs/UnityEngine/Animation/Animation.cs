@@ -15,9 +15,7 @@ namespace UnityEngine
 
         public string name { get; internal set; }
         public AnimationClip clip { get; internal set; }
-        public float length { get { return clip.length; } }
         public WrapMode wrapMode { get; set; }
-        public bool enabled { get { return m_playing; } }
 
         public float time
         {
@@ -39,8 +37,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { return m_states.Find(s => s.name == name); } }
         public IEnumerator GetEnumerator() { return m_states.GetEnumerator(); }
-        public int GetClipCount() { return m_states.Count; }
-        public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.m_playing; }
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -49,8 +45,6 @@ namespace UnityEngine
             if (s == null) m_states.Add(s = new AnimationState { m_owner = this, name = newName });
             s.clip = clip;
         }
-
-        public void RemoveClip(string clipName) { Stop(clipName); m_states.RemoveAll(s => s.name == clipName); }
 
         public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
 
@@ -81,7 +75,6 @@ namespace UnityEngine
         public void Stop() { foreach (AnimationState s in m_states) Halt(s); }
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) Halt(s); }
         public void Rewind() { foreach (AnimationState s in m_states) s.time = 0f; }
-        public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
 
         void Halt(AnimationState s)
         {

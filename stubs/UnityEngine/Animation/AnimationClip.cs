@@ -58,7 +58,6 @@ namespace UnityEngine
         AnimationEvent[] m_events = new AnimationEvent[0];
 
         public bool legacy { get; set; }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
 
         public float length
@@ -72,8 +71,6 @@ namespace UnityEngine
             set { m_events = value == null ? new AnimationEvent[0] : value.OrderBy(e => e.time).ToArray(); }
         }
 
-        public void AddEvent(AnimationEvent evt) { events = m_events.Concat(new[] { evt }).ToArray(); }
-
         /// <summary>A null curve removes the binding, as in Unity.</summary>
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
         {
@@ -81,8 +78,6 @@ namespace UnityEngine
             if (curve == null) m_curves.Remove(key);
             else m_curves[key] = new AnimationCurve(curve.keys) { preWrapMode = curve.preWrapMode, postWrapMode = curve.postWrapMode };
         }
-
-        public void ClearCurves() { m_curves.Clear(); }
 
         /// <summary>Sets each bound property under the root to its curve's value at the time.</summary>
         internal void Sample(GameObject root, float time)

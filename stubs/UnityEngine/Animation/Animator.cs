@@ -11,15 +11,11 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         internal List<AnimationClip> m_clips = new List<AnimationClip>();
-        public AnimationClip[] animationClips { get { return m_clips.ToArray(); } }
     }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
         readonly Dictionary<string, AnimationClip> m_overrides = new Dictionary<string, AnimationClip>();
-
-        public AnimatorOverrideController() { }
-        public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
@@ -56,7 +52,6 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) { Param(name); Enter(name); }
-        public void ResetTrigger(string name) { Param(name).value = 0f; }
 
         public void SetBool(string name, bool value)
         {
@@ -65,12 +60,6 @@ namespace UnityEngine
             p.value = value ? 1f : 0f;
             if (value && !was) Enter(name);
         }
-
-        public bool GetBool(string name) { return Param(name).value != 0f; }
-        public void SetInteger(string name, int value) { Param(name).value = value; }
-        public int GetInteger(string name) { return (int)Param(name).value; }
-        public void SetFloat(string name, float value) { Param(name).value = value; }
-        public float GetFloat(string name) { return Param(name).value; }
 
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
         public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }

@@ -10,10 +10,7 @@ namespace UnityEngine.Audio
     public class AudioMixer : Object
     {
         readonly List<AudioMixerGroup> m_groups = new List<AudioMixerGroup>();
-        readonly Dictionary<string, float> m_initial = new Dictionary<string, float>();
         readonly Dictionary<string, float> m_values = new Dictionary<string, float>();
-
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         /// <summary>The data file: one group path a line ("Master", "Master/Music"); a line "name = value" is an
         /// exposed parameter with its initial value; blank lines and lines starting with # are skipped.</summary>
@@ -27,7 +24,7 @@ namespace UnityEngine.Audio
                 int eq = line.IndexOf('=');
                 if (eq < 0) { mixer.m_groups.Add(new AudioMixerGroup(mixer, line)); continue; }
                 string key = line.Substring(0, eq).Trim();
-                mixer.m_initial[key] = mixer.m_values[key] = float.Parse(line.Substring(eq + 1).Trim(), CultureInfo.InvariantCulture);
+                mixer.m_values[key] = float.Parse(line.Substring(eq + 1).Trim(), CultureInfo.InvariantCulture);
             }
             return mixer;
         }
@@ -49,13 +46,6 @@ namespace UnityEngine.Audio
         public bool GetFloat(string name, out float value)
         {
             return m_values.TryGetValue(name, out value);
-        }
-
-        public bool ClearFloat(string name)
-        {
-            if (!m_initial.ContainsKey(name)) return false;
-            m_values[name] = m_initial[name];
-            return true;
         }
     }
 

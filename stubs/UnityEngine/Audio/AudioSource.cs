@@ -18,7 +18,7 @@ namespace UnityEngine
             Host.OnReset(() => { s_live.Clear(); AudioListener.pause = false; AudioListener.volume = 1f; });
         }
 
-        double m_time, m_delay;
+        double m_time;
         bool m_playing, m_paused;
         readonly List<double> m_oneShots = new List<double>(); // seconds left of each PlayOneShot
         float m_volume = 1f;
@@ -47,7 +47,7 @@ namespace UnityEngine
             set { if (clip != null && clip.frequency > 0) time = (float)value / clip.frequency; }
         }
 
-        /// <summary>True while the clip plays (also while paused by AudioListener.pause or waiting on PlayDelayed) or a one-shot sounds.</summary>
+        /// <summary>True while the clip plays (also while paused by AudioListener.pause) or a one-shot sounds.</summary>
         public bool isPlaying { get { return Live && (m_playing && !m_paused || m_oneShots.Count > 0); } }
 
         bool Live { get { return s_live.Exists(s => ReferenceEquals(s, this)); } }
@@ -69,14 +69,8 @@ namespace UnityEngine
         {
             if (clip == null || !CanPlay()) return;
             if (m_playing && !m_paused) m_time = 0;
-            m_playing = true; m_paused = false; m_delay = 0;
+            m_playing = true; m_paused = false;
             Begin();
-        }
-
-        public void PlayDelayed(float delay)
-        {
-            Play();
-            if (m_playing) m_delay = Math.Max(0f, delay);
         }
 
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
@@ -92,24 +86,17 @@ namespace UnityEngine
         public void Stop()
         {
             m_playing = m_paused = false;
-            m_time = m_delay = 0;
+            m_time = 0;
             m_oneShots.Clear();
         }
 
         public void Pause() { if (m_playing) m_paused = true; }
-        public void UnPause() { m_paused = false; }
 
         void Advance(double dt)
         {
             for (int i = m_oneShots.Count - 1; i >= 0; i--)
                 if ((m_oneShots[i] -= dt * Math.Abs(pitch)) <= Eps) m_oneShots.RemoveAt(i);
             if (!m_playing || m_paused) return;
-            if (m_delay > 0)
-            {
-                m_delay -= dt;
-                if (m_delay > Eps) return;
-                dt = -m_delay; m_delay = 0;
-            }
             double len = clip != null ? clip.length : 0;
             m_time += dt * Math.Abs(pitch);
             if (m_time < len - Eps) return;

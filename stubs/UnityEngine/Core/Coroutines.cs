@@ -34,7 +34,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -42,13 +41,6 @@ namespace UnityEngine
         public object Current { get { return null; } }
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float m_until;
-        public WaitForSecondsRealtime(float time) { m_until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_until; } }
     }
 
     public sealed class WaitUntil : CustomYieldInstruction
@@ -68,20 +60,14 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_isDone;
-        internal float m_progress;
         public bool isDone { get { return m_isDone; } }
-        public float progress { get { return m_isDone ? 1f : m_progress; } }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
 
-        /// <summary>Marks the operation done and raises `completed`.</summary>
+        /// <summary>Marks the operation done.</summary>
         internal void Complete()
         {
             if (m_isDone) return;
             m_isDone = true;
-            m_progress = 1f;
-            if (completed != null) completed(this);
         }
     }
 }

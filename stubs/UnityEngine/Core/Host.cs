@@ -146,7 +146,6 @@ namespace UnityStandIn
         static int s_pendingIo;
         public static void IoStarted() { System.Threading.Interlocked.Increment(ref s_pendingIo); }
         public static void IoEnded() { System.Threading.Interlocked.Decrement(ref s_pendingIo); }
-        public static bool IoPending { get { return s_pendingIo > 0; } }
 
         static void Guard(Action a)
         {
@@ -199,16 +198,6 @@ namespace UnityStandIn
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
         {
             s_timers.Add(new Timer { At = Time.time + time, Repeat = repeat, Owner = owner, Method = method });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            s_timers.RemoveAll(t => t.Owner == (object)owner && (method == null || t.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_timers.Exists(t => t.Owner == (object)owner && (method == null || t.Method == method));
         }
 
         static void RunTimers()

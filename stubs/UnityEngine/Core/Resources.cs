@@ -23,7 +23,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
             }
         }
-        public byte[] bytes { get { return m_bytes; } }
         public override string ToString() { return text; }
     }
 
@@ -103,16 +102,6 @@ namespace UnityEngine
             return type.IsInstanceOfType(text) ? text : null;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string dir = Path.Combine(Application.dataPath, "Resources", path);
-            if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).Where(f => !f.EndsWith(".meta"))
-                .Select(f => Load<T>((path.Length > 0 ? path + "/" : "") + Path.GetFileNameWithoutExtension(f)))
-                .Where(o => o != null).Distinct().ToArray();
-        }
-
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
         public static ResourceRequest LoadAsync(string path, Type type)
         {
@@ -128,16 +117,12 @@ namespace UnityEngine
             return op;
         }
 
-        public static void UnloadAsset(Object assetToUnload) { }
-
         public static Object GetBuiltinResource(Type type, string path)
         {
             Object o = (Object)Activator.CreateInstance(type, true);
             o.name = Path.GetFileNameWithoutExtension(path);
             return o;
         }
-
-        public static T GetBuiltinResource<T>(string path) where T : Object { return (T)GetBuiltinResource(typeof(T), path); }
 
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
@@ -163,11 +148,7 @@ namespace UnityEngine.SceneManagement
         internal string m_name;
         public string name { get { return m_name; } }
         public int buildIndex { get { return Host.SceneIndex(m_name); } }
-        public string path { get { return "Assets/Scenes/" + m_name + ".unity"; } }
         public bool isLoaded { get { return m_name != null; } }
-        public bool IsValid() { return m_name != null; }
-        public int rootCount { get { return Host.RootObjects().Length; } }
-        public GameObject[] GetRootGameObjects() { return Host.RootObjects(); }
         public override string ToString() { return m_name; }
     }
 
@@ -178,25 +159,18 @@ namespace UnityEngine.SceneManagement
         static readonly List<AsyncOperation> s_pendingOps = new List<AsyncOperation>();
 
         public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
-        public static event UnityEngine.Events.UnityAction<Scene, Scene> activeSceneChanged;
 
         internal static void ResetScenes()
         {
             s_active = new Scene();
             s_pending.Clear(); s_pendingOps.Clear();
-            sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
+            sceneLoaded = null;
         }
 
-        public static int sceneCount { get { return s_active.isLoaded ? 1 : 0; } }
-        public static int sceneCountInBuildSettings { get { return Host.SceneNames.Count; } }
         public static Scene GetActiveScene() { return s_active; }
-        public static Scene GetSceneByName(string name) { return s_active.name == name ? s_active : new Scene(); }
-        public static bool SetActiveScene(Scene scene) { return scene.isLoaded; }
 
         public static void LoadScene(int sceneBuildIndex) { LoadScene(NameOf(sceneBuildIndex)); }
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(NameOf(sceneBuildIndex), mode); }
 
         /// <summary>As in Unity, the scene loads at the end of this frame, not at once.</summary>
         public static void LoadScene(string sceneName, LoadSceneMode mode)
@@ -206,7 +180,6 @@ namespace UnityEngine.SceneManagement
             s_pendingOps.Add(null);
         }
 
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(NameOf(sceneBuildIndex)); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
@@ -233,7 +206,7 @@ namespace UnityEngine.SceneManagement
             {
                 var next = s_pending[0];
                 AsyncOperation op = s_pendingOps[0];
-                if (op != null && !op.allowSceneActivation) { op.m_progress = 0.9f; return; }
+                if (op != null && !op.allowSceneActivation) return;
                 s_pending.RemoveAt(0); s_pendingOps.RemoveAt(0);
                 LoadNow(next.Key, next.Value);
                 if (op != null) op.Complete();
@@ -243,17 +216,13 @@ namespace UnityEngine.SceneManagement
         /// <summary>Host side: unloads the current scene (unless additive) and builds the named one now.</summary>
         public static void LoadNow(string name, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            Scene old = s_active;
             if (mode == LoadSceneMode.Single)
             {
                 Host.UnloadSceneObjects();
-                if (old.isLoaded && sceneUnloaded != null) sceneUnloaded(old);
                 s_active = new Scene { m_name = name };
-                Time.LevelLoaded();
             }
             Host.BuildSceneByName(name);
             Scene loaded = new Scene { m_name = name };
-            if (mode == LoadSceneMode.Single && activeSceneChanged != null) activeSceneChanged(old, s_active);
             if (sceneLoaded != null) sceneLoaded(loaded, mode);
             if (mode == LoadSceneMode.Single) Host.Broadcast("OnLevelWasLoaded", loaded.buildIndex, true);
         }

@@ -21,7 +21,6 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return default(T); }
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
         public T Get<T>(string fieldName) { return default(T); }
         public T GetStatic<T>(string fieldName) { return default(T); }
         public void Dispose() { }
@@ -44,13 +43,5 @@ namespace UnityEngine.iOS
 
 namespace UnityEngine.Assertions
 {
-    public static class Assert
-    {
-        public static void IsTrue(bool condition, string message = null) { if (!condition) Debug.LogAssertion(message ?? "Assertion failure. Value was False"); }
-    }
-}
-
-namespace UnityEngine.SocialPlatforms
-{
-    public enum TimeScope { Today, Week, AllTime }
+    public static class Assert { }
 }
