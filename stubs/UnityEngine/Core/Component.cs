@@ -50,7 +50,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }

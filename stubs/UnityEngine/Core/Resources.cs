@@ -148,7 +148,6 @@ namespace UnityEngine.SceneManagement
         internal string m_name;
         public string name { get { return m_name; } }
         public int buildIndex { get { return Host.SceneIndex(m_name); } }
-        public bool isLoaded { get { return m_name != null; } }
         public override string ToString() { return m_name; }
     }
 

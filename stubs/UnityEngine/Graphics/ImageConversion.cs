@@ -1,5 +1,5 @@
 // Stand-in for Unity's ImageConversion (not Unity's code): PNG/JPG decoding with StbImageSharp and
-// encoding with StbImageWriteSharp. Image files run top-down, Unity textures bottom-up, so rows are flipped.
+// PNG encoding with StbImageWriteSharp. Image files run top-down, Unity textures bottom-up, so rows are flipped.
 using System;
 using System.IO;
 using StbImageSharp;
@@ -43,18 +43,6 @@ namespace UnityEngine
             {
                 new ImageWriter().WritePng(data, tex.width, tex.height,
                     alpha ? StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha : StbImageWriteSharp.ColorComponents.RedGreenBlue, stream);
-                return stream.ToArray();
-            }
-        }
-
-        public static byte[] EncodeToJPG(this Texture2D tex) { return EncodeToJPG(tex, 75); }
-
-        public static byte[] EncodeToJPG(this Texture2D tex, int quality)
-        {
-            byte[] data = TopDown(tex, false);
-            using (var stream = new MemoryStream())
-            {
-                new ImageWriter().WriteJpg(data, tex.width, tex.height, StbImageWriteSharp.ColorComponents.RedGreenBlue, stream, Mathf.Clamp(quality, 1, 100));
                 return stream.ToArray();
             }
         }

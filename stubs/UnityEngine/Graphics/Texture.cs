@@ -1,10 +1,9 @@
-// Stand-in for Unity's Texture, TextureWrapMode and FilterMode (not Unity's code): the base of every texture.
+// Stand-in for Unity's Texture and TextureWrapMode (not Unity's code): the base of every texture.
 using System;
 
 namespace UnityEngine
 {
     public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
 
     public class Texture : Object
     {
@@ -14,6 +13,5 @@ namespace UnityEngine
         public virtual int width { get { return m_Width; } set { throw new NotImplementedException(); } }
         public virtual int height { get { return m_Height; } set { throw new NotImplementedException(); } }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 }

@@ -41,7 +41,6 @@ namespace UnityEngine
             }
         }
 
-        public bool Resize(int width, int height) { Allocate(width, height, m_Format); return true; }
         public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { Allocate(width, height, format); return true; }
 
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }

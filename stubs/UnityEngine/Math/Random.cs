@@ -1,11 +1,9 @@
-// Stand-in for Unity's Random (not Unity's code): a reseedable System.Random behind Unity's Range/value.
+// Stand-in for Unity's Random (not Unity's code): a System.Random behind Unity's Range/value.
 namespace UnityEngine
 {
     public static class Random
     {
         static System.Random s_rng = new System.Random();
-
-        public static void InitState(int seed) { s_rng = new System.Random(seed); }
 
         // A float in [0, 1], both ends included as in Unity.
         public static float value { get { return (float)(s_rng.Next() / (double)(int.MaxValue - 1)); } }

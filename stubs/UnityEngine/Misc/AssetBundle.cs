@@ -1,5 +1,5 @@
-// Stand-in for Unity's AssetBundle, AssetBundleRequest, AssetBundleCreateRequest and Caching (not Unity's code): a
-// bundle is a plain zip archive whose entries are its assets by name with their extension: text -> TextAsset,
+// Stand-in for Unity's AssetBundle, AssetBundleRequest and Caching (not Unity's code): a bundle
+// is a plain zip archive whose entries are its assets by name with their extension: text -> TextAsset,
 // png/jpg -> Texture2D or Sprite, wav/mp3 -> AudioClip, and "<name>.prefab" holding the name of a prefab the host
 // registered (Host.RegisterPrefab) -> that prefab. Loads finish at once; a bundle WWW downloads is named after
 // its file, as a built bundle is.
@@ -15,13 +15,6 @@ namespace UnityEngine
     {
         internal Object[] m_assets = new Object[0];
         public Object asset { get { return m_assets.FirstOrDefault(); } }
-        public Object[] allAssets { get { return m_assets; } }
-    }
-
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        internal AssetBundle m_bundle;
-        public AssetBundle assetBundle { get { return m_bundle; } }
     }
 
     public static class Caching
@@ -37,12 +30,6 @@ namespace UnityEngine
         readonly Dictionary<string, Object> m_loaded = new Dictionary<string, Object>();
 
         AssetBundle() { name = ""; }
-
-        public static AssetBundle LoadFromFile(string path)
-        {
-            if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
-            return LoadFromMemory(File.ReadAllBytes(path));
-        }
 
         public static AssetBundle LoadFromMemory(byte[] binary)
         {
@@ -61,20 +48,6 @@ namespace UnityEngine
             return bundle;
         }
 
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return Done(LoadFromFile(path)); }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return Done(LoadFromMemory(binary)); }
-
-        static AssetBundleCreateRequest Done(AssetBundle b)
-        {
-            var r = new AssetBundleCreateRequest { m_bundle = b };
-            r.Complete();
-            return r;
-        }
-
-        /// <summary>Lower-case entry paths, as Unity gives asset paths.</summary>
-        public string[] GetAllAssetNames() { return m_entries.Select(e => e.Key.ToLowerInvariant()).ToArray(); }
-        public bool Contains(string name) { return Find(name) != null; }
-
         // An asset is named by its entry path, its file name, or its file name without the extension.
         string Find(string name)
         {
@@ -88,17 +61,14 @@ namespace UnityEngine
         }
 
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-        public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
         public Object LoadAsset(string name, Type type) { string key = Find(name); return key == null ? null : Load(key, type); }
 
-        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
         public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }
         public AssetBundleRequest LoadAssetAsync(string name, Type type) { return Request(new[] { LoadAsset(name, type) }); }
 
         public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
         public T[] LoadAllAssets<T>() where T : Object { return LoadAllAssets(typeof(T)).Cast<T>().ToArray(); }
         public Object[] LoadAllAssets(Type type) { return m_entries.Select(e => Load(e.Key, type)).Where(o => o != null).ToArray(); }
-        public AssetBundleRequest LoadAllAssetsAsync() { return Request(LoadAllAssets()); }
 
         static AssetBundleRequest Request(Object[] assets)
         {

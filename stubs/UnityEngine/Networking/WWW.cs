@@ -23,7 +23,6 @@ namespace UnityEngine
 
         public WWW(string url) : this(url, (byte[])null, null) { }
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -39,12 +38,9 @@ namespace UnityEngine
         public string url { get { return m_url; } }
         public bool isDone { get { return m_done; } }
         public override bool keepWaiting { get { return !m_done; } }
-        public float progress { get { return m_done ? 1f : 0f; } }
-        public float uploadProgress { get { return m_done ? 1f : 0f; } }
         public int bytesDownloaded { get { return m_bytes.Length; } }
         public string error { get { return m_error; } }
         public byte[] bytes { get { return m_bytes; } }
-        public Dictionary<string, string> responseHeaders { get { return m_headers; } }
 
         public string text
         {
@@ -148,55 +144,24 @@ namespace UnityEngine
     public class WWWForm
     {
         readonly List<KeyValuePair<string, byte[]>> m_fields = new List<KeyValuePair<string, byte[]>>();
-        readonly List<string> m_fileNames = new List<string>(), m_types = new List<string>();
-        readonly string m_boundary = "standin" + Guid.NewGuid().ToString("N");
-        bool m_files;
 
-        public void AddField(string fieldName, string value) { Add(fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, null); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
-        {
-            m_files = true;
-            Add(fieldName, contents, fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream");
-        }
-
-        void Add(string name, byte[] value, string file, string type)
-        {
-            m_fields.Add(new KeyValuePair<string, byte[]>(name, value));
-            m_fileNames.Add(file); m_types.Add(type);
-        }
+        public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, byte[]>(fieldName, Encoding.UTF8.GetBytes(value ?? ""))); }
 
         /// <summary>A new dictionary each time, holding the Content-Type of the data.</summary>
         public Dictionary<string, string> headers
         {
             get
             {
-                string type = m_files ? "multipart/form-data; boundary=" + m_boundary : "application/x-www-form-urlencoded";
-                return new Dictionary<string, string> { { "Content-Type", type } };
+                return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
             }
         }
 
-        /// <summary>Url-encoded fields, or multipart form data once binary data was added.</summary>
+        /// <summary>The url-encoded fields.</summary>
         public byte[] data
         {
             get
             {
-                if (!m_files)
-                    return Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(f.Value)))));
-                var ms = new MemoryStream();
-                for (int i = 0; i < m_fields.Count; i++)
-                {
-                    string head = "--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + m_fields[i].Key + "\""
-                        + (m_fileNames[i] != null ? "; filename=\"" + m_fileNames[i] + "\"\r\nContent-Type: " + m_types[i] : "") + "\r\n\r\n";
-                    byte[] h = Encoding.UTF8.GetBytes(head);
-                    ms.Write(h, 0, h.Length);
-                    ms.Write(m_fields[i].Value, 0, m_fields[i].Value.Length);
-                    ms.Write(new byte[] { 13, 10 }, 0, 2);
-                }
-                byte[] end = Encoding.UTF8.GetBytes("--" + m_boundary + "--\r\n");
-                ms.Write(end, 0, end.Length);
-                return ms.ToArray();
+                return Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(f.Value)))));
             }
         }
     }

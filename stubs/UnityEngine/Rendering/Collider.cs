@@ -5,7 +5,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
     public class MeshCollider : Collider
@@ -13,11 +12,7 @@ namespace UnityEngine
         public Mesh sharedMesh { get; set; }
     }
 
-    public class Collider2D : Behaviour
-    {
-        public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
-    }
+    public class Collider2D : Behaviour { }
 
     public class CircleCollider2D : Collider2D
     {

@@ -8,11 +8,7 @@ using UnityStandIn;
 
 namespace UnityEngine
 {
-    public enum RenderTextureFormat
-    {
-        ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7,
-        ARGB2101010 = 8, DefaultHDR = 9, ARGBFloat = 11, RGFloat = 12, RGHalf = 13, RFloat = 14, RHalf = 15, R8 = 16
-    }
+    public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
 
     public class RenderTexture : Texture
     {
@@ -24,8 +20,6 @@ namespace UnityEngine
             Texture2D.ReadPixelsSource = ReadActive;
             Host.OnReset(() => s_active = null);
         }
-
-        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
 
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
@@ -40,7 +34,6 @@ namespace UnityEngine
         public static RenderTexture active { get { return s_active; } set { s_active = value; } }
 
         public bool Create() { Pixels(); return true; }
-        public bool IsCreated() { return m_pixels != null; }
         public void Release() { m_pixels = null; }
         public void DiscardContents() { }
 
@@ -76,7 +69,6 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { Blit(source, dest, null, -1); }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { Blit(source, dest, mat, -1); }
 
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
@@ -107,10 +99,6 @@ namespace UnityEngine
                 for (int i = 0; i < p.Length; i++) p[i] = backgroundColor;
             }
         }
-
-        public static void PushMatrix() { }
-        public static void PopMatrix() { }
-        public static void LoadPixelMatrix() { }
     }
 }
 

@@ -10,8 +10,6 @@ namespace UnityEngine
         Material[] m_materials = new Material[0];
 
         public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
 
         public Material sharedMaterial
         {
@@ -25,12 +23,6 @@ namespace UnityEngine
         {
             get { if (m_materials.Length == 0) m_materials = new Material[1]; return Own(0); }
             set { sharedMaterial = value; if (value != null) value.m_owner = this; }
-        }
-
-        public Material[] materials
-        {
-            get { for (int i = 0; i < m_materials.Length; i++) Own(i); return (Material[])m_materials.Clone(); }
-            set { sharedMaterials = value; foreach (Material m in m_materials.Where(m => m != null)) m.m_owner = this; }
         }
 
         Material Own(int i)
@@ -54,8 +46,6 @@ namespace UnityEngine
     {
         Mesh m_mesh;
 
-        public Mesh sharedMesh { get { return m_mesh; } set { m_mesh = value; } }
-
         public Mesh mesh
         {
             get
@@ -73,17 +63,11 @@ namespace UnityEngine
     public sealed class Mesh : Object
     {
         internal Component m_owner;
-        Vector3[] m_vertices = new Vector3[0], m_normals = new Vector3[0];
+        Vector3[] m_vertices = new Vector3[0];
         Color[] m_colors = new Color[0];
-        Vector2[] m_uv = new Vector2[0];
-        int[] m_triangles = new int[0];
 
         public Vector3[] vertices { get { return (Vector3[])m_vertices.Clone(); } set { m_vertices = (Vector3[])value.Clone(); } }
-        public Vector3[] normals { get { return (Vector3[])m_normals.Clone(); } set { m_normals = (Vector3[])value.Clone(); } }
         public Color[] colors { get { return (Color[])m_colors.Clone(); } set { m_colors = (Color[])value.Clone(); } }
-        public Vector2[] uv { get { return (Vector2[])m_uv.Clone(); } set { m_uv = (Vector2[])value.Clone(); } }
-        public int[] triangles { get { return (int[])m_triangles.Clone(); } set { m_triangles = (int[])value.Clone(); } }
-        public int vertexCount { get { return m_vertices.Length; } }
         public Bounds bounds { get; set; }
 
         public void RecalculateBounds()
@@ -91,11 +75,6 @@ namespace UnityEngine
             if (m_vertices.Length == 0) { bounds = new Bounds(); return; }
             Vector3 min = m_vertices.Aggregate(Vector3.Min), max = m_vertices.Aggregate(Vector3.Max);
             bounds = new Bounds((min + max) * 0.5f, max - min);
-        }
-
-        public void Clear()
-        {
-            m_vertices = new Vector3[0]; m_normals = new Vector3[0]; m_colors = new Color[0]; m_uv = new Vector2[0]; m_triangles = new int[0];
         }
 
         internal override Object InstantiateClone()

@@ -9,6 +9,5 @@ namespace UnityEngine
         public int fontSize { get; set; }
         public float characterSize { get; set; } = 1f;
         public bool richText { get; set; } = true;
-        public Color color { get; set; } = Color.white;
     }
 }
