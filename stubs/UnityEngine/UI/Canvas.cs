@@ -27,7 +27,6 @@ namespace UnityEngine
         public Camera worldCamera { get; set; }
         public float planeDistance { get; set; } = 100f;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public bool overrideSorting { get; set; }
         public float referencePixelsPerUnit { get; set; } = 100f;
         public float scaleFactor { get { return m_scaleFactor; } set { m_scaleFactor = value > 0f ? value : 1f; FitToScreen(); } }
@@ -91,8 +90,6 @@ namespace UnityEngine
             }
             CanvasUpdateRegistry.PerformUpdate();
         }
-
-        public static Material GetDefaultCanvasMaterial() { return null; }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -101,18 +98,11 @@ namespace UnityEngine
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
         public bool ignoreParentGroups { get; set; }
-        public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) { return blocksRaycasts; }
     }
 
     public sealed class CanvasRenderer : Component
     {
-        Color m_color = Color.white;
-        float m_alpha = 1f;
-        public void SetColor(Color color) { m_color = color; }
-        public Color GetColor() { return m_color; }
-        public void SetAlpha(float alpha) { m_alpha = alpha; }
-        public float GetAlpha() { return m_alpha; }
-        public void Clear() { }
+        public void SetAlpha(float alpha) { }
     }
 
     public static class RectTransformUtility
@@ -146,8 +136,6 @@ namespace UnityEngine
             localPoint = new Vector2(local.x, local.y);
             return true;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) { return RectangleContainsScreenPoint(rect, screenPoint, null); }
 
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {

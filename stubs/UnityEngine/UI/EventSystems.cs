@@ -15,8 +15,6 @@ namespace UnityEngine.EventSystems
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
         protected virtual void OnDestroy() { }
-        protected virtual void OnRectTransformDimensionsChange() { }
-        protected virtual void OnTransformParentChanged() { }
         public virtual bool IsActive() { return isActiveAndEnabled; }
         public bool IsDestroyed() { return this == null; }
     }
@@ -27,12 +25,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { }
         public bool used { get { return m_used; } }
         public void Use() { m_used = true; }
-        public void Reset() { m_used = false; }
-        public GameObject selectedObject
-        {
-            get { return EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null; }
-            set { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(value); }
-        }
     }
 
     public struct RaycastResult
@@ -44,13 +36,11 @@ namespace UnityEngine.EventSystems
         public int sortingOrder;
         public Vector2 screenPosition;
         public Vector3 worldPosition;
-        public bool isValid { get { return gameObject != null; } }
-        public void Clear() { this = default(RaycastResult); }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { hovered = new List<GameObject>(); }
 
@@ -74,10 +64,7 @@ namespace UnityEngine.EventSystems
         public bool useDragThreshold { get; set; } = true;
         public bool dragging { get; set; }
         public InputButton button { get; set; }
-        public Camera enterEventCamera { get { return CameraOf(pointerCurrentRaycast.gameObject); } }
         public Camera pressEventCamera { get { return CameraOf(pointerPressRaycast.gameObject ?? pointerPress); } }
-        public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-        public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }
 
         static Camera CameraOf(GameObject go)
         {
@@ -100,7 +87,6 @@ namespace UnityEngine.EventSystems
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
     public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
-    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
     public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
@@ -121,8 +107,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IDragHandler> dragHandler { get { return (h, d) => h.OnDrag(P<PointerEventData>(d)); } }
         public static EventFunction<IEndDragHandler> endDragHandler { get { return (h, d) => h.OnEndDrag(P<PointerEventData>(d)); } }
         public static EventFunction<IDropHandler> dropHandler { get { return (h, d) => h.OnDrop(P<PointerEventData>(d)); } }
-        public static EventFunction<IScrollHandler> scrollHandler { get { return (h, d) => h.OnScroll(P<PointerEventData>(d)); } }
-        public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get { return (h, d) => h.OnUpdateSelected(d); } }
         public static EventFunction<ISelectHandler> selectHandler { get { return (h, d) => h.OnSelect(d); } }
         public static EventFunction<IDeselectHandler> deselectHandler { get { return (h, d) => h.OnDeselect(d); } }
         public static EventFunction<ISubmitHandler> submitHandler { get { return (h, d) => h.OnSubmit(d); } }
@@ -175,13 +159,13 @@ namespace UnityEngine.EventSystems
     public enum EventTriggerType
     {
         PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Scroll = 7,
-        UpdateSelected = 8, Select = 9, Deselect = 10, Move = 11, InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14,
+        Select = 9, Deselect = 10, InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14,
         Submit = 15, Cancel = 16
     }
 
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
         IPointerClickHandler, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler,
-        IScrollHandler, IUpdateSelectedHandler, ISelectHandler, IDeselectHandler, ISubmitHandler, ICancelHandler
+        IScrollHandler, ISelectHandler, IDeselectHandler, ISubmitHandler, ICancelHandler
     {
         [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
 
@@ -217,7 +201,6 @@ namespace UnityEngine.EventSystems
         public virtual void OnEndDrag(PointerEventData eventData) { Run(EventTriggerType.EndDrag, eventData); }
         public virtual void OnDrop(PointerEventData eventData) { Run(EventTriggerType.Drop, eventData); }
         public virtual void OnScroll(PointerEventData eventData) { Run(EventTriggerType.Scroll, eventData); }
-        public virtual void OnUpdateSelected(BaseEventData eventData) { Run(EventTriggerType.UpdateSelected, eventData); }
         public virtual void OnSelect(BaseEventData eventData) { Run(EventTriggerType.Select, eventData); }
         public virtual void OnDeselect(BaseEventData eventData) { Run(EventTriggerType.Deselect, eventData); }
         public virtual void OnSubmit(BaseEventData eventData) { Run(EventTriggerType.Submit, eventData); }
@@ -275,7 +258,6 @@ namespace UnityEngine.EventSystems
         }
 
         public int pixelDragThreshold { get; set; } = 10;
-        public bool sendNavigationEvents { get; set; } = true;
         public GameObject firstSelectedGameObject { get; set; }
         public GameObject currentSelectedGameObject { get { return m_selected; } }
         public bool alreadySelecting { get { return m_selecting; } }

@@ -38,7 +38,7 @@ namespace UnityStandIn
 
     public static class HostInput
     {
-        class GuiControl { public string Kind, Label, Name, Text; public Rect Rect; }
+        class GuiControl { public string Kind, Label, Text; public Rect Rect; }
 
         static List<GuiControl> s_pass = new List<GuiControl>(), s_lastPass = new List<GuiControl>();
         static readonly Stack<Vector2> s_offset = new Stack<Vector2>();

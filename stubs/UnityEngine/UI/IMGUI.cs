@@ -46,12 +46,6 @@ namespace UnityEngine
             return scrollPosition;
         }
 
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical)
-        {
-            return BeginScrollView(position, scrollPosition, viewRect);
-        }
-
         public static void EndScrollView() { HostInput.GuiPop(); }
-        public static void EndScrollView(bool handleScrollWheel) { HostInput.GuiPop(); }
     }
 }

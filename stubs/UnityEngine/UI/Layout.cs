@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI canvas update and layout types (not Unity's code): CanvasScaler, GraphicRaycaster,
+// Stand-in for Unity's UI canvas update and layout types (not Unity's code): CanvasScaler,
 // CanvasUpdateRegistry with ICanvasElement, the layout interfaces and GridLayoutGroup (state only; no layout is computed).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -15,14 +15,11 @@ namespace UnityEngine.UI
 
         public ScaleMode uiScaleMode { get; set; } = ScaleMode.ConstantPixelSize;
         public float scaleFactor { get; set; } = 1f;
-        public float referencePixelsPerUnit { get; set; } = 100f;
         public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
         public ScreenMatchMode screenMatchMode { get; set; }
         public float matchWidthOrHeight { get; set; }
         public Unit physicalUnit { get; set; } = Unit.Points;
         public float fallbackScreenDPI { get; set; } = 96f;
-        public float defaultSpriteDPI { get; set; } = 96f;
-        public float dynamicPixelsPerUnit { get; set; } = 1f;
 
         protected override void OnEnable() { base.OnEnable(); Apply(); }
         protected override void OnDisable() { Canvas c = GetComponent<Canvas>(); if (c != null) c.scaleFactor = 1f; base.OnDisable(); }
@@ -50,27 +47,7 @@ namespace UnityEngine.UI
         }
     }
 
-    [RequireComponent(typeof(Canvas))]
-    public class GraphicRaycaster : BaseRaycaster
-    {
-        public enum BlockingObjects { None = 0, TwoD = 1, ThreeD = 2, All = 3 }
-        public bool ignoreReversedGraphics { get; set; } = true;
-        public BlockingObjects blockingObjects { get; set; }
-
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
-        {
-            Canvas canvas = GetComponent<Canvas>();
-            foreach (RaycastResult r in HostInput.RaycastAt(eventData.position))
-                if (r.gameObject.GetComponentInParent<Canvas>() != null && r.gameObject.GetComponentInParent<Canvas>().rootCanvas == canvas) resultAppendList.Add(r);
-        }
-
-        public override Camera eventCamera
-        {
-            get { Canvas c = GetComponent<Canvas>(); return c == null || c.renderMode == RenderMode.ScreenSpaceOverlay ? null : c.worldCamera; }
-        }
-    }
-
-    public enum CanvasUpdate { Prelayout = 0, Layout = 1, PostLayout = 2, PreRender = 3, LatePreRender = 4, MaxUpdateValue = 5 }
+    public enum CanvasUpdate { Prelayout = 0, Layout = 1, PostLayout = 2 }
 
     public interface ICanvasElement
     {
@@ -84,14 +61,10 @@ namespace UnityEngine.UI
     /// <summary>Elements queued for a rebuild are rebuilt by Canvas.ForceUpdateCanvases, which runs at every frame's end.</summary>
     public class CanvasUpdateRegistry
     {
-        static readonly CanvasUpdateRegistry s_instance = new CanvasUpdateRegistry();
         static readonly List<ICanvasElement> s_layout = new List<ICanvasElement>();
-        static readonly List<ICanvasElement> s_graphic = new List<ICanvasElement>();
-        static bool s_layouting, s_graphicing;
+        static bool s_layouting;
 
-        static CanvasUpdateRegistry() { Host.OnReset(() => { s_layout.Clear(); s_graphic.Clear(); s_layouting = s_graphicing = false; }); }
-
-        public static CanvasUpdateRegistry instance { get { return s_instance; } }
+        static CanvasUpdateRegistry() { Host.OnReset(() => { s_layout.Clear(); s_layouting = false; }); }
 
         public static void RegisterCanvasElementForLayoutRebuild(ICanvasElement element) { TryRegisterCanvasElementForLayoutRebuild(element); }
         public static bool TryRegisterCanvasElementForLayoutRebuild(ICanvasElement element)
@@ -100,26 +73,18 @@ namespace UnityEngine.UI
             s_layout.Add(element);
             return true;
         }
-        public static void RegisterCanvasElementForGraphicRebuild(ICanvasElement element) { TryRegisterCanvasElementForGraphicRebuild(element); }
-        public static bool TryRegisterCanvasElementForGraphicRebuild(ICanvasElement element)
-        {
-            if (element == null || s_graphicing || s_graphic.Contains(element)) return false;
-            s_graphic.Add(element);
-            return true;
-        }
         public static void UnRegisterCanvasElementForRebuild(ICanvasElement element)
         {
-            if (s_layouting || s_graphicing) return;
-            s_layout.Remove(element); s_graphic.Remove(element);
+            if (s_layouting) return;
+            s_layout.Remove(element);
         }
         public static bool IsRebuildingLayout() { return s_layouting; }
-        public static bool IsRebuildingGraphics() { return s_graphicing; }
 
         static bool Valid(ICanvasElement e) { Object o = e as Object; return o != null ? (bool)o : !e.IsDestroyed(); }
 
         internal static void PerformUpdate()
         {
-            if (s_layouting || s_graphicing) return;
+            if (s_layouting) return;
             ICanvasElement[] layout = s_layout.ToArray();
             s_layouting = true;
             try
@@ -129,15 +94,6 @@ namespace UnityEngine.UI
                 foreach (ICanvasElement e in layout) if (Valid(e)) Guard(e.LayoutComplete);
             }
             finally { s_layouting = false; s_layout.Clear(); }
-            ICanvasElement[] graphic = s_graphic.ToArray();
-            s_graphicing = true;
-            try
-            {
-                for (int u = (int)CanvasUpdate.PreRender; u <= (int)CanvasUpdate.LatePreRender; u++)
-                    foreach (ICanvasElement e in graphic) if (Valid(e)) Guard(() => e.Rebuild((CanvasUpdate)u));
-                foreach (ICanvasElement e in graphic) if (Valid(e)) Guard(e.GraphicUpdateComplete);
-            }
-            finally { s_graphicing = false; s_graphic.Clear(); }
         }
 
         static void Guard(System.Action a) { try { a(); } catch (System.Exception ex) { Debug.LogException(ex); } }
@@ -155,16 +111,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class GridLayoutGroup : UIBehaviour, ILayoutGroup
     {
-        public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
-        public enum Axis { Horizontal, Vertical }
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-        public Corner startCorner { get; set; }
-        public Axis startAxis { get; set; }
         public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
-        public Vector2 spacing { get; set; }
-        public Constraint constraint { get; set; }
-        public int constraintCount { get; set; } = 2;
-        public TextAnchor childAlignment { get; set; }
         public virtual void SetLayoutHorizontal() { }
         public virtual void SetLayoutVertical() { }
     }
@@ -173,9 +120,4 @@ namespace UnityEngine.UI
     {
         public void Clear() { }
     }
-}
-
-namespace UnityEngine
-{
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 }

@@ -18,11 +18,6 @@ namespace TMPro
         }
     }
 
-    public enum TextAlignmentOptions
-    {
-        TopLeft = 257, Top = 258, TopRight = 260, Left = 513, Center = 514, Right = 516, BottomLeft = 1025, Bottom = 1026, BottomRight = 1028
-    }
-
     public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField] protected string m_text = "";
@@ -30,7 +25,6 @@ namespace TMPro
         [SerializeField] protected Material m_sharedMaterial;
 
         public virtual string text { get { return m_text; } set { m_text = value ?? ""; } }
-        public void SetText(string sourceText) { text = sourceText; }
         public TMP_FontAsset font { get { return m_fontAsset; } set { m_fontAsset = value; if (value != null) m_sharedMaterial = value.material; } }
         public virtual Material fontSharedMaterial
         {
@@ -41,18 +35,13 @@ namespace TMPro
             }
             set { m_sharedMaterial = value; }
         }
-        public float fontSize { get; set; } = 36f;
-        public bool enableAutoSizing { get; set; }
-        public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
-        public bool enableWordWrapping { get; set; } = true;
-        public bool richText { get; set; } = true;
     }
 
     public class TextMeshProUGUI : TMP_Text { }
 
     public class TMP_InputField : Selectable, IPointerClickHandler, ISubmitHandler
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+        public enum ContentType { Standard, Password }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
@@ -63,17 +52,11 @@ namespace TMPro
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         bool m_Focused;
 
-        public TMP_Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
-        public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public ContentType contentType { get; set; }
         public int characterLimit { get; set; }
-        public bool readOnly { get; set; }
-        public bool isFocused { get { return m_Focused; } }
 
         public string text { get { return m_Text; } set { SetText(value, true); } }
-        public void SetTextWithoutNotify(string input) { SetText(input, false); }
 
         void SetText(string value, bool sendCallback)
         {
