@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not Unity's code): Time, Debug, Application, PlayerPrefs, Screen,
-// SystemInfo, Input and the script attributes.
+// SystemInfo and the script attributes.
 using System;
 using System.Collections.Generic;
 using System.IO;
