@@ -1,6 +1,6 @@
-// The audio jobs: the audio player's test scene, Sound2D on its mixer group, the audio rules, the download
-// queue, release by tag, localized audio and counting from the backend stand-in, the legacy audio player,
-// and the puzzle narration with its highlighted caption word.
+// The audio jobs: the audio player's test scene, Sound2D on its mixer group, the audio rules (and the page's own
+// on the non-member page), the download queue, release by tag, localized audio and counting from the backend
+// stand-in, the legacy audio player, and the puzzle narration with its highlighted caption word.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -169,6 +169,27 @@ namespace Tests
         }
 
         [Fact]
+        public void TheNonMemberPageKeepsThePagesRulesSoItsContentSoundsPlayTogether()
+        {
+            using (Server.Backend server = Backend.Start())
+            {
+                Routes.Boot(server, Routes.NewData());
+                Assert.True(Host.RunUntil(() => UnityWebviewController.instance != null && UnityWebviewController.instance.m_Webview != null &&
+                    UnityWebviewController.instance.m_Webview.currentUrl.Contains("/html5/nonmember/home"), 15f));
+                UnityAudioPlayerController player = UnityAudioPlayerController.instance;
+                foreach (string id in new[] { "1", "2" })
+                {
+                    UniWebView.HostDeliverMessage("uniwebview://{\"action\":\"addSound\",\"audioPath\":\"" + server.Uri +
+                        "cdn/audio/ClassroomMain/en-US/SpeakEnglish_CN2.wav\",\"soundId\":" + id + ",\"type\":\"content\"}");
+                    Assert.True(Host.RunUntil(() => player.IsSoundReady(id), 5f));
+                    UniWebView.HostDeliverMessage("uniwebview://{\"action\":\"play\",\"playerId\":" + id + "}");
+                    Assert.True(Host.RunUntil(() => player.IsPlaying(id), 0.5f));
+                }
+                Assert.True(player.IsPlaying("1"));
+            }
+        }
+
+        [Fact]
         public void QueueFillsEverySlotAndReleaseByTagKeepsPlayingAndKeptSounds()
         {
             UnityAudioPlayerController player = Controller();
@@ -221,9 +242,9 @@ namespace Tests
         }
 
         [Fact]
-        public void CountingSpeaksMillionsThousandsAndHundredsWithTheirKeys()
+        public void CountingSpeaksMillionsThousandsAndHundredsWithTheirKeysFromTheCdn()
         {
-            Engine.Empty();
+            UnityAudioPlayerController player = Controller();
             using (Server.Backend server = Backend.Start())
             {
                 Services();
@@ -234,6 +255,10 @@ namespace Tests
                 Assert.True(Host.RunUntil(() => spoken(0, false) == "0", 5f));
                 Assert.Equal("2t million1 300t 45t thousand 21t", spoken(2345021, true));
                 Assert.Equal("1 thousand 100 10", spoken(1110, false));
+                bool? played = null;
+                player.PlayPlaylist(counting.GetOrderedNumber(1110, false), ok => played = ok);
+                Assert.True(Host.RunUntil(() => played != null, 5f));
+                Assert.True(played);
             }
         }
 
@@ -277,6 +302,10 @@ namespace Tests
             Assert.Equal(on + "a</color> " + on + "b</color> " + on + "ab</color> b", go.GetComponent<TextMesh>().text);
             Host.RunSeconds(0.5f);
             Assert.Equal(on + "a</color> " + on + "b</color> " + on + "ab</color> " + on + "b</color>", go.GetComponent<TextMesh>().text);
+            caption.Previous();
+            caption.SkipTo(3);
+            Host.Frame();
+            Assert.Equal(on + "a</color> " + on + "b</color> ab " + on + "b</color>", go.GetComponent<TextMesh>().text);
         }
 
         [Fact]

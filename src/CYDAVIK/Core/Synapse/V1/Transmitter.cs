@@ -1,8 +1,9 @@
 /*
  * The Synapse bus. Send hands a command at once to every live, active component that implements
  * ISynapseListener<T> for the command's runtime type, including components added at runtime and the
- * sender itself. Nothing registers with it: listeners are found among the scene's components on each
- * Send. The instance is the first Transmitter awakened (PersistentManager requires one); if none
+ * sender itself; a command sent from a handler waits until the command being handled has reached all
+ * its listeners. Nothing registers with it: listeners are found among the scene's components on each
+ * delivery. The instance is the first Transmitter awakened (PersistentManager requires one); if none
  * exists yet, one is made and kept across scene loads.
  */
 using System;
@@ -17,6 +18,12 @@ namespace CYDAVIK.Core.Synapse.V1
     {
         private static Transmitter m_instance;
         private static readonly Dictionary<Type, KeyValuePair<Type, MethodInfo>> m_handlers = new Dictionary<Type, KeyValuePair<Type, MethodInfo>>();
+
+        /// <summary>
+        /// The commands sent while one is being delivered: they follow, in the order sent, once that
+        /// one has reached all its listeners.
+        /// </summary>
+        private static List<SynapseCommand> m_sentDuringDelivery;
 
         public static Transmitter instance
         {
@@ -53,6 +60,34 @@ namespace CYDAVIK.Core.Synapse.V1
             {
                 return;
             }
+            if (m_sentDuringDelivery != null)
+            {
+                m_sentDuringDelivery.Add(command);
+                return;
+            }
+            Deliver(command);
+        }
+
+        private static void Deliver(SynapseCommand command)
+        {
+            List<SynapseCommand> sent = new List<SynapseCommand>();
+            m_sentDuringDelivery = sent;
+            try
+            {
+                HandOut(command);
+            }
+            finally
+            {
+                m_sentDuringDelivery = null;
+            }
+            foreach (SynapseCommand next in sent)
+            {
+                Deliver(next);
+            }
+        }
+
+        private static void HandOut(SynapseCommand command)
+        {
             KeyValuePair<Type, MethodInfo> handler = HandlerFor(command.GetType());
             List<MonoBehaviour> listeners = new List<MonoBehaviour>();
             foreach (MonoBehaviour behaviour in FindObjectsOfType<MonoBehaviour>())

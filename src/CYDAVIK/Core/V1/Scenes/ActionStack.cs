@@ -14,6 +14,7 @@ namespace CYDAVIK.Core.V1.Scenes
 {
     public class ActionStack : MonoBehaviour,
         ISynapseListener<LoadSceneSC>,
+        ISynapseListener<PopupInstantiatedSC>,
         ISynapseListener<PopupsDestroyedSC>,
         ISynapseListener<NativeBackButtonPressedSC>,
         ISynapseListener<WebviewCanGoBackSC>
@@ -22,9 +23,10 @@ namespace CYDAVIK.Core.V1.Scenes
         private System.Func<bool> m_webviewCanGoBack;
 
         /// <summary>
-        /// The frame the last popup closed in, so the back press that closed it does not also go back.
+        /// Whether a popup window was open at the last popup command: the back press that closes the last
+        /// window reaches this stack before its PopupsDestroyedSC does, so that press does not also go back.
         /// </summary>
-        private int m_popupsClosedFrame = -1;
+        private bool m_popupOpen;
 
         public void ClearActionStack()
         {
@@ -47,9 +49,14 @@ namespace CYDAVIK.Core.V1.Scenes
             }
         }
 
+        public void HandleSC(PopupInstantiatedSC command)
+        {
+            m_popupOpen = WindowsManager.instance != null && WindowsManager.instance.IsThereAnyPopupOpen;
+        }
+
         public void HandleSC(PopupsDestroyedSC command)
         {
-            m_popupsClosedFrame = Time.frameCount;
+            m_popupOpen = WindowsManager.instance != null && WindowsManager.instance.IsThereAnyPopupOpen;
         }
 
         public void HandleSC(WebviewCanGoBackSC command)
@@ -59,7 +66,7 @@ namespace CYDAVIK.Core.V1.Scenes
 
         public void HandleSC(NativeBackButtonPressedSC command)
         {
-            if (WindowsManager.instance != null && WindowsManager.instance.IsThereAnyPopupOpen || m_popupsClosedFrame == Time.frameCount)
+            if (WindowsManager.instance != null && WindowsManager.instance.IsThereAnyPopupOpen || m_popupOpen)
             {
                 return;
             }

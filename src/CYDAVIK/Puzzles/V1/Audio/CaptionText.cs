@@ -202,7 +202,9 @@ namespace CYDAVIK.Puzzles.V1.Audio {
 
                 foreach (string word in temp)
                 {
-                    m_charIndexer += word.Length + 1;
+                    // a word still highlighted is counted with its colour tags
+                    string highlighted = m_colorHex + word + "</color>";
+                    m_charIndexer += (string.CompareOrdinal(m_text, m_charIndexer, highlighted, 0, highlighted.Length) == 0 ? highlighted.Length : word.Length) + 1;
                 }
 
                 HighlightWord(m_indexer);
