@@ -228,7 +228,7 @@ namespace Tests
         [Fact]
         public void PopupsOpenFromTheirPrefabRefuseRepeatsAndCloseOnBack()
         {
-            Routes.Boot(null, Routes.NewData());
+            Routes routes = Routes.Boot(null, Routes.NewData());
             Transmitter.instance.Send(new ShowMessageSC { title = "Hello", message = "First", lables = new List<string> { "OK" } });
             Transmitter.instance.Send(new ShowMessageSC { title = "Hello", message = "First" });
             Transmitter.instance.Send(new OpenPopupSC("POPUP_ACCOUNT_UNAVAILABLE"));
@@ -248,6 +248,13 @@ namespace Tests
             HostInput.Tap("Blocker");
             Host.RunFrames(3);
             Assert.Empty(Object.FindObjectsOfType<Window>());
+            // the back press that closes the last popup does not also go back
+            Transmitter.instance.Send(new ShowMessageSC { title = "Hello", message = "Last" });
+            Host.RunFrames(2);
+            Transmitter.instance.Send(new NativeBackButtonPressedSC());
+            Host.RunFrames(2);
+            Assert.Empty(Object.FindObjectsOfType<Window>());
+            Assert.Empty(routes.Heard.OfType<ActionStackIsEmptySC>());
         }
 
         /// <summary>Sends the navigation once the router is free and runs frames until it has finished loading it.</summary>
