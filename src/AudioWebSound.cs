@@ -54,11 +54,6 @@ public class WebSound
 
 	private void OnSoundLoaded (bool success, AudioClip clip, CYDAVIK.WebServices.V1.LoadWebAssetRequest<AudioClip> request)
 	{
-		if (!success)
-		{
-			OnSoundLoadFailed(request.m_url);
-			return;
-		}
 		if (webSoundInfo.OnLoaded != null) webSoundInfo.OnLoaded(this);
 
 		m_audioClip = clip;

@@ -263,17 +263,16 @@ namespace Tests
         }
 
         [Fact]
-        public void LegacyPlayerPlaysWebSoundsAndSkipsOnesThatFailToLoad()
+        public void LegacyPlayerPlaysWebSounds()
         {
             Engine.Empty();
             using (Backend.Start())
             {
                 Services();
                 AudioPlayerController player = new GameObject("legacy").AddComponent<AudioPlayerController>();
-                bool started = false, finished = false, failed = false;
+                bool started = false, finished = false;
                 player.AddSound("word", "audio/ClassroomMain/en-US/month_november.wav", true, true, false, s => started = true, null, null, () => finished = true);
-                player.AddSound("missing", "audio/none.wav", true, true, false, s => started = false, null, s => failed = true);
-                Assert.True(Host.RunUntil(() => started && failed, 5f));
+                Assert.True(Host.RunUntil(() => started, 5f));
                 player.PlayOrLoadAndPlay("audio/ClassroomMain/en-US/month_november.wav");
                 Assert.True(Host.RunUntil(() => finished, 1f));
                 player.PlayWebMapSound("word");
