@@ -78,6 +78,7 @@ namespace Tests
         {
             Engine.Empty();
             Assert.Equal("red red white", At(Stroke(new PencilTool(0, 1), new Vector2(2, 5), new Vector2(12, 5)), 2, 5, 12, 5, 2, 6));
+            Assert.Equal("red red white", At(Stroke(new PencilTool(0, 3), new Vector2(2, 5), new Vector2(12, 5)), 7, 4, 7, 6, 7, 7));
             Assert.Equal("red white", At(Stroke(new CircleBrushTool(1, 2, 1, false), new Vector2(5, 10), new Vector2(15, 10)), 10, 10, 10, 15));
             var grain = new Texture2D(2, 2);
             Drawing.FillTextureOneColor(grain, new Color(0, 0, 0, 0.5f));
@@ -156,6 +157,15 @@ namespace Tests
             HostInput.Drag("Canvas/View/ViewBuilder/Drawing", 402, 364, 502, 364);
             Host.RunSeconds(1);
             Assert.Equal("128,128,128,255", At(Layer(3).texture, 100, 100));
+
+            HostInput.Tap("1"); // the tool set of the 3-pixel pencil, whose selection comes while the next stroke is under way
+            Host.RunFrames(3);
+            foreach (int y in new[] { 384, 404 })
+            {
+                HostInput.Drag("Canvas/View/ViewBuilder/Drawing", 402, y, 502, y);
+                Host.RunSeconds(1);
+            }
+            Assert.Equal("128,128,128,255 clear 128,128,128,255", At(Layer(3).texture, 50, 120, 50, 121, 50, 141));
         }
 
         [Fact]
@@ -222,6 +232,7 @@ namespace Tests
             Engine.Start("DotToDotDrawingExampleScene");
             Host.RunSeconds(2);
             Run(new SetLevelDifficultyIC(2));
+            Assert.Equal(4, ChangeLevelDifficultyPanel.instance.maxLevelDifficulty);
             int lines = LayerViewSet.instance.activeLayerId;
             Assert.NotEqual(2, lines);
             HostInput.Drag(Dots + 2, 572, 294, 612, 404);

@@ -29,6 +29,8 @@ namespace CYDAVIK.Core.V1.Doodle
         protected LayerView currentMaskLayer;
         protected RenderTexture m_renderTexture;
         bool m_isDrawing;
+        // the tool the stroke under way began with: a tool selected meanwhile draws from the next stroke
+        protected Tool m_strokeTool;
 
         public static DrawingController instance { get; private set; }
 
@@ -179,6 +181,7 @@ namespace CYDAVIK.Core.V1.Doodle
         public void StartDrawInTextureCoord(Vector2 positionIntexture)
         {
             m_pointerDown = true;
+            m_strokeTool = activeTool;
             var activeLayerView = LayerViewSet.instance.GetActiveLayerView();
 
             if (activeTool.DoesNeedActiveLayerForDraw())
@@ -233,7 +236,7 @@ namespace CYDAVIK.Core.V1.Doodle
 
         public virtual void DragDrawInTextureCoord(Vector2 positionIntexture)
         {
-            activeTool.OnDraw(positionIntexture);
+            m_strokeTool.OnDraw(positionIntexture);
         }
 
         protected virtual void EndDraw(PointerEventData data)
@@ -252,12 +255,12 @@ namespace CYDAVIK.Core.V1.Doodle
 
             m_pointerDown = false;
 
-            var textureChangeInfo = activeTool.OnDrawingEnd(positionIntexture);
+            var textureChangeInfo = m_strokeTool.OnDrawingEnd(positionIntexture);
 
             if (textureChangeInfo != null)
             {
                 var rect = new Rect(0, 0, textureChangeInfo.width, textureChangeInfo.height);
-                Facade.instance.Run(new UpdateLayerTextureIC(textureChangeInfo, activeTool.origLayerId, rect, rect));
+                Facade.instance.Run(new UpdateLayerTextureIC(textureChangeInfo, m_strokeTool.origLayerId, rect, rect));
             }
             else
             {

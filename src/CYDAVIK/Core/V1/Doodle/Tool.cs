@@ -4,7 +4,7 @@
  * active and masking layer views, the colours), then OnDrawingBegin, OnDraw for each drag position and
  * OnDrawingEnd, which returns the layer's new texture or null when the layer stays as it is. By default
  * a tool paints into the overlay, and the stroke ends with the overlay merged over the active layer.
- * size is the tool's radius in pixels.
+ * size is the tool's radius in pixels (the width of the pencil's line).
  */
 using UnityEngine;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
@@ -97,7 +97,7 @@ namespace CYDAVIK.Core.V1.Doodle
             return Layer.MergeDrawingTextureToLayer(m_drawingTexture, drawingRect, default(Rect), layerTexture, m_origLayer.rect, m_origLayer.textureRect);
         }
 
-        // a one-pixel line in the primary colour from the last pixel, or the pixel alone when a stroke begins
+        // a line size pixels wide in the primary colour from the last pixel, or the pixel alone when a stroke begins
         protected void DrawLineTo(Vector2 pixel, Texture2D texture)
         {
             if (m_line)
@@ -159,11 +159,18 @@ namespace CYDAVIK.Core.V1.Doodle
             }
         }
 
+        // the size x size square around the pixel
         void Plot(int x, int y, Texture2D texture)
         {
-            if (IsValidPixelCoordinates(new Vector2(x, y), texture))
+            for (int py = y - size / 2; py < y - size / 2 + size; py++)
             {
-                texture.SetPixel(x, y, m_primaryColor);
+                for (int px = x - size / 2; px < x - size / 2 + size; px++)
+                {
+                    if (IsValidPixelCoordinates(new Vector2(px, py), texture))
+                    {
+                        texture.SetPixel(px, py, m_primaryColor);
+                    }
+                }
             }
         }
     }

@@ -33,11 +33,11 @@ namespace CYDAVIK.Core.V1.Doodle.PaintByExample
             
             Debug.Log("3 DrawingController OnPointerUp");
 
-            Texture2D result = activeTool.OnDrawingEnd(ConvertScreenToTextureCoord(data.position));
+            Texture2D result = m_strokeTool.OnDrawingEnd(ConvertScreenToTextureCoord(data.position));
             if (result != null)
             {
                 Rect result_rect = new Rect(0, 0, result.width, result.height);
-                Facade.instance.Run(new PaintByEndDrawingIC(result, activeTool.origLayerId, result_rect, result_rect));
+                Facade.instance.Run(new PaintByEndDrawingIC(result, m_strokeTool.origLayerId, result_rect, result_rect));
             }
         }
     }

@@ -24,6 +24,7 @@ namespace CYDAVIK.Core.V1.Doodle.PaintByExample
 
             document.width = backgroundTexture.width;
             document.height = backgroundTexture.height;
+            document.levelDifficultiesCount = 4;
 
             List<OutputCommand> outputCommands = new List<OutputCommand>();
             outputCommands.AddRange(new AddLayerIC(backgroundTexture).Invoke(model));

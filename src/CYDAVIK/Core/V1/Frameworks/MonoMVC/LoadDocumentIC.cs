@@ -65,7 +65,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
             List<OutputCommand> defaultCommands = new List<OutputCommand>();
             if (loadedDoc == null || errorMessage != null)
             {
-                defaultCommands.Add(new ShowMessageOC("Notify", errorMessage));
+                defaultCommands.Add(new ShowMessageOC("Notify", errorMessage ?? "Load file Fail! \n document = \n " + subFoldertName + "/" + documentName));
             }
             else
             {
