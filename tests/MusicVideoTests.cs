@@ -248,6 +248,12 @@ namespace Tests
                 Tap("BackButton", 2f);
                 Assert.Equal("Browse", Scene());
                 Assert.Equal("BackgroundAZ", GameObject.Find("BackgroundImage").GetComponent<Image>().sprite.name);
+
+                Tap("Category3 Button", 2f);
+                PlayToTheEnd(Tiles);
+                Assert.True(GameObject.Find("TicketMachine/Panel/Favorite").GetComponent<FavoriteButton>().selected);
+                Tap("TicketMachine/Panel/Favorite");
+                Assert.Empty(SaveData.activeUser.favorites);
             }
         }
 

@@ -216,9 +216,11 @@ namespace Tests
             };
             Transmitter.instance.Send(new KillSwitchSC(data));
             Transmitter.instance.Send(new KillSwitchSC(data));
+            Assert.Equal(new[] { "Stop", "Stop" }, recorder.Heard.OfType<ShowMessageSC>().Select(m => m.title));
+            Transmitter.instance.Send(new HideAllMessageWindowsSC());
             List<ShowMessageSC> shown = recorder.Heard.OfType<ShowMessageSC>().ToList();
-            Assert.Equal(new[] { "Stop", "Tip", "Stop" }, shown.Select(m => m.title));
-            Assert.Equal(new[] { true, false, true }, shown.Select(m => m.blockClose));
+            Assert.Equal(new[] { "Stop", "Stop", "Tip" }, shown.Select(m => m.title));
+            Assert.Equal(new[] { true, true, false }, shown.Select(m => m.blockClose));
 
             Transmitter.instance.Send(new OpenPopupSC("POPUP_OFFLINE_WARNING"));
             Assert.Equal(("You are offline", "OK"), (recorder.Last<ShowMessageSC>().title, recorder.Last<ShowMessageSC>().lables.Single()));

@@ -79,6 +79,25 @@ namespace Tests
         }
 
         [Fact]
+        public void AnInformativeUpdatePromptStaysOnThePageTheAppGoesOnToUntilItsButtonOpensTheStore()
+        {
+            string dir = Path.Combine(Routes.NewData(), "server");
+            using (Server.Backend server = Backend.Start(dir))
+            {
+                string file = Path.Combine(dir, "resource_enumerate.json");
+                File.WriteAllText(file, File.ReadAllText(file).Replace("\"inform\": []",
+                    "\"inform\": [{\"identifier\":\"update\",\"title\":\"Update available\",\"app_vers_min\":\"1.0\",\"action\":\"https://store.example/app\"}]"));
+                Routes routes = Routes.Boot(server, Routes.NewData());
+                Assert.True(Host.RunUntil(() => routes.LastPage == NonMemberPage, 15f));
+                Host.RunSeconds(1f);
+                Assert.True(HostInput.Tap("PersistentManager/MessageWindow(Clone)/Content/UIPanel/OkButton"));
+                Host.RunFrames(2);
+                Assert.Contains("OpenURL https://store.example/app", Host.Lines);
+                Assert.Null(GameObject.Find("MessageWindow(Clone)"));
+            }
+        }
+
+        [Fact]
         public void AStoredSessionIsRestoredAndOnlyAPaidAccountGetsPastTheSubscriptionCheck()
         {
             using (Server.Backend server = Backend.Start())

@@ -174,6 +174,7 @@ namespace Tests
                 MediaPlayerCtrl video = VideoController.Instance.videoCtrl;
                 Assert.True(Host.RunUntil(() => video.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING && !SpinnerShown && View.IsHidden(), 2f));
                 Assert.Equal(root + "/cdn/v.mp4", video.m_strFileName);
+                Assert.True(Host.RunUntil(() => !View.IsHidden() && !VideoController.Instance.videoCanvas.gameObject.activeSelf, 12f));
                 Page("{\"action\":\"noSuchAction\"}");
                 Assert.Contains("Error: No Action for noSuchAction", Host.Lines);
 

@@ -2,10 +2,13 @@
  * Shows the kill-switch prompts of the resource enumerate reply that are meant for this app: the
  * device (AppData's platform) and the app version range must match. An informative prompt can be
  * closed, and shows at most display_max times (when set) and not again within repeat_freq hours;
- * a restrictive one cannot be closed, so the app goes no further. A button opens the prompt's
- * action address when it has one, such as the store page of a newer version.
+ * it waits for the app's next scene change, which closes the messages open before it, and shows
+ * on the page the app goes on to. A restrictive one cannot be closed, so the app goes no further.
+ * A button opens the prompt's action address when it has one, such as the store page of a newer
+ * version.
  */
 using System;
+using System.Collections.Generic;
 using CYDAVIK.Core.Synapse.V1;
 using CYDAVIK.Core.V1.AppData;
 using CYDAVIK.Core.V1.Scenes;
@@ -13,9 +16,11 @@ using UnityEngine;
 
 namespace CYDAVIK.ResourceEnumerate
 {
-    public class KillSwitchController : MonoBehaviour, ISynapseListener<KillSwitchSC>
+    public class KillSwitchController : MonoBehaviour, ISynapseListener<KillSwitchSC>, ISynapseListener<HideAllMessageWindowsSC>
     {
         private const string SHOWN_PLAYER_PREFS = "kill_switch_shown_";
+
+        private List<ShowMessageSC> m_informativePrompts = new List<ShowMessageSC>();
 
         public void HandleSC(KillSwitchSC command)
         {
@@ -40,19 +45,43 @@ namespace CYDAVIK.ResourceEnumerate
                     continue;
                 }
                 string action = prompt.m_action;
-                Transmitter.instance.Send(new ShowMessageSC
+                ShowMessageSC message = new ShowMessageSC
                 {
                     title = prompt.m_title,
                     message = prompt.m_message,
                     blockClose = restrictive,
-                    callbackAction = button => { if (!string.IsNullOrEmpty(action)) Application.OpenURL(action); }
-                });
+                    callbackAction = button =>
+                    {
+                        if (!string.IsNullOrEmpty(action))
+                        {
+                            Application.OpenURL(action);
+                        }
+                    }
+                };
                 if (restrictive)
                 {
+                    Transmitter.instance.Send(message);
                     // nothing navigates any more, so no scene change closes the prompt
                     SceneLoader.instance.enabled = false;
                 }
+                else
+                {
+                    m_informativePrompts.Add(message);
+                }
             }
+        }
+
+        /// <summary>
+        /// The scene change has closed the lingering messages: the informative prompts show now,
+        /// once its loading has ended.
+        /// </summary>
+        public void HandleSC(HideAllMessageWindowsSC command)
+        {
+            foreach (ShowMessageSC message in m_informativePrompts)
+            {
+                Transmitter.instance.Send(message);
+            }
+            m_informativePrompts.Clear();
         }
 
         private static bool AppliesToThisApp(KillSwitchPromptData prompt)

@@ -103,7 +103,7 @@ namespace BribeRex.Scene.V1
 
             m_ticketMachine.ticketsEarned = m_ticketsEarned;
             m_ticketMachine.finalTicketCount = m_ticketsPrevious + m_ticketsEarned;
-            m_ticketMachine.favoriteToggled = SaveData.activeUser.IsFavorite(m_videoCategory, m_videoIndex);
+            m_ticketMachine.favoriteToggled = SaveData.activeUser.IsFavorite(CustomVideoPlayerController.currentRawVideoCategory, CustomVideoPlayerController.currentRawVideoIndex);
             m_countdownTimer.gameObject.SetActive(false);
             m_countdownTimer.initialDelay = m_countdownBufferBefore;
             m_countdownTimer.duration = m_countdownDuration;
@@ -170,18 +170,19 @@ namespace BribeRex.Scene.V1
 
         public void OnFavoriteToggled(bool favorite)
         {
-            string cid = VideoContent.GetVideoCID(m_videoCategory, m_videoIndex);
+            VideoContent.Video video = VideoContent.GetCategoryVideo(CustomVideoPlayerController.currentRawVideoCategory, CustomVideoPlayerController.currentRawVideoIndex);
+            string cid = video.cid;
             if (favorite)
             {
                 m_favoriteParticleAnimation.StartParticles(0.5f);
-                SaveData.activeUser.AddFavorite(m_videoCategory, m_videoIndex);
+                SaveData.activeUser.AddFavorite(video.category, video.index);
                 ActivityEventManager.instance.RecordAddFavorite(cid);
                 TransitionManager.PlayVoiceOver(m_favoriteSFX);
                 AnalyticsUtilities.AnalyticsLinkEvent("music video:ticket machine:favorite:" + cid);
             }
             else
             {
-                SaveData.activeUser.RemoveFavorite(m_videoCategory, m_videoIndex);
+                SaveData.activeUser.RemoveFavorite(video.category, video.index);
                 ActivityEventManager.instance.RecordRemoveFavorite(cid);
                 TransitionManager.PlayVoiceOver(m_unFavoriteSFX);
                 AnalyticsUtilities.AnalyticsLinkEvent("music video:ticket machine:unfavorite:" + cid);

@@ -350,7 +350,7 @@ namespace CYDAVIK.DalneTia.Webview.Components
 
 
         #region Video Activity
-        private void videoActivityBack()
+        public void videoActivityBack()
         {
             videoActivityDone();
             StartCoroutine(HideVideoPlayer());

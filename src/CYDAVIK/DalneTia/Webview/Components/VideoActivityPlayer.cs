@@ -1,14 +1,14 @@
 /*
  * Plays the video activity a page started (showVideoActivity): the video UnityWebviewAppCallsMedia
  * keeps, through the app's video player, which tells it when the video is ready (its spinner then
- * hides) and when it ends.
+ * hides) and when it ends; at the end (VideoAppCallEndSC) the video player hides and the page shows again.
  */
 using CYDAVIK.Core.Synapse.V1;
 using UnityEngine;
 
 namespace CYDAVIK.DalneTia.Webview.Components
 {
-    public class VideoActivityPlayer : MonoBehaviour, ISynapseListener<VideoAppCallStartSC>
+    public class VideoActivityPlayer : MonoBehaviour, ISynapseListener<VideoAppCallStartSC>, ISynapseListener<VideoAppCallEndSC>
     {
         public void HandleSC(VideoAppCallStartSC command)
         {
@@ -18,6 +18,11 @@ namespace CYDAVIK.DalneTia.Webview.Components
                 media.videoActivityOnReady();
                 media.videoFirstFrameReady();
             }, media.videoActivityOnEnd);
+        }
+
+        public void HandleSC(VideoAppCallEndSC command)
+        {
+            ConstellationAppCallParser.Instance.mediaAppCalls.videoActivityBack();
         }
     }
 }
