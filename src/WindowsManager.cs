@@ -1,10 +1,10 @@
 /*
  * Singleton that creates popups and tracks which ones are open. A ShowMessageSC is rejected if a
- * window with the same title@message id is open or about to open. Otherwise a coroutine waits for
- * scene loading to end, instantiates the prefab for the style, attaches or reuses a Window,
- * initializes it and records it. Windows report their closing through OnWindowsClosed, which sends
- * PopupsDestroyedSC when the list empties. On Android the back key either calls a replaceable
- * delegate or broadcasts NativeBackButtonPressedSC, which closes the most recently opened window.
+ * window with the same title@message id is open. Otherwise a coroutine waits for scene loading to
+ * end, instantiates the prefab for the style, attaches or reuses a Window, initializes it and
+ * records it. Windows report their closing through OnWindowsClosed, which sends PopupsDestroyedSC
+ * when the list empties. On Android the back key either calls a replaceable delegate or broadcasts
+ * NativeBackButtonPressedSC, which closes the most recently opened window.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -63,11 +63,6 @@ public class WindowsManager : MonoBehaviour,
     /// </summary>
     private bool m_popupIsLoading = false;
     public bool popupIsLoading { get { return m_popupIsLoading; } }
-
-    /// <summary>
-    /// Ids of windows asked for but not opened yet, so a repeat in the meantime is refused too.
-    /// </summary>
-    private HashSet<string> m_pendingWindows = new HashSet<string>();
 
     // Use this for initialization
     void Awake()
@@ -144,8 +139,7 @@ public class WindowsManager : MonoBehaviour,
     {
         // The id is built the same way as the window's uniqueId, so requests with equal title and
         // message are refused while one is open.
-        string id = Window.GenerateUniqueId(com.title, com.message);
-        if (IsUniqueWindowAlreadyOpen(id) || !m_pendingWindows.Add(id))
+        if (IsUniqueWindowAlreadyOpen(Window.GenerateUniqueId(com.title, com.message)))
         {
             Debug.LogError("You can not show duplicated windows");
             return;
@@ -193,7 +187,6 @@ public class WindowsManager : MonoBehaviour,
         wnd.uniqueId = Window.GenerateUniqueId(com.title, com.message);
 
         // Recorded only after initialization, and RegisterOpenWindow sends PopupInstantiatedSC.
-        m_pendingWindows.Remove(wnd.uniqueId);
         RegisterOpenWindow(wnd);
 
         OnShowMessageReceived(com, wndObj);

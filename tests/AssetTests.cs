@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using CYDAVIK;
 using CYDAVIK.Assets.V2;
@@ -136,9 +137,10 @@ namespace Tests
             Host.RunFrames(2);
             Host.RunSeconds(5.5f);
             Assert.Equal(0, go.GetComponent<Releases>().heard);
-            byte[] ballast = new byte[Profiler.GetMonoHeapSize() - GC.GetTotalMemory(false)];
+            // the heap size as if the heap in use had come within half the device's 16 MB threshold of it
+            typeof(MemoryManager).GetField("m_maxHeap", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(go.GetComponent<MemoryManager>(), (uint)GC.GetTotalMemory(false) + 8u * 1024 * 1024);
             Host.RunSeconds(5.5f);
-            GC.KeepAlive(ballast);
             Assert.True(go.GetComponent<Releases>().heard > 0);
         }
 

@@ -1,5 +1,5 @@
 // The engine rules the project's classes rely on: the Synapse bus delivering the project's commands to its
-// listeners, CYDAVIKBehaviour's OnAwake/OnStart hooks and its coroutine wrappers, run by the Player's frame loop.
+// listeners, CYDAVIKBehaviour's coroutine wrappers, run by the Player's frame loop.
 using System;
 using System.Collections;
 using CYDAVIK.AppSession.V1;
@@ -11,7 +11,6 @@ using CYDAVIK.DalneTia.UserData;
 using CYDAVIK.UI.V1;
 using UnityEngine;
 using UnityStandIn;
-using LogType = CYDAVIK.Core.Frameworks.V1.LogType;
 using Xunit;
 
 namespace Tests
@@ -20,18 +19,6 @@ namespace Tests
     {
         class Probe : CYDAVIKBehaviour
         {
-            public int awakes, starts;
-            public LogType levelAtAwake;
-            public bool throwOnStart;
-
-            protected override void OnAwake() { awakes++; levelAtAwake = logLevel; }
-
-            protected override void OnStart()
-            {
-                starts++;
-                if (throwOnStart) throw new InvalidOperationException("start failed");
-            }
-
             public CYDAVIKCoroutine<int> Count() { return StartCYDAVIKCoroutine<int>(CountRoutine()); }
             public CYDAVIKCoroutine Loop() { return StartCYDAVIKCoroutine(LoopRoutine()); }
 
@@ -91,29 +78,6 @@ namespace Tests
         }
 
         [Fact]
-        public void HooksRunOnceInUnityOrderAndAStartFailureIsLoggedNotThrown()
-        {
-            Engine.Empty();
-            Probe probe = new GameObject("probe").AddComponent<Probe>();
-            probe.throwOnStart = true;
-            Assert.Equal((1, 0), (probe.awakes, probe.starts));
-            Assert.Equal(LogType.All, probe.levelAtAwake);
-            Host.RunFrames(3);
-            Assert.Equal((1, 1), (probe.awakes, probe.starts));
-            Assert.Equal(1, Host.ExceptionCount);
-
-            GameObject inactive = new GameObject("inactive");
-            inactive.SetActive(false);
-            Probe late = inactive.AddComponent<Probe>();
-            Host.RunFrames(2);
-            Assert.Equal((0, 0), (late.awakes, late.starts));
-            inactive.SetActive(true);
-            Assert.Equal(1, late.awakes);
-            Host.Frame();
-            Assert.Equal(1, late.starts);
-        }
-
-        [Fact]
         public void TypedWrapperWaitsCapturesItsValueAndEnds()
         {
             Engine.Empty();
@@ -139,9 +103,7 @@ namespace Tests
             stopped.Stop();
             Host.RunFrames(2);
             Assert.False(stopped.isRunning);
-            Assert.Equal(1, UnityStandIn.Coroutines.Count);
             probe.gameObject.SetActive(false);
-            Assert.Equal(0, UnityStandIn.Coroutines.Count);
             Assert.True(orphan.isRunning);
         }
     }

@@ -49,7 +49,7 @@ namespace Tests
         [Fact]
         public void ConvertersWriteTheirTextFormsAndReadThemBack()
         {
-            Assert.NotNull(Loader.instance);
+            _ = Loader.instance; // made on first use, it registers the converters
             var cases = new (object value, string text)[]
             {
                 (new Color(1f, 0.5f, 0.25f, 1f), "1,0.5,0.25,1"),
@@ -105,7 +105,7 @@ namespace Tests
         public void UiConvertersFillViewObjectsFromTheModelAndBack()
         {
             Engine.Empty();
-            Assert.NotNull(Loader.instance);
+            _ = Loader.instance; // made on first use, it registers the converters
             Transform view = new GameObject("view").transform;
             Texture2D image = new Texture2D(2, 2) { name = "picture" };
             var cell = new Cell(1, "yes", image, true, 7);

@@ -215,12 +215,13 @@ namespace Tests
                 restrictive = new[] { new KillSwitchPromptData { m_identifier = "stop", m_title = "Stop", m_appVersionMin = "1.0.0", m_appVersionMax = "1.2" } }
             };
             Transmitter.instance.Send(new KillSwitchSC(data));
-            Transmitter.instance.Send(new KillSwitchSC(data));
-            Assert.Equal(new[] { "Stop", "Stop" }, recorder.Heard.OfType<ShowMessageSC>().Select(m => m.title));
+            Assert.Equal(new[] { "Stop" }, recorder.Heard.OfType<ShowMessageSC>().Select(m => m.title));
             Transmitter.instance.Send(new HideAllMessageWindowsSC());
+            Host.RunFrames(2);
+            Transmitter.instance.Send(new KillSwitchSC(data));
             List<ShowMessageSC> shown = recorder.Heard.OfType<ShowMessageSC>().ToList();
-            Assert.Equal(new[] { "Stop", "Stop", "Tip" }, shown.Select(m => m.title));
-            Assert.Equal(new[] { true, true, false }, shown.Select(m => m.blockClose));
+            Assert.Equal(new[] { "Stop", "Tip", "Stop" }, shown.Select(m => m.title));
+            Assert.Equal(new[] { true, false, true }, shown.Select(m => m.blockClose));
 
             Transmitter.instance.Send(new OpenPopupSC("POPUP_OFFLINE_WARNING"));
             Assert.Equal(("You are offline", "OK"), (recorder.Last<ShowMessageSC>().title, recorder.Last<ShowMessageSC>().lables.Single()));
@@ -233,6 +234,8 @@ namespace Tests
             Assert.NotEqual("LoginPage", SceneManager.GetActiveScene().name);
             Transform stop = Object.FindObjectsOfType<Window>().Single(w => w.transform.Find("Content/UIPanel/title").GetComponent<Text>().text == "Stop").transform;
             Assert.Equal("OK", stop.Find("Content/UIPanel/OkButton/label_0").GetComponent<Text>().text);
+            Transmitter.instance.Send(new HideAllMessageWindowsSC());
+            Assert.Single(recorder.Heard.OfType<ShowMessageSC>(), m => m.title == "Tip");
         }
     
         [Fact]

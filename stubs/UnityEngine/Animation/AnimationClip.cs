@@ -17,7 +17,6 @@ namespace UnityEngine
         public float floatParameter { get; set; }
         public int intParameter { get; set; }
         public Object objectReferenceParameter { get; set; }
-        public SendMessageOptions messageOptions { get; set; }
 
         /// <summary>Calls the event's function on each behaviour of the object that has it, with the parameter
         /// its signature asks for (float, int, string, object reference or the event), as Unity does.</summary>
@@ -30,7 +29,7 @@ namespace UnityEngine
                 any = true;
                 UnityStandIn.Messages.Invoke(mb, functionName, Argument(mb.GetType()), true);
             }
-            if (!any && messageOptions == SendMessageOptions.RequireReceiver)
+            if (!any)
                 Debug.LogError("AnimationEvent '" + functionName + "' on animation '" + go.name + "' has no receiver! Are you missing a component?");
         }
 

@@ -130,8 +130,6 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable, IPointerClickHandler, ISubmitHandler
     {
-        public enum ContentType { Standard, Password }
-        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
@@ -143,11 +141,7 @@ namespace UnityEngine.UI
         bool m_Focused;
 
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public ContentType contentType { get; set; }
-        public LineType lineType { get; set; }
         public int characterLimit { get; set; }
-        public bool multiLine { get { return lineType != LineType.SingleLine; } }
-        public char asteriskChar { get; set; } = '*';
 
         public string text { get { return m_Text; } set { SetText(value, true); } }
 
@@ -155,7 +149,7 @@ namespace UnityEngine.UI
         {
             value = value ?? "";
             if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
-            if (!multiLine) value = value.Replace("\n", "").Replace("\r", "");
+            value = value.Replace("\n", "").Replace("\r", "");
             if (m_Text == value) return;
             m_Text = value;
             UpdateLabel();
@@ -165,8 +159,7 @@ namespace UnityEngine.UI
         void UpdateLabel()
         {
             if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
-            if (m_TextComponent != null)
-                m_TextComponent.text = contentType == ContentType.Password ? new string(asteriskChar, m_Text.Length) : m_Text;
+            if (m_TextComponent != null) m_TextComponent.text = m_Text;
         }
 
         protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }
@@ -188,7 +181,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler, ICanvasElement, ILayoutGroup
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         [SerializeField] RectTransform m_Content;
@@ -200,10 +192,7 @@ namespace UnityEngine.UI
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public MovementType movementType { get; set; } = MovementType.Elastic;
         public bool inertia { get; set; } = true;
-        public float decelerationRate { get; set; } = 0.135f;
-        public float scrollSensitivity { get; set; } = 1f;
         public Vector2 velocity { get; set; }
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         RectTransform ViewRect { get { return m_Viewport != null ? m_Viewport : (RectTransform)transform; } }
@@ -220,13 +209,7 @@ namespace UnityEngine.UI
 
         Bounds ViewBounds() { Rect r = ViewRect.rect; return new Bounds(r.center, r.size); }
 
-        public Vector2 normalizedPosition
-        {
-            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set { SetNormalized(0, value.x); SetNormalized(1, value.y); }
-        }
-        public float horizontalNormalizedPosition { get { return GetNormalized(0); } set { SetNormalized(0, value); } }
-        public float verticalNormalizedPosition { get { return GetNormalized(1); } set { SetNormalized(1, value); } }
+        public Vector2 normalizedPosition { get { return new Vector2(GetNormalized(0), GetNormalized(1)); } }
 
         float GetNormalized(int axis)
         {
@@ -236,20 +219,7 @@ namespace UnityEngine.UI
             return (v.min[axis] - c.min[axis]) / (c.size[axis] - v.size[axis]);
         }
 
-        void SetNormalized(int axis, float value)
-        {
-            if (m_Content == null) return;
-            Bounds c = ContentBounds(), v = ViewBounds();
-            float hidden = c.size[axis] - v.size[axis];
-            float offset = (v.min[axis] - value * hidden) - c.min[axis];
-            Vector2 p = m_Content.anchoredPosition;
-            p[axis] += offset / Mathf.Max(1e-6f, ViewScale(axis));
-            Move(p);
-        }
-
-        float ViewScale(int axis) { Vector3 a = ViewRect.lossyScale, b = m_Content.lossyScale; return b[axis] / a[axis]; }
-
-        /// <summary>How far the content must move to lie within the view (Clamped/Elastic), in view units.</summary>
+        /// <summary>How far the content must move to lie within the view (elastic), in view units.</summary>
         Vector2 Offset(Vector2 delta)
         {
             Bounds c = ContentBounds(), v = ViewBounds();
@@ -289,9 +259,7 @@ namespace UnityEngine.UI
             Vector2 local;
             if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(ViewRect, eventData.position, eventData.pressEventCamera, out local)) return;
             Vector2 before = m_Content.anchoredPosition;
-            Vector2 target = m_ContentStart + (local - m_PointerStart);
-            if (movementType == MovementType.Clamped) target += Offset(target - before);
-            Move(target);
+            Move(m_ContentStart + (local - m_PointerStart));
             if (Time.deltaTime > 0f) velocity = (m_Content.anchoredPosition - before) / Time.deltaTime;
         }
 
@@ -303,20 +271,19 @@ namespace UnityEngine.UI
             Vector2 d = data.scrollDelta; d.y *= -1f;
             if (vertical && !horizontal && Mathf.Abs(d.x) > Mathf.Abs(d.y)) d.y = d.x;
             if (horizontal && !vertical && Mathf.Abs(d.y) > Mathf.Abs(d.x)) d.x = d.y;
-            Vector2 target = m_Content.anchoredPosition + d * scrollSensitivity;
-            if (movementType == MovementType.Clamped) target += Offset(target - m_Content.anchoredPosition);
-            Move(target);
+            Move(m_Content.anchoredPosition + d);
         }
 
-        // After a drag the content glides on (inertia) and an elastic one springs back inside the view.
+        // After a drag the content glides on (inertia, at Unity's default deceleration rate) and springs back inside the view.
         protected virtual void LateUpdate()
         {
             if (m_Content == null || m_Dragging) return;
             float dt = Time.unscaledDeltaTime;
             Vector2 p = m_Content.anchoredPosition;
-            if (inertia && velocity.sqrMagnitude > 1f) { velocity *= Mathf.Pow(decelerationRate, dt); p += velocity * dt; }
+            if (inertia && velocity.sqrMagnitude > 1f) { velocity *= Mathf.Pow(0.135f, dt); p += velocity * dt; }
             else velocity = Vector2.zero;
-            if (movementType != MovementType.Unrestricted) { Vector2 o = Offset(p - m_Content.anchoredPosition); if (o != Vector2.zero) { p += o; velocity = Vector2.zero; } }
+            Vector2 o = Offset(p - m_Content.anchoredPosition);
+            if (o != Vector2.zero) { p += o; velocity = Vector2.zero; }
             Move(p);
         }
 

@@ -9,41 +9,19 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
-        public enum Unit { Centimeters, Millimeters, Inches, Points, Picas }
-
-        public ScaleMode uiScaleMode { get; set; } = ScaleMode.ConstantPixelSize;
         public float scaleFactor { get; set; } = 1f;
         public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
-        public ScreenMatchMode screenMatchMode { get; set; }
         public float matchWidthOrHeight { get; set; }
-        public Unit physicalUnit { get; set; } = Unit.Points;
-        public float fallbackScreenDPI { get; set; } = 96f;
 
         protected override void OnEnable() { base.OnEnable(); Apply(); }
         protected override void OnDisable() { Canvas c = GetComponent<Canvas>(); if (c != null) c.scaleFactor = 1f; base.OnDisable(); }
 
-        /// <summary>Sets the canvas's scale factor as Unity's scaler does for a root canvas.</summary>
+        /// <summary>Sets the canvas's scale factor as Unity's scaler does for a root canvas at a constant pixel size.</summary>
         internal void Apply()
         {
             Canvas canvas = GetComponent<Canvas>();
             if (canvas == null || !canvas.isRootCanvas || canvas.renderMode == RenderMode.WorldSpace) return;
-            float w = Screen.width, h = Screen.height, f = scaleFactor;
-            if (uiScaleMode == ScaleMode.ScaleWithScreenSize)
-            {
-                float sx = w / referenceResolution.x, sy = h / referenceResolution.y;
-                if (screenMatchMode == ScreenMatchMode.Expand) f = Mathf.Min(sx, sy);
-                else if (screenMatchMode == ScreenMatchMode.Shrink) f = Mathf.Max(sx, sy);
-                else f = Mathf.Pow(2f, Mathf.Lerp((float)System.Math.Log(sx, 2), (float)System.Math.Log(sy, 2), matchWidthOrHeight));
-            }
-            else if (uiScaleMode == ScaleMode.ConstantPhysicalSize)
-            {
-                float dpi = Screen.dpi > 0f ? Screen.dpi : fallbackScreenDPI;
-                float per = physicalUnit == Unit.Centimeters ? 2.54f : physicalUnit == Unit.Millimeters ? 25.4f : physicalUnit == Unit.Inches ? 1f : physicalUnit == Unit.Points ? 72f : 6f;
-                f = dpi / per;
-            }
-            canvas.scaleFactor = f;
+            canvas.scaleFactor = scaleFactor;
         }
     }
 

@@ -41,7 +41,6 @@ namespace TMPro
 
     public class TMP_InputField : Selectable, IPointerClickHandler, ISubmitHandler
     {
-        public enum ContentType { Standard, Password }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
@@ -53,7 +52,6 @@ namespace TMPro
         bool m_Focused;
 
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public ContentType contentType { get; set; }
         public int characterLimit { get; set; }
 
         public string text { get { return m_Text; } set { SetText(value, true); } }
@@ -71,7 +69,7 @@ namespace TMPro
         void UpdateLabel()
         {
             if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
-            if (m_TextComponent != null) m_TextComponent.text = contentType == ContentType.Password ? new string('*', m_Text.Length) : m_Text;
+            if (m_TextComponent != null) m_TextComponent.text = m_Text;
         }
 
         protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }

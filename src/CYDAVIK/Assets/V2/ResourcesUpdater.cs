@@ -4,7 +4,6 @@
  * prepares its update, then the start waits on each of its elements in turn; the parts follow one another.
  */
 using System.Collections;
-using System.Linq;
 using UnityEngine;
 
 namespace CYDAVIK.Assets.V2
@@ -13,24 +12,32 @@ namespace CYDAVIK.Assets.V2
     {
         public static IEnumerator UpdateAfterServerInit()
         {
-            foreach (IUpdateAfterServerInit part in Object.FindObjectsOfType<MonoBehaviour>().OfType<IUpdateAfterServerInit>().ToList())
+            foreach (MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour>())
             {
-                yield return part.PrepareUpdateAfterServerInit();
-                for (int i = 0; i < part.GetUpdatedElementAfterServerInitCount(); i++)
+                IUpdateAfterServerInit part = behaviour as IUpdateAfterServerInit;
+                if (part != null)
                 {
-                    yield return part.WaitForResourcesUpdateAfterServerInit(i);
+                    yield return part.PrepareUpdateAfterServerInit();
+                    for (int i = 0; i < part.GetUpdatedElementAfterServerInitCount(); i++)
+                    {
+                        yield return part.WaitForResourcesUpdateAfterServerInit(i);
+                    }
                 }
             }
         }
 
         public static IEnumerator UpdateAfterLogin()
         {
-            foreach (IUpdateAfterLogin part in Object.FindObjectsOfType<MonoBehaviour>().OfType<IUpdateAfterLogin>().ToList())
+            foreach (MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour>())
             {
-                yield return part.PrepareUpdateAfterLogin();
-                for (int i = 0; i < part.GetUpdatedElementAfterLoginCount(); i++)
+                IUpdateAfterLogin part = behaviour as IUpdateAfterLogin;
+                if (part != null)
                 {
-                    yield return part.WaitForResourcesUpdateAfterLogin(i);
+                    yield return part.PrepareUpdateAfterLogin();
+                    for (int i = 0; i < part.GetUpdatedElementAfterLoginCount(); i++)
+                    {
+                        yield return part.WaitForResourcesUpdateAfterLogin(i);
+                    }
                 }
             }
         }

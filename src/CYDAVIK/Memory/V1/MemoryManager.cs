@@ -117,7 +117,7 @@ namespace CYDAVIK.Memory.V1
         bool CompareWithThreshold(uint max, uint current)
         {
 
-            m_diffHeap = max > current ? max - current : 0;
+            m_diffHeap = max - current;
 
             if (m_memoryThreshold != 0)
             {

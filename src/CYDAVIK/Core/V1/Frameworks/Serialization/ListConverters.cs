@@ -41,9 +41,23 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
         protected override string ToString(List<T> value, CultureInfo culture)
         {
             CustomTypeConverter elementConverter = CustomTypeDescriptor.GetCustomConverter(typeof(T));
-            return string.Join(m_separator.ToString(), value.ConvertAll(element => elementConverter != null
-                ? (string)elementConverter.ConvertTo(null, culture, element, typeof(string))
-                : element is float ? ((float)(object)element).ToString("R", culture) : Convert.ToString(element, culture)));
+            List<string> parts = new List<string>();
+            foreach (T element in value)
+            {
+                if (elementConverter != null)
+                {
+                    parts.Add((string)elementConverter.ConvertTo(null, culture, element, typeof(string)));
+                }
+                else if (element is float)
+                {
+                    parts.Add(((float)(object)element).ToString("R", culture));
+                }
+                else
+                {
+                    parts.Add(Convert.ToString(element, culture));
+                }
+            }
+            return string.Join(m_separator.ToString(), parts.ToArray());
         }
     }
 

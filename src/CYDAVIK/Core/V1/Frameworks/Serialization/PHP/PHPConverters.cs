@@ -45,7 +45,12 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization.PHP
 
         protected override string ToString(List<string> value, CultureInfo culture)
         {
-            return "array(" + string.Join(",", value.ConvertAll(element => (string)m_stringConverter.ConvertTo(null, culture, element, typeof(string)))) + ")";
+            List<string> parts = new List<string>();
+            foreach (string element in value)
+            {
+                parts.Add((string)m_stringConverter.ConvertTo(null, culture, element, typeof(string)));
+            }
+            return "array(" + string.Join(",", parts.ToArray()) + ")";
         }
     }
 }
