@@ -21,7 +21,6 @@ namespace UnityEngine
         }
 
         RenderMode m_renderMode = RenderMode.ScreenSpaceOverlay;
-        float m_scaleFactor = 1f;
 
         public RenderMode renderMode { get { return m_renderMode; } set { m_renderMode = value; FitToScreen(); } }
         public Camera worldCamera { get; set; }
@@ -29,7 +28,6 @@ namespace UnityEngine
         public int sortingOrder { get; set; }
         public bool overrideSorting { get; set; }
         public float referencePixelsPerUnit { get; set; } = 100f;
-        public float scaleFactor { get { return m_scaleFactor; } set { m_scaleFactor = value > 0f ? value : 1f; FitToScreen(); } }
         public bool isRootCanvas { get { Transform p = transform.parent; return p == null || p.GetComponentInParent<Canvas>() == null; } }
 
         public Canvas rootCanvas
@@ -53,20 +51,19 @@ namespace UnityEngine
         void OnEnable() { FitToScreen(); }
         void OnDestroy() { s_canvases.Remove(this); }
 
-        /// <summary>A root screen-space canvas covers the screen: size = screen / scaleFactor, scaled by scaleFactor.</summary>
+        /// <summary>A root screen-space canvas covers the screen at a scale of one pixel a unit.</summary>
         internal void FitToScreen()
         {
             if (m_destroyed || m_gameObject == null || m_renderMode == RenderMode.WorldSpace || !isRootCanvas) return;
             RectTransform rt = transform as RectTransform;
             if (rt == null) return;
-            float s = m_scaleFactor;
             rt.anchorMin = rt.anchorMax = Vector2.zero;
             rt.pivot = new Vector2(0.5f, 0.5f);
-            rt.sizeDelta = new Vector2(Screen.width / s, Screen.height / s);
+            rt.sizeDelta = new Vector2(Screen.width, Screen.height);
             Camera cam = m_renderMode == RenderMode.ScreenSpaceCamera ? worldCamera : null;
             if (cam == null)
             {
-                rt.localScale = new Vector3(s, s, s);
+                rt.localScale = Vector3.one;
                 rt.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
                 rt.rotation = Quaternion.identity;
                 return;
@@ -75,7 +72,7 @@ namespace UnityEngine
             float unit = (cam.ScreenToWorldPoint(new Vector3(Screen.width / 2f + 1f, Screen.height / 2f, planeDistance)) - c).magnitude;
             rt.position = c;
             rt.rotation = cam.transform.rotation;
-            rt.localScale = Vector3.one * unit * s;
+            rt.localScale = Vector3.one * unit;
         }
 
         /// <summary>Sizes the root canvases and runs the pending layout and graphic rebuilds.</summary>
@@ -84,8 +81,6 @@ namespace UnityEngine
             foreach (Canvas c in s_canvases.ToArray())
             {
                 if (c == null) { s_canvases.Remove(c); continue; }
-                CanvasScaler scaler = c.GetComponent<CanvasScaler>();
-                if (scaler != null && scaler.isActiveAndEnabled) scaler.Apply();
                 c.FitToScreen();
             }
             CanvasUpdateRegistry.PerformUpdate();

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI canvas update and layout types (not Unity's code): CanvasScaler,
+// Stand-in for Unity's UI canvas update and layout types (not Unity's code): CanvasScaler (its settings only),
 // CanvasUpdateRegistry with ICanvasElement, the layout interfaces and GridLayoutGroup (state only; no layout is computed).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -9,20 +9,8 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class CanvasScaler : UIBehaviour
     {
-        public float scaleFactor { get; set; } = 1f;
         public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
         public float matchWidthOrHeight { get; set; }
-
-        protected override void OnEnable() { base.OnEnable(); Apply(); }
-        protected override void OnDisable() { Canvas c = GetComponent<Canvas>(); if (c != null) c.scaleFactor = 1f; base.OnDisable(); }
-
-        /// <summary>Sets the canvas's scale factor as Unity's scaler does for a root canvas at a constant pixel size.</summary>
-        internal void Apply()
-        {
-            Canvas canvas = GetComponent<Canvas>();
-            if (canvas == null || !canvas.isRootCanvas || canvas.renderMode == RenderMode.WorldSpace) return;
-            canvas.scaleFactor = scaleFactor;
-        }
     }
 
     public enum CanvasUpdate { Prelayout = 0, Layout = 1, PostLayout = 2 }
