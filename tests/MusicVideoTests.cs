@@ -254,6 +254,9 @@ namespace Tests
                 Assert.True(GameObject.Find("TicketMachine/Panel/Favorite").GetComponent<FavoriteButton>().selected);
                 Tap("TicketMachine/Panel/Favorite");
                 Assert.Empty(SaveData.activeUser.favorites);
+                Tap("PlayAgainButton", 2f);
+                Assert.Equal("CustomVideoPlayer", Scene());
+                Assert.Equal("MediaPlayerCtrl Load Videos/AtoZ/Letter Z.mp4 (20 s)", Host.Lines.Last(l => l.StartsWith("MediaPlayerCtrl Load")));
             }
         }
 

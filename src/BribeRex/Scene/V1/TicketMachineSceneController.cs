@@ -58,16 +58,7 @@ namespace BribeRex.Scene.V1
         // Use this for initialization
         void Start()
         {
-            m_videoCategory = CustomVideoPlayerController.currentVideoCategory;
-            m_videoIndex = VideoContent.GetVideoCategoryIndex(m_videoCategory, VideoContent.GetVideoCID(CustomVideoPlayerController.currentRawVideoCategory, CustomVideoPlayerController.currentRawVideoIndex));
-            m_videos = VideoContent.GetSuggestedVideos(m_videoCategory, m_videoIndex);
-
-            if (m_videoIndex < 0)
-            {
-                m_videoCategory = CustomVideoPlayerController.currentRawVideoCategory;
-                m_videoIndex = CustomVideoPlayerController.currentRawVideoIndex;
-                m_videos = VideoContent.GetSuggestedVideos(m_videoCategory, m_videoIndex);
-            }
+            FindVideo();
 
             if (m_ticketsEarned == 0)
             {
@@ -95,11 +86,6 @@ namespace BribeRex.Scene.V1
             Dictionary<string, string> ticketData = new Dictionary<string, string>();
             ticketData.Add("kvp",serializedKvps);
             AnalyticsUtilities.AnalyticsCustomEvent("@ticketMachine", ticketData);
-                
-            foreach (VideoContent.Video video in m_videos)
-            {
-                video.LoadResources();
-            }
 
             m_ticketMachine.ticketsEarned = m_ticketsEarned;
             m_ticketMachine.finalTicketCount = m_ticketsPrevious + m_ticketsEarned;
@@ -112,6 +98,26 @@ namespace BribeRex.Scene.V1
 
             SetBackgroundImage();
             ApplyVideoAssets();
+        }
+
+        // Finds the played video in the category it was played from, else in its own category, with its suggestions
+        void FindVideo()
+        {
+            m_videoCategory = CustomVideoPlayerController.currentVideoCategory;
+            m_videoIndex = VideoContent.GetVideoCategoryIndex(m_videoCategory, VideoContent.GetVideoCID(CustomVideoPlayerController.currentRawVideoCategory, CustomVideoPlayerController.currentRawVideoIndex));
+            m_videos = VideoContent.GetSuggestedVideos(m_videoCategory, m_videoIndex);
+
+            if (m_videoIndex < 0)
+            {
+                m_videoCategory = CustomVideoPlayerController.currentRawVideoCategory;
+                m_videoIndex = CustomVideoPlayerController.currentRawVideoIndex;
+                m_videos = VideoContent.GetSuggestedVideos(m_videoCategory, m_videoIndex);
+            }
+
+            foreach (VideoContent.Video video in m_videos)
+            {
+                video.LoadResources();
+            }
         }
 
         // Update is called once per frame
@@ -183,6 +189,8 @@ namespace BribeRex.Scene.V1
             else
             {
                 SaveData.activeUser.RemoveFavorite(video.category, video.index);
+                FindVideo();
+                ApplyVideoAssets();
                 ActivityEventManager.instance.RecordRemoveFavorite(cid);
                 TransitionManager.PlayVoiceOver(m_unFavoriteSFX);
                 AnalyticsUtilities.AnalyticsLinkEvent("music video:ticket machine:unfavorite:" + cid);
