@@ -85,10 +85,15 @@ namespace Player
                     }
                 case "drag":
                     {
+                        // the last four words are the numbers, the rest (spaces and all) is the path
                         string[] pd = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                        if (pd.Length < 5) { Console.WriteLine("usage: drag PATH X1 Y1 X2 Y2"); return true; }
-                        Func<int, float> f = k => float.Parse(pd[k], CultureInfo.InvariantCulture);
-                        Report(HostInput.Drag(pd[0], f(1), f(2), f(3), f(4)), pd[0]);
+                        float[] xy = new float[4];
+                        int n = pd.Length - 4;
+                        for (int k = 0; k < 4 && n > 0; k++)
+                            if (!float.TryParse(pd[n + k], NumberStyles.Float, CultureInfo.InvariantCulture, out xy[k])) n = 0;
+                        if (n < 1) { Console.WriteLine("usage: drag PATH X1 Y1 X2 Y2"); return true; }
+                        string path = string.Join(" ", pd, 0, n);
+                        Report(HostInput.Drag(path, xy[0], xy[1], xy[2], xy[3]), path);
                         break;
                     }
                 case "key":
