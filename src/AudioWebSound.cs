@@ -54,6 +54,8 @@ public class WebSound
 
 	private void OnSoundLoaded (bool success, AudioClip clip, CYDAVIK.WebServices.V1.LoadWebAssetRequest<AudioClip> request)
 	{
+		if (!success || clip == null) { OnSoundLoadFailed("asset load failed"); return; }
+
 		if (webSoundInfo.OnLoaded != null) webSoundInfo.OnLoaded(this);
 
 		m_audioClip = clip;

@@ -263,16 +263,17 @@ namespace Tests
         }
 
         [Fact]
-        public void LegacyPlayerPlaysWebSounds()
+        public void LegacyPlayerPlaysWebSoundsAndSkipsOnesThatFailToLoad()
         {
             Engine.Empty();
             using (Backend.Start())
             {
                 Services();
                 AudioPlayerController player = new GameObject("legacy").AddComponent<AudioPlayerController>();
-                bool started = false, finished = false;
+                bool started = false, finished = false, failed = false;
                 player.AddSound("word", "audio/ClassroomMain/en-US/month_november.wav", true, true, false, s => started = true, null, null, () => finished = true);
-                Assert.True(Host.RunUntil(() => started, 5f));
+                player.AddSound("missing", "audio/none.wav", true, true, false, null, null, s => failed = true);
+                Assert.True(Host.RunUntil(() => started && failed, 5f));
                 player.PlayOrLoadAndPlay("audio/ClassroomMain/en-US/month_november.wav");
                 Assert.True(Host.RunUntil(() => finished, 1f));
                 player.PlayWebMapSound("word");
