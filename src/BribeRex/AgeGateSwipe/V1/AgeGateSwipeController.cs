@@ -29,12 +29,22 @@ namespace BribeRex.AgeGateSwipe.V1 {
 		
 		void Awake()
 		{
-			// The event is static, so the handler is removed in OnDestroy to keep it from
-			// outliving this object.
-			SwipeManager.OnSwipeDetected += OnSwipeDetectedHandler;
+			// The event is static, so the handler is only subscribed while the dialog is
+			// enabled and is removed on disable and in OnDestroy to keep it from outliving this object.
 			
 			// find the animator
 			m_animator = GetComponent<Animator>();
+		}
+		
+		void OnEnable()
+		{
+			SwipeManager.OnSwipeDetected -= OnSwipeDetectedHandler;
+			SwipeManager.OnSwipeDetected += OnSwipeDetectedHandler;
+		}
+		
+		void OnDisable()
+		{
+			SwipeManager.OnSwipeDetected -= OnSwipeDetectedHandler;
 		}
 		
 		void OnDestroy()
@@ -51,13 +61,11 @@ namespace BribeRex.AgeGateSwipe.V1 {
 
 		public static bool ShowDialog( string name )
 		{
-			BribeRex.Utility.V1.AnalyticsUtilities.AnalyticsCustomEvent("@musicVideo:parentGateSwipeModal", null);
 			return ShowDialog(name,null);
 		}
 
 		public static bool ShowDialog( string name, Listener listener )
 		{
-			BribeRex.Utility.V1.AnalyticsUtilities.AnalyticsCustomEvent("@musicVideo:parentGateSwipeModal", null);
 
 			// FindObjectsOfTypeAll also returns inactive objects, so a hidden dialog can be found;
 			// the first match carrying this component wins, and false means none had it.
@@ -81,7 +89,6 @@ namespace BribeRex.AgeGateSwipe.V1 {
 
 		public void ShowDialog()
 		{
-			BribeRex.Utility.V1.AnalyticsUtilities.AnalyticsCustomEvent("@musicVideo:parentGateSwipeModal", null);
 			ShowDialog((UnityAction<Result>)null);
 		}
 
@@ -91,12 +98,18 @@ namespace BribeRex.AgeGateSwipe.V1 {
 
 			if(action != null)
 			{
+				if(m_listener == null)
+				{
+					m_listener = new Listener();
+				}
 				m_listener.RemoveAllListeners(); // avoid duplication when re-using the same dialog.
 				m_listener.AddListener(action);
 			}
 
 			// just show it...
 			gameObject.SetActive(true);
+			SwipeManager.OnSwipeDetected -= OnSwipeDetectedHandler;
+			SwipeManager.OnSwipeDetected += OnSwipeDetectedHandler;
 			
 			if(m_animator != null)
 			{	
@@ -132,6 +145,7 @@ namespace BribeRex.AgeGateSwipe.V1 {
 		
 		public void CloseDialog()
 		{
+			SwipeManager.OnSwipeDetected -= OnSwipeDetectedHandler;
 			m_animator.SetTrigger("Hide");
 		}
 	}
