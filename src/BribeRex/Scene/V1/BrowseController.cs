@@ -200,7 +200,7 @@ namespace BribeRex.Scene.V1
 
 			if (m_categoryTransformStart != null)
 			{
-				var clipPositionToMaskSpace = mask.transform.worldToLocalMatrix*m_categoryTransformStart.m_position;
+				var clipPositionToMaskSpace = mask.transform.worldToLocalMatrix.MultiplyPoint3x4(m_categoryTransformStart.m_position);
 				translationX0 = clipPositionToMaskSpace.x;
 				translationY0 = clipPositionToMaskSpace.y;
 
@@ -238,6 +238,12 @@ namespace BribeRex.Scene.V1
 
 			foreach (var anim in m_categoryAnimations)
 			{
+				if (anim.m_delay > 0f)
+				{
+					anim.m_delay -= Time.deltaTime;
+					continue;
+				}
+
 				anim.m_interpolation = Mathf.Min (1f, anim.m_interpolation + Time.deltaTime * (1f / anim.m_duration));
 				float v = Utilities.EaseInOut (anim.m_interpolation);
 
