@@ -379,9 +379,13 @@ namespace Tests
                 Host.RunSeconds(1f);
                 Assert.True(Shown("AgeGateSwipe"));
                 HostInput.Drag("AgeGateSwipe/SwipeArea", 100, 300, 600, 300);
+                Assert.True(Host.RunUntil(() => Opened("exampleapp://app.example/launchAndroidApp"), 2f));
+                Host.Broadcast("OnApplicationPause", true, true);
+                Host.Broadcast("OnApplicationPause", false, true);
                 Host.RunSeconds(2f);
                 Assert.False(Shown("AgeGateSwipe"));
                 Assert.True(Opened("exampleapp://app.example/launchAndroidApp"));
+                Assert.False(Opened("https://app.example/launchAndroidApp"));
                 Tap("CustomerSupport/BackButton");
                 Tap("Options/CloseButton");
 

@@ -39,6 +39,8 @@ namespace BribeRex.Scene.V1
 
         void OnApplicationPause(bool pauseStatus)
         {
+            if (pauseStatus)
+                m_leftApp = true;
             if (pauseStatus == false)
             {
                 //Application is coming back from background
