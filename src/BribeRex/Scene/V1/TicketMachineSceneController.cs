@@ -245,8 +245,8 @@ namespace BribeRex.Scene.V1
             VideoContent.Video video = m_videos[videoIndex];
             Dictionary<string, string> kvps = new Dictionary<string, string>();
             string cid = video.cid;
-            kvps.Add("cid", cid);
-            string nextCID = VideoContent.GetVideoCID(m_videos[0].category, m_videos[0].index);
+            kvps.Add("cid", VideoContent.GetVideoCID(m_videoCategory, m_videoIndex));
+            string nextCID = cid;
             kvps.Add("nextVideoId", nextCID);
             string serializedKvps = JsonConvert.SerializeObject(kvps);
             Dictionary<string, string> nextVideoData = new Dictionary<string, string>();
