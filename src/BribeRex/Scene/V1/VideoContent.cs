@@ -265,9 +265,7 @@ namespace BribeRex.Scene.V1
         {
             if(videoCategory == VideoCategory.FavoriteSongs)
             {
-                SaveData.FavoriteVideo favorite = SaveData.activeUser.favorites[index];
-                int categoryIndex = (int)favorite.m_videoCategory;
-                return m_allVideos[categoryIndex][favorite.m_videoIndex];
+                return GetCategoryVideos(videoCategory)[index];
             }else
             {
                 return m_allVideos[(int)videoCategory][index];
