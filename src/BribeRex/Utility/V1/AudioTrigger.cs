@@ -14,6 +14,7 @@ namespace BribeRex.Utility.V1
 		static List<string> m_oneTimeSounds = new List<string>();
 
 		Coroutine m_coroutine;
+		float m_loopsLeft;
 
 		void OnEnable() 
 		{
@@ -22,6 +23,7 @@ namespace BribeRex.Utility.V1
 				m_audioSource = GetComponent<AudioSource>();
 			}
 
+			m_loopsLeft = m_loopCount;
 			PlaySoundDelayed();
 		}
 
@@ -74,9 +76,9 @@ namespace BribeRex.Utility.V1
 				m_audioSource.Play();
 			}
 
-			if(m_loopCount != 0)
+			if(m_loopsLeft != 0)
 			{
-				m_loopCount--;
+				m_loopsLeft--;
 				PlaySoundDelayed();
 			}
 		}
