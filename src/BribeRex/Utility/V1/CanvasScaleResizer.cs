@@ -83,6 +83,9 @@ namespace BribeRex.Utility.V1 {
 						return;
 					}
 				}
+
+				// No matching configuration? Fall back to basic aspect ratio scaling
+				applyBasicScaling();
 			}
 		}
 
