@@ -158,6 +158,19 @@ namespace Tests
                 Host.RunSeconds(1f);
                 Assert.Contains("OpenURL " + AppData.ServerURI + "/privacy", Host.Lines);
 
+                HostInput.Tap("LoginLandscape/ForgotPasswordButton");
+                Host.RunSeconds(1f);
+                HostInput.Type("ForgotPasswordLandscape/Popup/Email", "parent@example.com");
+                HostInput.Tap("ForgotPasswordLandscape/Popup/SendButton");
+                Assert.True(Host.RunUntil(() => GameObject.Find("ForgotPasswordSent") != null, 5f));
+                HostInput.Tap("ForgotPasswordSent/Popup/button-accept");
+                Host.RunSeconds(1f);
+                HostInput.Tap("LoginLandscape/ForgotPasswordButton");
+                Host.RunSeconds(1f);
+                HostInput.Tap("ForgotPasswordLandscape/Popup/CloseButton");
+                Host.RunSeconds(1f);
+                Assert.Null(GameObject.Find("ForgotPasswordSent"));
+
                 HostInput.Type("LoginLandscape/Password", "parent-pass");
                 HostInput.Tap("LoginButton");
                 Assert.True(Host.RunUntil(() => routes.LastPage == SubscriptionPage, 5f));

@@ -27,9 +27,9 @@ namespace BribeRex.Utility.V1
 					Newtonsoft.Json.Linq.JObject jsonObject = Newtonsoft.Json.Linq.JObject.Load(reader);
 
 					if( jsonObject.Value<bool>("payload") )
-						return new Payload();
+						return new ForgotPasswordPayload();
 
-					return jsonObject.ToObject<Payload>();
+					return jsonObject.ToObject<ForgotPasswordPayload>();
 				}
 				public override void WriteJson (Newtonsoft.Json.JsonWriter writer, object value, Newtonsoft.Json.JsonSerializer serializer)
 				{
@@ -77,6 +77,8 @@ namespace BribeRex.Utility.V1
 
 		private void OnEnable()
 		{
+			m_result = Result.Cancel;
+
 			if (m_errorText != null)
 			{
 				m_errorText.gameObject.SetActive(false);
