@@ -168,7 +168,7 @@ namespace BribeRex.Utility.V1
             }
 
             // round up to the desired frame
-            int baseKeyFrameIndex = keyframeCount - 2;
+            int baseKeyFrameIndex = keyframeCount - 1;
             for ( int keyframeIndex = 1; keyframeIndex < keyframeCount; keyframeIndex++ )
             {
                 if ( OnGetKeyframeAt( keyframeIndex ).time >= time )
