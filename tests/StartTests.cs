@@ -158,6 +158,18 @@ namespace Tests
                 Host.RunSeconds(1f);
                 Assert.Contains("OpenURL " + AppData.ServerURI + "/privacy", Host.Lines);
 
+                Host.Broadcast("OnApplicationPause", true, true);
+                Host.Broadcast("OnApplicationPause", false, true);
+                HostInput.Tap("UnsupportedAccountDialog/Popup/button-accept");
+                Host.RunSeconds(1f);
+                foreach (string word in GameObject.Find("CodeText").GetComponent<Text>().text.Split(','))
+                {
+                    HostInput.Tap("Number" + System.Array.IndexOf(words, word.Trim()));
+                    Host.RunFrames(2);
+                }
+                Host.RunSeconds(2f);
+                Assert.Contains("OpenURL https://learning.example/launchAndroidLearningApp", Host.Lines);
+
                 HostInput.Tap("LoginLandscape/ForgotPasswordButton");
                 Host.RunSeconds(1f);
                 HostInput.Type("ForgotPasswordLandscape/Popup/Email", "parent@example.com");

@@ -256,6 +256,7 @@ namespace BribeRex.Utility.V1
 
         private IEnumerator DeepLinkWaterfall(string deepLink, string deferredLink)
         {
+            m_leftApp = false;
             Application.OpenURL(deepLink);
 
             yield return new WaitForSeconds(1f);
