@@ -44,12 +44,13 @@ namespace BribeRex.Utility.V1
             // The label's initial text is kept as the format string, so every Show rebuilds the
             // text from this template and never from its own earlier output.
             m_textFormat = m_text.text;
+            m_animator = GetComponent<Animator>();
         }
 
         protected void Start()
         {
-            // Start runs after the first OnEnable, so on first activation Show finds m_animator
-            // still null and skips the Show trigger.
+            // Start runs after the first OnEnable; m_animator is already set in Awake so the
+            // first Show can fire its trigger.
             m_animator = GetComponent<Animator>();
         }
 
