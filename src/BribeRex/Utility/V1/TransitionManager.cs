@@ -78,6 +78,8 @@ namespace BribeRex.Utility.V1
 			else
 			{
 				Debug.Log("Warning, multiple TransitionManagers created.");
+				Destroy(gameObject);
+				return;
 			}
 
 			if (m_sharedInstance.transform.parent != null)
