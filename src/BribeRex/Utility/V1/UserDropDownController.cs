@@ -17,6 +17,7 @@ namespace BribeRex.Utility.V1
 		private Dropdown m_dropDown;
 		private RawImage m_image;
 		private int m_childObjectCount = 0;
+		private List<Sprite> m_sprites = new List<Sprite>();
 
 		void Start()
 		{
@@ -35,13 +36,20 @@ namespace BribeRex.Utility.V1
 		{
 			if (m_dropDown != null)
 			{
+				m_dropDown.onValueChanged.RemoveListener(OnValueChanged);
 				m_dropDown.onValueChanged.AddListener(OnValueChanged);
 				List<Dropdown.OptionData> list = new List<Dropdown.OptionData>();
+				foreach (Sprite old in m_sprites)
+				{
+					Destroy(old);
+				}
+				m_sprites.Clear();
 				foreach (SaveData.UserData ud in SaveData.allUsers)
 				{
 					int width = ud.profilePicture.width;
 					int height = ud.profilePicture.height;
-					Sprite sprite = Sprite.Create(ud.profilePicture, new Rect(0, 0, width, height), new Vector2(width * 0.5f, height * 0.5f));
+					Sprite sprite = Sprite.Create(ud.profilePicture, new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
+					m_sprites.Add(sprite);
 					list.Add(new Dropdown.OptionData(ud.name, sprite));
 				}
 				m_dropDown.options = list;
