@@ -100,7 +100,8 @@ namespace BribeRex.Utility.V1
 
                 if ((renderTexture.width != textureWidth) || (renderTexture.height != textureHeight))
                 {
-                    renderTexture.DiscardContents();
+                    renderTexture.Release();
+                    UnityEngine.Object.Destroy(renderTexture);
                     renderTexture = CreateFullScreenRenderTexture(camera);
                 }
             }
