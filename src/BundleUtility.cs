@@ -63,11 +63,13 @@ public class BundleUtility : MonoBehaviour
         if(!string.IsNullOrEmpty(www.error))
         {
             Debug.LogError(www.error);
+            www.Dispose();
             fail();
             yield break;
         }
 
         string bsContainerJson = www.text;
+        www.Dispose();
 
         m_bundledSystem = new BundledSystem();
         BundledSystemContainer bsContainer = JsonConvert.DeserializeObject<BundledSystemContainer>(bsContainerJson);
