@@ -24,6 +24,8 @@ namespace CYDAVIK.Analytics.V1
 			} else if (type == typeof(AnalyticsCustomPayload)) {
 				AnalyticsTranslator.instance.Translate ((AnalyticsCustomPayload)payload);
 			}
+			if (onComplete != null)
+				onComplete ();
 		}
 
 		private void OnApplicationPause (bool isMinimized)
