@@ -668,9 +668,11 @@ namespace CYDAVIK.AppSession.V1
             var buffer = Encoding.UTF8.GetBytes(combinedHashString);
 
 
-            var sha = SHA512.Create();
-
-            var hashed = sha.ComputeHash(buffer);
+            byte[] hashed;
+            using (var sha = SHA512.Create())
+            {
+                hashed = sha.ComputeHash(buffer);
+            }
 
             string hash = BitConverter.ToString(hashed);
             hash = hash.Replace("-", string.Empty).ToLower();
