@@ -3,6 +3,7 @@ using UnityEngine;
 using CYDAVIK.Bundles.V2;
 using Newtonsoft.Json;
 using System;
+using System.Globalization;
 using CYDAVIK.Error.V1;
 using CYDAVIK.WebServices.V1;
 
@@ -53,25 +54,26 @@ namespace CYDAVIK.Assets.V2 {
         public string DetectCurrentSeasonForEvent ()
         {
             var now = (UserDataManager.instance == null) ? DateTime.Now : UserDataManager.instance.GetDate ();
+            var southern = UserDataManager.instance != null && UserDataManager.instance.isUserCountrySouthernHemisphere;
 
             if (now.Month == 12 || now.Month <= 2)
             {
-                return (UserDataManager.instance.isUserCountrySouthernHemisphere) ? defaultEvent : "Winter";
+                return (southern) ? defaultEvent : "Winter";
             }
 
             if (now.Month >= 3 && now.Month <= 5)
             {
-                return (UserDataManager.instance.isUserCountrySouthernHemisphere) ? "Autumn" : "Spring";
+                return (southern) ? "Autumn" : "Spring";
             }
 
             if (now.Month >= 6 && now.Month <= 8)
             {
-                return (UserDataManager.instance.isUserCountrySouthernHemisphere) ? "Winter" : defaultEvent;
+                return (southern) ? "Winter" : defaultEvent;
             }
 
             if (now.Month >= 9 && now.Month <= 11)
             {
-                return (UserDataManager.instance.isUserCountrySouthernHemisphere) ? "Spring" : "Autumn";
+                return (southern) ? "Spring" : "Autumn";
             }
 
             // error
@@ -82,8 +84,10 @@ namespace CYDAVIK.Assets.V2 {
         public string DetectCurrentNationalHoliday()
         {
         	var now = (UserDataManager.instance == null) ? DateTime.Now : UserDataManager.instance.GetDate ();
+            var country = (UserDataManager.instance == null) ? null : UserDataManager.instance.country;
+            var lunar = new ChineseLunisolarCalendar ();
 
-            if (UserDataManager.instance.country != "CN" &&  now.Month == 1)
+            if (country != "CN" &&  now.Month == 1)
             {
                 if (now.Day == 1 || now.Day == 2)
                 {
@@ -91,12 +95,12 @@ namespace CYDAVIK.Assets.V2 {
                 }
             }
 
-            if (UserDataManager.instance.country == "CN" && now.Month == 2 && now.Day == 8)
+            if (country == "CN" && lunar.GetMonth (now) == 1 && lunar.GetDayOfMonth (now) == 1)
             {
                 return "ChineseNewYear";
             }
 
-            if (UserDataManager.instance.country == "US")
+            if (country == "US")
             {
                 if (now.Month == 5 && now.Day == 5)
                 {
