@@ -36,7 +36,10 @@ namespace CYDAVIK.Assets.V2
         
         public List<string> GetDefaultMatchNamesList(AssetSourceType assetSource)
         {
-            if (defaultMatch != null)
+            string platformEntry = assetSource == AssetSourceType.PREFAB_FOR_BUNDLE_ONLY
+                ? "AnyPlatform"
+                : AssetPathConfig.instance.plafformFolderName;
+            if (defaultMatch != null && defaultMatch.Count > 0 && defaultMatch[0] == platformEntry)
             {
                 return defaultMatch;
             }
@@ -109,7 +112,7 @@ namespace CYDAVIK.Assets.V2
             List<string> outList = new List<string>();
             for (int i = 0; i < perfectMatch.Count; i++)
             {
-                bool needTakeFromPerfect = perfectMatch.Count-i < countOfDefaultParts;
+                bool needTakeFromPerfect = perfectMatch.Count-i > countOfDefaultParts;
                 outList.Add(needTakeFromPerfect ? perfectMatch[i] : defaultMatch[i]);
             }
             return outList;
