@@ -65,6 +65,7 @@ namespace CYDAVIK.Bundles.V2
         {
             this.pathToBundle = path;
             this.labels = labelsSet;
+            this.isPermanent = labelsSet != null && System.Array.IndexOf(labelsSet, "Permanent") >= 0;
             this.crc = crcValue;
             this.clientBuildVersionForBundle = this.GetClientBranchVersionForBundle();
         }
