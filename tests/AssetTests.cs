@@ -259,6 +259,12 @@ namespace Tests
             Assert.True(Host.RunUntil(() => ok + failed > 0, 2f));
             Assert.Equal((1, 0), (ok, failed));
             Assert.Equal("{}", ((TextAsset)placed.GetAssetFromBundle("songs", "lyrics")).text);
+
+            // A download that is not a bundle fails.
+            var notABundle = new V2.BundleManifest { Key = "notes", Url = Zip("not a bundle"), PackageType = PackageType.TEMPORARY };
+            placed.LoadAllBundles(notABundle, () => ok++, () => failed++);
+            Assert.True(Host.RunUntil(() => ok + failed > 1, 2f));
+            Assert.Equal((1, 1), (ok, failed));
         }
 
         [Fact]

@@ -70,6 +70,12 @@ namespace CYDAVIK.Bundles.V2
                     yield break;
                 }
 
+                if (www.assetBundle == null)
+                {
+                    downloadFailed(bundleManifest);
+                    yield break;
+                }
+
                 if (string.IsNullOrEmpty(www.assetBundle.name))
                 {
                     www.assetBundle.name = bundleManifest.Key;
