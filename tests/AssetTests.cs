@@ -286,6 +286,25 @@ namespace Tests
             Assert.True(Host.RunUntil(() => outcome != null, 2f));
             Assert.Equal("success", outcome);
             Assert.NotNull(V1B.BundleLoadTool.instance.GetBundlePackage<V1B.AudioBundlePackage>("VoicePack"));
+
+            // Two packages: success once, when both are there.
+            Host.RegisterPrefab("ArtPack", () =>
+            {
+                V1B.TextureBundlePackage package = new GameObject("ArtPack").AddComponent<V1B.TextureBundlePackage>();
+                package.Initialize();
+                package.metadata.m_packageName = "ArtPack";
+                return package.gameObject;
+            });
+            var both = Newtonsoft.Json.JsonConvert.DeserializeObject<V1B.BundledSystemContainer>("{\"manifest\":{\"packages\":["
+                + "{\"m_packageName\":\"VoicePack\",\"m_bundleType\":\"AUDIO\",\"m_packageType\":\"TEMPORARY\"},"
+                + "{\"m_packageName\":\"ArtPack\",\"m_bundleType\":\"TEXTURE\",\"m_packageType\":\"TEMPORARY\"}],"
+                + "\"metadata\":{\"platform\":\"ANDROID\",\"is_required\":true}}}");
+            var seen = new System.Collections.Generic.List<bool>();
+            V1B.BundleLoadTool.instance.LoadBundle(both, Zip("VoicePack.prefab", "VoicePack", "ArtPack.prefab", "ArtPack"),
+                () => seen.Add(V1B.BundleLoadTool.instance.GetBundlePackage<V1B.TextureBundlePackage>("ArtPack") != null), null, null);
+            Assert.True(Host.RunUntil(() => seen.Count > 0 && V1B.BundleLoadTool.instance.GetBundlePackage<V1B.TextureBundlePackage>("ArtPack") != null, 2f));
+            Host.Frame();
+            Assert.Equal(new[] { true }, seen);
         }
 
         [Fact]

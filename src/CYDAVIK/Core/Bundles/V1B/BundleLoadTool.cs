@@ -50,6 +50,8 @@ namespace CYDAVIK.Core.Bundles.V1B
 
         private bool m_isDownloading;
 
+        private int m_pendingPackageCount;
+
         #endregion Private Fields
 
         private BundleManager m_manager;
@@ -142,6 +144,8 @@ namespace CYDAVIK.Core.Bundles.V1B
                     isSuccess = true;
                 }
 
+                www.Dispose();
+
                 if (onFinish != null)
                 {
                     onFinish(isSuccess);
@@ -223,12 +227,18 @@ namespace CYDAVIK.Core.Bundles.V1B
                 m_bundleType = bundleManifest.bundledContentType
             };
 
+            m_successCallbacks[bundlePackageMetadata.m_packageName] = success;
+            m_partialSuccessCallbacks[bundlePackageMetadata.m_packageName] = partialSuccess;
+            m_failureCallbacks[bundlePackageMetadata.m_packageName] = fail;
+            m_pendingPackageCount = 1;
+
             yield return StartCoroutine(m_manager.DownloadBundle(bundlePackageMetadata, DownloadFinished, DownloadFailed));
         }
 
         public System.Collections.IEnumerator LoadAllBundles(BundleManifest[] bundleManifest, string cdnUrl, Action success, Action partialSuccess, Action fail)
         {
             m_failedPackages = new List<BundlePackageMetadata>();
+            m_pendingPackageCount = bundleManifest.Length;
 
             foreach (BundleManifest manif in bundleManifest)
             {
@@ -244,6 +254,10 @@ namespace CYDAVIK.Core.Bundles.V1B
                     m_bundleType = manif.bundledContentType
                 };
 
+                m_successCallbacks[bundlePackageMetadata.m_packageName] = success;
+                m_partialSuccessCallbacks[bundlePackageMetadata.m_packageName] = partialSuccess;
+                m_failureCallbacks[bundlePackageMetadata.m_packageName] = fail;
+
                 yield return StartCoroutine(m_manager.DownloadBundle(bundlePackageMetadata, DownloadFinished, DownloadFailed));
             }
         }
@@ -251,6 +265,8 @@ namespace CYDAVIK.Core.Bundles.V1B
         private System.Collections.IEnumerator LoadAllBundles(Action success, Action partialSuccess, Action fail, BundledSystemContainer container)
         {
             m_failedPackages = new List<BundlePackageMetadata>();
+
+            m_pendingPackageCount = container.m_manifest.m_packages.Count;
 
             foreach (BundlePackageMetadata m in container.m_manifest.m_packages)
             {
@@ -269,7 +285,12 @@ namespace CYDAVIK.Core.Bundles.V1B
                 m_bundlePackageTable[package.name] = package;
             }
 
-            if (failedPackages.Count > 0 && m_bundlePackageTable.Count + failedPackages.Count == m_bundledSystemContainer.m_manifest.m_packages.Count)
+            if (--m_pendingPackageCount > 0)
+            {
+                return;
+            }
+
+            if (failedPackages.Count > 0)
             {
                 m_partialSuccessCallbacks[package.metadata.m_packageName]();
             }
@@ -286,12 +307,20 @@ namespace CYDAVIK.Core.Bundles.V1B
                 m_loadedBundle.Unload(true);
             }
 
-            if (meta.m_isRequired && m_bundledSystemContainer.m_manifest.m_metadata.m_isRequired)
+            m_pendingPackageCount--;
+
+            bool isFatal = meta.m_isRequired && (m_bundledSystemContainer == null || m_bundledSystemContainer.m_manifest.m_metadata.m_isRequired);
+            if (isFatal)
             {
                 m_failureCallbacks[meta.m_packageName]();
             }
 
             failedPackages.Add(meta);
+
+            if (!isFatal && m_pendingPackageCount == 0)
+            {
+                m_partialSuccessCallbacks[meta.m_packageName]();
+            }
         }
 
         #endregion Loading from Bundled System
