@@ -15,7 +15,7 @@ using UnityStandIn;
 namespace BestHTTP
 {
     public enum HTTPMethods { Get, Post, Put, Patch }
-    public enum HTTPRequestStates { Initial, Processing, Finished, Error, ConnectionTimedOut, TimedOut }
+    public enum HTTPRequestStates { Initial, Processing, Finished, Error, Aborted, ConnectionTimedOut, TimedOut }
     public delegate void OnRequestFinishedDelegate(HTTPRequest originalRequest, HTTPResponse response);
 
     public class HTTPRequest : IDisposable

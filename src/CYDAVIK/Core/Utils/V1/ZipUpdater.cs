@@ -23,7 +23,8 @@ namespace CYDAVIK.Core.Utils.V1
 
             while (request.State != HTTPRequestStates.Finished)
             {
-                if (request.State == HTTPRequestStates.TimedOut || request.State == HTTPRequestStates.Error)
+                if (request.State == HTTPRequestStates.TimedOut || request.State == HTTPRequestStates.Error ||
+                    request.State == HTTPRequestStates.Aborted || request.State == HTTPRequestStates.ConnectionTimedOut)
                 {
                     yield break;
                 }
