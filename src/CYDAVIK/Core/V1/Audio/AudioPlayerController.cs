@@ -112,6 +112,11 @@ namespace CYDAVIK.Core.V1.Audio
 			UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnLevelLoaded;
 		}
 
+		private void OnDestroy()
+		{
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded -= OnLevelLoaded;
+		}
+
 		void Start()
 		{
 			MonoFacade.instance.CurrentModel = new Model();
