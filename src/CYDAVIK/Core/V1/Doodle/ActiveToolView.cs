@@ -266,6 +266,10 @@ namespace CYDAVIK.Core.V1.Doodle
                 Material material = image.material;
                 
                 material.shader = Shader.Find(material.shader.name);
+                if (m_toolMaterial != null)
+                {
+                    Destroy(m_toolMaterial);
+                }
                 m_toolMaterial = new Material(image.material);
                 image.material = m_toolMaterial;
                 
