@@ -89,7 +89,7 @@ namespace CYDAVIK.Core.V1.Doodle
         {
             Layer layer = Layer.CreateLayer(rect, null, new Color(0.5f, 0.5f, 0.5f, 0.0f));
 
-            layer.texture = TextureHelper.DrawText(layer.texture, text, (int)layerRect.position.x, (int)layerRect.position.y, ttfFont, fontTexture, fontSize, color);
+            layer.texture = TextureHelper.DrawText(layer.texture, text, (int)textOffset.x, (int)textOffset.y, ttfFont, fontTexture, fontSize, color);
 
             return layer;
         }
