@@ -85,13 +85,13 @@ namespace CYDAVIK.Core.V1.Doodle
                     if (interpolation == 2)
                     {
                         Vector3 prevPos = i == 0 ? points[0] : points[i - 1];
-                        return Interpolate2(t, prevPos, currentPos, nextpos);
+                        return Interpolate2(t, currentPos, currentPos + (nextpos - prevPos) / 4f, nextpos);
                     }
                     if (interpolation == 3)
                     {
                         Vector3 prevPos = i == 0 ? points[0] : points[i - 1];
                         Vector3 nextNextPos = i == times.Count - 2 ? points[times.Count - 1] : points[i + 2];
-                        return Interpolate3(t, prevPos, currentPos, nextpos, nextNextPos);
+                        return Interpolate3(t, currentPos, currentPos + (nextpos - prevPos) / 6f, nextpos - (nextNextPos - currentPos) / 6f, nextpos);
                     }
 
                 }
