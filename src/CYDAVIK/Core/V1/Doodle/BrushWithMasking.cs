@@ -179,14 +179,14 @@ namespace CYDAVIK.Core.V1.Doodle
 				if(isSwapped)
 				{
 					if (hasMask)
-						shouldBeDrawn = m_maskPixels[ ( x - fromY ) * width  + ( y - fromX ) ].a > 3;
+						shouldBeDrawn = IsMaskPixelSet( y - fromX, x - fromY, width );
 					if ( shouldBeDrawn )
 						texture.SetPixel(y, x, m_primaryColor);
 				}
 				else
 				{
 					if (hasMask)
-						shouldBeDrawn = m_maskPixels[ ( y - fromY ) * width  + ( x - fromX ) ].a > 3;
+						shouldBeDrawn = IsMaskPixelSet( x - fromX, y - fromY, width );
 					if ( shouldBeDrawn )
 						texture.SetPixel(x, y, m_primaryColor);
 				}
@@ -198,6 +198,14 @@ namespace CYDAVIK.Core.V1.Doodle
 					accumError--;
 				}
 			}
+		}
+		
+		private bool IsMaskPixelSet( int maskX, int maskY, int width )
+		{
+			if ( maskX < 0 || maskX >= width || maskY < 0 )
+				return false;
+			int index = maskY * width + maskX;
+			return index < m_maskPixels.Length && m_maskPixels[ index ].a > 3;
 		}
 		#endregion
 	}
