@@ -172,7 +172,7 @@ namespace CYDAVIK.Core.V1.Doodle {
 			container3.Add(new StampTool(STAMP_TOOL_ID, 32));
 			container3.Add(new DropperTool(DROPPER_TOOL_ID, 32));
 
-			container3.Add(new CircleBrushTexturedTool(TEXTURED_BRUSH_TOOL_ID, 5, 9.95f, opacityTexture));
+			container3.Add(new CircleBrushTexturedTool(TEXTURED_BRUSH_TOOL_ID, 5, 0.95f, opacityTexture));
 
 			AddTexturingToolContainer(model, TEXTURING_TOOLBOX_CONTAINER_ID);
 			AddShapeToolContainer(model, SHAPE_TOOLBOX_CONTAINER_ID);
