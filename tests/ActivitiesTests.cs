@@ -203,6 +203,19 @@ namespace Tests
             Assert.Equal(Color.white, Layer(3).GetColor());
         }
 
+        [Fact]
+        public void UndoOfALayerDeletionSelectsTheRestoredLayerForTheLayerButtons()
+        {
+            Engine.Start("DrawingExampleScene");
+            Host.RunSeconds(2);
+            foreach (string button in new[] { "X#3", "UndoIcon", "R" }) // the top layer deleted and brought back, then coloured
+            {
+                HostInput.Tap(button);
+                Host.RunSeconds(1);
+            }
+            Assert.Equal(new[] { Color.red, Color.white }, new[] { Layer(3).GetColor(), Layer(2).GetColor() });
+        }
+
         const string Dots = "Canvas/View/ViewBuilder/DotViewContainer/dot_";
 
         [Fact]

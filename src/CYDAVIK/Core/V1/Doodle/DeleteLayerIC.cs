@@ -48,6 +48,7 @@ namespace CYDAVIK.Core.V1.Doodle {
 			DrawingDocument doc = model.GetDrawingDocument();
 
 			doc.layers.Add(deletedLayer);
+			doc.selectedLayerId = deletedLayer.id;
 			return new List<OutputCommand>() {
                 new AddLayerOC(deletedLayer, doc.width, doc.height),
                 new SelectLayerOC(deletedLayer.id)
