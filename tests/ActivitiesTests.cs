@@ -240,6 +240,21 @@ namespace Tests
         }
 
         [Fact]
+        public void DotToDotCircleEndsOnTheNextDotAfterQuickTaps()
+        {
+            Engine.Start("DotToDotDrawingExampleScene");
+            Host.RunSeconds(2);
+            foreach (int dot in new[] { 1, 2, 3 })
+            {
+                HostInput.Tap(Dots + dot); // the next tap comes while the helper circle still moves
+                Host.RunFrames(3);
+            }
+            Host.RunSeconds(5);
+            Transform circle = GameObject.Find("Canvas/View/ViewBuilder/DotViewContainer").transform.Cast<Transform>().Single(t => t.name.StartsWith("DotCircle"));
+            Assert.Equal(GameObject.Find(Dots + 4).transform.position, circle.position);
+        }
+
+        [Fact]
         public void DotToDotInDragModeKeepsOnlyALineFromTheCurrentDotToTheNext()
         {
             Engine.Start("DotToDotDrawingExampleScene");

@@ -21,6 +21,8 @@ namespace CYDAVIK.Core.V1.Doodle.DotToDotExample
 
         float circleSpeed = 6.0f;
 
+        Coroutine m_moveCircleCoroutine = null;
+
         List<DotView> m_dots = new List<DotView>();
 
         public override void BuildNewDocument(Document doc)
@@ -87,13 +89,19 @@ namespace CYDAVIK.Core.V1.Doodle.DotToDotExample
 
         public void SetCirclePosition(int dotIndex)
         {
+            if (m_moveCircleCoroutine != null)
+            {
+                StopCoroutine(m_moveCircleCoroutine);
+                m_moveCircleCoroutine = null;
+            }
+
             if (dotIndex == 0)
             {
                 m_circle.transform.position = m_dots[dotIndex].transform.position;
                 return;
             }
 
-            StartCoroutine(MoveCircle(m_dots[dotIndex].transform.position));            
+            m_moveCircleCoroutine = StartCoroutine(MoveCircle(m_dots[dotIndex].transform.position));            
         }
 
         public float HandleOC(UpdateCurrentCircleAroundDotPositionOC command)
