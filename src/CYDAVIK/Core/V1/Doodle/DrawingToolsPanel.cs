@@ -152,7 +152,7 @@ namespace CYDAVIK.Core.V1.Doodle
 		
 		void SelectColor(int colorIndex)
 		{
-			Color newColor = new Color((float)UnityEngine.Random.Range(0, 256) / 256, (float)UnityEngine.Random.Range(0, 256) / 256, (float)UnityEngine.Random.Range(0, 256) / 256, (float)255);
+			Color newColor = new Color((float)UnityEngine.Random.Range(0, 256) / 256, (float)UnityEngine.Random.Range(0, 256) / 256, (float)UnityEngine.Random.Range(0, 256) / 256, 1f);
 			SelectColorIC command = new SelectColorIC(colorIndex, newColor);
 			Facade.instance.Run(command);
 		}
