@@ -121,6 +121,7 @@ namespace CYDAVIK.Core.V1.Doodle
             int maskOffsetX = 0;
             int maskOffsetY = 0;
             int maskWidth = 1;
+            int maskHeight = 1;
 
 
             if (m_maskLayer != null)
@@ -128,7 +129,8 @@ namespace CYDAVIK.Core.V1.Doodle
                 hasMask = true;
                 maskOffsetX = (int)m_maskLayer.rect.x;
                 maskOffsetY = (int)m_maskLayer.rect.y;
-                maskWidth = (int)m_maskLayer.rect.width;
+                maskWidth = m_maskLayer.texture.width;
+                maskHeight = m_maskLayer.texture.height;
             }
 
             bool steep = false;
@@ -156,7 +158,8 @@ namespace CYDAVIK.Core.V1.Doodle
                 {
                     if (hasMask)
                     {
-                        drawPixel = m_maskPixels[(x - maskOffsetY) * maskWidth + (pY - maskOffsetX)].a > 3;
+                        drawPixel = (pY - maskOffsetX) >= 0 && (pY - maskOffsetX) < maskWidth && (x - maskOffsetY) >= 0 && (x - maskOffsetY) < maskHeight
+                            && m_maskPixels[(x - maskOffsetY) * maskWidth + (pY - maskOffsetX)].a > 3;
                     }
                     if (drawPixel)
                     {
@@ -167,7 +170,8 @@ namespace CYDAVIK.Core.V1.Doodle
                 {
                     if (hasMask)
                     {
-                        drawPixel = m_maskPixels[(pY - maskOffsetY) * maskWidth + (x - maskOffsetX)].a > 3;
+                        drawPixel = (x - maskOffsetX) >= 0 && (x - maskOffsetX) < maskWidth && (pY - maskOffsetY) >= 0 && (pY - maskOffsetY) < maskHeight
+                            && m_maskPixels[(pY - maskOffsetY) * maskWidth + (x - maskOffsetX)].a > 3;
                     }
                     if (drawPixel)
                     {
