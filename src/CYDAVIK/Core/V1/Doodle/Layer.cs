@@ -130,6 +130,7 @@ namespace CYDAVIK.Core.V1.Doodle
 			
 			RenderTexture.active = null;
 			RenderTexture.ReleaseTemporary( rt );
+			GameObject.Destroy( mergeLayersMat );
 			return resTidx;
 		}
 		
