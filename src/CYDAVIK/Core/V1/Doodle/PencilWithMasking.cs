@@ -151,7 +151,7 @@ namespace CYDAVIK.Core.V1.Doodle
                 hasMask = true;
                 maskOffsetX = (int)m_maskLayer.rect.x;
                 maskOffsetY = (int)m_maskLayer.rect.y;
-                maskWidth = (int)m_maskLayer.rect.width;
+                maskWidth = m_maskLayer.texture.width;
             }
 
             bool steep = false;
@@ -179,7 +179,7 @@ namespace CYDAVIK.Core.V1.Doodle
                 {
                     if (hasMask)
                     {
-                        drawPixel = m_maskPixels[(x - maskOffsetY) * maskWidth + (pY - maskOffsetX)].a > 3;
+                        drawPixel = IsMaskPixelSet(pY - maskOffsetX, x - maskOffsetY, maskWidth);
                     }
                     if (drawPixel)
                     {
@@ -190,7 +190,7 @@ namespace CYDAVIK.Core.V1.Doodle
                 {
                     if (hasMask)
                     {
-                        drawPixel = m_maskPixels[(pY - maskOffsetY) * maskWidth + (x - maskOffsetX)].a > 3;
+                        drawPixel = IsMaskPixelSet(x - maskOffsetX, pY - maskOffsetY, maskWidth);
                     }
 
                     if (drawPixel)
@@ -205,6 +205,13 @@ namespace CYDAVIK.Core.V1.Doodle
                     partial--;
                 }
             }
+        }
+        private bool IsMaskPixelSet(int mx, int my, int maskWidth)
+        {
+            int maskHeight = m_maskLayer.texture.height;
+            if (mx < 0 || mx >= maskWidth || my < 0 || my >= maskHeight)
+                return false;
+            return m_maskPixels[my * maskWidth + mx].a > 3;
         }
     }
 }
