@@ -27,9 +27,10 @@ namespace CYDAVIK.Core.V1.Doodle.Shapes
         #region Serialized Private Variables
 
         /// <summary>
-        /// This field has no SerializeField, so only the two point constructors set it. The
+        /// This field is serialized with the points, so a deserialized curve keeps its mode. The
         /// parameterless constructor leaves it at NONE, and for NONE Evaluate returns Vector2.zero.
         /// </summary>
+        [SerializeField]
         private BezierMode m_bezierMode;
 
         [SerializeField]
