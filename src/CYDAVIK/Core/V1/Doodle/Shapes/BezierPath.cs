@@ -85,7 +85,8 @@ namespace CYDAVIK.Core.V1.Doodle.Shapes
         {
             // Needs at least one curve, because index 0 is read unconditionally. Only the first
             // curve contributes its p0; each later curve is treated as starting where the previous
-            // one ended. Points are appended to whatever the list already holds.
+            // one ended. Any points already in the list are cleared first.
+            m_controlPoints.Clear();
             m_controlPoints.Add(m_bezierCurves[0].p0);
 
             int n = m_bezierCurves.Count;
@@ -205,12 +206,14 @@ namespace CYDAVIK.Core.V1.Doodle.Shapes
                         result.Add(d.Evaluate(0.0f));
                     }
 
-                    // Samples t = step, 2 * step and so on while t stays below 1. With a step of
-                    // 0.25 this adds 0.25, 0.5 and 0.75.
-                    for (float y = step; y < 1.0f; y += step)
+                    // Samples t = step, 2 * step and so on while t stays below 1 - step / 2, as the
+                    // float sum can fall just short of 1, and then t = 1. With a step of 0.25 this
+                    // adds 0.25, 0.5, 0.75 and 1.
+                    for (float y = step; y < 1.0f - step / 2; y += step)
                     {
                         result.Add(d.Evaluate(y));
                     }
+                    result.Add(d.Evaluate(1.0f));
                 }
             }
             else if (mode == BezierData.BezierMode.QUADRATIC)
@@ -225,9 +228,9 @@ namespace CYDAVIK.Core.V1.Doodle.Shapes
                     BezierData d = new BezierData(p0, p1, p2);
 
                     if (x == 0) result.Add(d.Evaluate(0.0f));
-                    // Samples y / segments for y from 0 up to segments inclusive. With segments =
-                    // 4 that gives 0, 0.25, 0.5, 0.75 and 1.
-                    for (int y = 0; y <= segments; y++)
+                    // Samples y / segments for y from 1 up to segments inclusive. With segments =
+                    // 4 that gives 0.25, 0.5, 0.75 and 1.
+                    for (int y = 1; y <= segments; y++)
                     {
                         float val = (float)y / segments;
                         result.Add(d.Evaluate(val));
