@@ -32,10 +32,12 @@ namespace CYDAVIK.Core.V1.Doodle
             Color pixelTmp, pt;
 
             //use the height and width of the image to draw
-            for (int y = 0; y < textureToReturn.height; y++)
+            for (int y = 0; y < textureOverlay.height; y++)
             {
-                for (int x = 0; x < textureToReturn.width; x++)
+                for (int x = 0; x < textureOverlay.width; x++)
                 {
+                    if (x + offsetX < 0 || x + offsetX >= textureToReturn.width || y + offsetY < 0 || y + offsetY >= textureToReturn.height) continue;
+
                     pixelTmp = textureOverlay.GetPixel(x, y);
 
                     pt = textureToReturn.GetPixel(x + offsetX, y + offsetY);
@@ -163,7 +165,7 @@ namespace CYDAVIK.Core.V1.Doodle
 
                 // Drawing stops at the first glyph that fails this check, and no later characters
                 // are drawn; the callback tells the caller that the text was cut short.
-                if (ox + offsetX > textureToReturn.width)
+                if (ox + w > textureToReturn.width)
                 {
                     if (callback != null)
                     {
@@ -192,6 +194,8 @@ namespace CYDAVIK.Core.V1.Doodle
 
             pixelsTextureToReturn = PixelHelper.FlipVertically(pixelsTextureToReturn, textureAux.width, textureAux.height);
 
+            UnityEngine.Object.Destroy(textureAux);
+
             // The whole scratch image is tinted again after the flip, so every pixel that gets
             // merged carries the requested colour.
             for (int jj = 0; jj < pixelsTextureToReturn.Length; jj++)
@@ -216,16 +220,18 @@ namespace CYDAVIK.Core.V1.Doodle
         /// Works in place and never calls Apply, so the caller must. Each pixel whose alpha is
         /// above boardOpacity colours every fully transparent neighbour within borderSize; a
         /// borderSize of 1 means the eight surrounding pixels. Those neighbours take the pixel's
-        /// colour at alpha boardOpacity. Because new border pixels have alpha equal to, not above,
-        /// boardOpacity, they never seed more border later in the same scan.
+        /// colour at alpha boardOpacity. Because seeding is decided from the pixels as they were
+        /// before the scan, new border pixels never seed more border later in the same scan.
         /// </summary>
         public static void ApplyFilterBorder(Texture2D emptyImage, int borderSize = 1, float boardOpacity = 0.0078125f)
         {
+            Color[] sourcePixels = emptyImage.GetPixels();
+
             for (int y = 0; y < emptyImage.height; y++)
             {
                 for (int x = 0; x < emptyImage.width; x++)
                 {
-                    Color pixelColor = emptyImage.GetPixel(x, y);
+                    Color pixelColor = sourcePixels[y * emptyImage.width + x];
 
                     if (pixelColor.a > boardOpacity)
                     {
