@@ -284,7 +284,11 @@ namespace Tests
                 Host.RunSeconds(1);
                 HostInput.Drag("Canvas/View/ViewBuilder/Drawing", 202, 154, 202, 154);
                 Host.RunSeconds(1);
-                if (colour.EndsWith("3")) Assert.Equal("white", At(LayerViewSet.instance.GetAllLayers()[0].texture, 300, 100));
+                if (!colour.EndsWith("3")) continue;
+                Assert.Equal("white", At(LayerViewSet.instance.GetAllLayers()[0].texture, 300, 100));
+                HostInput.Tap("UndoIcon"); // the refused fill is undone and the picture stays as it was
+                Host.RunSeconds(1);
+                Assert.Equal("white", At(LayerViewSet.instance.GetAllLayers()[0].texture, 300, 100));
             }
             HostInput.Drag("Canvas/View/ViewBuilder/Drawing", 592, 244, 592, 244);
             Host.RunSeconds(1);

@@ -82,7 +82,8 @@ namespace CYDAVIK.Core.V1.Doodle
             var model = modelBase as DrawingModel;
             var doc = model.GetDrawingDocument();
             var layer = doc.layers.GetById(origLayerId);
-            layer.texture = oldActivelayerTexture;
+            if (oldActivelayerTexture != null)
+                layer.texture = oldActivelayerTexture;
             layer.rect = rectOld;
             layer.textureRect = textureRectOld;
 
