@@ -19,9 +19,10 @@ namespace CYDAVIK.Core.V1
 				Debug.LogError("Arrays must be of same size");
 			}
 
-			for (int i = 0; i < old_chars.Length; i++)
+			for (int j = 0; j < b.Length; j++)
 			{
-				b.Replace(old_chars[i], new_chars[i]);
+				int i = System.Array.IndexOf(old_chars, b[j]);
+				if (i >= 0) b[j] = new_chars[i];
 			}
 		}
 	}
