@@ -44,7 +44,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
         {
             GUI.Label(new Rect(5, 17, windowRect.width - 5, 30), "Select Level Difficulty");
 
-            for (int difficulty=0;difficulty<4;difficulty++){
+            for (int difficulty=0;difficulty<maxLevelDifficulty;difficulty++){
                 GUI.color = (difficulty == currentLevelDifficulty)?Color.yellow:Color.white;
                 if (GUI.Button (new Rect (5 + difficulty*30, 45, 30, 30), (difficulty+1).ToString())) {
                     Facade.instance.Run (new SetLevelDifficultyIC (difficulty));
