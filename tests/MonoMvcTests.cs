@@ -269,6 +269,11 @@ namespace Tests
                 HostInput.Tap("Update current config from server");
                 Host.RunFrames(3);
                 Assert.Equal("text from the site", ((ConfigExampleModel)panel.objectLoadedFromConfig).text);
+                string local = Path.Combine(Application.streamingAssetsPath, "ConfigExampleModel/initialdocs/model/main.json");
+                File.WriteAllText(local, File.ReadAllText(local).Replace("text from the site", "text kept here"));
+                HostInput.Tap("Update current config from local storage");
+                Host.RunFrames(3);
+                Assert.Equal("text kept here", ((ConfigExampleModel)panel.objectLoadedFromConfig).text);
 
                 SceneManager.LoadNow("ABSwitcher");
                 Host.Frame();

@@ -68,7 +68,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC.ConfigExamples
 
         void UpdateCurrentConfigFromLocalStorage()
         {
-            CYDAVIK.WebServices.V1.Network.FilesNetworkModule.UpdateOneConfigFileFromServer( modelName1, subFolderName, docName, fileName, SetConfigText, ( text ) => { Debug.LogError( "Fail load file" ); } );
+            Load();
         }
 
         void UpdateCurrentConfigFromTestInstance()
