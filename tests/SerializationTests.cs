@@ -82,6 +82,17 @@ namespace Tests
             }
             Assert.Equal("Arial", CustomTypeDescriptor.GetCustomConverter(typeof(Font)).ConvertTo(null, CultureInfo.InvariantCulture, new Font("Arial"), typeof(string)));
             Assert.Empty((List<string>)CustomTypeDescriptor.GetCustomConverter(typeof(List<string>)).ConvertFrom(null, CultureInfo.InvariantCulture, ""));
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a decimal comma
+                Assert.Equal("1.5,2;3;1,0,0,1", CustomTypeDescriptor.GetCustomConverter(typeof(SipmpleElementExample))
+                    .ConvertTo(null, CultureInfo.InvariantCulture, new SipmpleElementExample(new Vector2(1.5f, 2f), 3, Color.red), typeof(string)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         class Gallery : SerializableObject

@@ -94,14 +94,15 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC.ConfigExamples
 				// A value of another type throws InvalidCastException here.
 				SipmpleElementExample element = (SipmpleElementExample)value;
 				// Fields are separated by ';' and the components inside position and color by ','.
-				// Example: position (1,2), number 3 and opaque red give "1,2;3;1,0,0,1". Numbers
-				// use their default ToString, which follows the current culture.
+				// Example: position (1,2), number 3 and opaque red give "1,2;3;1,0,0,1". Position
+				// and color components are written with the invariant culture.
+				System.Globalization.CultureInfo invariant = System.Globalization.CultureInfo.InvariantCulture;
 				string serializedData = 
-					element.position.x + "," + element.position.y 
+					element.position.x.ToString(invariant) + "," + element.position.y.ToString(invariant) 
 						+ ";"
 						+ element.number 
 						+ ";" 
-						+ element.color.r+ ","+element.color.g+"," + element.color.b +"," + element.color.a;
+						+ element.color.r.ToString(invariant)+ ","+element.color.g.ToString(invariant)+"," + element.color.b.ToString(invariant) +"," + element.color.a.ToString(invariant);
 
 				return serializedData;
 			}
