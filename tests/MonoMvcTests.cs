@@ -260,6 +260,7 @@ namespace Tests
                     Host.RunFrames(3);
                 }
                 Assert.Contains("Label \" 2 / 2\"", HostInput.Screen());
+                Assert.Contains("Label \"{\\n  \\\"class\\\": \\\"FileInfoContainer\\\"", HostInput.Screen()); // the list shown as its text
                 Assert.True(File.Exists(Path.Combine(Application.streamingAssetsPath, "songsmodel/initialdocs/doc_1/lyrics.txt")));
 
                 SceneManager.LoadNow("ConfigViewPanel");

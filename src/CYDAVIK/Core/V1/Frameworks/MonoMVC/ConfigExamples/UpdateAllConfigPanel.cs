@@ -162,6 +162,9 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC.ConfigExamples
 
             this.scrollPosition = GUI.BeginScrollView(visibleArea, this.scrollPosition, scrollArea);
 
+            string shownText = string.IsNullOrEmpty(this.m_errorMessage) || this.m_errorMessage == this.m_configText ? this.m_configText : this.m_errorMessage + "\n" + this.m_configText;
+            GUI.Label(new Rect(scrollArea.x, scrollArea.y, scrollArea.width, Mathf.Max(scrollArea.height, visibleArea.height)), shownText);
+
             GUI.EndScrollView();
         }
 
