@@ -42,7 +42,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
                 }
                 m_fontMap.Add(font.name, font);
 
-                var fontTexture = m_fontTextures[i];
+                var fontTexture = i < m_fontTextures.Count ? m_fontTextures[i] : null;
                 if (fontTexture == null)
                 {
                     Debug.LogError("Null font in FontManager index=" + i);
