@@ -172,6 +172,10 @@ namespace Tests
                 Assert.Equal(3, catcher.document.levelDifficultiesCount);
                 model = catcher.model;
             }
+            // a document or model that is not there keeps the loaded one
+            Facade.instance.Run(new LoadDocumentIC(DocumentFolderType.PERSISTENT_DATA, "missing", typeof(Document)));
+            Facade.instance.Run(new Step("after"));
+            Assert.Same(catcher.document, model.activeDocument);
         }
 
         [Fact]

@@ -50,9 +50,10 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
                 subFoldertName.ToLower(),
                 documentName.ToLower(),
                 ref errorMessage,
-                Facade.instance.GetRecomendedDocumentType()) as Document;
+                documentType ?? Facade.instance.GetRecomendedDocumentType()) as Document;
 
-            model.activeDocument = loadedDoc;
+            if (loadedDoc != null && errorMessage == null)
+                model.activeDocument = loadedDoc;
             return GenerateDefaultOutputCommandsForDocument(model, errorMessage, loadedDoc);
         }
 
