@@ -176,6 +176,9 @@ namespace Tests
             Facade.instance.Run(new LoadDocumentIC(DocumentFolderType.PERSISTENT_DATA, "missing", typeof(Document)));
             Facade.instance.Run(new Step("after"));
             Assert.Same(catcher.document, model.activeDocument);
+            Facade.instance.Run(new LoadModelIC(DocumentFolderType.PERSISTENT_DATA, "missing", typeof(Model)));
+            Host.RunSeconds(0.5f);
+            Assert.Same(model, catcher.model);
         }
 
         [Fact]

@@ -53,6 +53,11 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
                 ref errorMessage,
                 modelType) as Model;
 
+            if (model == null)
+            {
+                return new List<OutputCommand>() { new ShowMessageOC("Notify", errorMessage ?? "Load file Fail! \n model = \n " + subFoldertName + "/" + modelName) };
+            }
+
             return model.GetStartModelCommands();
         }
     }
