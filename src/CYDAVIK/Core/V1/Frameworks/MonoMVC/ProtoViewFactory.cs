@@ -27,7 +27,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
             {
                 if (protoObject == null)
                 {
-                    Debug.LogError("Null ElementDetected in ProtoViewFactory index=" + index);
+                    Debug.LogError("Null ElementDetected in ProtoViewFactory index=" + index++);
                     continue;
                 }
                 if (m_protoObjectMap.ContainsKey(protoObject.protoId))
@@ -37,8 +37,8 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
                 else
                 {
                     m_protoObjectMap.Add(protoObject.protoId, protoObject);
-                    index++;
                 }
+                index++;
             }
         }
 
