@@ -25,7 +25,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
         {
             if (value is string)
             {
-                var stringListValues = ((string)value).Split(new char[] { ';' });
+                var stringListValues = ((string)value).Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                 Dictionary<int, int> answers = new Dictionary<int, int>();
                 foreach (var stringListValue in stringListValues)
                 {
