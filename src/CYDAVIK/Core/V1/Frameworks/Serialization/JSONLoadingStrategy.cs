@@ -241,11 +241,11 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization{
 			SerializableObject obj = null;
 
 
-			JObject importNode = node is JArray ? null : node["import"] as JObject;
+			JToken importNode = node is JArray ? null : node["import"];
 
-			if (importNode != null)
+			if (importNode != null && importNode.Type == JTokenType.String)
 			{  
-				string fileName = (string)(JToken)importNode;
+				string fileName = (string)importNode;
 				obj = LoadFromFileByFileName(fileName,recomendedType);
 
 				if (obj == null)
