@@ -142,7 +142,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
 					Texture2D t = objInObj as Texture2D;
 					if (string.IsNullOrEmpty ((t as Texture).name))
 					{
-						t.name = "objId_" + obj.id; 
+						t.name = "objId_" + obj.id + "_" + fieldInfo.Name; 
 					}
 					node.Add (fieldInfo.Name, t.name);
 					FileSystem.instance.SaveTextureToCurrentDocument (t, documentFolderType, documentPath, t.name);
@@ -226,7 +226,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
 				Texture2D t = objInObj as Texture2D;
 				if (string.IsNullOrEmpty (t.name))
 				{
-					t.name = "layer_hash_" + obj.GetHashCode(); 
+					t.name = "layer_hash_" + obj.GetHashCode() + "_" + propertyInfo.Name; 
 				}
 				FileSystem.instance.SaveTextureToCurrentDocument(t, documentFolderType, documentPath, t.name);
 				return t.name;
@@ -272,6 +272,11 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
 					if (propertyInfo.GetValue (obj, null) is ICollection)
 					{
 						hasCount = propertyInfo.GetValue (obj, null) as ICollection; 
+					}
+
+					if (hasCount != null && hasCount.Count == 0)
+					{
+						return null;
 					}
 
 					if (hasCount == null || hasCount.Count > 0)
