@@ -67,6 +67,7 @@ namespace Tests
                 (new List<Point> { new Point(1, 2), new Point(3, 4) }, "1,2;3,4"),
                 (new List<int> { 1, -2 }, "1,-2"),
                 (new List<float> { 0.1f, 2f }, "0.1,2"),
+                (new List<List<float>> { new List<float> { 0.5f }, new List<float>() }, "0.5;"),
                 (new List<string> { "a b", "c,d;e" }, "a b|c,d;e"),
                 (new List<List<int>> { new List<int> { 1, 2 }, new List<int> { 3 } }, "1,2;3"),
                 (new Dictionary<int, int> { { 1, 2 }, { 3, 4 } }, "1,2;3,4"),

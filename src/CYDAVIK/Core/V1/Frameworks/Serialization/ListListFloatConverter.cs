@@ -25,11 +25,11 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
                 var classifiedListValues = new List<List<float>>();
                 foreach (var stringWordList in listsStringSeparatedBySemicolon)
                 {
-                    string[] stringWordListItem = stringWordList.Split(new char[] { ',' });
+                    string[] stringWordListItem = stringWordList.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     List<float> wordsOfTheList = new List<float>();
                     foreach (var item in stringWordListItem)
                     {
-                        wordsOfTheList.Add(float.Parse(item));
+                        wordsOfTheList.Add(float.Parse(item, CultureInfo.InvariantCulture));
                     }
                     classifiedListValues.Add(wordsOfTheList);
                 }
@@ -62,7 +62,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
                     //put element of listListList to string
                     foreach (var element in listOfListValues)
                     {
-                        resultString += element.ToString();
+                        resultString += element.ToString(CultureInfo.InvariantCulture);
                         listElementCounter++;
                         if (listElementCounter < listOfListValues.Count)
                         {
