@@ -21,11 +21,11 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
         {
             if (value is string)
             {
-                var listsStringSeparatedBySemicolon = ((string)value).Split(new char[] {';'});
+                var listsStringSeparatedBySemicolon = ((string)value).Length == 0 ? new string[0] : ((string)value).Split(new char[] {';'});
                 var classifiedListValues = new List<List<int>>();
                 foreach (var stringWordList in listsStringSeparatedBySemicolon)
                 {
-                    string[] stringWordListItems = stringWordList.Split(new char[] { ',' });
+                    string[] stringWordListItems = stringWordList.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     var wordsOfTheList = new List<int>();
                     foreach (var item in stringWordListItems)
                     {
