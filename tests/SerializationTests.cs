@@ -71,6 +71,7 @@ namespace Tests
                 (new List<string> { "a b", "c,d;e" }, "a b|c,d;e"),
                 (new List<List<int>> { new List<int> { 1, 2 }, new List<int> { 3 } }, "1,2;3"),
                 (new List<List<int>> { new List<int> { 1 }, new List<int>() }, "1;"),
+                (new List<List<List<int>>> { new List<List<int>> { new List<int>(), new List<int> { 2 } } }, ";2"),
                 (new Dictionary<int, int> { { 1, 2 }, { 3, 4 } }, "1,2;3,4"),
                 (new Dictionary<int, int>(), ""),
                 (new SipmpleElementExample(new Vector2(1f, 2f), 3, Color.red), "1,2;3;1,0,0,1"),

@@ -44,6 +44,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
                         var items = new List<int>();
                         foreach (var itemWordString in itemWordInClassifiedListInString)
                         {
+                            if (string.IsNullOrWhiteSpace(itemWordString)) continue;
                             items.Add(int.Parse(itemWordString));
                         }
                         groupOfClassifiedListValues.Add(items);
