@@ -65,6 +65,7 @@ namespace Tests
                 (new List<Vector3> { Vector3.one, Vector3.zero }, "1,1,1;0,0,0"),
                 (new List<Vector2> { new Vector2(1f, 2f) }, "1,2"),
                 (new List<Point> { new Point(1, 2), new Point(3, 4) }, "1,2;3,4"),
+                (new List<Point>(), ""),
                 (new List<int> { 1, -2 }, "1,-2"),
                 (new List<float> { 0.1f, 2f }, "0.1,2"),
                 (new List<List<float>> { new List<float> { 0.5f }, new List<float>() }, "0.5;"),

@@ -18,7 +18,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
         {
             if (value is string)
             {
-                var stringPointsList = ((string)value).Split(new char[] { ';' });
+                var stringPointsList = ((string)value).Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
                 var listRightLeterPosition = new System.Collections.Generic.List<Point>();
                 foreach (var stringPoint in stringPointsList)
                 {
