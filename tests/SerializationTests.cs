@@ -64,6 +64,7 @@ namespace Tests
                 (new List<Rectangle> { new Rectangle(0, 0, 1, 2) }, "0,0,1,2"),
                 (new List<Vector3> { Vector3.one, Vector3.zero }, "1,1,1;0,0,0"),
                 (new List<Vector2> { new Vector2(1f, 2f) }, "1,2"),
+                (new List<Vector2>(), ""),
                 (new List<Point> { new Point(1, 2), new Point(3, 4) }, "1,2;3,4"),
                 (new List<Point>(), ""),
                 (new List<int> { 1, -2 }, "1,-2"),
@@ -93,6 +94,10 @@ namespace Tests
                 CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a decimal comma
                 Assert.Equal("1.5,2;3;1,0,0,1", CustomTypeDescriptor.GetCustomConverter(typeof(SipmpleElementExample))
                     .ConvertTo(null, CultureInfo.InvariantCulture, new SipmpleElementExample(new Vector2(1.5f, 2f), 3, Color.red), typeof(string)));
+                var vectors = new List<Vector2> { new Vector2(1.5f, -2f) };
+                CustomTypeConverter converter = CustomTypeDescriptor.GetCustomConverter(vectors.GetType());
+                Assert.Equal("1.5,-2", converter.ConvertTo(null, CultureInfo.InvariantCulture, vectors, typeof(string)));
+                Assert.Equal(vectors, converter.ConvertFrom(null, CultureInfo.InvariantCulture, "1.5,-2"));
             }
             finally
             {

@@ -27,12 +27,12 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
         {
             if ( value is string ) 
             {   
-                string[] realValue = ((string)value).Split(';');
+                string[] realValue = ((string)value).Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                 List<Vector2> result = new List<Vector2>();
                 foreach(string pairString in realValue)
                 {
                     string[] pairValue= pairString.Split(',');
-                    result.Add(new Vector2(float.Parse(pairValue[0]),float.Parse(pairValue[1])));
+                    result.Add(new Vector2(float.Parse(pairValue[0], CultureInfo.InvariantCulture),float.Parse(pairValue[1], CultureInfo.InvariantCulture)));
                 }
                 return result;
             }
@@ -56,7 +56,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
                 int currentItemIndex = 0;
                 foreach(Vector2 pair in realValue)
                 {
-                    result = result + pair.x + "," + pair.y;
+                    result = result + pair.x.ToString(CultureInfo.InvariantCulture) + "," + pair.y.ToString(CultureInfo.InvariantCulture);
                     currentItemIndex ++ ;
                     if(currentItemIndex < realValue.Count)
                         result += ';';
