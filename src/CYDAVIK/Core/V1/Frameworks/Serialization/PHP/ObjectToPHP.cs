@@ -68,7 +68,9 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization.PHP
             string res = string.Empty;
             if (obj is IDictionary)
             {
+                res += " array(\n";
                 res += ConvertAsDictionary(obj as IDictionary, prefixTab);
+                res += "\n" + prefixTab + ")";
             }
             else if (obj is IList)
             {
@@ -132,7 +134,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization.PHP
 
                 if (value is IDictionary)
                 {
-                    propertiesData += ObjectToPhpString(value, prefixTab);
+                    propertiesData += ConvertAsDictionary(value as IDictionary, prefixTab);
                 }
                 else
                     propertiesData += prefixTab + "'" + propName + "'  =>  " + ObjectToPhpString(value, prefixTab + TAB);
@@ -154,7 +156,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization.PHP
 
                 if (value is IDictionary)
                 {
-                    fieldsData += ObjectToPhpString(value, prefixTab);
+                    fieldsData += ConvertAsDictionary(value as IDictionary, prefixTab);
                 }
                 else
                     fieldsData += prefixTab + "'" + propName + "'  =>  " + ObjectToPhpString(value, prefixTab + TAB);
