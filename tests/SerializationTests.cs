@@ -44,6 +44,11 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "tablemodel/initialdocs/doc_1/answer.png")));
             var cell = (Cell)Loader.instance.LoadObjectInFolder(DocumentFolderType.PERSISTENT_DATA, "tablemodel", "initialdocs", "doc_1", ref error);
             Assert.Equal((3, "text", Color.red), (cell.id, cell.text, cell.image.GetPixel(1, 0)));
+
+            // a string list given as a JSON array keeps an element that holds a comma
+            var navigation = new CYDAVIK.Core.V1.Navigation.NavigationDocument();
+            JSONLoadingStrategy.instance.LoadAttributesToObjectFromNode(navigation, Newtonsoft.Json.Linq.JObject.Parse("{\"navigation_grade_level_info\":[\"PreK, K\",\"Grade 1\"]}"));
+            Assert.Equal(new List<string> { "PreK, K", "Grade 1" }, navigation.navigationGradeLevelInfo);
         }
 
         [Fact]

@@ -119,11 +119,16 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
 
             var genericType = propertyInfo.PropertyType.GetFirstGenericArgumentInHierarchy();
             var customConverter = CustomTypeDescriptor.GetCustomConverter(genericType);
-            var arrayValues = atrValue.Split(',');
+            var arrayValues = SplitOutsideQuotes(atrValue);
             foreach (var arrayValue in arrayValues)
             {
                 int minIndex = arrayValue.IndexOf('"');
                 int maxIndex = arrayValue.LastIndexOf('"');
+                if (minIndex < 0 || maxIndex <= minIndex)
+                {
+                    Debug.LogError("Can not parse list element \"" + arrayValue + "\" of atr.Name =\"" + atrName + "\"");
+                    continue;
+                }
                 string val = arrayValue.Substring(minIndex + 1, maxIndex - minIndex - 1);
                 if (genericType == typeof(string))
                 {
@@ -165,6 +170,32 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
                 }
             }
             propertyInfo.SetValue(obj, list, null);
+        }
+
+        private static List<string> SplitOutsideQuotes(string value)
+        {
+            var parts = new List<string>();
+            bool inQuotes = false;
+            int start = 0;
+            for (int i = 0; i < value.Length; i++)
+            {
+                char c = value[i];
+                if (c == '"')
+                {
+                    inQuotes = !inQuotes;
+                }
+                else if (c == '\\' && inQuotes)
+                {
+                    i++;
+                }
+                else if (c == ',' && !inQuotes)
+                {
+                    parts.Add(value.Substring(start, i - start));
+                    start = i + 1;
+                }
+            }
+            parts.Add(value.Substring(start));
+            return parts;
         }
 
         public void SetValueFromProperty(object obj, PropertyInfo propertyInfo, string atrName, string atrValue)
