@@ -230,7 +230,7 @@ namespace CYDAVIK.Core.V1.Scenes {
             m_persistentChildren = new List<PersistentScene>();
             m_persistentUnloadedChildrenName = new List<string>();
             foreach (var pScene in saved) {
-                if (pScene.prefabName != exceptObjectWithName) {
+                if (pScene.prefabName != exceptObjectWithName && !pScene.gameObject.activeSelf) {
                     if (!pScene.gameObject.activeSelf) {
                         DestroyImmediate(pScene.gameObject);                        
                     }                    
@@ -249,7 +249,7 @@ namespace CYDAVIK.Core.V1.Scenes {
             List<PersistentScene> saved = m_persistentChildren;
             m_persistentChildren = new List<PersistentScene>();
             foreach (var pScene in saved) {
-                if (pScene.prefabName == ObjectWithName) {
+                if (pScene.prefabName == ObjectWithName && !pScene.gameObject.activeSelf) {
                     if (!pScene.gameObject.activeSelf) {
                         m_persistentUnloadedChildrenName.Add(pScene.gameObject.name);
                         DestroyImmediate(pScene.gameObject);                        
