@@ -51,7 +51,7 @@ namespace CYDAVIK.Core.V1.TableFromsExamples
             }
             if (textUserInput != null)
             {
-                ColorBlock colorBlock = new ColorBlock();
+                ColorBlock colorBlock = textUserInput.colors;
                 colorBlock.highlightedColor = (isSelected ? Color.yellow : Color.gray);
                 colorBlock.normalColor = (isSelected ? Color.red : Color.black);
                 textUserInput.colors = colorBlock;
