@@ -272,6 +272,8 @@ namespace CYDAVIK.Core.V1.UI {
 				m_dragParent = (m_dragParent == null) ? m_dragIcon.transform.parent : m_dragParent;
 			}
 			
+			m_useTakeDirection = m_ScrollElement && m_takeDirection != TakeDirection.NONE;
+			
 			if (m_ScrollElement) {
 				m_taken = false;
 				m_scrollRect = GetComponentInParent<ScrollRect>(); //find in parent
