@@ -150,7 +150,7 @@ namespace CYDAVIK.Core.V1.UI {
             System.String returnString = string.Empty;
             foreach (KeyValuePair<string, string> kvp in map)
             {
-                returnString += kvp.Key + " : " + kvp.Value;
+                returnString += kvp.Key + " : " + kvp.Value + Environment.NewLine;
             }
             return returnString;
         }
