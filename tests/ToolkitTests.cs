@@ -200,6 +200,10 @@ namespace Tests
             Host.RunFrames(8);
             Assert.Equal(0.2f - 6 * 2f / 30f, map.transform.position.x, 4);
             Assert.Equal(0f, map.transform.position.y);
+            map.Initialize(); // a second call, as another script may make, adds no second handler
+            HostInput.Drag("Map", 700, 384, 600, 384);
+            Host.RunFrames(8);
+            Assert.Equal(0.2f - 12 * 2f / 30f, map.transform.position.x, 4);
         }
 
         [Fact]

@@ -177,6 +177,9 @@ namespace CYDAVIK.Core.V1.UI
                 defaultTarget = gameObject;
             }
 
+            EasyTouch.On_PinchIn -= OnPinchIn;
+            EasyTouch.On_PinchOut -= OnPinchOut;
+            EasyTouch.On_Swipe -= OnSwipe;
             EasyTouch.On_PinchIn += OnPinchIn;
             EasyTouch.On_PinchOut += OnPinchOut;
             EasyTouch.On_Swipe += OnSwipe;
