@@ -16,6 +16,11 @@ namespace CYDAVIK.Core.V1.Utils
 		private float m_timeLeft;
 
 
+		private void Awake()
+		{
+			OnAwake();
+		}
+
 		private void OnAwake()
 		{
 			if (m_fpsLabel == null)
