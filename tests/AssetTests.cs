@@ -165,6 +165,11 @@ namespace Tests
                 Assert.NotNull(load(AssetSource.LOAD_FROM_WEB, "icons/zoo.png", null));
                 Assert.Equal("EnglishFonts", load(AssetSource.BUNDLE_FROM_CDN, null, "EnglishFonts").name);
                 Assert.Null(load(AssetSource.RESOURCES_ALWAYS_IN_BUILD, "NoSuchTexture", null));
+                var devices = new AssetLoadRequest { m_source = AssetSource.RESOURCES_ALWAYS_IN_BUILD, m_partialAssetPath = "MemoryManager/MemoryManagerDevices" };
+                int found = 0;
+                for (int i = 0; i < 2; i++) loader.GetAsset<TextAsset>(devices, (ok, asset, sender, r) => { if (ok) found++; });
+                Host.RunFrames(2);
+                Assert.Equal((2, "MemoryManager/MemoryManagerDevices"), (found, devices.m_partialAssetPath));
 
                 Assert.Null(load(AssetSource.LOAD_FROM_WEB, "icons/missing.png", null));
                 string reports = Path.Combine(dir, "error_reports.txt");

@@ -49,17 +49,18 @@ namespace CYDAVIK.DalneTia.AssetLoader
         protected IEnumerator WaitAssetFromResources<T> ( AssetLoadRequest loadRequest, GetAssetCallback<T> callback, object sender  ) where T: UnityEngine.Object
         {
             UnityEngine.Object assetLoaded = null;
+            string assetPath = loadRequest.m_partialAssetPath;
 
             if ( loadRequest.m_source == AssetSource.RESOURCES_ALWAYS_IN_BUILD )
             {
-                loadRequest.m_partialAssetPath = BUILD_ONLY_FOLDER_NAME + loadRequest.m_partialAssetPath;
+                assetPath = BUILD_ONLY_FOLDER_NAME + loadRequest.m_partialAssetPath;
             }
             else if ( loadRequest.m_source == AssetSource.PREFAB_FOR_BUNDLE_ONLY )
             {
-                loadRequest.m_partialAssetPath = BUNDLE_ONLY_FOLDER_NAME + loadRequest.m_partialAssetPath;
+                assetPath = BUNDLE_ONLY_FOLDER_NAME + loadRequest.m_partialAssetPath;
             }
 
-            if ( !CheckParams( loadRequest.m_partialAssetPath, callback))
+            if ( !CheckParams( assetPath, callback))
             {
                 InvokeCallback<T> (false, default(T), sender, loadRequest, callback);
                 yield break;
@@ -67,7 +68,7 @@ namespace CYDAVIK.DalneTia.AssetLoader
 
             if (loadRequest != null)
             {
-                assetLoaded = Resources.Load<T>(loadRequest.m_partialAssetPath);
+                assetLoaded = Resources.Load<T>(assetPath);
             }
 
             yield return null;
@@ -95,7 +96,7 @@ namespace CYDAVIK.DalneTia.AssetLoader
             else
             {
                 InvokeCallback<T> ( false, assetLoaded as T, sender, loadRequest, callback );
-                Debug.Log ("WaitAssetFromResources, texture not found = " + loadRequest.m_partialAssetPath );
+                Debug.Log ("WaitAssetFromResources, texture not found = " + assetPath );
             }
 
         }
@@ -139,8 +140,9 @@ namespace CYDAVIK.DalneTia.AssetLoader
                     }
                     else if ( type == typeof(Sprite))
                     {                    
-                        Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
-                        sprite.name = www.texture.name;
+                        Texture2D texture = www.texture;
+                        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
+                        sprite.name = texture.name;
                         assetLoaded = sprite;
                     }
                     else
@@ -207,13 +209,13 @@ namespace CYDAVIK.DalneTia.AssetLoader
         protected string SetupClient ( string p_partialPathFromJson)
         {
             string full_path = string.Empty;
-            if ( WebServicesWrapper.instance == null || string.IsNullOrEmpty(WebServicesWrapper.instance.GetDomainWithKey("real_cdn_root_url")))
-            {
-                full_path = "http://cdn.example/"  + p_partialPathFromJson;
-            }
-            else if (  p_partialPathFromJson.StartsWith ( "http:" ) || p_partialPathFromJson.StartsWith ( "https:" ) || p_partialPathFromJson.StartsWith ( "file:" ) )
+            if (  p_partialPathFromJson.StartsWith ( "http:" ) || p_partialPathFromJson.StartsWith ( "https:" ) || p_partialPathFromJson.StartsWith ( "file:" ) )
             {
                 full_path = p_partialPathFromJson;
+            }
+            else if ( WebServicesWrapper.instance == null || string.IsNullOrEmpty(WebServicesWrapper.instance.GetDomainWithKey("real_cdn_root_url")))
+            {
+                full_path = "http://cdn.example/"  + p_partialPathFromJson;
             }
             else
             {
