@@ -66,6 +66,7 @@ namespace Tests
                 Assert.True(reply.m_success);
                 Assert.Equal("LOCATION_RENEW_SUBSCRIPTION", reply.m_payload.m_goTo);
                 Assert.Equal(new[] { "Ava", "Ben" }, reply.m_payload.m_users.Select(u => u.m_firstname));
+                Assert.Equal(0, Newtonsoft.Json.JsonConvert.DeserializeObject<AccountData>("{\"id\":\"2001\",\"daily_points\":null}").m_dailyPoints);
 
                 bool failed = false;
                 wrapper.ApiRequestWithEndpoint<CYDAVIKWebServicesResponse<UserDataModel>>("no_such_endpoint", login, r => { }, () => failed = true);

@@ -32,7 +32,7 @@ namespace CYDAVIK.DalneTia.Models.UserDataPayload
 		[Newtonsoft.Json.JsonProperty("type_of_user")]
 		public string m_accountType;
 
-		[Newtonsoft.Json.JsonProperty("daily_points", NullValueHandling = Newtonsoft.Json.NullValueHandling.Include)]
+		[Newtonsoft.Json.JsonProperty("daily_points", NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
 		public int m_dailyPoints;
 
 		[Newtonsoft.Json.JsonProperty("boy_features")]
