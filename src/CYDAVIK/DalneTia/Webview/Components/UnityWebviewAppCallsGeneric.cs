@@ -58,7 +58,7 @@ namespace CYDAVIK.DalneTia.Webview.Components
         {
             s = s.Trim();
 
-            return (s.Length % 4 == 0) && Regex.IsMatch(s, @"^[a-zA-Z0-9\+/]*={0,3}$", RegexOptions.None);
+            return (s.Length % 4 == 0) && Regex.IsMatch(s, @"^[a-zA-Z0-9\+/]*={0,2}$", RegexOptions.None);
         }
 
         // Parental Gate
