@@ -270,6 +270,14 @@ namespace Tests
                     Assert.True(source.isPlaying);
                     Page("{\"action\":\"stop\",\"playerId\":7}");
                     Assert.False(source.isPlaying);
+                    Page("{\"action\":\"play\",\"playerId\":9}");
+                    Assert.Equal(0, Host.ExceptionCount);
+                    Page("{\"action\":\"addSound\",\"audioPath\":\"" + AppData.ServerURI + "/cdn/audio/ClassroomMain/zh-CN/SpeakEnglish_CN2.wav\",\"soundId\":8,\"type\":\"content\"}");
+                    Assert.True(Host.RunUntil(() => UniWebView.JavaScript.Contains("WebviewToSiteAudioMessage(8, 'complete', 'nil')"), 5f));
+                    Page("{\"action\":\"play\",\"playerId\":8}");
+                    Page("{\"action\":\"pause\",\"playerId\":8}");
+                    Host.RunSeconds(1f);
+                    Assert.DoesNotContain("WebviewToSiteAudioMessage(8, 'position', 1.5)", UniWebView.JavaScript);
                 }
                 finally
                 {

@@ -154,7 +154,11 @@ namespace CYDAVIK.DalneTia.Webview.Components
             if (playObject != null)
             {
                 Sound2D playerToPlay = m_audioController.GetSound2D(playObject.playerId.ToString());
-                if (!playerToPlay.isPlaying)
+                if (playerToPlay == null)
+                {
+                    Debug.LogError("Webview audio ID: " + playObject.playerId + " is not loaded.");
+                }
+                else if (!playerToPlay.isPlaying)
                 {
                     m_audioController.PlaySoundById(playObject.playerId.ToString(), delegate(string soundUniqueID)
                     {
@@ -199,7 +203,7 @@ namespace CYDAVIK.DalneTia.Webview.Components
             setPlayerProperties setPlayerPropertiesObject = JsonConvert.DeserializeObject<setPlayerProperties>(jsonUnityCall);
             if(setPlayerPropertiesObject != null)
             {
-                m_audioController.GetSound2D(setPlayerPropertiesObject.playerId.ToString()).SetCurrentPosition(setPlayerPropertiesObject.value);
+                m_audioController.SetTimeAsSeconds(setPlayerPropertiesObject.playerId.ToString(), setPlayerPropertiesObject.value, true);
             }
         }
         public void FlushCollection(string[] parameterArray) 
@@ -238,7 +242,7 @@ namespace CYDAVIK.DalneTia.Webview.Components
             {
                 if(!soundToPlay.isPlaying)
                 {
-                    break;
+                    yield break;
                 }
                 yield return new WaitForSeconds(0.5f);
                 Debug.Log("update audio position ");
