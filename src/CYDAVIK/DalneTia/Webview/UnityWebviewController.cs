@@ -191,6 +191,7 @@ namespace CYDAVIK.DalneTia.Webview
 					}else{
 						Debug.LogError("UnityWebviewController: Could not find offline content at: " + sourcePath + ". Do you need to regenerate offline content file index?");
 					}
+					data.Dispose();
 				}
 				Debug.Log("UnityWebviewController: Offline content extracted.");
 			}else{
@@ -390,7 +391,11 @@ namespace CYDAVIK.DalneTia.Webview
 				AnalyticsTranslator.instance.SetWebviewHidden (true);
 
 			if(m_Webview.currentUrl == "about:blank" && m_Webview.IsHidden())
+			{
+				yield return null;
+				m_webviewLoadingCR = null;
 				yield break;
+			}
 			
 			Debug.Log("UnityWebviewController: Loading blank webview. Webview should be hidden once blank is completed to load.");
 			StopCoroutine("EditorUrlChecker");
@@ -398,6 +403,8 @@ namespace CYDAVIK.DalneTia.Webview
 			m_persistentSatus = WebviewStatus.Hidden;
 			m_Webview.Load("about:blank");
 			UnityAudioPlayerController.instance.WebviewReleaseAudioMemory();
+			yield return null;
+			m_webviewLoadingCR = null;
 		}
 
 		public void HandleSC(LoadOfflineContentWebview command)
@@ -440,6 +447,7 @@ namespace CYDAVIK.DalneTia.Webview
 			m_Webview.Show(false, UniWebViewTransitionEdge.None, 0.4f, null);
 			yield return null;
 			m_Webview.Load();
+			m_webviewLoadingCR = null;
 		}
 
 		public void HandleSC(LoadWebviewPopupSC command)
