@@ -142,6 +142,12 @@ namespace Tests
                 .SetValue(go.GetComponent<MemoryManager>(), (uint)GC.GetTotalMemory(false) + 8u * 1024 * 1024);
             Host.RunSeconds(5.5f);
             Assert.True(go.GetComponent<Releases>().heard > 0);
+            // the heap in use grown past the heap size read at the start
+            go.GetComponent<Releases>().heard = 0;
+            typeof(MemoryManager).GetField("m_maxHeap", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(go.GetComponent<MemoryManager>(), (uint)GC.GetTotalMemory(false) / 2);
+            Host.RunSeconds(5.5f);
+            Assert.True(go.GetComponent<Releases>().heard > 0);
         }
 
         [Fact]

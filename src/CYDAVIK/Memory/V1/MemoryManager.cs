@@ -117,7 +117,7 @@ namespace CYDAVIK.Memory.V1
         bool CompareWithThreshold(uint max, uint current)
         {
 
-            m_diffHeap = max - current;
+            m_diffHeap = current >= max ? 0 : max - current;
 
             if (m_memoryThreshold != 0)
             {
@@ -161,7 +161,7 @@ namespace CYDAVIK.Memory.V1
 
         private IEnumerator CleanAssets()
         {
-            if (m_garbageCollect == true)
+            if (m_garbageCollect == true && m_resourceUnload == false)
             {
                 m_garbageCollect = false;
                 GC.Collect();
