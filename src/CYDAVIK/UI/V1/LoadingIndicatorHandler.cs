@@ -23,6 +23,11 @@ namespace CYDAVIK.UI.V1{
         /// Local drawn so that we can verify that Unity understand there is into the instance.
         /// </summary>
         private bool m_ShowDraw = false;
+
+        /// <summary>
+        /// Whether the indicator was showing when the app was paused.
+        /// </summary>
+        private bool m_ShowOnResume = false;
         
         /// <summary>
         /// Simple 'delay' for safey
@@ -152,7 +157,11 @@ namespace CYDAVIK.UI.V1{
         /// </summary>
         void OnApplicationPause(bool paused)
         {
-            if (m_ShowDraw == true)
+            if (paused)
+            {
+                m_ShowOnResume = m_ShowDraw;
+            }
+            if (paused ? m_ShowDraw : m_ShowOnResume)
             {
                 ShowProgressIndicator(!paused);
             }
