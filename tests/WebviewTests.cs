@@ -155,6 +155,10 @@ namespace Tests
                 Assert.False(SpinnerShown);
                 Page("{\"action\":\"printFileFromURL\",\"imageUrl\":\"/cdn/icons/zoo.png\"}");
                 Assert.Contains("SendToPrinter_URL szURL = " + root + "/cdn/icons/zoo.png", Host.Lines.Select(l => l.Replace("Warning: ", "")));
+                Host.RunSeconds(1f);
+                Page("{\"action\":\"showSpinner\"}");
+                Page("{\"action\":\"printFileFromURL\",\"imageUrl\":\"/cdn/icons/gone.png\"}");
+                Assert.True(Host.RunUntil(() => !SpinnerShown, 2f));
                 Page("{\"action\":\"saveFileFromURL\",\"imageUrl\":\"" + root + "/cdn/icons/zoo.png\"}");
                 Assert.Contains(Host.Lines, l => l.StartsWith("SaveImageToLocalDrive\n" + root + "/cdn/icons/zoo.png"));
                 int loads = Host.Lines.Count(l => l.StartsWith("UniWebView Load "));

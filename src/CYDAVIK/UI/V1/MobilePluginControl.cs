@@ -104,6 +104,8 @@ namespace CYDAVIK.UI.V1
 			if (!string.IsNullOrEmpty(imageLoader.error))
 			{
 				Debug.LogError(imageLoader.error);
+				imageLoader.Dispose();
+				DisplayIndicator(false);
 				yield break;
 			}
 
@@ -231,7 +233,7 @@ namespace CYDAVIK.UI.V1
 		public bool IsBase64String(string s)
 		{
 			s = s.Trim();
-			return (s.Length % 4 == 0) && System.Text.RegularExpressions.Regex.IsMatch(s, @"^[a-zA-Z0-9\+/]*={0,3}$", System.Text.RegularExpressions.RegexOptions.None );
+			return (s.Length % 4 == 0) && System.Text.RegularExpressions.Regex.IsMatch(s, @"^[a-zA-Z0-9\+/]*={0,2}$", System.Text.RegularExpressions.RegexOptions.None );
 		}
 	}
 }
