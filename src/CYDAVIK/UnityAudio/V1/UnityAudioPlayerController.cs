@@ -964,7 +964,7 @@ namespace CYDAVIK.UnityAudio.V1
 			{
 				m_sounds[config.m_uniqueId].Stop();
 			}
-			else if(!isFromSceneLoad)
+			else if(!isFromSceneLoad && !string.IsNullOrEmpty(config.m_uniqueId))
 			{
 				SoundConfigParamObject downloadingConfig = GetDownloadingSoundConfig(config.m_uniqueId);
 				if (downloadingConfig != null)
