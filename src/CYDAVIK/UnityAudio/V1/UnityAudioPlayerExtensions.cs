@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace CYDAVIK.UnityAudio.V1
 {
     public static class UnityAudioPlayerExtensions
     {
+        private static readonly Dictionary<string, float> s_volumeBeforeMute = new Dictionary<string, float>();
         public static bool HasTag( this UnityAudioPlayerController uapc, string uniqueId, string tag )
         {
             Sound2D sound = uapc.GetSound2D( uniqueId );
@@ -69,6 +71,8 @@ namespace CYDAVIK.UnityAudio.V1
             if( sound != null )
             {
                 Debug.Log( "Muting for " + uniqueId );
+                if( !s_volumeBeforeMute.ContainsKey( uniqueId ) )
+                    s_volumeBeforeMute[uniqueId] = sound.volume;
                 sound.volume = 0;
             }
         }
@@ -80,7 +84,16 @@ namespace CYDAVIK.UnityAudio.V1
             if( sound != null )
             {
                 Debug.Log( "Unmuting for " + uniqueId );
-                sound.volume = 1;
+                float previousVolume;
+                if( s_volumeBeforeMute.TryGetValue( uniqueId, out previousVolume ) )
+                {
+                    s_volumeBeforeMute.Remove( uniqueId );
+                    sound.volume = previousVolume;
+                }
+                else
+                {
+                    sound.volume = 1;
+                }
             }
         }
 
