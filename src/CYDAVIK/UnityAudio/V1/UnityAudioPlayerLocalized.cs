@@ -149,13 +149,13 @@ namespace CYDAVIK.UnityAudio.V1
         {
             if(audioKeys == null || localizationContexts == null || configs == null)
             {
-                finishedCallback(false);
+                finishedCallback?.Invoke(false);
                 return;
             }
 
-            if(audioKeys.Length != localizationContexts.Length || audioKeys.Length != configs.Length)
+            if(audioKeys.Length == 0 || audioKeys.Length != localizationContexts.Length || audioKeys.Length != configs.Length)
             {
-                finishedCallback(false);
+                finishedCallback?.Invoke(false);
                 return;
             }
 
