@@ -19,6 +19,7 @@ namespace CYDAVIK.WebServices.V1
 
         private List<string> m_animalsList = new List<string>();
         private Dictionary<string, AnimalInfo> m_animalInfo = new Dictionary<string, AnimalInfo>();
+        private int m_animalEnumerateResponses = 0;
 
         //==============================================================================
         public static Dictionary<string, string> m_locationMap = new Dictionary<string, string>
@@ -145,9 +146,18 @@ namespace CYDAVIK.WebServices.V1
 
         private void OnAnimalEnumeratePayloadReceived(CYDAVIKWebServicesResponse<AnimalEnumeratePayload> payload)
         {
-            m_animalsList.AddRange(payload.m_payload.m_assets);
+            m_animalEnumerateResponses++;
 
-            if (m_animalsList.Count == payload.m_payload.m_assets.Count)
+            if (payload != null && payload.m_success && payload.m_payload != null && payload.m_payload.m_assets != null)
+            {
+                m_animalsList.AddRange(payload.m_payload.m_assets);
+            }
+            else
+            {
+                Debug.LogError("Animal enumerate request failed.");
+            }
+
+            if (m_animalEnumerateResponses < ANIMALS_ENUMERATE_ENDPOINTS.Count || m_animalsList.Count == 0)
             {
                 return;
             }
