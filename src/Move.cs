@@ -15,9 +15,9 @@ public class Move : MarkerFormPSD
 		angularVelocity = param.Count > 0 ? param[0] : angularVelocity;
 		interpolation = param.Count > 1 ? param[1]>0.0001f : interpolation;
 		adjustToSplineNormal = param.Count > 2 ? param[2] > 0.0001f : adjustToSplineNormal;
-		param.RemoveAt(2);
-		param.RemoveAt(1);
-		param.RemoveAt(0);
+		if (param.Count > 2) param.RemoveAt(2);
+		if (param.Count > 1) param.RemoveAt(1);
+		if (param.Count > 0) param.RemoveAt(0);
 		route = param;
 		if (route.Count % 3 != 0)
 			Debug.LogError(this.GetType().Name +": Ignore "+route.Count%3+ " last parametr in obj = " + gameObject.name + " Count must be (n-3)%3==0 ");

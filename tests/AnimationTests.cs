@@ -66,6 +66,10 @@ namespace Tests
             Seed seed = Inactive<Seed>("Seed");
             seed.InitWithMarkerParams("3,4");
             Assert.Equal((3, 1), (seed.seed, Errors("Seed: Can not set up parameter")));
+            // A marker with fewer values than the minimum keeps the defaults of the missing ones.
+            Move shortMove = Inactive<Move>("ShortMove");
+            shortMove.InitWithMarkerParams("2");
+            Assert.Equal((2f, 0), (shortMove.angularVelocity, shortMove.routePointZasTime.Count));
         }
 
         [Fact]
