@@ -16,10 +16,10 @@ public class MoveSpline : MarkerFormPSD
 		angularVelocity = param.Count > 1 ? param[1] : angularVelocity;
 		interpolation = param.Count > 2 ? param[2] > 0.0001f : interpolation;
 		adjustToSplineNormal = param.Count > 3 ? param[3] > 0.0001f : adjustToSplineNormal;
-		param.RemoveAt(3);
-		param.RemoveAt(2);
-		param.RemoveAt(1);
-		param.RemoveAt(0);
+		if (param.Count > 3) param.RemoveAt(3);
+		if (param.Count > 2) param.RemoveAt(2);
+		if (param.Count > 1) param.RemoveAt(1);
+		if (param.Count > 0) param.RemoveAt(0);
 		route = param;
 
 		for (int i = 0; i < route.Count/2; i++)

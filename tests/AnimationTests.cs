@@ -70,6 +70,9 @@ namespace Tests
             Move shortMove = Inactive<Move>("ShortMove");
             shortMove.InitWithMarkerParams("2");
             Assert.Equal((2f, 0), (shortMove.angularVelocity, shortMove.routePointZasTime.Count));
+            MoveSpline shortSpline = Inactive<MoveSpline>("ShortSpline");
+            shortSpline.InitWithMarkerParams("50,1");
+            Assert.Equal((50f, 1f, 0), (shortSpline.velocity, shortSpline.angularVelocity, shortSpline.routePoint.Count));
         }
 
         [Fact]
