@@ -158,12 +158,12 @@ public class PointerEventHandler : MonoBehaviour, IPointerDownHandler, IPointerU
 		float startTime = Time.time;
 		while((Time.time - startTime) < CLICK_THRESHOLD) {
 			yield return new WaitForEndOfFrame();
-			if(m_lastTouchedObject == null) {
+			if(m_lastTouchedObject != currentObject) {
 				yield break;
 			}
 		}
 		
-		if(m_lastTouchedObject == null) {
+		if(m_lastTouchedObject != currentObject) {
 			yield break;
 		}
 
