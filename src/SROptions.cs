@@ -35,7 +35,7 @@ public class SROptions
     [Sort(302), Category("Connectivity Manager")]
     public string PingStatus
     {
-        get { return ConnectivityManager.Instance.IsNetworkConnected() ? "OK" : "Bad"; }
+        get { return ConnectivityManager.Instance != null && ConnectivityManager.Instance.IsNetworkConnected() ? "OK" : "Bad"; }
     }
 
     #endregion Connectivitiy Manager
