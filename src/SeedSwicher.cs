@@ -25,7 +25,7 @@ public class SeedSwicher : MarkerFormPSD
 		
 		for(int i=minSeedCount; i<=maxSeedCount;i++)
 		{
-			if (GUI.Button(new Rect(w,x*i, 25,25), ""+i))
+			if (GUI.Button(new Rect(w,x*(i-minSeedCount), 25,25), ""+i))
 			{
 				SwichToSeed(i,true);
 			}
