@@ -54,13 +54,16 @@ public class VertexColor : MonoBehaviour
                 }
                 else
                 {
-                    // The shared mesh is copied and the copy installed, so only this renderer gets
+                    // The shared mesh is copied once and the copy installed, so only this renderer gets
                     // the new colours.
-                    m_oldMeshSkinnedMeshRenderer = colorObject.GetComponent<SkinnedMeshRenderer>().sharedMesh;
+                    if (m_meshObject == null || colorObject.GetComponent<SkinnedMeshRenderer>().sharedMesh != m_meshObject)
+                    {
+                        m_oldMeshSkinnedMeshRenderer = colorObject.GetComponent<SkinnedMeshRenderer>().sharedMesh;
 
-                    m_meshObject = Instantiate(m_oldMeshSkinnedMeshRenderer);
+                        m_meshObject = Instantiate(m_oldMeshSkinnedMeshRenderer);
 
-                    colorObject.GetComponent<SkinnedMeshRenderer>().sharedMesh = m_meshObject;
+                        colorObject.GetComponent<SkinnedMeshRenderer>().sharedMesh = m_meshObject;
+                    }
                 }
             }
             else
