@@ -22,6 +22,7 @@ public class VideoContentAssetManager : MonoBehaviour
     void Awake()
     {
         m_instance = this;
+        Start();
         
         DontDestroyOnLoad(this.gameObject);
     }
