@@ -20,6 +20,7 @@ public class WaveS : MarkerFormPSD
 		period = param.Count>0 ? param[0]:period;
 		scale.x = param.Count>1 ? param[1]:scale.x;
 		scale.y = param.Count>2 ? param[2]:scale.y;
+		randomPhase = param.Count>3 ? param[3]>0.0001f : randomPhase;
 	}
 	// Use this for initialization
 	void  Start () 
