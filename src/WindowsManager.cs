@@ -1,10 +1,10 @@
 /*
  * Singleton that creates popups and tracks which ones are open. A ShowMessageSC is rejected if a
  * window with the same title@message id is open. Otherwise a coroutine waits for scene loading to
- * end, instantiates the prefab for the style, attaches or reuses a Window, initializes it and
- * records it. Windows report their closing through OnWindowsClosed, which sends PopupsDestroyedSC
- * when the list empties. On Android the back key either calls a replaceable delegate or broadcasts
- * NativeBackButtonPressedSC, which closes the most recently opened window.
+ * end, checks the id again, instantiates the prefab for the style, attaches or reuses a Window,
+ * initializes it and records it. Windows report their closing through OnWindowsClosed, which sends
+ * PopupsDestroyedSC when the list empties. On Android the back key either calls a replaceable
+ * delegate or broadcasts NativeBackButtonPressedSC, which closes the most recently opened window.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -153,6 +153,13 @@ public class WindowsManager : MonoBehaviour,
         Debug.LogWarning("WindowsManager: Pausing ShowMessageSC until SceneLoader.instance.IsLoadingProcessActive has finished.");
 
         yield return new WaitUntil(() => !SceneLoader.instance.IsLoadingProcessActive);
+
+        // Checked again after the wait, since another request may have opened the same window meanwhile.
+        if (IsUniqueWindowAlreadyOpen(Window.GenerateUniqueId(com.title, com.message)))
+        {
+            Debug.LogError("You can not show duplicated windows");
+            yield break;
+        }
 
         m_popupIsLoading = true;
 

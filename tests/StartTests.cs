@@ -274,6 +274,7 @@ namespace Tests
         {
             Routes routes = Routes.Boot(null, Routes.NewData());
             Transmitter.instance.Send(new ShowMessageSC { title = "Hello", message = "First", lables = new List<string> { "OK" } });
+            Transmitter.instance.Send(new ShowMessageSC { title = "Hello", message = "First" });
             Transmitter.instance.Send(new OpenPopupSC("POPUP_ACCOUNT_UNAVAILABLE"));
             Host.RunFrames(2);
             Window[] windows = Object.FindObjectsOfType<Window>();
