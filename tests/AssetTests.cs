@@ -316,6 +316,16 @@ namespace Tests
             Assert.True(Host.RunUntil(() => seen.Count > 0 && V1B.BundleLoadTool.instance.GetBundlePackage<V1B.TextureBundlePackage>("ArtPack") != null, 2f));
             Host.Frame();
             Assert.Equal(new[] { true }, seen);
+
+            // A package that is not required and fails to download: partial success.
+            var optional = Newtonsoft.Json.JsonConvert.DeserializeObject<V1B.BundledSystemContainer>("{\"manifest\":{\"packages\":["
+                + "{\"m_packageName\":\"ArtPack\",\"m_bundleType\":\"TEXTURE\",\"m_packageType\":\"TEMPORARY\",\"m_isRequired\":false}],"
+                + "\"metadata\":{\"platform\":\"ANDROID\",\"is_required\":true}}}");
+            outcome = null;
+            V1B.BundleLoadTool.instance.LoadBundle(optional, Zip("VoicePack.prefab", "VoicePack").Replace("bundle.unity3d", "missing.unity3d"),
+                () => outcome = "success", () => outcome = "partial", () => outcome = "fail");
+            Assert.True(Host.RunUntil(() => outcome != null, 2f));
+            Assert.Equal("partial", outcome);
         }
 
         [Fact]

@@ -124,7 +124,14 @@ namespace CYDAVIK.Core.Bundles.V1B
 				}
 			}
 
-			success(bundledPackage);
+			if (bundledPackage != null)
+			{
+				success(bundledPackage);
+			}
+			else
+			{
+				fail(data);
+			}
 
 			if (bundle != null)
 			{
