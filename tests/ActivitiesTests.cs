@@ -203,6 +203,19 @@ namespace Tests
             Assert.Equal(Color.white, Layer(3).GetColor());
         }
 
+        [Fact]
+        public void UndoOfALayerDeletionSelectsTheRestoredLayerForTheLayerButtons()
+        {
+            Engine.Start("DrawingExampleScene");
+            Host.RunSeconds(2);
+            foreach (string button in new[] { "X#3", "UndoIcon", "R" }) // the top layer deleted and brought back, then coloured
+            {
+                HostInput.Tap(button);
+                Host.RunSeconds(1);
+            }
+            Assert.Equal(new[] { Color.red, Color.white }, new[] { Layer(3).GetColor(), Layer(2).GetColor() });
+        }
+
         const string Dots = "Canvas/View/ViewBuilder/DotViewContainer/dot_";
 
         [Fact]
@@ -224,6 +237,21 @@ namespace Tests
             }
             Assert.Equal("red red red", At(Layer(2).texture, 140, 35, 240, 85, 95, 180));
             Assert.Contains("TextArea \"Congratulations!\" = \"Level complete!\"", HostInput.Screen());
+        }
+
+        [Fact]
+        public void DotToDotCircleEndsOnTheNextDotAfterQuickTaps()
+        {
+            Engine.Start("DotToDotDrawingExampleScene");
+            Host.RunSeconds(2);
+            foreach (int dot in new[] { 1, 2, 3 })
+            {
+                HostInput.Tap(Dots + dot); // the next tap comes while the helper circle still moves
+                Host.RunFrames(3);
+            }
+            Host.RunSeconds(5);
+            Transform circle = GameObject.Find("Canvas/View/ViewBuilder/DotViewContainer").transform.Cast<Transform>().Single(t => t.name.StartsWith("DotCircle"));
+            Assert.Equal(GameObject.Find(Dots + 4).transform.position, circle.position);
         }
 
         [Fact]
@@ -256,7 +284,11 @@ namespace Tests
                 Host.RunSeconds(1);
                 HostInput.Drag("Canvas/View/ViewBuilder/Drawing", 202, 154, 202, 154);
                 Host.RunSeconds(1);
-                if (colour.EndsWith("3")) Assert.Equal("white", At(LayerViewSet.instance.GetAllLayers()[0].texture, 300, 100));
+                if (!colour.EndsWith("3")) continue;
+                Assert.Equal("white", At(LayerViewSet.instance.GetAllLayers()[0].texture, 300, 100));
+                HostInput.Tap("UndoIcon"); // the refused fill is undone and the picture stays as it was
+                Host.RunSeconds(1);
+                Assert.Equal("white", At(LayerViewSet.instance.GetAllLayers()[0].texture, 300, 100));
             }
             HostInput.Drag("Canvas/View/ViewBuilder/Drawing", 592, 244, 592, 244);
             Host.RunSeconds(1);

@@ -142,6 +142,12 @@ namespace Tests
                 .SetValue(go.GetComponent<MemoryManager>(), (uint)GC.GetTotalMemory(false) + 8u * 1024 * 1024);
             Host.RunSeconds(5.5f);
             Assert.True(go.GetComponent<Releases>().heard > 0);
+            // the heap in use grown past the heap size read at the start
+            go.GetComponent<Releases>().heard = 0;
+            typeof(MemoryManager).GetField("m_maxHeap", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(go.GetComponent<MemoryManager>(), (uint)GC.GetTotalMemory(false) / 2);
+            Host.RunSeconds(5.5f);
+            Assert.True(go.GetComponent<Releases>().heard > 0);
         }
 
         [Fact]
@@ -165,6 +171,11 @@ namespace Tests
                 Assert.NotNull(load(AssetSource.LOAD_FROM_WEB, "icons/zoo.png", null));
                 Assert.Equal("EnglishFonts", load(AssetSource.BUNDLE_FROM_CDN, null, "EnglishFonts").name);
                 Assert.Null(load(AssetSource.RESOURCES_ALWAYS_IN_BUILD, "NoSuchTexture", null));
+                var devices = new AssetLoadRequest { m_source = AssetSource.RESOURCES_ALWAYS_IN_BUILD, m_partialAssetPath = "MemoryManager/MemoryManagerDevices" };
+                int found = 0;
+                for (int i = 0; i < 2; i++) loader.GetAsset<TextAsset>(devices, (ok, asset, sender, r) => { if (ok) found++; });
+                Host.RunFrames(2);
+                Assert.Equal((2, "MemoryManager/MemoryManagerDevices"), (found, devices.m_partialAssetPath));
 
                 Assert.Null(load(AssetSource.LOAD_FROM_WEB, "icons/missing.png", null));
                 string reports = Path.Combine(dir, "error_reports.txt");
@@ -259,6 +270,12 @@ namespace Tests
             Assert.True(Host.RunUntil(() => ok + failed > 0, 2f));
             Assert.Equal((1, 0), (ok, failed));
             Assert.Equal("{}", ((TextAsset)placed.GetAssetFromBundle("songs", "lyrics")).text);
+
+            // A download that is not a bundle fails.
+            var notABundle = new V2.BundleManifest { Key = "notes", Url = Zip("not a bundle"), PackageType = PackageType.TEMPORARY };
+            placed.LoadAllBundles(notABundle, () => ok++, () => failed++);
+            Assert.True(Host.RunUntil(() => ok + failed > 1, 2f));
+            Assert.Equal((1, 1), (ok, failed));
         }
 
         [Fact]
@@ -280,6 +297,35 @@ namespace Tests
             Assert.True(Host.RunUntil(() => outcome != null, 2f));
             Assert.Equal("success", outcome);
             Assert.NotNull(V1B.BundleLoadTool.instance.GetBundlePackage<V1B.AudioBundlePackage>("VoicePack"));
+
+            // Two packages: success once, when both are there.
+            Host.RegisterPrefab("ArtPack", () =>
+            {
+                V1B.TextureBundlePackage package = new GameObject("ArtPack").AddComponent<V1B.TextureBundlePackage>();
+                package.Initialize();
+                package.metadata.m_packageName = "ArtPack";
+                return package.gameObject;
+            });
+            var both = Newtonsoft.Json.JsonConvert.DeserializeObject<V1B.BundledSystemContainer>("{\"manifest\":{\"packages\":["
+                + "{\"m_packageName\":\"VoicePack\",\"m_bundleType\":\"AUDIO\",\"m_packageType\":\"TEMPORARY\"},"
+                + "{\"m_packageName\":\"ArtPack\",\"m_bundleType\":\"TEXTURE\",\"m_packageType\":\"TEMPORARY\"}],"
+                + "\"metadata\":{\"platform\":\"ANDROID\",\"is_required\":true}}}");
+            var seen = new System.Collections.Generic.List<bool>();
+            V1B.BundleLoadTool.instance.LoadBundle(both, Zip("VoicePack.prefab", "VoicePack", "ArtPack.prefab", "ArtPack"),
+                () => seen.Add(V1B.BundleLoadTool.instance.GetBundlePackage<V1B.TextureBundlePackage>("ArtPack") != null), null, null);
+            Assert.True(Host.RunUntil(() => seen.Count > 0 && V1B.BundleLoadTool.instance.GetBundlePackage<V1B.TextureBundlePackage>("ArtPack") != null, 2f));
+            Host.Frame();
+            Assert.Equal(new[] { true }, seen);
+
+            // A package that is not required and fails to download: partial success.
+            var optional = Newtonsoft.Json.JsonConvert.DeserializeObject<V1B.BundledSystemContainer>("{\"manifest\":{\"packages\":["
+                + "{\"m_packageName\":\"ArtPack\",\"m_bundleType\":\"TEXTURE\",\"m_packageType\":\"TEMPORARY\",\"m_isRequired\":false}],"
+                + "\"metadata\":{\"platform\":\"ANDROID\",\"is_required\":true}}}");
+            outcome = null;
+            V1B.BundleLoadTool.instance.LoadBundle(optional, Zip("VoicePack.prefab", "VoicePack").Replace("bundle.unity3d", "missing.unity3d"),
+                () => outcome = "success", () => outcome = "partial", () => outcome = "fail");
+            Assert.True(Host.RunUntil(() => outcome != null, 2f));
+            Assert.Equal("partial", outcome);
         }
 
         [Fact]

@@ -172,6 +172,13 @@ namespace Tests
                 Assert.Equal(3, catcher.document.levelDifficultiesCount);
                 model = catcher.model;
             }
+            // a document or model that is not there keeps the loaded one
+            Facade.instance.Run(new LoadDocumentIC(DocumentFolderType.PERSISTENT_DATA, "missing", typeof(Document)));
+            Facade.instance.Run(new Step("after"));
+            Assert.Same(catcher.document, model.activeDocument);
+            Facade.instance.Run(new LoadModelIC(DocumentFolderType.PERSISTENT_DATA, "missing", typeof(Model)));
+            Host.RunSeconds(0.5f);
+            Assert.Same(model, catcher.model);
         }
 
         [Fact]
@@ -260,6 +267,7 @@ namespace Tests
                     Host.RunFrames(3);
                 }
                 Assert.Contains("Label \" 2 / 2\"", HostInput.Screen());
+                Assert.Contains("Label \"{\\n  \\\"class\\\": \\\"FileInfoContainer\\\"", HostInput.Screen()); // the list shown as its text
                 Assert.True(File.Exists(Path.Combine(Application.streamingAssetsPath, "songsmodel/initialdocs/doc_1/lyrics.txt")));
 
                 SceneManager.LoadNow("ConfigViewPanel");
@@ -269,6 +277,11 @@ namespace Tests
                 HostInput.Tap("Update current config from server");
                 Host.RunFrames(3);
                 Assert.Equal("text from the site", ((ConfigExampleModel)panel.objectLoadedFromConfig).text);
+                string local = Path.Combine(Application.streamingAssetsPath, "ConfigExampleModel/initialdocs/model/main.json");
+                File.WriteAllText(local, File.ReadAllText(local).Replace("text from the site", "text kept here"));
+                HostInput.Tap("Update current config from local storage");
+                Host.RunFrames(3);
+                Assert.Equal("text kept here", ((ConfigExampleModel)panel.objectLoadedFromConfig).text);
 
                 SceneManager.LoadNow("ABSwitcher");
                 Host.Frame();

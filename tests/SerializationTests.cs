@@ -44,6 +44,11 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "tablemodel/initialdocs/doc_1/answer.png")));
             var cell = (Cell)Loader.instance.LoadObjectInFolder(DocumentFolderType.PERSISTENT_DATA, "tablemodel", "initialdocs", "doc_1", ref error);
             Assert.Equal((3, "text", Color.red), (cell.id, cell.text, cell.image.GetPixel(1, 0)));
+
+            // a string list given as a JSON array keeps an element that holds a comma
+            var navigation = new CYDAVIK.Core.V1.Navigation.NavigationDocument();
+            JSONLoadingStrategy.instance.LoadAttributesToObjectFromNode(navigation, Newtonsoft.Json.Linq.JObject.Parse("{\"navigation_grade_level_info\":[\"PreK, K\",\"Grade 1\"]}"));
+            Assert.Equal(new List<string> { "PreK, K", "Grade 1" }, navigation.navigationGradeLevelInfo);
         }
 
         [Fact]
@@ -64,12 +69,18 @@ namespace Tests
                 (new List<Rectangle> { new Rectangle(0, 0, 1, 2) }, "0,0,1,2"),
                 (new List<Vector3> { Vector3.one, Vector3.zero }, "1,1,1;0,0,0"),
                 (new List<Vector2> { new Vector2(1f, 2f) }, "1,2"),
+                (new List<Vector2>(), ""),
                 (new List<Point> { new Point(1, 2), new Point(3, 4) }, "1,2;3,4"),
+                (new List<Point>(), ""),
                 (new List<int> { 1, -2 }, "1,-2"),
                 (new List<float> { 0.1f, 2f }, "0.1,2"),
+                (new List<List<float>> { new List<float> { 0.5f }, new List<float>() }, "0.5;"),
                 (new List<string> { "a b", "c,d;e" }, "a b|c,d;e"),
                 (new List<List<int>> { new List<int> { 1, 2 }, new List<int> { 3 } }, "1,2;3"),
+                (new List<List<int>> { new List<int> { 1 }, new List<int>() }, "1;"),
+                (new List<List<List<int>>> { new List<List<int>> { new List<int>(), new List<int> { 2 } } }, ";2"),
                 (new Dictionary<int, int> { { 1, 2 }, { 3, 4 } }, "1,2;3,4"),
+                (new Dictionary<int, int>(), ""),
                 (new SipmpleElementExample(new Vector2(1f, 2f), 3, Color.red), "1,2;3;1,0,0,1"),
             };
             foreach (var c in cases)
@@ -82,6 +93,21 @@ namespace Tests
             }
             Assert.Equal("Arial", CustomTypeDescriptor.GetCustomConverter(typeof(Font)).ConvertTo(null, CultureInfo.InvariantCulture, new Font("Arial"), typeof(string)));
             Assert.Empty((List<string>)CustomTypeDescriptor.GetCustomConverter(typeof(List<string>)).ConvertFrom(null, CultureInfo.InvariantCulture, ""));
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a decimal comma
+                Assert.Equal("1.5,2;3;1,0,0,1", CustomTypeDescriptor.GetCustomConverter(typeof(SipmpleElementExample))
+                    .ConvertTo(null, CultureInfo.InvariantCulture, new SipmpleElementExample(new Vector2(1.5f, 2f), 3, Color.red), typeof(string)));
+                var vectors = new List<Vector2> { new Vector2(1.5f, -2f) };
+                CustomTypeConverter converter = CustomTypeDescriptor.GetCustomConverter(vectors.GetType());
+                Assert.Equal("1.5,-2", converter.ConvertTo(null, CultureInfo.InvariantCulture, vectors, typeof(string)));
+                Assert.Equal(vectors, converter.ConvertFrom(null, CultureInfo.InvariantCulture, "1.5,-2"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         class Gallery : SerializableObject

@@ -158,6 +158,31 @@ namespace Tests
                 Host.RunSeconds(1f);
                 Assert.Contains("OpenURL " + AppData.ServerURI + "/privacy", Host.Lines);
 
+                Host.Broadcast("OnApplicationPause", true, true);
+                Host.Broadcast("OnApplicationPause", false, true);
+                HostInput.Tap("UnsupportedAccountDialog/Popup/button-accept");
+                Host.RunSeconds(1f);
+                foreach (string word in GameObject.Find("CodeText").GetComponent<Text>().text.Split(','))
+                {
+                    HostInput.Tap("Number" + System.Array.IndexOf(words, word.Trim()));
+                    Host.RunFrames(2);
+                }
+                Host.RunSeconds(2f);
+                Assert.Contains("OpenURL https://learning.example/launchAndroidLearningApp", Host.Lines);
+
+                HostInput.Tap("LoginLandscape/ForgotPasswordButton");
+                Host.RunSeconds(1f);
+                HostInput.Type("ForgotPasswordLandscape/Popup/Email", "parent@example.com");
+                HostInput.Tap("ForgotPasswordLandscape/Popup/SendButton");
+                Assert.True(Host.RunUntil(() => GameObject.Find("ForgotPasswordSent") != null, 5f));
+                HostInput.Tap("ForgotPasswordSent/Popup/button-accept");
+                Host.RunSeconds(1f);
+                HostInput.Tap("LoginLandscape/ForgotPasswordButton");
+                Host.RunSeconds(1f);
+                HostInput.Tap("ForgotPasswordLandscape/Popup/CloseButton");
+                Host.RunSeconds(1f);
+                Assert.Null(GameObject.Find("ForgotPasswordSent"));
+
                 HostInput.Type("LoginLandscape/Password", "parent-pass");
                 HostInput.Tap("LoginButton");
                 Assert.True(Host.RunUntil(() => routes.LastPage == SubscriptionPage, 5f));
@@ -249,6 +274,7 @@ namespace Tests
         {
             Routes routes = Routes.Boot(null, Routes.NewData());
             Transmitter.instance.Send(new ShowMessageSC { title = "Hello", message = "First", lables = new List<string> { "OK" } });
+            Transmitter.instance.Send(new ShowMessageSC { title = "Hello", message = "First" });
             Transmitter.instance.Send(new OpenPopupSC("POPUP_ACCOUNT_UNAVAILABLE"));
             Host.RunFrames(2);
             Window[] windows = Object.FindObjectsOfType<Window>();
