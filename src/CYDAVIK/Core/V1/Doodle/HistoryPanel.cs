@@ -78,7 +78,7 @@ namespace CYDAVIK.Core.V1.Doodle
 			if (history == null || history.Count == 0) return;
 			
 			
-			this.m_scrollPosition = GUI.BeginScrollView(new Rect(5, 45, m_windowRect.width - 10, m_windowRect.height - 80), m_scrollPosition, new Rect(0, 0, m_windowRect.width - 35, 32 * (int)history.Count));
+			this.m_scrollPosition = GUI.BeginScrollView(new Rect(5, 45, m_windowRect.width - 10, m_windowRect.height - 80), m_scrollPosition, new Rect(0, 0, m_windowRect.width - 35, 32 * history.Count));
 			int i = 0;
 
 			for (int input_i = history.Count-1; input_i>=0; input_i-- )

@@ -38,7 +38,7 @@ namespace CYDAVIK.Core.V1.Doodle
 			newObj.color = this.color;
 			newObj.rect = this.rect;
 			newObj.isMask = this.isMask;
-			newObj.texture = GameObject.Instantiate( this.texture ) as Texture2D;
+			newObj.texture = GameObject.Instantiate( this.texture );
 			newObj.texture.name = "clonedLayer " + this.name;
 			newObj.blendMode = this.blendMode;
 			newObj.zOrder = this.zOrder;
@@ -190,7 +190,7 @@ namespace CYDAVIK.Core.V1.Doodle
 		
 		public static Texture2D CloneTexture( Texture2D originalTexture )
 		{
-			Texture2D tex2 = GameObject.Instantiate( originalTexture ) as Texture2D;
+			Texture2D tex2 = GameObject.Instantiate( originalTexture );
 			Debug.Log("Layer: cloning texture " + originalTexture.name ); 
 			return tex2;
 		}

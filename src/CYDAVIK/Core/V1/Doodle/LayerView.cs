@@ -54,7 +54,7 @@ namespace CYDAVIK.Core.V1.Doodle
 
         private void Awake()
 		{
-			this.m_image = this.gameObject.GetComponent<Image> () as Image;
+			this.m_image = this.gameObject.GetComponent<Image> ();
         }
 
 
@@ -100,7 +100,7 @@ namespace CYDAVIK.Core.V1.Doodle
 
 			if (this.m_image == null) {
 				
-				this.m_image = this.gameObject.GetComponent<Image> () as Image;
+				this.m_image = this.gameObject.GetComponent<Image> ();
 				if (this.m_image == null) {
 					Debug.LogError (this.name + " Image component not found");
 				}

@@ -30,7 +30,7 @@ namespace CYDAVIK.Core.V1.Doodle.DotToDotExample
 
         public LevelInfo GetLevelInfo(int levelIndex)
         {
-            var level = levels.GetById(levelIndex) as LevelInfo;
+            var level = levels.GetById(levelIndex);
 
             return level;
         }
