@@ -20,8 +20,7 @@ namespace CYDAVIK.Core.V1.Doodle
 
         public override List<Vector2> CreateRelativePoint()
         {
-            int rangeIteration = iteration;
-            return GetPointForRegularPolygoneR1In00(rangeIteration, 0f);
+            return GetPointForRegularPolygoneR1In00(iteration, 0f);
         }
     }
 }
