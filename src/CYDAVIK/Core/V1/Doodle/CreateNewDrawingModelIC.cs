@@ -181,23 +181,23 @@ namespace CYDAVIK.Core.V1.Doodle {
 		public virtual TextureFillInfoContainer CreateTextureFillInfoContainer() {
 			TextureFillInfoContainer result = new TextureFillInfoContainer();
 			Texture2D texture = FileSystem.instance.LoadTextureForCurrentDocument(DocumentFolderType.STREAMING_ASSETS, "hiddenpicturesmodel/initialdocs/model", "pencilfill2");
-			result.Add(new TextureFillInfo(1, FillingTextureRotation.NO_ROTATION, texture));
+			result.Add(new TextureFillInfo(PENCIL_TEXTURE_0, FillingTextureRotation.NO_ROTATION, texture));
 			texture = FileSystem.instance.LoadTextureForCurrentDocument(DocumentFolderType.STREAMING_ASSETS, "hiddenpicturesmodel/initialdocs/model", "pencilfill3");
-			result.Add(new TextureFillInfo(2, FillingTextureRotation.NO_ROTATION, texture));
+			result.Add(new TextureFillInfo(PENCIL_TEXTURE_1, FillingTextureRotation.NO_ROTATION, texture));
 			texture = FileSystem.instance.LoadTextureForCurrentDocument(DocumentFolderType.STREAMING_ASSETS, "hiddenpicturesmodel/initialdocs/model", "pencilfill4");
-			result.Add(new TextureFillInfo(3, FillingTextureRotation.NO_ROTATION, texture));
+			result.Add(new TextureFillInfo(PENCIL_TEXTURE_2, FillingTextureRotation.NO_ROTATION, texture));
 			texture = FileSystem.instance.LoadTextureForCurrentDocument(DocumentFolderType.STREAMING_ASSETS, "hiddenpicturesmodel/initialdocs/model", "pencilfill5");
-			result.Add(new TextureFillInfo(4, FillingTextureRotation.NO_ROTATION, texture));
+			result.Add(new TextureFillInfo(PENCIL_TEXTURE_3, FillingTextureRotation.NO_ROTATION, texture));
 			
 			texture = FileSystem.instance.LoadTextureForCurrentDocument(DocumentFolderType.STREAMING_ASSETS, "hiddenpicturesmodel/initialdocs/model", "brushfill2");
-			result.Add(new TextureFillInfo(5, FillingTextureRotation.NO_ROTATION, texture));
+			result.Add(new TextureFillInfo(BRUSH_TEXTURE, FillingTextureRotation.NO_ROTATION, texture));
 
 			texture = FileSystem.instance.LoadTextureForCurrentDocument(DocumentFolderType.STREAMING_ASSETS, "hiddenpicturesmodel/initialdocs/model", "crayonfill2");
-			result.Add(new TextureFillInfo(6, FillingTextureRotation.NO_ROTATION, texture));
+			result.Add(new TextureFillInfo(CRAYON_TEXTURE_0, FillingTextureRotation.NO_ROTATION, texture));
 			texture = FileSystem.instance.LoadTextureForCurrentDocument(DocumentFolderType.STREAMING_ASSETS, "hiddenpicturesmodel/initialdocs/model", "crayonfill3");
-			result.Add(new TextureFillInfo(7, FillingTextureRotation.NO_ROTATION, texture));
+			result.Add(new TextureFillInfo(CRAYON_TEXTURE_1, FillingTextureRotation.NO_ROTATION, texture));
 			texture = FileSystem.instance.LoadTextureForCurrentDocument(DocumentFolderType.STREAMING_ASSETS, "hiddenpicturesmodel/initialdocs/model", "crayonfill5");
-			result.Add(new TextureFillInfo(8, FillingTextureRotation.NO_ROTATION, texture));
+			result.Add(new TextureFillInfo(CRAYON_TEXTURE_2, FillingTextureRotation.NO_ROTATION, texture));
 			return result;
 		}
 	}
