@@ -120,18 +120,18 @@ namespace CYDAVIK.Core.V1.Doodle
 			
 			Graphics.Blit( texBelow, rt, mergeLayersMat );
 			
-			Texture2D resTidx = resultingTexture;
-			if (resTidx == null)
+			Texture2D resTex = resultingTexture;
+			if (resTex == null)
 			{
-				resTidx = new Texture2D( w, h, TextureFormat.ARGB32, false );
+				resTex = new Texture2D( w, h, TextureFormat.ARGB32, false );
 			}
-			resTidx.ReadPixels( new Rect( 0, 0, w, h ), 0, 0 );
-			resTidx.Apply();
+			resTex.ReadPixels( new Rect( 0, 0, w, h ), 0, 0 );
+			resTex.Apply();
 			
 			RenderTexture.active = null;
 			RenderTexture.ReleaseTemporary( rt );
 			GameObject.Destroy( mergeLayersMat );
-			return resTidx;
+			return resTex;
 		}
 		
 		public static Texture2D MergeTwoTexture( Texture2D texAbove, Texture2D texBelow, BlendMode blendMode = BlendMode.NORMAL, Texture2D resultingTexture = null )
@@ -139,10 +139,10 @@ namespace CYDAVIK.Core.V1.Doodle
 			int w = texAbove.width;
 			int h = texAbove.height;
 			
-			Texture2D resTidx = resultingTexture;
-			if (resTidx == null)
+			Texture2D resTex = resultingTexture;
+			if (resTex == null)
 			{
-				resTidx = new Texture2D( w, h, TextureFormat.ARGB32, false );
+				resTex = new Texture2D( w, h, TextureFormat.ARGB32, false );
 			}
 			
 			Color32[] aboveL =  texAbove.GetPixels32();
@@ -183,9 +183,9 @@ namespace CYDAVIK.Core.V1.Doodle
 					resultingL[idx + j] = tmpColor;
 				}
 			}
-			resTidx.SetPixels32(resultingL);
-			resTidx.Apply();
-			return resTidx;
+			resTex.SetPixels32(resultingL);
+			resTex.Apply();
+			return resTex;
 		}
 		
 		public static Texture2D CloneTexture( Texture2D originalTexture )
