@@ -56,7 +56,7 @@ namespace CYDAVIK.Core.V1.Doodle
 
             float width = xmax - xmin;
             float height = ymax - ymin;
-            float rad3 = (rad + 1f) * (rad + 1f);
+            float radSq = (rad + 1f) * (rad + 1f);
             Color[] array = tex.GetPixels((int)xmin, (int)ymin, (int)width, (int)height, 0);
             Vector2 vector = new Vector2(xmin, ymin);
     
@@ -82,26 +82,26 @@ namespace CYDAVIK.Core.V1.Doodle
                     }
                     if (drawPixel)
                     {
-                        Vector2 vector2 = new Vector2((float)j, (float)i) + vector;
-                        Vector2 vector3 = vector2 + new Vector2(0.5f, 0.5f);
-                        float num8 = (vector3 - Mathfx.NearestPointStrict(from, to, vector3)).sqrMagnitude;
-                        if (num8 > rad3)
+                        Vector2 pixel = new Vector2((float)j, (float)i) + vector;
+                        Vector2 pixelCenter = pixel + new Vector2(0.5f, 0.5f);
+                        float distance = (pixelCenter - Mathfx.NearestPointStrict(from, to, pixelCenter)).sqrMagnitude;
+                        if (distance > radSq)
                         {
                             continue;
                         }
-                        num8 = Mathf.Sqrt(num8);
-                        float num9;
+                        distance = Mathf.Sqrt(distance);
+                        float alpha;
                         if (hardness < 0.99f)
                         {
-                            num9 = Mathfx.GaussFalloff(num8, rad) * hardness;
+                            alpha = Mathfx.GaussFalloff(distance, rad) * hardness;
                         }
                         else
                         {
-                            num9 = Mathfx.GaussFalloff(num8 / 100f, rad) * hardness;
+                            alpha = Mathfx.GaussFalloff(distance / 100f, rad) * hardness;
                         }
 
-                        float num10 = UnityEngine.Random.Range(0f, 10f);
-                        if (num10 % 5f > 3.5f)
+                        float roll = UnityEngine.Random.Range(0f, 10f);
+                        if (roll % 5f > 3.5f)
                         {
                             col.a = 0.8f;
                         }
@@ -111,18 +111,18 @@ namespace CYDAVIK.Core.V1.Doodle
                         }
 
 
-                        if (num9 > 0f)
+                        if (alpha > 0f)
                         {
                             Color color = new Color();
                             Color color2 = array[i * (int)width + j];
                             if (color2.a > 1e-05f)
                             {
-                                color = Color.Lerp(color2, col, num9);      
+                                color = Color.Lerp(color2, col, alpha);      
                             }
                             else
                             {
                                 color2 = new Color(col.r, col.g, col.b, 0f);
-                                color = Color.Lerp(color2, col, num9);
+                                color = Color.Lerp(color2, col, alpha);
                             }
                             Color result = array[i * (int)width + j];
                             if (result.a > color.a)
