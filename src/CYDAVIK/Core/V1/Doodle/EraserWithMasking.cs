@@ -52,11 +52,11 @@ namespace CYDAVIK.Core.V1.Doodle
             int yOffset = (int)ymin;
 
 
-            float rad3 = (rad + 1f) * (rad + 1f);
+            float radSq = (rad + 1f) * (rad + 1f);
             Color[] array = tex.GetPixels((int)xmin, (int)ymin, (int)width, (int)height, 0);
             Vector2 vector = new Vector2(xmin, ymin);
 
-            float num3 = 0f;
+            float alphaFactor = 0f;
             for (int i = 0; i < (int)height; i++)
             {
                 for (int j = 0; j < (int)width; j++)
@@ -75,21 +75,21 @@ namespace CYDAVIK.Core.V1.Doodle
                     if (drawPixel)
                     {
 
-                        Vector2 vector2 = new Vector2((float)j, (float)i) + vector;
-                        Vector2 vector3 = vector2 + new Vector2(.5f, .5f);
-                        float num8 = (vector3 - Mathfx.NearestPointStrict(from, to, vector3)).sqrMagnitude;
-                        if (num8 > rad3)
+                        Vector2 pixel = new Vector2((float)j, (float)i) + vector;
+                        Vector2 pixelCenter = pixel + new Vector2(.5f, .5f);
+                        float distance = (pixelCenter - Mathfx.NearestPointStrict(from, to, pixelCenter)).sqrMagnitude;
+                        if (distance > radSq)
                         {
                             continue;
                         }
 
-                        num8 = Mathf.Sqrt(num8);
+                        distance = Mathf.Sqrt(distance);
 
-                        num3 = 1f - hardness * Mathf.Abs(rad - num8) / rad;
+                        alphaFactor = 1f - hardness * Mathf.Abs(rad - distance) / rad;
                         Color color = array[i * (int)width + j];
-                        if (num3 > 0f)
+                        if (alphaFactor > 0f)
                         {
-                            color.a *= num3;
+                            color.a *= alphaFactor;
                         }
                         array[i * (int)width + j] = color;
                     }
