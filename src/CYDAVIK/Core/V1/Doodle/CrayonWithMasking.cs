@@ -72,7 +72,7 @@ namespace CYDAVIK.Core.V1.Doodle
 
             float width = xmax - xmin;
             float height = ymax - ymin;
-            float rad3 = (rad + 1f) * (rad + 1f);
+            float radSq = (rad + 1f) * (rad + 1f);
             Color[] array = tex.GetPixels((int)xmin, (int)ymin, (int)width, (int)height, 0);
             Vector2 vector = new Vector2(xmin, ymin);
             int x = (int)vector.x;
@@ -98,10 +98,10 @@ namespace CYDAVIK.Core.V1.Doodle
                     }
                     if (drawPixel)
                     {
-                        Vector2 vector2 = new Vector2((float)j, (float)i) + vector;
-                        Vector2 vector3 = vector2 + new Vector2(0.5f, 0.5f);
-                        float num8 = (vector3 - Mathfx.NearestPointStrict(from, to, vector3)).sqrMagnitude;
-                        if (num8 <= rad3)
+                        Vector2 pixel = new Vector2((float)j, (float)i) + vector;
+                        Vector2 pixelCenter = pixel + new Vector2(0.5f, 0.5f);
+                        float num8 = (pixelCenter - Mathfx.NearestPointStrict(from, to, pixelCenter)).sqrMagnitude;
+                        if (num8 <= radSq)
                         {
                             if (hardness < 0.99f)
                             {
