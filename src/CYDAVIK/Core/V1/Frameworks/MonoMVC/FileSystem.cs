@@ -228,7 +228,7 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC
             {
                 // Fill the bytes[] array with the stream data
                 byte[] bytesInStream = new byte[stream.Length];
-                stream.Read(bytesInStream, 0, (int)bytesInStream.Length);
+                stream.Read(bytesInStream, 0, bytesInStream.Length);
 
                 // Use FileStream object to write to the specified file
                 fileStream.Write(bytesInStream, 0, bytesInStream.Length);

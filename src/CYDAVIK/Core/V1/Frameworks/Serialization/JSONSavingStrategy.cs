@@ -140,7 +140,7 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
 				if (objInObj is Texture2D)
 				{
 					Texture2D t = objInObj as Texture2D;
-					if (string.IsNullOrEmpty ((t as Texture).name))
+					if (string.IsNullOrEmpty (t.name))
 					{
 						t.name = "objId_" + obj.id + "_" + fieldInfo.Name; 
 					}
