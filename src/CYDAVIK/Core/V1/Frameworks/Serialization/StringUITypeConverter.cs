@@ -50,12 +50,10 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization
                     Debug.LogError("Property with type " + propertyInfo.PropertyType + " require component Text or TextMeshPro in gameObject.name=" + gameObject.name);
                     return false;
                 }
-                string text = textMeshProUguiComponent.text;
-                propertyInfo.SetValue(modelObject, text, null);
+                propertyInfo.SetValue(modelObject, textMeshProUguiComponent.text, null);
                 return true;
             }
-            string text2 = textComponent.text;
-            propertyInfo.SetValue(modelObject, text2, null);
+            propertyInfo.SetValue(modelObject, textComponent.text, null);
             return true;
         }
     }
