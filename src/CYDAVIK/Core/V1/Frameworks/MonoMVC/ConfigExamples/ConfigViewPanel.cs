@@ -109,11 +109,11 @@ namespace CYDAVIK.Core.V1.Frameworks.MonoMVC.ConfigExamples
             }
             GUI.color = Color.white;
 
-            GUI.Label( new Rect( 0,  l*counter,     s,      30), " Model" );
+            GUI.Label( new Rect( 0,  l*counter,     s,      l), " Model" );
             modelName1    = GUI.TextField( new Rect( s,    l*counter++, s*2,    l), modelName1 );
-            GUI.Label( new Rect( 0,  l*counter,     s,      30), " subFolder" );
+            GUI.Label( new Rect( 0,  l*counter,     s,      l), " subFolder" );
             subFolderName = GUI.TextField( new Rect( s,    l*counter++, s*2,    l), subFolderName );
-            GUI.Label( new Rect( 0,  l*counter,     s,      30), " doc_1" );
+            GUI.Label( new Rect( 0,  l*counter,     s,      l), " doc_1" );
             docName       = GUI.TextField( new Rect( s,    l*counter++, s*2,    l), docName );
             GUI.Label( new Rect( 0,  l*counter,     s,      l), " file" );
             fileName       = GUI.TextField( new Rect( s,    l*counter++, s*2,    l), fileName );
