@@ -38,7 +38,7 @@ namespace CYDAVIK.Core.Utils.V1
         private static T Create()
         {
             var go =new GameObject(typeof (T).Name);
-            m_instance = go.AddComponent<T>() as T;
+            m_instance = go.AddComponent<T>();
 
             return m_instance;
         }

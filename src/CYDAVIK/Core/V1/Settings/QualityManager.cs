@@ -405,8 +405,8 @@ namespace CYDAVIK.Core.V1.Settings
         /// <param name="second">Second.</param>
         private static Vector2 GetDimensionsFromValues(float first, float second) {
             // Max and Min make argument order irrelevant: (9, 16) and (16, 9) both give (16, 9).
-            float width = (float)Mathf.Max(first, second); // width
-            float height = (float)Mathf.Min(first, second); // height
+            float width = Mathf.Max(first, second); // width
+            float height = Mathf.Min(first, second); // height
 
             return new Vector2(width, height);
         }

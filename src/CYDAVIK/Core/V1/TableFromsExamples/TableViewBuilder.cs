@@ -115,7 +115,7 @@ namespace CYDAVIK.Core.V1.TableFromsExamples
                 Debug.LogError("try buil QuestionCard but proto not found protoId=" + card.protoId);
                 return null;
             }
-            m_currentTable = Object.Instantiate(cardPrefub.gameObject) as GameObject;
+            m_currentTable = Object.Instantiate(cardPrefub.gameObject);
             m_currentTable.name = "table_" + card.id + "_" + card.name;
             m_currentTable.transform.SetParent(transform);
             m_currentTable.transform.localPosition = Vector3.zero;
