@@ -50,9 +50,9 @@ namespace CYDAVIK.Core.Utils.V2
         {
             if (queueSize <= 0 || urls.Length <= queueSize)
             {
-                foreach (string old  in urls)
+                foreach (string url  in urls)
                 {
-                    download(old);
+                    download(url);
                 }
 
                 return;
