@@ -8,11 +8,11 @@ namespace CYDAVIK.Core.Synapse.V1
 {
     public class WebviewCanGoBackSC : SynapseCommand
     {
-        public Func<bool> m_canGoBack;
+        public Func<bool> m_isValidUnityBackButton;
 
-        public WebviewCanGoBackSC(Func<bool> canGoBack)
+        public WebviewCanGoBackSC(Func<bool> isValidUnityBackButton)
         {
-            m_canGoBack = canGoBack;
+            m_isValidUnityBackButton = isValidUnityBackButton;
         }
     }
 }

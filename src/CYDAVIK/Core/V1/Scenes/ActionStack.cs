@@ -21,7 +21,7 @@ namespace CYDAVIK.Core.V1.Scenes
         ISynapseListener<WebviewCanGoBackSC>
     {
         private readonly Stack<LoadSceneSC> m_stack = new Stack<LoadSceneSC>();
-        private System.Func<bool> m_webviewCanGoBack;
+        private System.Func<bool> m_isValidUnityBackButton;
 
         /// <summary>
         /// Whether a popup window was open at the last popup command: the back press that closes the last
@@ -64,7 +64,7 @@ namespace CYDAVIK.Core.V1.Scenes
 
         public void HandleSC(WebviewCanGoBackSC command)
         {
-            m_webviewCanGoBack = command.m_canGoBack;
+            m_isValidUnityBackButton = command.m_isValidUnityBackButton;
         }
 
         public void HandleSC(NativeBackButtonPressedSC command)
@@ -73,7 +73,7 @@ namespace CYDAVIK.Core.V1.Scenes
             {
                 return;
             }
-            if (m_webviewCanGoBack != null && !m_webviewCanGoBack())
+            if (m_isValidUnityBackButton != null && !m_isValidUnityBackButton())
             {
                 return;
             }
