@@ -40,7 +40,7 @@ namespace BribeRex.Scene.V1
 			
 			GameObject o = GameObject.Find("InputText");
 			if (o != null) {
-				Text inputText = o.GetComponent<Text>() as Text;
+				Text inputText = o.GetComponent<Text>();
 				
 				if (inputText) {
 					inputText.text = text;
@@ -63,7 +63,7 @@ namespace BribeRex.Scene.V1
 			GameObject o = GameObject.Find("CodeText");
 			if (o != null)
 			{
-				Text codeText = o.GetComponent<Text>() as Text;
+				Text codeText = o.GetComponent<Text>();
 				
 				if (codeText)
 				{

@@ -56,8 +56,8 @@ namespace BribeRex.Scene.V1
 			{
 				m_videoButtons[j] = Instantiate(videoButtonPrefab, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
 
-				GameObject go = m_videoButtons[j] as GameObject;
-				VideoButtonController videoController = go.GetComponent<VideoButtonController>() as VideoButtonController;
+				GameObject go = m_videoButtons[j];
+				VideoButtonController videoController = go.GetComponent<VideoButtonController>();
 
 				videoController.video = video;
 				videoController.voiceOverEnabled = false;
@@ -69,7 +69,7 @@ namespace BribeRex.Scene.V1
 
 				int newI = i++;
 				buttonVideoIndex = newI;
-				Button b = go.GetComponent<Button>() as Button;
+				Button b = go.GetComponent<Button>();
 				b.onClick.AddListener(
 					() =>
 				    {
@@ -90,8 +90,8 @@ namespace BribeRex.Scene.V1
 			float delay = m_initialDelay;
 			for (int j = 0; j < m_numVideos; ++j)
 			{
-				GameObject go = m_videoButtons[j] as GameObject;
-				VideoButtonController videoController = go.GetComponent<VideoButtonController>() as VideoButtonController;
+				GameObject go = m_videoButtons[j];
+				VideoButtonController videoController = go.GetComponent<VideoButtonController>();
 
 				videoController.Show(delay);
 				delay += m_perItemDelay;

@@ -94,8 +94,8 @@ namespace BribeRex.Utility.V1
 
 			QualitySettings.masterTextureLimit = CalculateTextureLimit();
 
-			m_voiceOverAudioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
-			m_soundEffectAudioSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+			m_voiceOverAudioSource = gameObject.AddComponent<AudioSource>();
+			m_soundEffectAudioSource = gameObject.AddComponent<AudioSource>();
 		
 			m_camera = GetComponent<Canvas>().worldCamera;
 			m_canvas = GetComponent<Canvas>();
