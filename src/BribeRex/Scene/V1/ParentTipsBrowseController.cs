@@ -67,8 +67,7 @@ namespace BribeRex.Scene.V1
 
 				int buttonVideoIndex = i;
 
-				int newI = i++;
-				buttonVideoIndex = newI;
+				buttonVideoIndex = i++;
 				Button b = go.GetComponent<Button>();
 				b.onClick.AddListener(
 					() =>

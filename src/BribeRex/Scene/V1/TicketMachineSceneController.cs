@@ -246,8 +246,7 @@ namespace BribeRex.Scene.V1
             Dictionary<string, string> kvps = new Dictionary<string, string>();
             string cid = video.cid;
             kvps.Add("cid", VideoContent.GetVideoCID(m_videoCategory, m_videoIndex));
-            string nextCID = cid;
-            kvps.Add("nextVideoId", nextCID);
+            kvps.Add("nextVideoId", cid);
             string serializedKvps = JsonConvert.SerializeObject(kvps);
             Dictionary<string, string> nextVideoData = new Dictionary<string, string>();
             nextVideoData.Add("kvp", serializedKvps);
