@@ -146,12 +146,12 @@ namespace BribeRex.Scene.V1
 		{
 			foreach (var cid in m_favoritesToRemove)
 			{
-				int	 	               category;
+				int	 	               videoIndex;
 				VideoContent.VideoCategory videoCategory;
 
-				if (VideoContent.GetVideoFromCID (cid, out videoCategory, out category))
+				if (VideoContent.GetVideoFromCID (cid, out videoCategory, out videoIndex))
 				{
-					SaveData.activeUser.RemoveFavorite (videoCategory, category);
+					SaveData.activeUser.RemoveFavorite (videoCategory, videoIndex);
 					ActivityEventManager.instance.RecordRemoveFavorite(cid);
 				}
 			}
