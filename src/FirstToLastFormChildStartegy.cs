@@ -17,11 +17,11 @@ public class FirstToLastFormChildStartegy : FormChildBuildStartegy
         int index = 0;
         foreach (var childObject in parentModel.children.Values)
         {
-            var inst = GameObject.Instantiate(childPrefab) as GameObject;
+            var inst = GameObject.Instantiate(childPrefab);
             var childBindedView = (Component)null;
             if (childComponet != null)
             {
-                childBindedView = inst.AddComponent(childComponet) as Component;
+                childBindedView = inst.AddComponent(childComponet);
             }
             inst.transform.SetParent(parentView.transform);
             inst.transform.localPosition = EvaluateChildPosition(index++, parentModel.count, first, last);

@@ -20,7 +20,7 @@ public class FrameAnimation : MarkerFormPSD
 		M = param.Count > 1 ? (int)param[1] : this.M;
 		framePerSecond = param.Count > 2 ? param[2] : this.framePerSecond;
 		maxFrame = param.Count > 3 ? (int)param[3] : this.maxFrame;
-		enableTime = param.Count > 4 ? (float)param[4] : enableTime;
+		enableTime = param.Count > 4 ? param[4] : enableTime;
 	}
 
 	void OnEnable()

@@ -37,7 +37,7 @@ public class SliderFormChildStartegy : FormChildBuildStartegy {
 		Transform lastAnswerTransform = parentView.transform.FindInTwoLevelChild("answer_last");
 		int index = 0;
 		foreach (SerializableObject child in parentModel.children.Values) {
-			GameObject childView = GameObject.Instantiate (childPrefab) as GameObject;
+			GameObject childView = GameObject.Instantiate (childPrefab);
 			Component childComponent = null;
 			if ( childComponet != null ) {
 				childComponent = childView.AddComponent(childComponet);

@@ -274,7 +274,7 @@ public class Window : MonoBehaviour
 
         // The Image gives the button a graphic to receive raycasts; Transition.None keeps it from
         // tinting on press.
-        m_blocker.targetGraphic = blocker.AddComponent<Image>() as Image;
+        m_blocker.targetGraphic = blocker.AddComponent<Image>();
 
         if (content_window!=null)
         {

@@ -268,7 +268,7 @@ public class WindowsManager : MonoBehaviour,
             go = GetPrefabForWindowsByStyle(windowsStyle);
         }
 
-        GameObject obj = (GameObject)Instantiate(go);
+        GameObject obj = Instantiate(go);
         if (obj.GetComponent<RectTransform>() != null)
             obj.GetComponent<RectTransform>().SetParent(this.transform, false);
         else

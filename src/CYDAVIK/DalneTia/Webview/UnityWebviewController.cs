@@ -625,8 +625,8 @@ namespace CYDAVIK.DalneTia.Webview
 			paramsToAppend = paramsToAppend+"&popupScale="+UniWebViewHelper.screenScale.ToString(CultureInfo.InvariantCulture);
 			
 			paramsToAppend += "&";
-			float displayWidth = (float)Screen.width/(float)Screen.dpi;
-			float displayHeight = (float)Screen.height/(float)Screen.dpi;
+			float displayWidth = (float)Screen.width/Screen.dpi;
+			float displayHeight = (float)Screen.height/Screen.dpi;
 			paramsToAppend = paramsToAppend +"displayWidthDp="+displayWidth.ToString(CultureInfo.InvariantCulture);
 			paramsToAppend = paramsToAppend +"&displayHeightDp="+displayHeight.ToString(CultureInfo.InvariantCulture);
 			urlToAppend = urlToAppend + paramsToAppend;
