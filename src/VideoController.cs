@@ -194,14 +194,12 @@ public class VideoController : MonoBehaviour
         string site4 = "music video member";
         string site1 = "music video member::music video music videos";
         string site2 = "music video member::music video music videos::music video " +m_videoCategory;
-		string customPageName = site;
-        AnalyticsUtilities.AnalyticsPageEvent(site, site3, site4, site1,site2,customPageName);
+        AnalyticsUtilities.AnalyticsPageEvent(site, site3, site4, site1,site2,site);
 
         Dictionary<string, string> kvp = new Dictionary<string, string>();
         kvp.Add("cid",m_cidString);
         kvp.Add("videoCategory",m_videoCategory);
-        string video_name = video.title;
-        kvp.Add("videoName",video_name);
+        kvp.Add("videoName",video.title);
         kvp.Add("videoLocation","music video app");
 
         // The analytics call takes flat string parameters, so the whole key/value set is
@@ -338,8 +336,7 @@ public class VideoController : MonoBehaviour
             Dictionary<string, string> kvp = new Dictionary<string, string>();
             kvp.Add("cid",m_cidString);
             kvp.Add("videoCategory", m_videoCategory);
-            string video_name = m_video.title;
-            kvp.Add("videoName",video_name);
+            kvp.Add("videoName",m_video.title);
             kvp.Add("videoLocation","music video app");
 
             float percentageWatched = 0f;
