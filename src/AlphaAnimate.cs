@@ -12,7 +12,7 @@ public class AlphaAnimate : MarkerFormPSD
 	public bool animateStarted = true;
 	public override void InitWithMarkerParamsListFloat(List<float> param)
 	{
-		VerifyParamCount(param, 4, 4);
+		VerifyParamCount(param, PSD_PARAM_COUNT, PSD_PARAM_COUNT);
 		startTime = param.Count > 0 ? param[0] : this.startTime;
 		animateTime = param.Count > 1 ? param[1] : this.animateTime;
 		startAlpha = param.Count > 2 ? param[2] : this.startAlpha;
