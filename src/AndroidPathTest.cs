@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 public class AndroidPathTest : MonoBehaviour {
 
     Texture tex;
-    string sss = "no data";
+    string loadedText = "no data";
     string fullPath = "??";
     
     public string GetPath(DocumentFolderType documentFolderType) {
@@ -24,7 +24,7 @@ public class AndroidPathTest : MonoBehaviour {
         int actualHeight = Screen.height / 10;
 
         GUI.Label(new Rect(5, (buttonH*(buttonN++)), 410, buttonH), fullPath);
-        GUI.Label(new Rect(5,(buttonH*(buttonN++)),410,buttonH), sss);
+        GUI.Label(new Rect(5,(buttonH*(buttonN++)),410,buttonH), loadedText);
 
         if (GUI.Button(new Rect(0,0,buttonH,actualHeight), "to locale"))
         {
@@ -32,7 +32,7 @@ public class AndroidPathTest : MonoBehaviour {
         }
 
         if (GUI.Button(new Rect(5,(buttonH*(buttonN++)),410,buttonH),"load png")) {
-            sss = "empty";
+            loadedText = "empty";
             fullPath = Path.Combine(GetPath(DocumentFolderType.STREAMING_ASSETS),"drawingmodel/initialdocs/doc_1/painthole_1.png");
             
             WWW txtFile = new WWW(fullPath);
@@ -48,31 +48,31 @@ public class AndroidPathTest : MonoBehaviour {
         }
         
         if (GUI.Button(new Rect(5,(buttonH*(buttonN++)),410,buttonH),"load xml")) {
-            sss = "empty";
+            loadedText = "empty";
             fullPath = Path.Combine(GetPath(DocumentFolderType.STREAMING_ASSETS),"drawingmodel/initialdocs/doc_1/main.json");
             
             WWW txtFile = new WWW(fullPath);
             while (!txtFile.isDone)  {}
             
-            sss = System.Text.Encoding.UTF8.GetString(txtFile.bytes);
+            loadedText = System.Text.Encoding.UTF8.GetString(txtFile.bytes);
         }
         
         if (GUI.Button(new Rect(5,(buttonH*(buttonN++)),410,buttonH),"load not  existed file")) {
-            sss = "empty";
+            loadedText = "empty";
             fullPath = Path.Combine(GetPath(DocumentFolderType.STREAMING_ASSETS),"drawingmodel/b.txt");
             
             WWW txtFile = new WWW(fullPath);
             while (!txtFile.isDone)  {}
             
-            sss = System.Text.Encoding.UTF8.GetString(txtFile.bytes);
+            loadedText = System.Text.Encoding.UTF8.GetString(txtFile.bytes);
 
-            if (sss == null)
+            if (loadedText == null)
             {
-                sss = "null";
+                loadedText = "null";
             }
-            if (sss == string.Empty)
+            if (loadedText == string.Empty)
             {
-                sss = "empty string";
+                loadedText = "empty string";
             }
             
         }
@@ -80,35 +80,35 @@ public class AndroidPathTest : MonoBehaviour {
         if (GUI.Button(new Rect(5, (buttonH * (buttonN++)), 410, buttonH),
             "load file in editor(win)"))
         {
-            sss = "empty";
+            loadedText = "empty";
             fullPath = "file://" + GetPath(DocumentFolderType.STREAMING_ASSETS) + 
                    "/drawingmodel/initialdocs/model/main.json";
 
             WWW txtFile = new WWW(fullPath);
             while (!txtFile.isDone)  {}
             
-            sss = System.Text.Encoding.UTF8.GetString(txtFile.bytes);
+            loadedText = System.Text.Encoding.UTF8.GetString(txtFile.bytes);
             
         }
         
         if (GUI.Button(new Rect(5, (buttonH * (buttonN++)), 410, buttonH),
             "load file in editor(win)"))
         {
-            sss = "empty";
+            loadedText = "empty";
             fullPath = "file://" + GetPath(DocumentFolderType.STREAMING_ASSETS) + 
                        "/drawingmodel/initialdocs/model/main.json";
 
             WWW txtFile = new WWW(fullPath);
             while (!txtFile.isDone)  {}
             
-            sss = System.Text.Encoding.UTF8.GetString(txtFile.bytes);
+            loadedText = System.Text.Encoding.UTF8.GetString(txtFile.bytes);
         }
         
         if (GUI.Button(new Rect(5, (buttonH * (buttonN++)), 410, buttonH),
             "FileSystem GetFileContent"))
         {
-            sss = "empty";
-            sss = FileSystem.instance.GetFileContent(DocumentFolderType.STREAMING_ASSETS,
+            loadedText = "empty";
+            loadedText = FileSystem.instance.GetFileContent(DocumentFolderType.STREAMING_ASSETS,
                 "drawingmodel",
                 "initialdocs",
                 "model",
@@ -118,8 +118,8 @@ public class AndroidPathTest : MonoBehaviour {
         if (GUI.Button(new Rect(5, (buttonH * (buttonN++)), 410, buttonH),
             "FileSystem GetFileContent Up"))
         {
-            sss = "empty";
-            sss = FileSystem.instance.GetFileContent(DocumentFolderType.STREAMING_ASSETS,
+            loadedText = "empty";
+            loadedText = FileSystem.instance.GetFileContent(DocumentFolderType.STREAMING_ASSETS,
                 "Drawingmodel",
                 "initialdocs",
                 "Model",
