@@ -37,11 +37,11 @@ public class WaveR : MarkerFormPSD
 	// Update is called once per frame
 	void Update () 
 	{
-		float cosAngle = 0f;
+		float waveValue = 0f;
 		float time = Time.time - startTime + randomPhaseSeed;
 
-		cosAngle = Mathf.Sin(Mathf.PI*(time)/period);
+		waveValue = Mathf.Sin(Mathf.PI*(time)/period);
 		if(angle !=0)
-		thisTransform.localRotation = Quaternion.Euler(startRotation + new Vector3(0,0,angle)*cosAngle);
+		thisTransform.localRotation = Quaternion.Euler(startRotation + new Vector3(0,0,angle)*waveValue);
 	}
 }
