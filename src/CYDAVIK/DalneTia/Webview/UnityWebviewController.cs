@@ -639,16 +639,16 @@ namespace CYDAVIK.DalneTia.Webview
 			string rawMessage = message.rawMessage;
 			Debug.LogWarning("OnReceivedMessage rawMessage = "+rawMessage);
 			
-			string[] messageSeparateByComma = rawMessage.Split(":".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
+			string[] messageSeparateByColon = rawMessage.Split(":".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
 			
-			if (messageSeparateByComma[1]!=null && messageSeparateByComma[1].Equals("//loadscene", System.StringComparison.CurrentCultureIgnoreCase)) 
+			if (messageSeparateByColon[1]!=null && messageSeparateByColon[1].Equals("//loadscene", System.StringComparison.CurrentCultureIgnoreCase)) 
 			{
 				Debug.LogWarning("ToIdentifyRedirect");
 				string currentRawMessage = Regex.Replace(rawMessage, ".*loadscene:\\s*", string.Empty, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				
 				if(currentRawMessage != m_Webview.url)
 				{
-					m_redirectController.IdentifyRedirectCall(rawMessage,messageSeparateByComma);
+					m_redirectController.IdentifyRedirectCall(rawMessage,messageSeparateByColon);
 				}else{
 					Debug.Log ("can't redirect="+currentRawMessage+" =? "+ m_Webview.url+" "+Time.time);
 				}
