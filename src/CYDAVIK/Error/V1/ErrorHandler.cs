@@ -58,44 +58,44 @@ namespace CYDAVIK.Error.V1
 				errorMessage = System.Uri.EscapeDataString (errorMessage);
 				resourceNameOrAnotherUniqueName = System.Uri.EscapeDataString(resourceNameOrAnotherUniqueName);
 				errorType = System.Uri.EscapeDataString(errorType);
-				string p0 = System.Uri.EscapeDataString(
+				string appInfo = System.Uri.EscapeDataString(
 					"plat: " + Application.platform.ToString()+"\nprod: " + Application.productName +
 					"\nver: " + Application.version + "\nun_ver: " + Application.unityVersion +
 					"\nbi: " + Application.bundleIdentifier	+ "\nlang: " + Application.systemLanguage+
 					"\nsrc: " + Application.srcValue + "\nback: " + Application.runInBackground
 				);
-				string p1 = "uName : " + System.Environment.UserName;
-				p1 += "\nmName : " + System.Environment.MachineName;
-				p1 += "\ndeID: " + SystemInfo.deviceName;
-				p1 += "\ndName: " + SystemInfo.deviceName;
-				p1 += "\ndModel : " + SystemInfo.deviceModel;
-				p1 += "OS:  : " + SystemInfo.operatingSystem;
-				p1 += "\ngMem : " + SystemInfo.graphicsMemorySize;
-				p1 += " sMem : " + SystemInfo.systemMemorySize;
-				p1 += "\nmaxTextureSize : " + SystemInfo.maxTextureSize;
-				p1 = System.Uri.EscapeDataString(p1);
-				string p2 = "UserData=null";
+				string deviceInfo = "uName : " + System.Environment.UserName;
+				deviceInfo += "\nmName : " + System.Environment.MachineName;
+				deviceInfo += "\ndeID: " + SystemInfo.deviceName;
+				deviceInfo += "\ndName: " + SystemInfo.deviceName;
+				deviceInfo += "\ndModel : " + SystemInfo.deviceModel;
+				deviceInfo += "OS:  : " + SystemInfo.operatingSystem;
+				deviceInfo += "\ngMem : " + SystemInfo.graphicsMemorySize;
+				deviceInfo += " sMem : " + SystemInfo.systemMemorySize;
+				deviceInfo += "\nmaxTextureSize : " + SystemInfo.maxTextureSize;
+				deviceInfo = System.Uri.EscapeDataString(deviceInfo);
+				string userInfo = "UserData=null";
 				if(UserDataManager.instance != null)
 				{
-					p2 = 
+					userInfo = 
 						"\nuserName: "+UserDataManager.instance.GetUserName() + 
 						"\nmasterId: "+UserDataManager.instance.GetAccountMasterID()+
 						"\nAccountType: "+UserDataManager.instance.GetUserAccountType() +
 						"\nHasAAccess: "+UserDataManager.instance.HasAsessementAccess()  + "\nGender: "+UserDataManager.instance.GetUserGender() ;
 				}
-				p2 = System.Uri.EscapeDataString(p2);
+				userInfo = System.Uri.EscapeDataString(userInfo);
 
-				string p6 = System.Uri.EscapeDataString(AssetPathConfig.instance.BranchInfoToString());
-				string p7 = System.Uri.EscapeDataString(AssetPathConfig.instance.repositoryName);
+				string branchInfo = System.Uri.EscapeDataString(AssetPathConfig.instance.BranchInfoToString());
+				string repositoryName = System.Uri.EscapeDataString(AssetPathConfig.instance.repositoryName);
 				string sceneName = System.Uri.EscapeDataString( SceneManager.GetActiveScene().name);
-				// The query keys are shifted from the local names: p0's text goes under key p,
-				// p1's under p0 and p2's under p1. The exception text is sent under p8, and the
-				// locals p6 and p7 are sent under p9 and p10.
-				string parameters = "?p=" + p0 + "&p0=" + p1 +  "&p1="+p2+
+				// In the query, appInfo goes under key p,
+				// deviceInfo under p0 and userInfo under p1. The exception text is sent under p8, and
+				// branchInfo and repositoryName are sent under p9 and p10.
+				string parameters = "?p=" + appInfo + "&p0=" + deviceInfo +  "&p1="+userInfo+
 					"&p2="+ sceneName+"&p3="+errorCategory+"&p4="+errorType+
 					"&p5="+resourceNameOrAnotherUniqueName+"&p6="+errorMessage+
 					"&p7="+callstack+"&p8="+callstacks +
-					"&p9="+ p6 + "&p10="+ p7;
+					"&p9="+ branchInfo + "&p10="+ repositoryName;
 				string postModifiedLink = AssetPathConfig.instance.yourGoogleDocAppLinkForErrorWithRes +  parameters;
 				// A missing NetworkWrapper is added to this handler's GameObject only when an
 				// ErrorHandler has woken up; if there is still none, the URL is only logged.
