@@ -61,7 +61,7 @@ namespace Constellation.Drawers.V1
 			
 			foreach (EnumeratedApp otherAppObj in otherAppsInfos)
 			{
-				GameObject appOptionGO = (GameObject)Instantiate(otherAppTemplateGO, otherAppTemplateGO.transform.parent);
+				GameObject appOptionGO = Instantiate(otherAppTemplateGO, otherAppTemplateGO.transform.parent);
 				createdotherAppOptionGOs.Add(appOptionGO);
 
                 MoreAppsDrawerOption apd = appOptionGO.GetComponent<MoreAppsDrawerOption>();
