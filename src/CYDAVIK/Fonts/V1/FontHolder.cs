@@ -104,10 +104,8 @@ namespace CYDAVIK.Fonts.V1
                 FontContainer container = prefabWithFonts.GetComponent<FontContainer> ();
                 if (container != null)
                 {
-                    List<Font> list = container.m_fonts;
-                    List<TMPro.TMP_FontAsset> fontAssets = container.m_fontAssets;
-                    commonFonts = CreateDictionary (list);
-                    textMeshProFonts = CreateDictionary (fontAssets);
+                    commonFonts = CreateDictionary (container.m_fonts);
+                    textMeshProFonts = CreateDictionary (container.m_fontAssets);
                 }
             }
         }
