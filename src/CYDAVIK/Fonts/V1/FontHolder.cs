@@ -72,7 +72,7 @@ namespace CYDAVIK.Fonts.V1
         }
 
         public void OnGetDictionary (bool isSuccess, GameObject obj, CYDAVIK.Assets.V2.AssetBundleRequest
-        gameObjectFromBundle)
+        request)
         {
             if (isSuccess == true)
             {
