@@ -62,18 +62,18 @@ namespace CYDAVIK.Fonts.V1
 			switch (resIndex)
 			{
 				case (0):
-					if (m_fontHolders[0].m_isFontLoaded == false && m_fontHolders[0].m_isLoading == false)
+					if (m_fontHolders[ENG_FONT_KEY].m_isFontLoaded == false && m_fontHolders[ENG_FONT_KEY].m_isLoading == false)
 					{
-						m_fontHolders[0].PreloadFont();
-						aFontHolder = m_fontHolders[0];
+						m_fontHolders[ENG_FONT_KEY].PreloadFont();
+						aFontHolder = m_fontHolders[ENG_FONT_KEY];
 					}
 
 					break;
 				case (1):
-					if (m_fontHolders[1].m_isFontLoaded == false && m_fontHolders[1].m_isLoading == false)
+					if (m_fontHolders[FOREIGN_FONT_KEY].m_isFontLoaded == false && m_fontHolders[FOREIGN_FONT_KEY].m_isLoading == false)
 					{
-						m_fontHolders[1].PreloadFont();
-						aFontHolder = m_fontHolders[1];
+						m_fontHolders[FOREIGN_FONT_KEY].PreloadFont();
+						aFontHolder = m_fontHolders[FOREIGN_FONT_KEY];
 					}
 
 					break;
