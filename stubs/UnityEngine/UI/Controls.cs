@@ -64,7 +64,7 @@ namespace UnityEngine.UI
             Toggle itemTemplate = template != null ? template.GetComponentInChildren<Toggle>(true) : null;
             if (template != null)
             {
-                m_List = (GameObject)Instantiate(template.gameObject, transform, false);
+                m_List = Instantiate(template.gameObject, transform, false);
                 m_List.SetActive(true);
             }
             else
@@ -83,7 +83,7 @@ namespace UnityEngine.UI
                 GameObject item;
                 if (listTemplate != null)
                 {
-                    item = (GameObject)Instantiate(listTemplate.gameObject, parent, false);
+                    item = Instantiate(listTemplate.gameObject, parent, false);
                     item.SetActive(true);
                     Text label = itemText != null ? item.transform.Find(RelativePath(itemTemplate.transform, itemText.transform))?.GetComponent<Text>() : null;
                     if (label != null) label.text = m_Options[i].text;
