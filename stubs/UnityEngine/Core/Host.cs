@@ -341,7 +341,6 @@ namespace UnityStandIn
         public static void BuildScene(Action build)
         {
             s_mode.Push(BuildMode.Scene);
-            int start = s_deferred.Count;
             try { build(); }
             finally { s_mode.Pop(); }
             if (s_mode.Count > 0 && s_mode.Peek() == BuildMode.Scene) return;
