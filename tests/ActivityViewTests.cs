@@ -1,5 +1,4 @@
-// The table forms and subject navigation scenes as the user drives them (their views wait for MonoMVC's
-// BindedObject in the build; this file is left out of the tests until then, see Tests.csproj).
+// The table forms and subject navigation scenes as the user drives them.
 using System.Collections.Generic;
 using System.Linq;
 using CYDAVIK.Core.V1.Frameworks.MonoMVC;
