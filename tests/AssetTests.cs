@@ -282,13 +282,17 @@ namespace Tests
         public void V1BLoaderExtractsEachPackageOfItsBundledSystem()
         {
             Engine.Empty();
-            Host.RegisterPrefab("VoicePack", () =>
+            void RegisterPackage<T>(string name) where T : V1B.BundlePackage
             {
-                V1B.AudioBundlePackage package = new GameObject("VoicePack").AddComponent<V1B.AudioBundlePackage>();
-                package.Initialize();
-                package.metadata.m_packageName = "VoicePack";
-                return package.gameObject;
-            });
+                Host.RegisterPrefab(name, () =>
+                {
+                    T package = new GameObject(name).AddComponent<T>();
+                    package.Initialize();
+                    package.metadata.m_packageName = name;
+                    return package.gameObject;
+                });
+            }
+            RegisterPackage<V1B.AudioBundlePackage>("VoicePack");
             var container = Newtonsoft.Json.JsonConvert.DeserializeObject<V1B.BundledSystemContainer>("{\"manifest\":{\"packages\":["
                 + "{\"m_packageName\":\"VoicePack\",\"m_bundleType\":\"AUDIO\",\"m_packageType\":\"TEMPORARY\"}],"
                 + "\"metadata\":{\"platform\":\"ANDROID\",\"is_required\":true}}}");
@@ -299,13 +303,7 @@ namespace Tests
             Assert.NotNull(V1B.BundleLoadTool.instance.GetBundlePackage<V1B.AudioBundlePackage>("VoicePack"));
 
             // Two packages: success once, when both are there.
-            Host.RegisterPrefab("ArtPack", () =>
-            {
-                V1B.TextureBundlePackage package = new GameObject("ArtPack").AddComponent<V1B.TextureBundlePackage>();
-                package.Initialize();
-                package.metadata.m_packageName = "ArtPack";
-                return package.gameObject;
-            });
+            RegisterPackage<V1B.TextureBundlePackage>("ArtPack");
             var both = Newtonsoft.Json.JsonConvert.DeserializeObject<V1B.BundledSystemContainer>("{\"manifest\":{\"packages\":["
                 + "{\"m_packageName\":\"VoicePack\",\"m_bundleType\":\"AUDIO\",\"m_packageType\":\"TEMPORARY\"},"
                 + "{\"m_packageName\":\"ArtPack\",\"m_bundleType\":\"TEXTURE\",\"m_packageType\":\"TEMPORARY\"}],"
