@@ -67,6 +67,7 @@ namespace Tests
         {
             Page("{\"action\":\"login\",\"emailAddress\":\"parent@example.com\",\"password\":\"parent-pass\"}");
             Assert.True(Host.RunUntil(() => heard.Last<UnityWebviewValidatedSC>() != null, 5f));
+            Assert.DoesNotContain(Host.Lines, l => l.Contains("parent-pass"));
         }
 
         static bool SpinnerShown { get { return Host.Lines.Last(l => l.Contains("LoadingIndicator: ")).EndsWith("True"); } }

@@ -637,7 +637,7 @@ namespace CYDAVIK.DalneTia.Webview
 		public void OnReceivedMessage(UniWebView webView, UniWebViewMessage message)
 		{
 			string rawMessage = message.rawMessage;
-			Debug.LogWarning("OnReceivedMessage rawMessage = "+rawMessage);
+			Debug.LogWarning("OnReceivedMessage rawMessage received");
 			
 			string[] messageSeparateByColon = rawMessage.Split(":".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
 			

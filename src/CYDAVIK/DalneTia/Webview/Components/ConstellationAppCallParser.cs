@@ -69,7 +69,7 @@ namespace CYDAVIK.DalneTia.Webview.Components
             string trimmedMessage = rawMessage.Substring(13);
             trimmedMessage = WWW.UnEscapeURL(trimmedMessage);
 
-            Debug.Log("AppCallParser: Unity-call JSONobject: " + trimmedMessage);
+            Debug.Log("AppCallParser: Unity-call JSONobject received.");
 
             string action = JsonConvert.DeserializeObject<SiteToUnityCall>(trimmedMessage).action;
 
