@@ -188,7 +188,7 @@ namespace Tests
             Transform canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform;
             var clicks = new List<string>();
             var buttons = new List<DefaultButton>();
-            foreach (string name in new[] { "Play", "Now" })
+            foreach (string name in new[] { "Play", "Now", "Up" })
             {
                 DefaultButton button = Inactive<DefaultButton>(name, typeof(RectTransform), typeof(Image));
                 button.transform.SetParent(canvas, false);
@@ -198,6 +198,7 @@ namespace Tests
                 buttons.Add(button);
             }
             buttons[1].m_activationType = DefaultButton.ActivationType.TouchDown;
+            buttons[2].m_activationType = DefaultButton.ActivationType.TouchUp;
             Host.Frame();
             Transform play = buttons[0].transform;
             var press = new PointerEventData(EventSystem.current);
@@ -222,6 +223,9 @@ namespace Tests
             HostInput.Tap("Canvas/Now");
             Host.RunFrames(1);
             Assert.Equal(new[] { "Play", "Now" }, clicks);
+            HostInput.Tap("Canvas/Up");
+            Host.RunSeconds(0.3f);
+            Assert.Equal(new[] { "Play", "Now", "Up" }, clicks);
         }
 
         [Fact]

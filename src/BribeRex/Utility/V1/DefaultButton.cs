@@ -201,6 +201,9 @@ namespace BribeRex.Utility.V1
             }
             if ( !m_activate ) {
                 PlaySounds();
+                if ( m_activationType == ActivationType.TouchUp ) {
+                    m_click?.Invoke();
+                }
                 if ( m_animate ) {
                     // Compose the animation and apply it
                     // This animation applies the same easing curve on the X and Y scale animation as above
