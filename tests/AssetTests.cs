@@ -92,21 +92,34 @@ namespace Tests
         [Fact]
         public void FontsPreloadedAfterServerInitAreRestoredOnAPrefabFromABundle()
         {
-            Engine.Empty();
-            using (Server.Backend server = Backend.Start())
+            // The second pass: one font set for all languages, kept under the English key alone.
+            foreach (bool sameFontsSet in new[] { false, true })
             {
-                Services(server);
-                UserDataManager.instance.nativeUserLanguage = UserDataManager.instance.selectedUserLanguage = "es";
-                Host.Frame();
-                Run(ResourcesUpdater.UpdateAfterServerInit());
+                Engine.Empty();
+                using (Server.Backend server = Backend.Start())
+                {
+                    Services(server);
+                    UserDataManager.instance.nativeUserLanguage = UserDataManager.instance.selectedUserLanguage = "es";
+                    UserDataManager.instance.isSameFontsSetForAllLanguages = sameFontsSet;
+                    if (sameFontsSet)
+                    {
+                        // A restorer started after the setting takes its font holders from it.
+                        new GameObject("Fonts").AddComponent<RuntimeFontRestorer>();
+                    }
+                    Host.Frame();
+                    Run(ResourcesUpdater.UpdateAfterServerInit());
 
-                GameObject shell = null;
-                BundleStorage.instance.GetInstantiatedGameObject("ShellUI", (ok, go, r) => shell = go, null, null, false, false, AssetSourceType.BUNDLE_FROM_CDN);
-                Assert.True(Host.RunUntil(() => shell != null, 5f));
-                Font english = Resources.Load<GameObject>(Player.Scenes.BundlePrefabs + "EnglishFonts/EnglishFonts").GetComponent<FontContainer>().m_fonts[0];
-                Font foreign = Resources.Load<GameObject>(Player.Scenes.BundlePrefabs + "Fonts/ForeignFonts").GetComponent<FontContainer>().m_fonts[0];
-                Assert.Same(english, shell.transform.Find("Title").GetComponent<Text>().font);
-                Assert.Same(foreign, shell.transform.Find("Caption").GetComponent<Text>().font);
+                    GameObject shell = null;
+                    BundleStorage.instance.GetInstantiatedGameObject("ShellUI", (ok, go, r) => shell = go, null, null, false, false, AssetSourceType.BUNDLE_FROM_CDN);
+                    Assert.True(Host.RunUntil(() => shell != null, 5f));
+                    Font english = Resources.Load<GameObject>(Player.Scenes.BundlePrefabs + "EnglishFonts/EnglishFonts").GetComponent<FontContainer>().m_fonts[0];
+                    Font foreign = Resources.Load<GameObject>(Player.Scenes.BundlePrefabs + "Fonts/ForeignFonts").GetComponent<FontContainer>().m_fonts[0];
+                    if (!sameFontsSet)
+                    {
+                        Assert.Same(english, shell.transform.Find("Title").GetComponent<Text>().font);
+                    }
+                    Assert.Same(foreign, shell.transform.Find("Caption").GetComponent<Text>().font);
+                }
             }
         }
 

@@ -167,7 +167,8 @@ namespace CYDAVIK.Fonts.V1
 
 		private void RestoreForeignFonts()
 		{
-			if (m_fontHolders != null && m_fontHolders[FOREIGN_FONT_KEY] != null && m_fontHolders[FOREIGN_FONT_KEY].m_isFontLoaded == true)
+			int foreignKey = m_fontHolders != null && m_fontHolders.ContainsKey(FOREIGN_FONT_KEY) ? FOREIGN_FONT_KEY : ENG_FONT_KEY;
+			if (m_fontHolders != null && m_fontHolders[foreignKey] != null && m_fontHolders[foreignKey].m_isFontLoaded == true)
 			{
 				RestoreFontsOnPrefab(m_targetPrefab, m_foreignFonts, m_foreignFontAssets);
 			}
