@@ -140,6 +140,12 @@ namespace Tests
             HostInput.Tap("Canvas/List");
             Host.RunFrames(12);
             Assert.Equal((1, 1, 1, 0), (nexts, previouses, selects, list.itemSelectedIndex));
+
+            // A list without its buttons turns on a swipe with no error.
+            list.previousButton = list.nextButton = null;
+            HostInput.Drag("Canvas/List", 500, 384, 600, 390);
+            Host.RunFrames(8);
+            Assert.Equal((2, 1, 0), (nexts, list.itemSelectedIndex, Host.ExceptionCount));
         }
 
         [Fact]

@@ -368,11 +368,11 @@ namespace CYDAVIK.Core.V1.UI
 
         protected IEnumerator BlockSwitch()
         {
-            previousButton.interactable = false;
-            nextButton.interactable = false;
+            if (previousButton) previousButton.interactable = false;
+            if (nextButton) nextButton.interactable = false;
             yield return new WaitForSeconds(switchCooldown);
-            previousButton.interactable = true;
-            nextButton.interactable = true;
+            if (previousButton) previousButton.interactable = true;
+            if (nextButton) nextButton.interactable = true;
         }
 
         #endregion
