@@ -315,6 +315,8 @@ namespace Tests
             CaptionText kept = new GameObject("kept").AddComponent<CaptionText>(), moving = new GameObject("moving").AddComponent<CaptionText>();
             kept.InitializeCaptionText("a b ab b", false, Color.red, new Font("caption"));
             moving.InitializeCaptionText("a b ab b", true, Color.red, new Font("caption"));
+            CaptionText dash = new GameObject("dash").AddComponent<CaptionText>();
+            dash.InitializeCaptionText("go -", false, Color.red, new Font("caption"));
             Host.Frame();
             for (int i = 0; i < 3; i++) kept.Next();
             kept.Previous();
@@ -326,6 +328,7 @@ namespace Tests
             Host.Frame();
             Assert.Equal("a b " + on + "ab</color> b", moving.GetComponent<TextMesh>().text);
             Assert.Equal(on + "a</color> " + on + "b</color> " + on + "ab</color> b", kept.GetComponent<TextMesh>().text);
+            Assert.Equal(on + "go</color> -", dash.GetComponent<TextMesh>().text);
         }
     }
 }

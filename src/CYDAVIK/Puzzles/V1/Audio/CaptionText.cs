@@ -77,7 +77,7 @@ namespace CYDAVIK.Puzzles.V1.Audio {
 
                 for (int i = 0; i < paragraphWords.Length; i++) 
                 {
-                    if (paragraphWords[i].Length == 1 && paragraphWords[i].Contains("-"))
+                    if (paragraphWords[i].Length == 1 && paragraphWords[i].Contains("-") && i + 1 < paragraphWords.Length)
                     {
                          paragraphWords[i + 1] = paragraphWords[i] + " " + paragraphWords[i + 1];
                          paragraphWords[i] = paragraphWords[i + 1];
