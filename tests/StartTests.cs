@@ -175,6 +175,8 @@ namespace Tests
                 HostInput.Type("ForgotPasswordLandscape/Popup/Email", "parent@example.com");
                 HostInput.Tap("ForgotPasswordLandscape/Popup/SendButton");
                 Assert.True(Host.RunUntil(() => GameObject.Find("ForgotPasswordSent") != null, 5f));
+                // A reply whose payload is a plain true is read as the wrapper reads every reply.
+                Assert.True(Newtonsoft.Json.JsonConvert.DeserializeObject<ForgotPasswordController.ForgotPasswordResponse>("{\"success\":true,\"payload\":true}").m_success);
                 HostInput.Tap("ForgotPasswordSent/Popup/button-accept");
                 Host.RunSeconds(1f);
                 HostInput.Tap("LoginLandscape/ForgotPasswordButton");

@@ -24,12 +24,12 @@ namespace BribeRex.Utility.V1
 				public override object ReadJson(Newtonsoft.Json.JsonReader reader, Type objectType, 
 					object existingValue, Newtonsoft.Json.JsonSerializer serializer)
 				{
-					Newtonsoft.Json.Linq.JObject jsonObject = Newtonsoft.Json.Linq.JObject.Load(reader);
+					Newtonsoft.Json.Linq.JToken jsonToken = Newtonsoft.Json.Linq.JToken.Load(reader);
 
-					if( jsonObject.Value<bool>("payload") )
+					if( jsonToken.Type == Newtonsoft.Json.Linq.JTokenType.Boolean && (bool)jsonToken )
 						return new ForgotPasswordPayload();
 
-					return jsonObject.ToObject<ForgotPasswordPayload>();
+					return jsonToken.ToObject<ForgotPasswordPayload>();
 				}
 				public override void WriteJson (Newtonsoft.Json.JsonWriter writer, object value, Newtonsoft.Json.JsonSerializer serializer)
 				{
@@ -40,7 +40,7 @@ namespace BribeRex.Utility.V1
 
 		public class ForgotPasswordResponse : CYDAVIKWebServicesResponse<Payload>
 		{
-			[Newtonsoft.Json.JsonConverter(typeof(ForgotPasswordPayload.Converter))]
+			[Newtonsoft.Json.JsonProperty("payload"), Newtonsoft.Json.JsonConverter(typeof(ForgotPasswordPayload.Converter))]
 			public ForgotPasswordPayload m_payload;
 		}
 
