@@ -61,6 +61,10 @@ namespace Tests
             HostInput.Tap("test");
             Host.RunFrames(3);
             Assert.Contains("'supported_devices'  =>  array('ios','android'),\\n\t'bundle_filename'  =>  'my bundleName'", HostInput.Screen());
+            var buildData = new CYDAVIK.Core.V1.Frameworks.Serialization.PHP.BundledSystemContainerPHP();
+            buildData.AddToBuildData("my bundleName", "my jsonFileName", "ios", "sdpi", "NoVariant", null);
+            buildData.AddToBuildData("my bundleName", "my jsonFileName", "ios", "hdpi", "NoVariant", null);
+            Assert.Equal(new[] { "sdpi", "hdpi" }, buildData.bundle_info.platforms["ios"].qualities.Keys);
         }
     }
 }

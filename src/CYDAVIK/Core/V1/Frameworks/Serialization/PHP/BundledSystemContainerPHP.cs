@@ -20,15 +20,23 @@ namespace CYDAVIK.Core.V1.Frameworks.Serialization.PHP
 
         public void AddToBuildData(string bundleName, string jsonFileName,string platform, string quality, string variant, ManifestInfo manifestInfo)
         {
-            PlatformInfo platformInfo = new PlatformInfo();
-            QualityInfo qualityInfo = new QualityInfo();
+            PlatformInfo platformInfo;
+            QualityInfo qualityInfo;
             VariantInfo variantInfo = new VariantInfo();
+
+            if (!bundle_info.platforms.TryGetValue(platform, out platformInfo))
+            {
+                platformInfo = new PlatformInfo();
+                bundle_info.Add(platform, platformInfo);
+            }
+            if (!platformInfo.qualities.TryGetValue(quality, out qualityInfo))
+            {
+                qualityInfo = new QualityInfo();
+                platformInfo.Add(quality, qualityInfo);
+            }
 
             variantInfo.manifest = manifestInfo;
             qualityInfo.Add(variant, variantInfo);
-            platformInfo.Add(quality, qualityInfo);
-
-            bundle_info.Add(platform, platformInfo);
 
             default_variant = variant;
             if (!supported_variants.Contains(variant))
