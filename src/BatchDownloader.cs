@@ -77,7 +77,10 @@ public class BatchDownloader<Key>
 		if (m_urls.Count == 0)
 		{
 			Finish();
-			OnComplete(this, true);
+			if(OnComplete != null)
+			{
+				OnComplete(this, true);
+			}
 		}
 		else
 		{

@@ -80,6 +80,7 @@ namespace Tests
                 string outcome = null;
                 BatchDownloader<string>.Complete complete = (b, all) => outcome = "complete " + all;
                 BatchDownloader<string>.Error error = (b, code) => outcome = "error " + code;
+                batch.Run(null, error, null);
                 batch.Run(complete, error, null);
                 Assert.Equal("complete True", outcome);
 
