@@ -99,8 +99,10 @@ namespace Tests
             Button select = Ui("Select", canvas, 0, -300, typeof(Image), typeof(Button)).GetComponent<Button>();
             list.Initialize(NavigationScrollList.NavigationMode.CLAMPED, NavigationScrollList.Orientation.HORIZONTAL, prev, next, select, 0);
             int nexts = 0, selects = 0;
+            var changes = new List<int>();
             list.onNext.AddListener(() => nexts++);
             list.onSelect.AddListener(() => selects++);
+            list.onChangeSelection.AddListener(changes.Add);
             Host.RunFrames(2);
             foreach (string tap in new[] { "Next", "Next", "Next", "Select" }) { HostInput.Tap("Canvas/" + tap); Host.RunFrames(3); }
             Assert.Equal((2, 3, 1), (list.itemSelectedIndex, nexts, selects));
@@ -114,6 +116,7 @@ namespace Tests
             HostInput.Tap("Canvas/Prev");
             Host.RunFrames(3);
             Assert.Equal(2, list.itemSelectedIndex);
+            Assert.Equal(new[] { 1, 2, 0, 2 }, changes);
         }
 
         [Fact]
@@ -127,6 +130,8 @@ namespace Tests
             list.Initialize(NavigationSwipableScrollList.NavigationMode.CLAMPED, NavigationSwipableScrollList.Orientation.HORIZONTAL, prev, next, 0);
             list.switchCooldown = 0.5f;
             int nexts = 0, previouses = 0, selects = 0;
+            var changes = new List<int>();
+            list.onChangeSelection.AddListener(changes.Add);
             list.onNext.AddListener(() => nexts++);
             list.onPrevious.AddListener(() => previouses++);
             list.onSelect.AddListener(() => selects++);
@@ -140,6 +145,7 @@ namespace Tests
             HostInput.Tap("Canvas/List");
             Host.RunFrames(12);
             Assert.Equal((1, 1, 1, 0), (nexts, previouses, selects, list.itemSelectedIndex));
+            Assert.Equal(new[] { 1, 0 }, changes);
 
             // A list without its buttons turns on a swipe with no error.
             list.previousButton = list.nextButton = null;

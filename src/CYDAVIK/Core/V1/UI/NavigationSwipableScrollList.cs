@@ -399,7 +399,10 @@ namespace CYDAVIK.Core.V1.UI
         public void selectItem(int itemNum)
         {
             RectTransform newObject = m_itensList.GetRange(itemNum, 1)[0];
+            bool changed = newObject != m_ItemSelected;
             m_ItemSelected = newObject;
+            if (changed)
+                onChangeSelection.Invoke(itemNum);
         }
 
         /// <summary>
