@@ -218,6 +218,14 @@ namespace Tests
                 Tap("Video 0", 2f);
                 Tap("Hud/BackButton", 2f);
                 Assert.Equal("Browse", Scene());
+                CustomVideoPlayerController.Show(Category.ClassicSongs, 0, true, CustomVideoPlayerController.ExitScene.Main);
+                Host.RunSeconds(2f);
+                Tap("Hud/BackButton", 2f);
+                Assert.Equal("MainMenu", Scene());
+                TicketMachineSceneController.Show(15, 0, CustomVideoPlayerController.ExitScene.Main);
+                Host.RunSeconds(4f);
+                Tap("BackButton", 2f);
+                Assert.Equal("MainMenu", Scene());
                 Assert.Equal(0, Host.ExceptionCount);
             }
         }

@@ -201,6 +201,9 @@ namespace BribeRex.Scene.V1
         {
             switch (m_exitScene)
             {
+                case CustomVideoPlayerController.ExitScene.Main:
+                    SceneMain.Show(true);
+                    break;
                 case CustomVideoPlayerController.ExitScene.Browse:
                     BrowseController.ShowBrowser(m_videoCategory, null);
                     break;

@@ -118,6 +118,9 @@ namespace BribeRex.Utility.V1
                 Video rawVideo = VideoContent.GetCategoryVideo(m_rawVideoCategory, m_rawVideoIndex);
                 switch (m_exitScene)
                 {
+                    case ExitScene.Main:
+                        SceneMain.Show(true);
+                        break;
                     case ExitScene.Browse:
                         BrowseController.ShowBrowser(m_videoCategory, null);
                         break;
