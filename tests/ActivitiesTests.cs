@@ -111,6 +111,15 @@ namespace Tests
             Assert.True(erased.GetPixel(5, 10).a < 0.9f && erased.GetPixel(15, 10).a == 1);
             Assert.Equal("red white", At(Stroke(new TexturingTool(0, null), white, mask, new Vector2(3, 3)), 3, 15, 15, 15));
             Assert.Equal("white red", At(Stroke(new EraserFillTool(5, Color.white), Texture((x, y) => Color.red), mask, new Vector2(3, 3)), 3, 15, 15, 15));
+            Drawing.Mode = Drawing.DrawingMode.GL;
+            try
+            {
+                Assert.Equal("white red", At(Stroke(new EraserFillTool(5, Color.white), Texture((x, y) => Color.red), mask, new Vector2(3, 3)), 3, 15, 15, 15));
+            }
+            finally
+            {
+                Drawing.Mode = Drawing.DrawingMode.CPU;
+            }
             Assert.Equal("red white", At(Stroke(new DashLineTool(13, 1, 1, 30, 0), white, mask, new Vector2(1, 10), new Vector2(19, 10)), 5, 10, 15, 10));
         }
 

@@ -45,9 +45,9 @@ using System.Collections.Generic;
                 Material material = new Material(shader);
                 material.SetTexture("_Mask", m_maskLayer.texture);
                 material.SetTexture("_MainTex", m_drawingTexture);
-                material.SetColor("_Color", m_primaryColor);
+                material.SetColor("_Color", m_fillColor);
                 List<Vector2> pixels = GetGLVertsFromRect(m_maskLayer.rect, m_drawingTexture.height);
-                m_drawingTexture = Drawing.DrawGLQuads(pixels, material, m_primaryColor, m_drawingTexture, m_maskLayer.rect, false);
+                m_drawingTexture = Drawing.DrawGLQuads(pixels, material, m_fillColor, m_drawingTexture, m_maskLayer.rect, false);
             }
             else
             {
