@@ -29,6 +29,7 @@ namespace Tests
             Assert.Equal(("b", "", "", "ab"), ("a[b]c".Between("[", "]"), "a]b[c".Between("[", "]"), "abc".After("c"), "abc".Truncate(2)));
             var merged = new Dictionary<string, string> { { "k", "1" } }.Combine(new Dictionary<string, string> { { "k", "2" }, { "j", "3" } }).AddOverride("j", "4");
             Assert.Equal(("1", "4"), (merged["k"], merged["j"]));
+            Assert.Equal(0.25f, 5f.Normalize(0, 20));
 
             JsonData json = JsonMapper.ToObject("{\"f\":1.5,\"i\":3,\"l\":5000000000,\"s\":\"x\"}");
             Assert.Equal((1.5f, 3f, 5e9f, 0.5f), (JsonDataUtil.FloatGet(json, "f", 0), JsonDataUtil.FloatGet(json, "i", 0), JsonDataUtil.FloatGet(json, "l", 0), JsonDataUtil.FloatGet(json, "none", 0.5f)));

@@ -4,9 +4,11 @@ namespace CYDAVIK.Core.V1.Utils
 {
 	public static class MathExtensions
 	{
-		public static void Normalize(this float e, float minValue, float maxValue){
+		public static float Normalize(this float e, float minValue, float maxValue){
 
 			e = (e - minValue) / (maxValue - minValue);
+
+			return e;
 
 		}
 
