@@ -199,14 +199,6 @@ namespace CYDAVIK.Core.V1.Doodle
 				}
 			}
 		}
-		
-		private bool IsMaskPixelSet( int maskX, int maskY, int width )
-		{
-			if ( maskX < 0 || maskX >= width || maskY < 0 )
-				return false;
-			int index = maskY * width + maskX;
-			return index < m_maskPixels.Length && m_maskPixels[ index ].a > 3;
-		}
 		#endregion
 	}
 }

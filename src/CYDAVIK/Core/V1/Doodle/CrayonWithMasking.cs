@@ -144,7 +144,6 @@ namespace CYDAVIK.Core.V1.Doodle
             int maskOffsetX = 0;
             int maskOffsetY = 0;
             int maskWidth = 1;
-            int maskHeight = 1;
 
             if (m_maskLayer != null)
             {
@@ -152,7 +151,6 @@ namespace CYDAVIK.Core.V1.Doodle
                 maskOffsetX = (int)m_maskLayer.rect.x;
                 maskOffsetY = (int)m_maskLayer.rect.y;
                 maskWidth = m_maskLayer.texture.width;
-                maskHeight = m_maskLayer.texture.height;
             }
 
             bool steep = false;
@@ -180,8 +178,7 @@ namespace CYDAVIK.Core.V1.Doodle
                 {
                     if (hasMask)
                     {
-                        drawPixel = pY - maskOffsetX >= 0 && pY - maskOffsetX < maskWidth && x - maskOffsetY >= 0 && x - maskOffsetY < maskHeight
-                            && m_maskPixels[(x - maskOffsetY) * maskWidth + (pY - maskOffsetX)].a > 3;
+                        drawPixel = IsMaskPixelSet(pY - maskOffsetX, x - maskOffsetY, maskWidth);
                     }
                     if (drawPixel)
                     {
@@ -192,8 +189,7 @@ namespace CYDAVIK.Core.V1.Doodle
                 {
                     if (hasMask)
                     {
-                        drawPixel = x - maskOffsetX >= 0 && x - maskOffsetX < maskWidth && pY - maskOffsetY >= 0 && pY - maskOffsetY < maskHeight
-                            && m_maskPixels[(pY - maskOffsetY) * maskWidth + (x - maskOffsetX)].a > 3;
+                        drawPixel = IsMaskPixelSet(x - maskOffsetX, pY - maskOffsetY, maskWidth);
                     }
                     if (drawPixel)
                     {

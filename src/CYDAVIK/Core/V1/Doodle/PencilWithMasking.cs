@@ -206,12 +206,5 @@ namespace CYDAVIK.Core.V1.Doodle
                 }
             }
         }
-        private bool IsMaskPixelSet(int mx, int my, int maskWidth)
-        {
-            int maskHeight = m_maskLayer.texture.height;
-            if (mx < 0 || mx >= maskWidth || my < 0 || my >= maskHeight)
-                return false;
-            return m_maskPixels[my * maskWidth + mx].a > 3;
-        }
     }
 }

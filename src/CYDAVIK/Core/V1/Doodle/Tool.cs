@@ -117,6 +117,15 @@ namespace CYDAVIK.Core.V1.Doodle
             return pixel.x >= 0 && pixel.y >= 0 && pixel.x < texture.width && pixel.y < texture.height;
         }
 
+        // whether the mask pixel (maskX, maskY) of mask rows maskWidth pixels long is set; one outside the mask is not
+        protected bool IsMaskPixelSet(int maskX, int maskY, int maskWidth)
+        {
+            if (maskX < 0 || maskX >= maskWidth || maskY < 0)
+                return false;
+            int index = maskY * maskWidth + maskX;
+            return index < m_maskPixels.Length && m_maskPixels[index].a > 3;
+        }
+
         protected void SwapInt(ref int lhs, ref int rhs)
         {
             int tmp = lhs;
