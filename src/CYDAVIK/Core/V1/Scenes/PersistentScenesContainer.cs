@@ -231,9 +231,7 @@ namespace CYDAVIK.Core.V1.Scenes {
             m_persistentUnloadedChildrenName = new List<string>();
             foreach (var pScene in saved) {
                 if (pScene.prefabName != exceptObjectWithName && !pScene.gameObject.activeSelf) {
-                    if (!pScene.gameObject.activeSelf) {
-                        DestroyImmediate(pScene.gameObject);                        
-                    }                    
+                    DestroyImmediate(pScene.gameObject);                        
                 }else{
                     m_persistentChildren.Add(pScene);                    
                 }                
@@ -250,10 +248,8 @@ namespace CYDAVIK.Core.V1.Scenes {
             m_persistentChildren = new List<PersistentScene>();
             foreach (var pScene in saved) {
                 if (pScene.prefabName == ObjectWithName && !pScene.gameObject.activeSelf) {
-                    if (!pScene.gameObject.activeSelf) {
-                        m_persistentUnloadedChildrenName.Add(pScene.gameObject.name);
-                        DestroyImmediate(pScene.gameObject);                        
-                    }                    
+                    m_persistentUnloadedChildrenName.Add(pScene.gameObject.name);
+                    DestroyImmediate(pScene.gameObject);                        
                 }else{
                     m_persistentChildren.Add(pScene);                    
                 }                

@@ -67,7 +67,7 @@ namespace CYDAVIK.Core.V1.UI
 		public void SetBackButtonTexture(Texture2D tex)
 		{
 			if(m_backButton == null || m_backButton.image == null) return;
-			if(m_backButton != null && m_backButton.image != null && m_backButton.image.sprite != null)
+			if(m_backButton.image.sprite != null)
 			{
 				DestroyImmediate(m_backButton.image.sprite.texture);
 				DestroyImmediate(m_backButton.image.sprite);
