@@ -47,13 +47,6 @@ namespace BribeRex.Utility.V1
             m_animator = GetComponent<Animator>();
         }
 
-        protected void Start()
-        {
-            // Start runs after the first OnEnable; m_animator is already set in Awake so the
-            // first Show can fire its trigger.
-            m_animator = GetComponent<Animator>();
-        }
-
         protected void OnEnable ()
         {
             Show();
