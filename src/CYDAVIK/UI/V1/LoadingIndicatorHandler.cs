@@ -161,7 +161,7 @@ namespace CYDAVIK.UI.V1{
             {
                 m_ShowOnResume = m_ShowDraw;
             }
-            if (paused ? m_ShowDraw : m_ShowOnResume)
+            if (m_ShowOnResume)
             {
                 ShowProgressIndicator(!paused);
             }
