@@ -22,13 +22,13 @@ public class VideoContentAssetManager : MonoBehaviour
     void Awake()
     {
         m_instance = this;
-        Start();
+        BuildDictionaries();
         
         DontDestroyOnLoad(this.gameObject);
     }
 
-	// Use this for initialization
-	void Start ()
+	// Indexes the sprites and clips by name, once, as the instance is set
+	void BuildDictionaries ()
     {
         spritesDictionary = new Dictionary<string, Sprite>();
 
