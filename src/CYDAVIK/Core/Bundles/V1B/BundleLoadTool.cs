@@ -227,9 +227,7 @@ namespace CYDAVIK.Core.Bundles.V1B
                 m_bundleType = bundleManifest.bundledContentType
             };
 
-            m_successCallbacks[bundlePackageMetadata.m_packageName] = success;
-            m_partialSuccessCallbacks[bundlePackageMetadata.m_packageName] = partialSuccess;
-            m_failureCallbacks[bundlePackageMetadata.m_packageName] = fail;
+            SetCallbacks(bundlePackageMetadata.m_packageName, success, partialSuccess, fail);
             m_pendingPackageCount = 1;
 
             yield return StartCoroutine(m_manager.DownloadBundle(bundlePackageMetadata, DownloadFinished, DownloadFailed));
@@ -254,9 +252,7 @@ namespace CYDAVIK.Core.Bundles.V1B
                     m_bundleType = manif.bundledContentType
                 };
 
-                m_successCallbacks[bundlePackageMetadata.m_packageName] = success;
-                m_partialSuccessCallbacks[bundlePackageMetadata.m_packageName] = partialSuccess;
-                m_failureCallbacks[bundlePackageMetadata.m_packageName] = fail;
+                SetCallbacks(bundlePackageMetadata.m_packageName, success, partialSuccess, fail);
 
                 yield return StartCoroutine(m_manager.DownloadBundle(bundlePackageMetadata, DownloadFinished, DownloadFailed));
             }
@@ -270,12 +266,17 @@ namespace CYDAVIK.Core.Bundles.V1B
 
             foreach (BundlePackageMetadata m in container.m_manifest.m_packages)
             {
-                m_successCallbacks[m.m_packageName] = success;
-                m_partialSuccessCallbacks[m.m_packageName] = partialSuccess;
-                m_failureCallbacks[m.m_packageName] = fail;
+                SetCallbacks(m.m_packageName, success, partialSuccess, fail);
 
                 yield return StartCoroutine(m_manager.DownloadBundle(m, DownloadFinished, DownloadFailed));
             }
+        }
+
+        private void SetCallbacks(string packageName, Action success, Action partialSuccess, Action fail)
+        {
+            m_successCallbacks[packageName] = success;
+            m_partialSuccessCallbacks[packageName] = partialSuccess;
+            m_failureCallbacks[packageName] = fail;
         }
 
         private void DownloadFinished(BundlePackage package)
