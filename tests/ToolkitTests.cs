@@ -75,13 +75,13 @@ namespace Tests
             Assert.Equal((2, 2), (ok, fail));
         }
 
-        static T List<T>(Transform canvas, out RectTransform content) where T : Component
+        static T List<T>(Transform canvas, out RectTransform content, int items = 3) where T : Component
         {
             GameObject list = new GameObject("List", typeof(RectTransform), typeof(Image));
             list.SetActive(false);
             list.transform.SetParent(canvas, false);
             content = Ui("Content", list.transform, 0, 0).GetComponent<RectTransform>();
-            for (int i = 0; i < 3; i++) Ui("Item" + i, content, i * 200, 0);
+            for (int i = 0; i < items; i++) Ui("Item" + i, content, i * 200, 0);
             T component = list.AddComponent<T>();
             typeof(T).GetProperty("content").SetValue(component, content);
             list.SetActive(true);
@@ -117,6 +117,15 @@ namespace Tests
             Host.RunFrames(3);
             Assert.Equal(2, list.itemSelectedIndex);
             Assert.Equal(new[] { 1, 2, 0, 2 }, changes);
+
+            // A list that starts empty steps with no error and selects an item added later.
+            RectTransform lateContent;
+            NavigationScrollList late = List<NavigationScrollList>(canvas, out lateContent, 0);
+            Host.RunFrames(3);
+            late.PreviousButtonClicked();
+            late.AddItem(Ui("Late", canvas, 0, 0).GetComponent<RectTransform>());
+            late.PreviousButtonClicked();
+            Assert.Equal(("Late", 0), (late.itemSelected.name, Host.ExceptionCount));
         }
 
         [Fact]
@@ -152,6 +161,15 @@ namespace Tests
             HostInput.Drag("Canvas/List", 500, 384, 600, 390);
             Host.RunFrames(8);
             Assert.Equal((2, 1, 0), (nexts, list.itemSelectedIndex, Host.ExceptionCount));
+
+            // A list that starts empty steps with no error and selects an item added later.
+            RectTransform lateContent;
+            NavigationSwipableScrollList late = List<NavigationSwipableScrollList>(canvas, out lateContent, 0);
+            Host.RunFrames(3);
+            late.PreviousButtonClicked();
+            late.AddItem(Ui("Late", canvas, 0, 0).GetComponent<RectTransform>());
+            late.PreviousButtonClicked();
+            Assert.Equal(("Late", 0), (late.itemSelected.name, Host.ExceptionCount));
         }
 
         [Fact]

@@ -316,6 +316,9 @@ namespace CYDAVIK.Core.V1.UI
         /// </summary>
         protected virtual void SetContentAnchoredPosition()
         {
+            if (m_ItemSelected == null)
+                return;
+
             if (m_Orientation == Orientation.HORIZONTAL)
             {
                 float horizontalShift = -(m_ItemSelected.anchoredPosition.x + m_ContentStartPosition.x - m_ItemSelected.rect.width * m_ItemSelected.pivot.x);
@@ -403,6 +406,9 @@ namespace CYDAVIK.Core.V1.UI
         /// <param name="itemNum">The Item position number. (First position is 0)</param>
         public void selectItem(int itemNum)
         {
+            if (itemNum < 0 || itemNum >= m_itensList.Count)
+                return;
+
             RectTransform newObject = m_itensList.GetRange(itemNum, 1)[0];
             bool changed = newObject != m_ItemSelected;
             m_ItemSelected = newObject;
