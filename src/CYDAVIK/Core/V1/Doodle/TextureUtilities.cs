@@ -163,6 +163,9 @@ namespace CYDAVIK.Core.V1.Doodle {
 		}
 		
 		public static void FloodFillSlow(int startX, int startY, int width, int height, Color32 startColor, Color32 newColor, ref Color32[] pixels) {
+			if (startColor.Equals(newColor)) {
+				return;
+			}
 			FillStruct fs = new FillStruct(startX, startY);
 			if (!pixels[fs.y * width + fs.x].Equals(startColor)) {
 				return;
