@@ -219,7 +219,7 @@ namespace CYDAVIK.Core.V1.Doodle {
 		}
 		
 		public static void MaskAlpha(ref Color pixel, Color maskColor, Color testColor, byte successAlpha, byte failAlpha) {
-			pixel.a = (maskColor == testColor) ? successAlpha : failAlpha;
+			pixel.a = ((maskColor == testColor) ? successAlpha : failAlpha) / 255f;
 		}
 		
 		
