@@ -128,7 +128,7 @@ namespace CYDAVIK.Core.V1.Doodle {
 						break;
 						
 						case FillingTextureRotation.ROTATE_90:
-							fillingIndex = ((fillingTextureHeight-1-xInterval-x) * fillingTextureWidth) + y;
+							fillingIndex = ((fillingTextureHeight-1-x) * fillingTextureWidth) + y;
 						break;
 
 					}
