@@ -107,9 +107,13 @@ namespace Tests
                         new GameObject("Fonts").AddComponent<RuntimeFontRestorer>();
                     }
                     Host.Frame();
+                    GameObject shell = null;
+                    // A prefab shown before the fonts load leaves them to the prefabs shown after.
+                    BundleStorage.instance.GetInstantiatedGameObject("ShellUI", (ok, go, r) => shell = go, null, null, false, false, AssetSourceType.BUNDLE_FROM_CDN);
+                    Assert.True(Host.RunUntil(() => shell != null, 5f));
                     Run(ResourcesUpdater.UpdateAfterServerInit());
 
-                    GameObject shell = null;
+                    shell = null;
                     BundleStorage.instance.GetInstantiatedGameObject("ShellUI", (ok, go, r) => shell = go, null, null, false, false, AssetSourceType.BUNDLE_FROM_CDN);
                     Assert.True(Host.RunUntil(() => shell != null, 5f));
                     Font english = Resources.Load<GameObject>(Player.Scenes.BundlePrefabs + "EnglishFonts/EnglishFonts").GetComponent<FontContainer>().m_fonts[0];

@@ -150,7 +150,7 @@ namespace CYDAVIK.Fonts.V1
 				m_foreignFonts = m_fontHolders[ENG_FONT_KEY].fontsDict;
 				m_foreignFontAssets = m_fontHolders[ENG_FONT_KEY].fontAssetsDict;
 			}
-			m_areDictionariesSet = true;
+			m_areDictionariesSet = m_englishFonts != null && m_foreignFonts != null;
 		}
 
 		private void RestoreAllFonts()
