@@ -51,6 +51,10 @@ namespace Tests
                 Assert.True(Host.RunUntil(() => completed == 2, 5f));
                 Assert.Equal(2, V1.ZipUpdater.Instance.downloadedFiles);
                 Assert.True(File.Exists(Path.Combine(dir, "levels", "level1.json")) && File.Exists(Path.Combine(dir, "readme.txt")));
+
+                // A failed download hands on to the next one in the queue.
+                V1.ZipUpdater.Instance.Download(new List<string> { server.Uri + "cdn/downloads/missing.zip", zip }, Temp());
+                Assert.True(Host.RunUntil(() => V1.ZipUpdater.Instance.downloadedFiles == 1, 5f));
             }
         }
 

@@ -26,6 +26,7 @@ namespace CYDAVIK.Core.Utils.V1
                 if (request.State == HTTPRequestStates.TimedOut || request.State == HTTPRequestStates.Error ||
                     request.State == HTTPRequestStates.Aborted || request.State == HTTPRequestStates.ConnectionTimedOut)
                 {
+                    CheckQueue((s) => { StartCoroutine(Download(s, pathToSave)); });
                     yield break;
                 }
 
@@ -35,6 +36,7 @@ namespace CYDAVIK.Core.Utils.V1
             if (!request.Response.IsSuccess)
             {
                 Debug.LogError(url + ": " + request.Response.StatusCode);
+                CheckQueue((s) => { StartCoroutine(Download(s, pathToSave)); });
                 yield break;
             }
 
