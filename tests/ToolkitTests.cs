@@ -118,6 +118,11 @@ namespace Tests
             Assert.Equal(2, list.itemSelectedIndex);
             Assert.Equal(new[] { 1, 2, 0, 2 }, changes);
 
+            // Removing the selected item selects the one that takes its place.
+            list.RemoveItem(content.Find("Item2") as RectTransform);
+            Assert.Equal(("Item1", 1, 2), (list.itemSelected.name, list.itemSelectedIndex, content.childCount));
+            Assert.Equal(-150f, content.anchoredPosition.x, 3);
+
             // A list that starts empty steps with no error and selects an item added later.
             RectTransform lateContent;
             NavigationScrollList late = List<NavigationScrollList>(canvas, out lateContent, 0);
@@ -161,6 +166,10 @@ namespace Tests
             HostInput.Drag("Canvas/List", 500, 384, 600, 390);
             Host.RunFrames(8);
             Assert.Equal((2, 1, 0), (nexts, list.itemSelectedIndex, Host.ExceptionCount));
+
+            // Removing the selected item selects the one that takes its place.
+            list.RemoveItem(content.Find("Item1") as RectTransform);
+            Assert.Equal(("Item2", 1), (list.itemSelected.name, list.itemSelectedIndex));
 
             // A list that starts empty steps with no error and selects an item added later.
             RectTransform lateContent;

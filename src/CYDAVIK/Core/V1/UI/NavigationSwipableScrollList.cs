@@ -437,8 +437,18 @@ namespace CYDAVIK.Core.V1.UI
 
         public void RemoveItem(RectTransform itemToRemove)
         {
+            int removedIndex = indexOf(itemToRemove);
             m_itensList.Remove(itemToRemove);
             itemToRemove.parent = null;
+            if (itemToRemove == m_ItemSelected)
+            {
+                m_ItemSelected = null;
+                selectItem(Mathf.Min(removedIndex, m_itensList.Count - 1));
+            }
+
+            if (m_ItemSelected)
+                m_ItemSelectedIndex = indexOf(m_ItemSelected);
+
             SetContentAnchoredPosition();
         }
 
