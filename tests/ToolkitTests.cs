@@ -122,6 +122,9 @@ namespace Tests
             list.RemoveItem(content.Find("Item2") as RectTransform);
             Assert.Equal(("Item1", 1, 2), (list.itemSelected.name, list.itemSelectedIndex, content.childCount));
             Assert.Equal(-150f, content.anchoredPosition.x, 3);
+            // Removing one by its index takes it out of the content too.
+            list.RemoveItem(0);
+            Assert.Equal((0, 1), (list.itemSelectedIndex, content.childCount));
 
             // A list that starts empty steps with no error and selects an item added later.
             RectTransform lateContent;
@@ -170,6 +173,8 @@ namespace Tests
             // Removing the selected item selects the one that takes its place.
             list.RemoveItem(content.Find("Item1") as RectTransform);
             Assert.Equal(("Item2", 1), (list.itemSelected.name, list.itemSelectedIndex));
+            list.RemoveItem(0);
+            Assert.Equal((0, 1), (list.itemSelectedIndex, content.childCount));
 
             // A list that starts empty steps with no error and selects an item added later.
             RectTransform lateContent;

@@ -454,7 +454,7 @@ namespace CYDAVIK.Core.V1.UI
 
         public void RemoveItem(int indexToRemove)
         {
-            m_itensList.RemoveAt(indexToRemove);
+            RemoveItem(m_itensList[indexToRemove]);
         }
 
         #endregion
