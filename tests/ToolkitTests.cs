@@ -125,6 +125,10 @@ namespace Tests
             // Removing one by its index takes it out of the content too.
             list.RemoveItem(0);
             Assert.Equal((0, 1), (list.itemSelectedIndex, content.childCount));
+            // One added before the selected item stands before it in the content too.
+            RectTransform head = Ui("Head", canvas, 0, 0).GetComponent<RectTransform>();
+            list.AddItemAtPosition(head, 0);
+            Assert.Equal((0, 1), (head.GetSiblingIndex(), list.itemSelectedIndex));
 
             // A list that starts empty steps with no error and selects an item added later.
             RectTransform lateContent;
@@ -175,6 +179,9 @@ namespace Tests
             Assert.Equal(("Item2", 1), (list.itemSelected.name, list.itemSelectedIndex));
             list.RemoveItem(0);
             Assert.Equal((0, 1), (list.itemSelectedIndex, content.childCount));
+            RectTransform head = Ui("Head", canvas, 0, 0).GetComponent<RectTransform>();
+            list.AddItemAtPosition(head, 0);
+            Assert.Equal((0, 1), (head.GetSiblingIndex(), list.itemSelectedIndex));
 
             // A list that starts empty steps with no error and selects an item added later.
             RectTransform lateContent;

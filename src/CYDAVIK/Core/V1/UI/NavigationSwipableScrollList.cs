@@ -432,6 +432,12 @@ namespace CYDAVIK.Core.V1.UI
         {
             m_itensList.Insert(pos, newItem);
             newItem.parent = m_Content;
+            if (pos + 1 < m_itensList.Count)
+                newItem.SetSiblingIndex(m_itensList[pos + 1].GetSiblingIndex());
+
+            if (m_ItemSelected)
+                m_ItemSelectedIndex = indexOf(m_ItemSelected);
+
             SetContentAnchoredPosition();
         }
 
