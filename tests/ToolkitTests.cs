@@ -129,6 +129,13 @@ namespace Tests
             RectTransform head = Ui("Head", canvas, 0, 0).GetComponent<RectTransform>();
             list.AddItemAtPosition(head, 0);
             Assert.Equal((0, 1), (head.GetSiblingIndex(), list.itemSelectedIndex));
+            // A button given while the list is disabled steps once a tap when it is enabled again.
+            list.enabled = false;
+            list.previousButton = prev;
+            list.enabled = true;
+            HostInput.Tap("Canvas/Prev");
+            Host.RunFrames(3);
+            Assert.Equal(0, list.itemSelectedIndex);
 
             // A list that starts empty steps with no error and selects an item added later.
             RectTransform lateContent;
@@ -182,6 +189,11 @@ namespace Tests
             RectTransform head = Ui("Head", canvas, 0, 0).GetComponent<RectTransform>();
             list.AddItemAtPosition(head, 0);
             Assert.Equal((0, 1), (head.GetSiblingIndex(), list.itemSelectedIndex));
+            list.enabled = false;
+            list.previousButton = prev;
+            list.enabled = true;
+            prev.onClick.Invoke();
+            Assert.Equal((2, 0), (previouses, list.itemSelectedIndex));
 
             // A list that starts empty steps with no error and selects an item added later.
             RectTransform lateContent;

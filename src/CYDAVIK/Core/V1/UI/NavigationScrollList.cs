@@ -101,7 +101,7 @@ namespace CYDAVIK.Core.V1.UI
 
                 m_previousButton = value;
 
-                if (m_previousButton)
+                if (m_previousButton && isActiveAndEnabled)
                     m_previousButton.onClick.AddListener(PreviousButtonClicked);
             }
         }
@@ -113,7 +113,7 @@ namespace CYDAVIK.Core.V1.UI
 
                 m_nextButton = value;
 
-                if (m_nextButton)
+                if (m_nextButton && isActiveAndEnabled)
                     m_nextButton.onClick.AddListener(NextButtonClicked);
             }
         }
@@ -125,7 +125,7 @@ namespace CYDAVIK.Core.V1.UI
 
                 m_selectButton = value;
 
-                if (m_selectButton)
+                if (m_selectButton && isActiveAndEnabled)
                     m_selectButton.onClick.AddListener(SelectButtonClicked);
             }
         }

@@ -110,7 +110,7 @@ namespace CYDAVIK.Core.V1.UI
 
                 m_previousButton = value;
 
-                if (m_previousButton)
+                if (m_previousButton && isActiveAndEnabled)
                     m_previousButton.onClick.AddListener(PreviousButtonClicked);
             }
         }
@@ -124,7 +124,7 @@ namespace CYDAVIK.Core.V1.UI
 
                 m_nextButton = value;
 
-                if (m_nextButton)
+                if (m_nextButton && isActiveAndEnabled)
                     m_nextButton.onClick.AddListener(NextButtonClicked);
             }
         }
