@@ -181,7 +181,7 @@ namespace Tests
             Host.RunFrames(8);
             Assert.Equal((2, 1, 0), (nexts, list.itemSelectedIndex, Host.ExceptionCount));
 
-            // Removing the selected item selects the one that takes its place.
+            // Removals, an insertion and a button given while disabled, as on the other list.
             list.RemoveItem(content.Find("Item1") as RectTransform);
             Assert.Equal(("Item2", 1), (list.itemSelected.name, list.itemSelectedIndex));
             list.RemoveItem(0);
