@@ -17,6 +17,7 @@ namespace CYDAVIK.Core.Utils.V1
         {
             Uri uri = new Uri(url);
             var request = new HTTPRequest(uri);
+            Action<string> downloadNext = (s) => { StartCoroutine(Download(s, pathToSave)); };
 
             request.Send();
             Debug.Log("Request State: " + request.State);
@@ -26,7 +27,7 @@ namespace CYDAVIK.Core.Utils.V1
                 if (request.State == HTTPRequestStates.TimedOut || request.State == HTTPRequestStates.Error ||
                     request.State == HTTPRequestStates.Aborted || request.State == HTTPRequestStates.ConnectionTimedOut)
                 {
-                    CheckQueue((s) => { StartCoroutine(Download(s, pathToSave)); });
+                    CheckQueue(downloadNext);
                     yield break;
                 }
 
@@ -36,7 +37,7 @@ namespace CYDAVIK.Core.Utils.V1
             if (!request.Response.IsSuccess)
             {
                 Debug.LogError(url + ": " + request.Response.StatusCode);
-                CheckQueue((s) => { StartCoroutine(Download(s, pathToSave)); });
+                CheckQueue(downloadNext);
                 yield break;
             }
 
@@ -66,10 +67,7 @@ namespace CYDAVIK.Core.Utils.V1
             }
 
             CheckProgress();
-            CheckQueue((s) =>
-            {
-                StartCoroutine(Download(s, pathToSave));
-            });
+            CheckQueue(downloadNext);
         }
 
         private void SaveArchieveEntries(ZipFile zipFile, string pathToSave)
